@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Dalmeria.Arrow.Battle
+{
+	/// <summary>
+	/// Empty component with no fields or behaviour of its own.
+	/// </summary>
+	public class BattleDebugParam : MonoBehaviour
+	{
+	}
+}

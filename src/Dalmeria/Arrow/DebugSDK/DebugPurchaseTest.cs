@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Dalmeria.Arrow.DebugSDK
+{
+    /// <summary>
+    /// Placeholder component with no members yet.
+    /// </summary>
+    public class DebugPurchaseTest : MonoBehaviour
+    {
+
+    }
+}

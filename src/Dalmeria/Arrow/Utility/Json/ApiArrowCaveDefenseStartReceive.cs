@@ -1,0 +1,119 @@
+using System.Collections.Generic;
+using System.Linq;
+using System;
+using Boomlagoon.JSON;
+
+namespace Dalmeria.Arrow.Utility.Json {
+
+	/// <summary>
+	/// Holds the defenseId returned when a defense is started alone.
+	/// </summary>
+	public class ApiArrowCaveDefenseStartReceive {
+
+		public class JSONData : ApiArrowInterface {
+
+			public long defenseId;
+
+			public JSONData() {
+			}
+
+			public static JSONData Parse(JSONObject json) {
+				// No keys means null, not a zero defenseId.
+				if (!IsEmptyObject(json))
+				{
+					JSONData _res = new JSONData();
+					_res.Read(json);
+
+					return _res;
+				}
+				return null;
+			}
+
+			public void Read(JSONObject json) {
+				// Both "5" and 5 parse to 5; a fractional number is truncated.
+				defenseId = CastLong(json ["defenseId"]);
+			}
+
+			public JSONObject ToJSONObject() {
+				JSONObject _json = new JSONObject ();
+
+				// Ids above 2^53 cannot be written exactly as a double.
+				_json ["defenseId"] = (double)defenseId;
+
+				return _json;
+			}
+		}
+
+		public List<JSONData> m_data;
+
+		public List<JSONData> Data {
+			get { return this.m_data; }
+		}
+
+		public ApiArrowCaveDefenseStartReceive() {
+		}
+
+		public void ParseString(string jsonString) {
+			// Expects an array body; an object body makes this cast throw.
+			JSONArray _jsonObj = (JSONArray)DeserializeString (jsonString);
+			Parse (_jsonObj);
+		}
+
+		public void Parse(JSONArray json) {
+
+			this.m_data = new List<JSONData>();
+
+			foreach(JSONValue obj in json) {
+				// Empty objects in the array turn into null entries.
+				JSONData _j = JSONData.Parse (obj.Obj);
+				this.m_data.Add( _j );
+			}
+		}
+
+		public static JSONData ParseStringOne(string jsonString) {
+			JSONObject _jsonObj = (JSONObject)DeserializeString (jsonString);
+			return ParseOne (_jsonObj);
+		}
+
+		public static JSONData ParseOne(JSONObject value) {
+			JSONData _j = JSONData.Parse(value);
+			return _j;
+		}
+
+		private static bool IsEmptyObject(JSONValue value) {
+			if (value.Type == JSONValueType.Object) {
+				var obj = value.Obj;
+				return 0 == ((IEnumerable<KeyValuePair<string, JSONValue>>)obj).Take (1).Count ();
+			} else if (value.Type == JSONValueType.Array) {
+				var array = value.Array;
+				return 0 == array.Length;
+			}
+			return false;
+		}
+
+		private static int CastInt(JSONValue json) {
+			return json.Str != null ? int.Parse (json.Str) : (int)json.Number;
+		}
+
+		private static long CastLong(JSONValue json) {
+			return json.Str != null ? long.Parse (json.Str) : (long)json.Number;
+		}
+
+		private static DateTime StringToDateTime(JSONValue json) {
+			DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(CastLong(json));
+			return dt;
+		}
+
+		private static object DeserializeString(string jsonString) {
+			jsonString = jsonString.TrimStart ();
+			// The first non-blank character picks the parser, so blank input throws.
+			if (jsonString [0] == '[') {
+				JSONArray ary = JSONArray.Parse (jsonString);
+				return ary;
+			} else {
+				JSONObject json = JSONObject.Parse (jsonString);
+				return json;
+			}
+		}
+	}
+}

@@ -1,0 +1,214 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Dalmeria.Arrow.Utility.Json
+{
+    /// <summary>
+    /// メール開封を送信するリクエストのレスポンス
+    /// </summary>
+    public class ApiArrowMailboxReadSend
+    {
+        // --------------------------------------------------
+        // public variables
+        // --------------------------------------------------
+
+        // DATA
+        public System.Collections.Generic.List<JSONData> m_data;
+
+        // --------------------------------------------------
+        // properties
+        // --------------------------------------------------
+
+        // DATA
+        public System.Collections.Generic.List<JSONData> Data
+        {
+            get { return m_data; }
+        }
+
+        // --------------------------------------------------
+        // public methods
+        // --------------------------------------------------
+        /// <summary>
+        /// 文字列からデータ解析
+        /// </summary>
+        /// <param name="jsonString"> 解析対象文字列 </param>
+        public void ParseString(string jsonString)
+        {
+            // If the text is a single object rather than an array, the cast yields null and Parse
+            // then throws when it enumerates it.
+            var json = DeserializeString(jsonString) as Boomlagoon.JSON.JSONArray;
+            this.Parse(json);
+        }
+
+        /// <summary>
+        /// JSON配列 からデータ解析
+        /// </summary>
+        /// <param name="json"> 解析対象のJSON配列 </param>
+        public void Parse(Boomlagoon.JSON.JSONArray json)
+        {
+            // The list is replaced on every call, so earlier results are dropped rather than
+            // appended to.
+            m_data = new List<JSONData>();
+            foreach (var item in json)
+            {
+                // An element that is an empty object yields null, and that null is still added, so
+                // Data can hold null entries and keeps the array's length and order.
+                var data = JSONData.Parse(item.Obj);
+                m_data.Add(data);
+            }
+        }
+        
+        /// <summary>
+        /// 文字列から単データ解析
+        /// </summary>
+        /// <param name="jsonString"> 解析対象文字列 </param>
+        /// <returns> 解析したメンバ 失敗で null </returns>
+        public static JSONData ParseStringOne(string jsonString)
+        {
+            // If the text is an array, the cast yields null, which ParseOne passes straight on to
+            // JSONData.Parse.
+            var json = DeserializeString(jsonString) as Boomlagoon.JSON.JSONObject;
+
+            return ParseOne(json);
+        }
+
+        /// <summary>
+        /// JSONObject 一つ分のみを解析
+        /// </summary>
+        /// <param name="value">解析対象をラップした値</param>
+        /// <returns> 解析したメンバ 失敗で null </returns>
+        public static JSONData ParseOne(Boomlagoon.JSON.JSONObject value)
+        {
+            JSONData data = JSONData.Parse(value);
+            return data;
+        }
+
+
+
+        // --------------------------------------------------
+        // private methods
+        // --------------------------------------------------
+        /// <summary>
+        /// 値にkvpがないことを確認
+        /// </summary>
+        /// <param name="value"> 確認対象 </param>
+        /// <returns> 見つからない場合は true </returns>
+        private static bool IsEmptyObject(Boomlagoon.JSON.JSONValue value)
+        {
+            if (value.Type == Boomlagoon.JSON.JSONValueType.Object)
+            {
+                var obj = value.Obj;
+                // Take(1) stops after the first pair, so an object of any size costs one step to
+                // test.
+                return 0 == obj.Take(1).Count();
+            }
+            else if (value.Type == Boomlagoon.JSON.JSONValueType.Array)
+            {
+                var array = value.Array;
+                return 0 == array.Length;
+            }
+
+            // Values that are neither objects nor arrays count as non-empty, so Parse goes on to
+            // read them.
+            return false;
+        }
+
+        private static int CastInt(Boomlagoon.JSON.JSONValue json)
+        {
+            var value = json;
+            // Accepts a number or a numeric string, e.g. 5 or "5". A non-numeric string makes
+            // int.Parse throw, and a fractional number is truncated toward zero.
+            return (value.Str == null) ? (int)(value.Number) : int.Parse( value.Str );
+        }
+
+        private static long CastLong(Boomlagoon.JSON.JSONValue json)
+        {
+            var value = json;
+            // Numbers arrive as doubles, so ids above 2^53 lose precision unless the server sends
+            // them as strings.
+            return (value.Str == null) ? (long)(value.Number) : long.Parse(value.Str);
+        }
+
+        private static DateTime StringToDateTime(Boomlagoon.JSON.JSONValue json)
+        {
+            // Treats the value as Unix seconds in UTC, e.g. 86400 gives 1970-01-02 00:00:00 UTC.
+            var utctime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds( CastLong(json) );
+            return utctime;
+        }
+
+        private static object DeserializeString(string jsonString)
+        {
+            // Leading whitespace is removed so that the first-character test sees the opening
+            // bracket. An empty or all-whitespace string throws at the index.
+            jsonString = jsonString.TrimStart();
+            if (jsonString[0] == '[')
+            {
+                var array = Boomlagoon.JSON.JSONArray.Parse(jsonString);
+                return array as object;
+            }
+
+            var value = Boomlagoon.JSON.JSONObject.Parse(jsonString);
+            return value as object;
+        }
+
+
+        /// <summary>
+        /// DATA の値情報.
+        /// </summary>
+        public class JSONData : ApiArrowInterface
+        {
+            // --------------------------------------------------
+            // public variables
+            // --------------------------------------------------
+            
+            // ids
+            public System.Collections.Generic.List<long> ids;
+
+
+            // --------------------------------------------------
+            // public methods
+            // --------------------------------------------------
+
+
+            /// <summary>
+            /// データ解析
+            /// </summary>
+            /// <param name="json"> 解析対象 json オブジェクト </param>
+            public static JSONData Parse(Boomlagoon.JSON.JSONObject json)
+            {
+                // An empty object gives null instead of a JSONData with no ids.
+                if (false == ApiArrowMailboxReadSend.IsEmptyObject(json))
+                {
+                    var me = new JSONData();
+                    me.Read(json);
+                    return me;
+                }
+                return null;
+            }
+
+            public void Read(Boomlagoon.JSON.JSONObject json)
+            {
+                ids = new System.Collections.Generic.List<long>();
+                // The "ids" key must be present and hold an array of numbers or numeric strings.
+                foreach (var item in json["ids"].Array)
+                {
+                    ids.Add(ApiArrowMailboxReadSend.CastLong(item));
+                }
+            }
+
+            public Boomlagoon.JSON.JSONObject ToJSONObject()
+            {
+                var obj = new Boomlagoon.JSON.JSONObject();
+                obj["ids"] = new Boomlagoon.JSON.JSONArray();
+                foreach (var item in ids)
+                {
+                    // Writes each id as a JSON number, even when it was read from a string.
+                    obj["ids"].Array.Add(item);
+                }
+                return obj;
+            }
+
+        } //JSONData
+    }
+}
