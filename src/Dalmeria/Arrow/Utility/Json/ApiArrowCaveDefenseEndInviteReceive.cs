@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ExitGames.Client.Photon;
 using Boomlagoon.JSON;
 using System.Linq;
  

@@ -3,7 +3,6 @@
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
-	using BestHTTP;
 	using Dalmeria.Arrow.Utility.Json;
 #endregion
 namespace Dalmeria.Arrow.Utility.Json

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Boomlagoon.JSON;
 using System.Linq;
-using Dalmeria.Arrow.MapData;
 
 namespace Dalmeria.Arrow.Utility.Json
 {

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.Networking;
 using System.Linq;
 using Dalmeria;
-using Dalmeria.Util;
 
 namespace Dalmeria.Arrow.Utility.Json {
 	/// <summary>

@@ -8,6 +8,7 @@ using Dalmeria.Arrow.Utility.Lib.JSON;
 
 namespace Dalmeria.Arrow.Utility.Lib.JSON
 {
+	using Debug = UnityEngine.Debug;
 	/// <summary>
 	/// Records the start and length of each top-level value of one JSON object inside the shared
 	/// buffer, and converts a value only when it is asked for. Keys sit in a SortedList, so
