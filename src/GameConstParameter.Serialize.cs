@@ -5,11 +5,7 @@ using System;
 using System.Linq;
 using Boomlagoon.JSON;
 using Dalmeria.Arrow.Utility.Lib.JSON;
-using Dalmeria.Arrow.Utility.Extension;
-using Dalmeria.Arrow.Utility.Linq.Analyzer;
 using Dalmeria.Arrow.Utility.Linq.ForEach;
-using Dalmeria.Arrow.Utility.Linq.Append;
-using Dalmeria.Arrow.Utility.LINQ;
 using GCP = GameConstParameter;
 
 public partial class GameConstParameter {

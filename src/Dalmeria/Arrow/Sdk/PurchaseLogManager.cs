@@ -1,11 +1,8 @@
 using System.Security.Cryptography;
 using UnityEngine;
 using Boomlagoon.JSON;
-using Dalmeria.Arrow.Utility.Http;
-using Dalmeria.Arrow.Utility.Crypto;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Plugin;
-using Dalmeria.Arrow.Sdk.Scene.DebugInformation;
 #if UNITY_IPHONE
 using Dalmeria.Arrow.Sdk.App;
 #endif

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Dalmeria.Arrow.Utility.Sequence;
 
 namespace Dalmeria.Arrow.Menu.Splash
 {

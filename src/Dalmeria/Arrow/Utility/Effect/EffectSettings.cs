@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 namespace Dalmeria.Arrow.Utility.Effect
 {
+    using Debug = UnityEngine.Debug;
     // エフェクト定義データ
     // これはエフェクトを定義するデータであり、ドロー実態データはEffectPlayerによって管理される
     public class EffectSettings : MonoBehaviour

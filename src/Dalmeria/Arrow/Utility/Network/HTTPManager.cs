@@ -366,7 +366,7 @@ namespace Dalmeria.Arrow.Utility.Network
 		#endregion // Variable
 
 		#region Accessor
-		[SerializeField]
+		[field: SerializeField]
 		private Queue<HTTPManager.HTTPConnectionResult> CommandQueue
 		{
 			get;
@@ -460,7 +460,7 @@ namespace Dalmeria.Arrow.Utility.Network
 						queue.State = State.COMPLETE;
 						try
 						{
-							queue.OnSuccess( queue );
+							queue.OnSuccess.Invoke( queue );
 						}
 						catch( Exception e )
 						{
@@ -472,7 +472,7 @@ namespace Dalmeria.Arrow.Utility.Network
 						queue.State	= State.ERROR;
 						try
 						{
-							queue.OnError( queue );
+							queue.OnError.Invoke( queue );
 						}
 						catch( Exception e )
 						{
@@ -481,7 +481,7 @@ namespace Dalmeria.Arrow.Utility.Network
 					}
 					try
 					{
-						queue.OnComplete( queue );
+						queue.OnComplete.Invoke( queue );
 					}
 					catch( Exception e )
 					{
@@ -770,7 +770,7 @@ namespace Dalmeria.Arrow.Utility.Network
 					//コンテンツバージョンが一致しない
 					queue.Result	= (int)ErrorResult.OLD_MASTER_DATA;
 				}
-				else if ( AssetCacheManager.GetVersion() < application_patch_no )
+				else if ( master_data_version < application_patch_no )
 				{
 					//リソースバージョンが一致しない
 					queue.Result	= (int)ErrorResult.OLD_RESOURCE_DATA;
@@ -843,7 +843,7 @@ namespace Dalmeria.Arrow.Utility.Network
 					data.MessageType = (HTTPConnection.ResponseMessageType)queue.Header.messageType;
 					data.Message = getMessage( queue.Header );
 				}
-				queue.OnInterruptError( queue, data );
+				queue.OnInterruptError.Invoke( queue, data );
 				queue.Result	= data.Result;
 				if( null != queue.Header )
 				{

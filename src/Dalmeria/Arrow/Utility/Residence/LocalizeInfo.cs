@@ -13,7 +13,8 @@ namespace Dalmeria.Arrow.Utility.Residence
 			CN,
 			TW,
 			HK,
-			NUM
+			NUM,
+			JAPANESE
 		}
 
 		private const Language DEFAULT_LANGUAGE = Language.JP;

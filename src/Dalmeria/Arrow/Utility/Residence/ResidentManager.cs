@@ -2,7 +2,6 @@ namespace Dalmeria.Arrow.Utility.Residence
 {
 	using System.Collections.Generic;
 	using UnityEngine;
-	using UnityEngine.Assertions;
 	using UnityEngine.UI;
 	using Dalmeria.Arrow.Utility.Asset;
 	using Dalmeria.Arrow.Utility.Effect;

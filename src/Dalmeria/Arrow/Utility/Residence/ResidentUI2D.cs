@@ -1,7 +1,6 @@
 namespace Dalmeria.Arrow.Utility.Residence
 {
 	using UnityEngine;
-	using UnityEngine.Assertions;
 	using UnityEngine.UI;
 	using Dalmeria.Arrow.Plugin;
 
