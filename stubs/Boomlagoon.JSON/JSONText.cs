@@ -29,7 +29,7 @@ namespace Boomlagoon.JSON
 			}
 			try
 			{
-				using (JsonDocument doc = JsonDocument.Parse(jsonString))
+				using (JsonDocument doc = JsonDocument.Parse(EscapeControlChars(jsonString)))
 				{
 					return FromElement(doc.RootElement);
 				}
@@ -39,6 +39,38 @@ namespace Boomlagoon.JSON
 				Console.Error.WriteLine("JSON parse error: " + e.Message);
 				return null;
 			}
+		}
+
+		/// <summary>
+		/// Line breaks and other control characters written as they are inside a string are read as
+		/// part of the string (the game's text tables hold such strings); System.Text.Json needs them escaped.
+		/// </summary>
+		private static string EscapeControlChars(string text)
+		{
+			StringBuilder sb = null;
+			bool in_string = false;
+			for (int i = 0; i < text.Length; ++i)
+			{
+				char c = text[i];
+				if (in_string && c == '\\' && i + 1 < text.Length)
+				{
+					if (sb != null) { sb.Append(c).Append(text[i + 1]); }
+					++i;
+					continue;
+				}
+				if (c == '"')
+				{
+					in_string = !in_string;
+				}
+				else if (in_string && c < ' ')
+				{
+					if (sb == null) { sb = new StringBuilder(text, 0, i, text.Length + 16); }
+					sb.Append("\\u").Append(((int)c).ToString("x4"));
+					continue;
+				}
+				if (sb != null) { sb.Append(c); }
+			}
+			return sb == null ? text : sb.ToString();
 		}
 
 		private static JSONValue FromElement(JsonElement element)
