@@ -16,7 +16,7 @@ namespace Arrow.Host
 	{
 		private const string FIRST_SCENE = "Splash";
 		private const string USAGE =
-			"usage: dotnet run --project host -- [--server URL] [--server-data DIR] [--data DIR] [--script FILE] [--frames N]\n" +
+			"usage: dotnet run --project host -- [--server URL] [--server-data DIR] [--data DIR] [--script FILE] [--frames N] [--scene NAME]\n" +
 			"commands: frames N | ui | click PATH | call PATH Component.Method [args] | type PATH TEXT | touch X Y |\n" +
 			"          scene NAME | open PREFAB-PATH Component | quit";
 
@@ -31,6 +31,7 @@ namespace Arrow.Host
 			string data = Path.Combine(Path.GetTempPath(), "arrow-host");
 			string script = null;
 			int max_frames = 3000;
+			string first_scene = FIRST_SCENE;
 			for (int i = 0; i < args.Length; i++)
 			{
 				string value = i + 1 < args.Length ? args[i + 1] : null;
@@ -41,6 +42,7 @@ namespace Arrow.Host
 				case "--data": data = value; break;
 				case "--script": script = value; break;
 				case "--frames": max_frames = value != null ? int.Parse(value) : 0; break;
+				case "--scene": first_scene = value; break;
 				default:
 					Console.WriteLine(USAGE);
 					return 2;
@@ -70,14 +72,11 @@ namespace Arrow.Host
 			// no script and nothing on stdin: boot and run until the Title scene shows
 			TextReader input = script != null ? File.OpenText(script) : Console.In;
 			bool boot = script == null && (!Console.IsInputRedirected || Console.In.Peek() < 0);
-			UnityEngine.SceneManagement.SceneManager.LoadScene(FIRST_SCENE);
+			UnityEngine.SceneManagement.SceneManager.LoadScene(first_scene);
+			frames(1);
 			if (boot)
 			{
 				runUntilTitle(max_frames);
-			}
-			else
-			{
-				frames(1);
 			}
 
 			string command_line;
@@ -96,23 +95,45 @@ namespace Arrow.Host
 		}
 
 		/// <summary>
-		/// Runs frames until the Title scene shows (or max_frames), printing the screen each time it changes.
+		/// Runs frames until the Title scene shows (or max_frames), printing the screen at each scene change
+		/// and the lines that change (+ shown, - gone) between.
 		/// </summary>
 		private static void runUntilTitle(int max_frames)
 		{
-			string last = null;
+			string last = screen();
 			for (int i = 0; i < max_frames; i++)
 			{
+				string scene = s_scene;
 				if (!step())
 				{
 					return;
 				}
 				string now = screen();
-				if (now != last)
+				if (scene != s_scene)
 				{
 					printScreen(now);
-					last = now;
 				}
+				else if (now != last)
+				{
+					Console.WriteLine("-- changes: scene " + s_scene + ", frame " + s_frame + " --");
+					List<string> before = new List<string>(last.Split('\n'));
+					List<string> after = new List<string>(now.Split('\n'));
+					foreach (string line in before)
+					{
+						if (line.Length != 0 && !after.Contains(line))
+						{
+							Console.WriteLine("- " + line);
+						}
+					}
+					foreach (string line in after)
+					{
+						if (line.Length != 0 && !before.Contains(line))
+						{
+							Console.WriteLine("+ " + line);
+						}
+					}
+				}
+				last = now;
 				if (s_scene == "Title")
 				{
 					return;
@@ -147,7 +168,8 @@ namespace Arrow.Host
 		{
 			try
 			{
-				EngineHost.RunFrame();
+				// one frame, waiting a little while a request is in flight
+				EngineHost.RunUntil(delegate { return false; }, 1);
 			}
 			catch (Exception e)
 			{
@@ -202,8 +224,7 @@ namespace Arrow.Host
 					Console.WriteLine("tap at " + words[1] + "," + words[2]);
 					break;
 				case "scene":
-					UnityEngine.SceneManagement.SceneManager.LoadScene(words[1]);
-					frames(1);
+					scene(words[1]);
 					break;
 				case "open":
 					open(words[1], words[2]);
@@ -220,6 +241,24 @@ namespace Arrow.Host
 				Console.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e).Message);
 			}
 			return true;
+		}
+
+		/// <summary>
+		/// A scene change through the game's SceneManager (fade, listeners) when it takes it, else straight
+		/// through the engine; then the frames the fade takes.
+		/// </summary>
+		private static void scene(string name)
+		{
+			if (!Scenes.Has(name))
+			{
+				Console.WriteLine("no scene " + name + " in the scene table");
+				return;
+			}
+			if (!Dalmeria.Arrow.Utility.Residence.SceneManager.ChangeScene(name))
+			{
+				UnityEngine.SceneManagement.SceneManager.LoadScene(name);
+			}
+			frames(15);
 		}
 
 		/// <summary>

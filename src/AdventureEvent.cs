@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dalmeria.Arrow.Utility.File;
 
 [RequireComponent(typeof(Animator))]
 public class AdventureEvent : MonoBehaviour {

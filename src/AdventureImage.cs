@@ -1,8 +1,5 @@
 using UnityEngine;
-using Dalmeria.Arrow.Database;
-using Dalmeria.Arrow.Utility.Res;
 using Dalmeria.Arrow.Utility.Asset;
-using Dalmeria.Arrow.Utility.File;
 using System.Text.RegularExpressions;
 using Dalmeria.Arrow.Utility.Residence;
 using UnityEngine.UI;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.UI;
 using Dalmeria.Arrow.Utility.Asset;
 using Dalmeria.Arrow.Utility.Audio;
 using Dalmeria.Arrow.Utility.Miscellaneous;

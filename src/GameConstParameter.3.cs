@@ -59,7 +59,7 @@ public partial class GameConstParameter : MonoBehaviour
 			}
 			{
 				var enchant_required_point = new Boomlagoon.JSON.JSONArray();
-				EnchantCostGem.ForEach(( x ) => {
+				EnchantRequiredPoint.ForEach(( x ) => {
 					enchant_required_point.Add(new Boomlagoon.JSON.JSONValue(x));
 				});
 				obj.Add("enchantRequiredPoint", enchant_required_point);

@@ -9,6 +9,42 @@ using Dalmeria.Arrow.Utility.Miscellaneous;
 public partial class GameConstParameter : MonoBehaviour
 {
 	/// <summary>
+	/// Kind digit of a unit id (kind * 10000000 + ...).
+	/// </summary>
+	public enum UnitKindCode
+	{
+		CHARACTER = 1,
+		ENEMY = 2,
+	}
+
+	/// <summary>
+	/// Kind of an item (ItemData's Type).
+	/// </summary>
+	public enum InventoryType
+	{
+		EQUIP = 1,
+	}
+
+	/// <summary>
+	/// ItemData's ShowFlg: 0 keeps an item out of the lists.
+	/// </summary>
+	public enum VisibleFlg
+	{
+		INVISIBLE = 0,
+	}
+
+	/// <summary>
+	/// Quest play mode: the first digit of a quest id (mode * 100000 + area * 100 + stage), also quest/status's kind.
+	/// </summary>
+	public enum GameModeType
+	{
+		QUEST_NORMAL = 1,
+		QUEST_ELITE = 2,
+		CHALLENGE = 4,
+		LIMIT_BREAK = 5,
+	}
+
+	/// <summary>
 	/// The resident instance; made on its own object when none has been added.
 	/// </summary>
 	public static GameConstParameter GetInstance()
@@ -313,11 +349,15 @@ public partial class GameConstParameter : MonoBehaviour
 
 		public string Id;
 		public int UnlockLv;
+		public Kind WeeklyKind;
 
 		public CampaignWeeklyDataType FromJSONObject( JSONObject jobj )
 		{
 			jobj.TryGetString( "id", out this.Id );
 			jobj.TryGetInt( "unlockLv", out this.UnlockLv );
+			int kind;
+			jobj.TryGetInt( "kind", out kind );
+			this.WeeklyKind = (Kind)kind;
 			return this;
 		}
 
@@ -326,6 +366,7 @@ public partial class GameConstParameter : MonoBehaviour
 			var obj = new JSONObject();
 			obj.Add( "id", new JSONValue( this.Id ) );
 			obj.Add( "unlockLv", new JSONValue( this.UnlockLv ) );
+			obj.Add( "kind", new JSONValue( (int)this.WeeklyKind ) );
 			return obj;
 		}
 	}
@@ -335,12 +376,42 @@ public partial class GameConstParameter : MonoBehaviour
 	/// </summary>
 	public struct PortalDataType : ISerializableJSONObject<PortalDataType>
 	{
+		/// <summary>
+		/// Effects a portal's sub-event gives units of a sub-attribute (SubAttrEffectType.Effect values).
+		/// </summary>
+		public enum SUBATTREFFECT
+		{
+			NONE = 0,
+		}
+
+		/// <summary>
+		/// One sub-event: units of sub-attribute Type get Effect at Stat percent (-1: none).
+		/// </summary>
+		public struct SubAttrEffectType
+		{
+			public int Type;
+			public int Effect;
+			public int Stat;
+
+			public SubAttrEffectType( JSONObject jobj )
+			{
+				this.Type = -1;
+				this.Effect = 0;
+				this.Stat = -1;
+				jobj.TryGetInt( "type", out this.Type );
+				jobj.TryGetInt( "effect", out this.Effect );
+				jobj.TryGetInt( "stat", out this.Stat );
+			}
+		}
+
 		public string Id;
 		public int Level;
 		public int UnlockLv;
 		public int Stamina;
 		public CampaignDataType.BonusItemType[] BonusItem;
 		public CampaignDataType.WaveType[] Waves;
+		public SubAttrEffectType[] FriendSub;
+		public SubAttrEffectType[] EnemySub;
 
 		public PortalDataType FromJSONObject( JSONObject jobj )
 		{
@@ -352,6 +423,10 @@ public partial class GameConstParameter : MonoBehaviour
 			this.BonusItem = ( null != jarray ) ? jarray.Select( x => new CampaignDataType.BonusItemType( x.Obj ) ).ToArray() : new CampaignDataType.BonusItemType[ 0 ];
 			jarray = jobj.GetArray( "waves" );
 			this.Waves = ( null != jarray ) ? jarray.Select( x => new CampaignDataType.WaveType( x.Obj ) ).ToArray() : new CampaignDataType.WaveType[ 0 ];
+			jarray = jobj.GetArray( "friendSub" );
+			this.FriendSub = ( null != jarray ) ? jarray.Select( x => new SubAttrEffectType( x.Obj ) ).ToArray() : new SubAttrEffectType[ 0 ];
+			jarray = jobj.GetArray( "enemySub" );
+			this.EnemySub = ( null != jarray ) ? jarray.Select( x => new SubAttrEffectType( x.Obj ) ).ToArray() : new SubAttrEffectType[ 0 ];
 			return this;
 		}
 

@@ -1,13 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Dalmeria.Arrow.Utility.Constants;
 using Dalmeria.Arrow.Utility.UI;
-using Dalmeria.Arrow.Numeric.Constants;
-using Dalmeria.Arrow.Input.Constants;
 using Dalmeria.Arrow.Utility.Asset;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Menu.Common;
-using Dalmeria.Arrow.Menu.Constants;
 
 /// <summary>
 /// ガチャ詳細画面を管理するコンポーネント

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dalmeria.Arrow.Utility.Constants;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Menu.Common;
 using UnityEngine.UI;

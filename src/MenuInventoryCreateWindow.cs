@@ -10,8 +10,6 @@ using Dalmeria.Arrow.Utility.Json;
 using Dalmeria.Arrow.Utility.UI;
 using Dalmeria.Arrow.Utility.Audio;
 using Dalmeria.Arrow.Utility.Network;
-using Dalmeria.Arrow.Utility.Resource;
-using Dalmeria.Arrow.Utility.Device;
 
 using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Menu.Common;
@@ -210,7 +208,7 @@ public class MenuInventoryCreateWindow : MonoBehaviour
 			for (int i = 0; i < index; i++)
 			{
 				if (recipe[i].id == item)
-					value -= recipe[index].count * create_count;
+					value -= recipe[i].count * create_count;
 			}
 			
 			return Math.Max(value, 0);

@@ -6,22 +6,12 @@ using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Utility.Residence;
 using Dalmeria.Arrow.Menu.QuestInfo;
 using Dalmeria.Arrow.Utility.Json;
-using Dalmeria.Arrow.Utility.Json.UniqueModel;
-using Dalmeria.Arrow.Utility.Json.UniqueModel.User;
-using Dalmeria.Arrow.Utility.Json.UniqueModel.Stage;
-using Dalmeria.Arrow.Utility.Json.UniqueModel.Item;
-using Dalmeria.Arrow.Utility.Json.UniqueModel.Unit;
-using Dalmeria.Arrow.Utility.Json.UniqueModel.Power;
-using Dalmeria.Arrow.Utility.Json.UniqueModel.BattleResult;
 using Dalmeria.Arrow.Menu.Home;
 using Dalmeria.Arrow.Utility.UI;
 using Dalmeria.Arrow.Menu.Shop;
 using Dalmeria.Arrow.Menu.Gacha;
 using Dalmeria.Arrow.Menu.LoginBonus;
-using Dalmeria.Arrow.Menu._Common.Sub;
 using System.Collections.Generic;
-using Dalmeria.Arrow.Utility.ActiveButton;
-using Dalmeria.Arrow.Menu.Inventory;
 
 public class MenuInventoryStageListRow : MonoBehaviour, IPointerClickHandler
 {

@@ -1,4 +1,3 @@
-using Dalmeria.Arrow.Utility.Context;
 using UnityEngine;
 using UnityEngine.UI;
 using Dalmeria.Arrow.Utility.Linq.ForEach;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Dalmeria.Arrow.Utility.Residence;
 using Dalmeria.Arrow.Utility.UI;
-using Dalmeria.Arrow.Utility.Display;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 
 using Dalmeria.Arrow.Menu.EventInfo;

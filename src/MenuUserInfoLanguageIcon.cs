@@ -1,5 +1,4 @@
 using Dalmeria.Arrow.Utility.Residence;
-using Dalmeria.Arrow.Utility.Resource;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using Dalmeria.Arrow.Utility.Residence;
 using Dalmeria.Arrow.Utility.UI;
-using Dalmeria.Arrow.Utility.Display;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 using System.Collections;
 using UnityEngine;

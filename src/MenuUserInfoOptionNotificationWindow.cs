@@ -1,6 +1,5 @@
 using Dalmeria.Arrow.Utility.Residence;
 using Dalmeria.Arrow.Utility.UI;
-using Dalmeria.Arrow.Utility.Display;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 using System.Collections;
 using UnityEngine;
@@ -69,7 +68,7 @@ public class MenuUserInfoOptionNotificationWindow : MonoBehaviour
     public static MenuUserInfoOptionNotificationWindow Instantiate()
     {
         Object resource = Resources.Load(WINDOW_PREFAB_PATH);
-        MenuUserInfoOptionNotificationWindow window = GameObject.Instantiate(resource).GetComponent<MenuUserInfoOptionNotificationWindow>();
+        MenuUserInfoOptionNotificationWindow window = (GameObject.Instantiate(resource) as GameObject).GetComponent<MenuUserInfoOptionNotificationWindow>();
         GameObject front_obj = ResidentUI2D.GetFrontGameObject();
         if (front_obj)
         {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using Dalmeria.Arrow.Utility.Residence;
 using Dalmeria.Arrow.Utility.UI;
-using Dalmeria.Arrow.Utility.Display;
 using Dalmeria.Arrow.Utility.Miscellaneous;
-using Dalmeria.Arrow.Utility.InfiniTAR;
 using Dalmeria.Arrow.Menu.Common;
 using UnityEngine.UI;
 

@@ -255,7 +255,7 @@ public class MenuUserInfoTeamLevelUp : MonoBehaviour
         }
 
         {
-            var list = param.QuestWeeklyData.Where(x => prev_lv < x.Value.UnlockLv && x.Value.UnlockLv <= current_lv).Select(x => new xv<int, int>(x.Value.Kind, int.Parse(x.Value.Id) % 10)).Distinct();
+            var list = param.QuestWeeklyData.Where(x => prev_lv < x.Value.UnlockLv && x.Value.UnlockLv <= current_lv).Select(x => new xv<int, int>((int)x.Value.WeeklyKind, int.Parse(x.Value.Id) % 10)).Distinct();
             foreach (var id in list)
             {
                 // Difficulty values 0 and 1 are never announced. Only 2 and above get a row.

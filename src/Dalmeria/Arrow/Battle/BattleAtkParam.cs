@@ -1,5 +1,5 @@
 using System;
-using GameParameter;
+using static GameParameter;
 
 namespace Dalmeria.Arrow.Battle
 {

@@ -26,6 +26,7 @@ namespace Dalmeria.Arrow.Battle
 			SINGLE,
 			LINE,
 			ALL,
+			POINT,
 			NUM,
 		}
 

@@ -4,21 +4,13 @@ using CriWare;
 
 
 using UnityEngine;
-using PointEffect.HitCheck;
 
 using Dalmeria;
 using Dalmeria.Arrow;
-using Dalmeria.Arrow.Core;
-using Dalmeria.Arrow.File;
-using Dalmeria.Arrow.Debug;
-using Dalmeria.Arrow.Motion;
-using Dalmeria.Arrow.Audio;
-using Dalmeria.Arrow.GUI;
 using Dalmeria.Arrow.Utility;
 using Dalmeria.Arrow.Utility.Asset;
 using Dalmeria.Arrow.Utility.Audio;
 
-using Master;
 
 namespace Dalmeria.Arrow.Battle {
     #region class BattleCharacter

@@ -1,8 +1,5 @@
 using UnityEngine;
-using Dalmeria.Arrow.DataStore;
-using Dalmeria.Arrow.UI;
 using Dalmeria.Arrow.Utility.Debug;
-using Dalmeria.Arrow.Application;
 
 namespace Dalmeria.Arrow.Battle
 {

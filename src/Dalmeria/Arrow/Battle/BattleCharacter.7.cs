@@ -1,12 +1,9 @@
 using UnityEngine;
 using Dalmeria.Arrow;
-using Dalmeria.Arrow.Data;
 using Dalmeria.Arrow.Battle;
-using Dalmeria.Arrow.MasterData;
 using Dalmeria.Arrow.Menu;
 using Dalmeria.Arrow.Utility;
 using Dalmeria.Arrow.Utility.Effect;
-using Dalmeria.Arrow.Utility.Root3D;
 using UnityEngine.UI;
 
 
@@ -55,6 +52,7 @@ namespace Dalmeria.Arrow.Battle
         //--------------------------------------------------------------
         public enum UnitType
         {
+            NONE = -1,
             PLAYABLE = 0,
             LESSER_ENEMY,
 
@@ -75,6 +73,7 @@ namespace Dalmeria.Arrow.Battle
         public enum AilmentID
         {
             None = 0,
+            NONE = None,
             Dead,
             Stone,
             Ice,
@@ -171,6 +170,7 @@ namespace Dalmeria.Arrow.Battle
             /// NUM must stay last; it counts the animator states listed above it.
             /// </summary>
             NUM,
+            MAX = NUM,
         }
         
         // ステータス変更キャラパラメータ
@@ -283,6 +283,7 @@ namespace Dalmeria.Arrow.Battle
             STONE_STOP,
 
             NUM,
+            IDLE,
         }
 
         //--------------------------------------------------------------

@@ -1,11 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Dalmeria.Arrow.Battle.Ability;
-using Dalmeria.Arrow.Utility.MasterData;
 using Dalmeria.Arrow.Utility.Effect;
 using Dalmeria.Arrow.Utility.Miscellaneous;
-using Dalmeria.Arrow.Utility.SceneManage;
-using Dalmeria.Arrow.Utility.Constants;
 
 namespace Dalmeria.Arrow.Battle
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using GameParameter;
+using static GameParameter;
 using Dalmeria.Arrow.Utility.Debug;
 using Dalmeria.Arrow.Utility.Effect;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Dalmeria.Arrow.Utility.Effect;
-using Dalmeria.Arrow.Component;
 
 namespace Dalmeria.Arrow.Battle
 {

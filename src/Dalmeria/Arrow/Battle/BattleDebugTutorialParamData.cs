@@ -1,6 +1,4 @@
 using UnityEngine;
-using SimpleJSON;
-using Dalmeria.Arrow.Component;
 using Dalmeria.Arrow.Utility.Effect;
 
 namespace Dalmeria.Arrow.Battle

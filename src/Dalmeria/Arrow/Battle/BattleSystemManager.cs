@@ -6,13 +6,9 @@ using Dalmeria.Arrow.Utility.Json;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Utility.Network;
 using Dalmeria.Arrow.Utility.Debug;
-using Dalmeria.Arrow.Utility.Book;
 
-using GameParameter;
-using GameState;
+using static GameParameter;
 
-using Dalmeria.Arrow.Advanture;
-using Dalmeria.Arrow.Advanture.GameState;
 
 namespace Dalmeria.Arrow.Battle{
 		// バトルシステム
@@ -514,6 +510,15 @@ public partial class BattleSystemManager : MonoBehaviour{
 		NORMAL,
 		DUNGEON,
 		OP_TUTORIAL,
+		ARENA,
+		GRAND_ARENA,
+		CRUSADE,
+		RAID,
+		CAVE,
+		PORTAL,
+		MOCK,
+		NORMAL_BATTLE	= NORMAL,	//	クエストバトル
+		ARCADE			= NORMAL,
 	}
 	#endregion
 
@@ -1085,6 +1090,8 @@ public partial class BattleSystemManager : MonoBehaviour{
 		WAIT_ENDING,			//	あり：	敗北もしくはタイマーになった				なし：	勝利した			（前もって状態を設定するのはウェーブ継続中しかない）
 		BOSS_CHANCE,			//	あり：	仲間が倒されたので、ボスチャンス！			なし：	ボスチャンス終了
 		FINISHED,				//	あり：	敗北したのでゲーム終了
+		WIN,
+		LOSE,
 	}
 	#endregion
 }

@@ -2,12 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Dalmeria.Arrow.Menu;
 using Dalmeria.Arrow.Menu.Common;
-using Dalmeria.Arrow.Menu.MainStage;
-using Dalmeria.Arrow.Menu.ItemBox;
 using Dalmeria.Arrow.Menu.Tutorial;
 using Dalmeria.Arrow.Utility.Audio;
 using Dalmeria.Arrow.Utility.Network;
-using Dalmeria.Arrow.Utility.Network.Message;
 using Dalmeria.Arrow.Utility.UI;
 
 namespace Dalmeria.Arrow.Battle
@@ -65,7 +62,7 @@ namespace Dalmeria.Arrow.Battle
 		public static void CreateBattleTutorialManager(GameObject parent_obj)
 		{
 			BattleSystemManager battle_mgr = BattleSystemManager.GetInstance();
-			if( battle_mgr == null || battle_mgr.BattleSystemType != BattleSystemManager.BattleSystemType.ARCADE || battle_mgr.IsOpeningTutorial() == true ){
+			if( battle_mgr == null || battle_mgr.BattleSystemType != BattleSystemManager.SystemType.ARCADE || battle_mgr.IsOpeningTutorial() == true ){
 				return;
 			}
 			// クエストチェック

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Dalmeria.Arrow.Menu;
 using Dalmeria.Arrow.Menu.Common;
-using Dalmeria.Arrow.Utility.Audio.Components;
 using Dalmeria.Arrow.Utility.Network;
-using Dalmeria.Arrow.Utility.Network.Message;
 
 namespace Dalmeria.Arrow.Battle
 {
@@ -38,7 +36,7 @@ namespace Dalmeria.Arrow.Battle
 		public void Play( int next_wave_no )
 		{
 			BattleSystemManager battle_mgr = BattleSystemManager.GetInstance();
-			if( battle_mgr == null || battle_mgr.BattleSystemType != BattleSystemManager.BattleSystemType.ARCADE ){
+			if( battle_mgr == null || battle_mgr.BattleSystemType != BattleSystemManager.SystemType.ARCADE ){
 				return;
 			}
 			List<int> chara_id_list = battle_mgr.GetParty( false ).GetCharacters().Select (chara => chara.CharacterUnitID).ToList();

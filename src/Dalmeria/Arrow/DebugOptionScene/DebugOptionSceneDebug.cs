@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Dalmeria.Arrow.Battle;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Utility.Debug;
 using Dalmeria.Arrow.Utility.Residence;

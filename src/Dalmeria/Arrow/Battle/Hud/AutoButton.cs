@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Dalmeria.Arrow.Utility.Network;
-using Dalmeria.Arrow.Utility.Network.Message;
 
 namespace Dalmeria.Arrow.Battle.Hud
 {

@@ -66,7 +66,7 @@ namespace Dalmeria.Arrow.Battle.Hud
             for( int i = 0; i < characters.Length; i++ )
             {
                 // Icons beyond the HUD's IconUseNum keep their character but stay hidden.
-                if( i < Hud.BattleHud.GetInstance().IconUseNum )
+                if( i < BattleHud.GetInstance().IconUseNum )
                 {
                     icons[i].gameObject.SetActive( true );
                 }

@@ -3,9 +3,7 @@ using Dalmeria.Arrow.Utility.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using Dalmeria.Arrow.Menu.Pop;
 using Dalmeria.Arrow.Menu.Chat;
-using Dalmeria.Arrow.Utility.System;
 
 namespace Dalmeria.Arrow.Menu.ChallengeQuest
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Dalmeria.Arrow.Event;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Utility.UI;
 using Dalmeria.Arrow.Utility.Json;

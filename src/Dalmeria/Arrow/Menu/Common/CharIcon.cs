@@ -32,6 +32,9 @@ namespace Dalmeria.Arrow.Menu.Common
 		{
 			NONE,
 			GRAYSCALE,
+			None = NONE,
+			NotEnough = GRAYSCALE,
+			FRAME,
 		}
 
 

@@ -4,7 +4,6 @@ using Dalmeria.Arrow.Menu.Tutorial;
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Dalmeria.Arrow.Utility.Arrow;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 
 

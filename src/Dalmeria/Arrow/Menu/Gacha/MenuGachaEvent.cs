@@ -3,7 +3,6 @@ using Dalmeria.Arrow.Menu.Common;
 using Dalmeria.Arrow.Utility.Asset;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Utility.Residence;
-using Dalmeria.Arrow.Menu.Edit;
 
 namespace Dalmeria.Arrow.Menu.Gacha
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using Dalmeria.Arrow.Utility.Asset;
 using Dalmeria.Arrow.Utility.Miscellaneous;
-using Dalmeria.Arrow.Utility.BgmSe;
-using Dalmeria.Arrow.Utility.Constants;
 using Dalmeria.Arrow.Menu.Common;
 
 namespace Dalmeria.Arrow.Menu.Gacha

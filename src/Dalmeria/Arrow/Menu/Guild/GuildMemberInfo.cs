@@ -1,6 +1,4 @@
-using Dalmeria.Arrow.Utility.Web;
 using Dalmeria.Arrow.Menu.Common;
-using Dalmeria.Arrow.Component.Web;
 using Dalmeria.Arrow.Menu.Guild;
 
 namespace Dalmeria.Arrow.Menu.Guild

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Dalmeria.Arrow.Utility.Rpc.Guild;
 using Dalmeria.Arrow.Menu.Common;
 
 namespace Dalmeria.Arrow.Menu.Guild

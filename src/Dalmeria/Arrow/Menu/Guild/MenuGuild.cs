@@ -10,7 +10,6 @@ using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Utility;
 using Dalmeria.Arrow.Utility.Json;
 using Dalmeria.Arrow.Utility.Json.Extension;
-using Dalmeria.Arrow.Facebook;
 
 namespace Dalmeria.Arrow.Menu.Guild
 {

@@ -1,6 +1,5 @@
 using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Utility.UI;
-using Dalmeria.Arrow.Utility.UI.TemplateUI;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -6,7 +6,6 @@ using UnityEngine.Events;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Utility.UI;
 using Dalmeria.Arrow.Utility.Debug;
-using Dalmeria.Arrow.Utility.UI.TemplateUI;
 
 namespace Dalmeria.Arrow.Menu.Guild
 {

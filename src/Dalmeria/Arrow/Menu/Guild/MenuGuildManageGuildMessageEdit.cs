@@ -1,7 +1,6 @@
 using Dalmeria.Arrow.Utility.Debug;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Utility.UI;
-using Dalmeria.Arrow.Utility.UI.TemplateUI;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

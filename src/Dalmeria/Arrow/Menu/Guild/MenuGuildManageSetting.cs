@@ -237,7 +237,7 @@ namespace Dalmeria.Arrow.Menu.Guild
 			m_join_level --;
 
 			//最低位は解放レベルと同位
-			int level_limit = GameConstParameter.GetInstance().UserUnlock.Unlocks[(int)GameConstParameter.UserUnlockType.UserUnlockIndex.GUILD];
+			int level_limit = GameConstParameter.GetInstance().UserUnlock.Unlocks[GameConstParameter.UserUnlockType.UserUnlockIndex.GUILD];
 			if (m_join_level < level_limit) {
 				m_join_level = level_limit;
 			}

@@ -2,10 +2,8 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Dalmeria.Arrow.Menu.Common;
-using Dalmeria.Arrow.Define;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Utility.UI;
-using CuesAPI;
 
 namespace Dalmeria.Arrow.Menu.Guild { 
 	/// <summary>

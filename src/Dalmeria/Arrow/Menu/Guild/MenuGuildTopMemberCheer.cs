@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Dalmeria.Arrow.Utility.Miscellaneous;
-using Dalmeria.Arrow.Utility.Event;
 using Dalmeria.Arrow.Menu.Common;
 using Dalmeria.Arrow.Menu.Guild;
 using Dalmeria.Arrow.Menu.Exchange;

@@ -4,7 +4,6 @@ namespace Dalmeria.Arrow.Menu.Guild
 	using UnityEngine;
 	using UnityEngine.Events;
 	using UnityEngine.UI;
-	using Dalmeria.Arrow.Menu.Profile;
 	using Dalmeria.Arrow.Menu.Common;
 	using Dalmeria.Arrow.Utility.UI;
 	using Dalmeria.Arrow.Utility.Miscellaneous;

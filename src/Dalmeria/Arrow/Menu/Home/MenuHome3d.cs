@@ -23,7 +23,6 @@ namespace Dalmeria.Arrow.Menu.Home
 		/// <summary>
 		/// Canvas.
 		/// </summary>
-		[SerializeField]
 		public Canvas Canvas
 		{
 			// Returns the field set in the inspector, or null when nothing was assigned.
@@ -40,7 +39,6 @@ namespace Dalmeria.Arrow.Menu.Home
 		/// <summary>
 		/// Camera.
 		/// </summary>
-		[SerializeField]
 		public Camera BgCamera
 		{
 			// The field is private but serialized, so a value set here is not saved with the scene

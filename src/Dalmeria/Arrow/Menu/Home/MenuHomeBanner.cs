@@ -102,8 +102,6 @@ namespace Dalmeria.Arrow.Menu.Home
 		/// <summary>
 		/// バナー群.
 		/// </summary>
-		[SerializeField]
-		[HideInInspector]
 		public Banner[]			Banners
 		{
 			get { return this.m_banners; }

@@ -704,7 +704,7 @@ namespace Dalmeria.Arrow.Menu.Quest
                 }
 
                 // ノーマル/エリートでフレームの色を変えるよ
-                row_component.SetPlateImage((int)mode);
+                row_component.SetPlateImage((int)mode + 1);
 
                 // Rows are filled one per frame.
                 yield return null;  // 表示飛ばし対策で、毎台ごとに表示切り替え
@@ -725,7 +725,7 @@ namespace Dalmeria.Arrow.Menu.Quest
                 }
 
                 // エリアの全てのステージをクリアした場合、チャプター終了アドベンチャーを再生する
-                bool is_all_stage_cleared = areas[area].stages.Any(x => (x.star != 0)) == false;
+                bool is_all_stage_cleared = areas[area].stages.All(x => (x.star != 0));
                 if (is_all_stage_cleared == true)
                 {
                     string last_id = ((int)MenuQuestMode.NORMAL + 1).ToString() + (area + 1).ToString("D3") + "99";

@@ -114,11 +114,11 @@ namespace Dalmeria.Arrow.Menu.Quest
         public void SetPlateImage(int mode)
         {
             // Modes other than ST_NORMAL and EX_NORMAL leave the plate sprite as it is.
-            if (mode == (int)GameParameter.QuestInfoType.PlayMode.ST_NORMAL)
+            if (mode == (int)GameParameter.QuestInfoType.PlayModeType.ST_NORMAL)
             {
             gameObject.GetComponent<Image>().sprite = m_story_board_image;
             }
-            else if (mode == (int)GameParameter.QuestInfoType.PlayMode.EX_NORMAL)
+            else if (mode == (int)GameParameter.QuestInfoType.PlayModeType.EX_NORMAL)
             {
             gameObject.GetComponent<Image>().sprite = m_extra_board_image;
             }

@@ -110,7 +110,7 @@ namespace Dalmeria.Arrow.Menu.Quest
         {
             // Each value yielded by MenuQuestList.Instantiate replaces m_list, one frame apart.
             // The close listener is attached only to the last one.
-            foreach (var q in MenuQuestList.Instantiate(m_background,m_mode))
+            foreach (MenuQuestList q in MenuQuestList.Instantiate(m_background,m_mode))
             {
                 m_list = q;
                 yield return null;

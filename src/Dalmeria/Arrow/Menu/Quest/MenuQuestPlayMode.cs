@@ -57,7 +57,7 @@ namespace Dalmeria.Arrow.Menu.Quest
 
             switch (now_mode)
             {
-                case (int)GameParameter.QuestInfoType.PlayMode.ST_NORMAL:
+                case (int)GameParameter.QuestInfoType.PlayModeType.ST_NORMAL:
                     m_normal.GetComponent<Image>().sprite = m_select_sprite;
                     if (m_normal_frame != null)
                     {
@@ -68,7 +68,7 @@ namespace Dalmeria.Arrow.Menu.Quest
                         m_elite_frame.SetActive(false);
                     }
                     break;
-                case (int)GameParameter.QuestInfoType.PlayMode.EX_NORMAL:
+                case (int)GameParameter.QuestInfoType.PlayModeType.EX_NORMAL:
                     m_elite.GetComponent<Image>().sprite = m_select_sprite;
                     if (m_normal_frame != null)
                     {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Dalmeria.Arrow.Menu.Common;
-using Dalmeria.Arrow.Menu.Model;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 
 namespace Dalmeria.Arrow.Menu.QuestInfo
@@ -105,7 +104,7 @@ namespace Dalmeria.Arrow.Menu.QuestInfo
             var questInfo = GameParameter.GetInstance().QuestInfo;
             switch (questInfo.PlayMode)
             {
-                case (int)GameParameter.QuestInfoType.PlayMode.ST_NORMAL:
+                case (int)GameParameter.QuestInfoType.PlayModeType.ST_NORMAL:
                     // In story mode this panel shows only when the stage has a scenario. Every
                     // other listed mode hides it, and an unlisted mode leaves it as it is.
                     if (questInfo.NowStageData.scenario != 0)
@@ -118,22 +117,22 @@ namespace Dalmeria.Arrow.Menu.QuestInfo
                     }
                     break;
 
-                case (int)GameParameter.QuestInfoType.PlayMode.EX_NORMAL:
+                case (int)GameParameter.QuestInfoType.PlayModeType.EX_NORMAL:
                     gameObject.SetActive(false);
 
                     break;
 
-                case (int)GameParameter.QuestInfoType.PlayMode.EX_ELITE:
+                case (int)GameParameter.QuestInfoType.PlayModeType.EX_ELITE:
                     gameObject.SetActive(false);
 
                     break;
 
-                case (int)GameParameter.QuestInfoType.PlayMode.CERTAIN_PERIOD_M:
+                case (int)GameParameter.QuestInfoType.PlayModeType.CERTAIN_PERIOD_M:
                     gameObject.SetActive(false);
 
                     break;
 
-                case (int)GameParameter.QuestInfoType.PlayMode.CERTAIN_PERIOD_H:
+                case (int)GameParameter.QuestInfoType.PlayModeType.CERTAIN_PERIOD_H:
                     gameObject.SetActive(false);
 
                     break;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Dalmeria.Arrow.Menu.Model;
 
 namespace Dalmeria.Arrow.Menu.QuestInfo
 {

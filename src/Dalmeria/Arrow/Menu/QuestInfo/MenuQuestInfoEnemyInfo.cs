@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Menu.Common;
-using Dalmeria.Arrow.Menu.Model;
 
 namespace Dalmeria.Arrow.Menu.QuestInfo
 {

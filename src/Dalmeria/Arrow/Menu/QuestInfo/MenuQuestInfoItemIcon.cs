@@ -2,7 +2,6 @@ using UnityEngine;
 using Dalmeria.Arrow.Utility.Residence;
 using Dalmeria.Arrow.Menu.QuestInfo;
 using Dalmeria.Arrow.Menu.Common;
-using Dalmeria.Arrow.Menu.Model;
 
 namespace Dalmeria.Arrow.Menu.QuestInfo
 {

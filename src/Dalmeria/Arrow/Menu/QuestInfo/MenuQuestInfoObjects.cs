@@ -3,7 +3,6 @@ using UnityEngine.Events;
 using System.Collections;
 using System.Linq;
 using Dalmeria.Arrow.Utility.UI;
-using Dalmeria.Arrow.Utility.Resource;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Utility.Json;
 

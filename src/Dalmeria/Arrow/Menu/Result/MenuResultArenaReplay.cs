@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using DG.Tweening;
-using Utage;
 using Dalmeria.Arrow.Utility.Json;
 using Dalmeria.Arrow.Menu.Common;
 using Dalmeria.Arrow.Battle;

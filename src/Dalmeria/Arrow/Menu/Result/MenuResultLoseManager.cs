@@ -9,7 +9,6 @@ using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Utility.UI;
 using Dalmeria.Arrow.Utility.Audio;
 using Dalmeria.Arrow.Menu.Common;
-using Dalmeria.Arrow.UI;
 using Dalmeria.Arrow.Battle;
 
 namespace Dalmeria.Arrow.Menu.Result

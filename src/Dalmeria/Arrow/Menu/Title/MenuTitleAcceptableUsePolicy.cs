@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using Dalmeria.Arrow.Utility.Extensions;
-using Dalmeria.Arrow.Utility.State;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.Events;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 

@@ -395,9 +395,7 @@ namespace Dalmeria.Arrow.Menu.Unit{
 		}
 
 		private void equippedEvent() {
-			MenuUnitListManager.GetInstance().ApplyEquip( m_arg.UnitId, m_arg.EquipIndex);
-
-			this.FlagEquip = true;
+			StartCoroutine( procExecuteEquip());
 		}
 
 		private void endEvent() {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Dalmeria.Arrow.Utility.Debug;
-using Dalmeria.Arrow.Menu.Banner;
 using Dalmeria.Arrow.Menu.Common;
 
 namespace Dalmeria.Arrow.Menu.Upgrade

@@ -48,6 +48,24 @@ namespace Dalmeria.Arrow.Utility.Debug
 
 
 
+    /// <summary>
+    /// General message on the COMMON channel.
+    /// </summary>
+    public static void Log(string msg, Level level=Level.INFO)
+    {
+      Output(msg, UserID.COMMON, level);
+    }
+
+    /// <summary>
+    /// Same as Log.
+    /// </summary>
+    public static void Print(string msg, Level level=Level.INFO)
+    {
+      Output(msg, UserID.COMMON, level);
+    }
+
+
+
     //========================================
     //Common
     //========================================

@@ -37,6 +37,10 @@ namespace Dalmeria.Arrow.Utility.Effect
             /// NUM is a count of the values above it, not a real management type.
             /// </summary>
             NUM,
+            MAX = NUM,
+            GAME_USER0 = PLAYER_0,
+            GAME_ENEMY0 = ENEMY_0,
+            NONE = -1,
         }
 
         //--------

@@ -264,6 +264,8 @@ namespace Dalmeria.Arrow.Utility.Miscellaneous
 			root.TryGetFloat("AudioVolumeSe", out m_audio_volume.se, m_audio_volume.se);
 			root.TryGetFloat("AudioVolumeVoice", out m_audio_volume.voice, m_audio_volume.voice);
 
+			root.TryGetInt("Language", out m_language, m_language);
+
 			// シナリオスキップ
 			root.TryGetBoolean("EveryTimeScenarioPlay", out m_everytime_scenario_play, m_everytime_scenario_play);
 
@@ -329,8 +331,6 @@ namespace Dalmeria.Arrow.Utility.Miscellaneous
 			data.Add("AudioVolumeSe", (double)m_audio_volume.se);
 			data.Add("AudioVolumeVoice", (double)m_audio_volume.voice);
 
-			// Language is written but never read back by load, so each start uses the device
-			// language from init.
 			data.Add("Language", (double)m_language);
 			data.Add("EveryTimeScenarioPlay", m_everytime_scenario_play);
 			data.Add("NormalBattleCameraType", m_normalbattle_camera_type);

@@ -25,6 +25,11 @@ namespace Dalmeria.Arrow.Utility.Residence
 		/// Only finger ids below this value are tracked; touches with higher ids are ignored.
 		/// </summary>
 		public const int INPUT_COUNT_MAX = 3;
+		/// <summary>IsInput に渡すタッチの番号（DOWN: 最初のタッチが押されている）</summary>
+		public static class Type
+		{
+			public const int DOWN = 0;
+		}
 		public enum GestureState
 		{
 			WAIT = 0,

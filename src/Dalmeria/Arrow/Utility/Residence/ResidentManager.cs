@@ -82,6 +82,7 @@ namespace Dalmeria.Arrow.Utility.Residence
 			s_regident_manager = this;
 			LocalizeInfo.Initialize();
 			AudioManager.Initialize( 1, 16, 1 );
+			LocalizeInfo.SetLanguage( SaveData.GetInstance().Language );
 
 	        gameObject.AddComponent<SceneManager>();
 	        gameObject.AddComponent<AssetCacheManager>();

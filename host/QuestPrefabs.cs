@@ -1,0 +1,105 @@
+// Prefab contents the engine stand-in's blank prefabs lack, as the prefab assets hold them: Home's quest content
+// (Menu/Quest/Prefabs/MenuQuest, booted by Home's quest icon) holds the quest menu's root; the story scene
+// player's parts and the quest map's area header (objects the prefabs hold in serialized classes); the stage-progress
+// markers (four slots: the group's last stage, then the stages before it) that the quest map rows and the
+// quest info window show, and the lose screen's tip pictures (one per tip type).
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Dalmeria.Arrow.Menu.Quest;
+using Dalmeria.Arrow.Menu.QuestInfo;
+using Dalmeria.Arrow.Menu.Result;
+
+namespace Arrow.Host
+{
+	public static class QuestPrefabs
+	{
+		private const int STAGE_MARKERS = 4;
+
+		/// <summary>
+		/// Fills the loaded (cached) prefabs, as the game loads them (Resources.Load(path)) and as the
+		/// host's open does (as a GameObject); call after EngineHost.Reset.
+		/// </summary>
+		public static void Wire()
+		{
+			wire(typeof(UnityEngine.Object));
+			wire(typeof(GameObject));
+		}
+
+		private static void wire(Type load_type)
+		{
+			((GameObject)Resources.Load("Menu/Quest/Prefabs/MenuQuest", load_type)).GetComponent<MenuQuestManager>();
+
+			foreach (string path in new string[] { "Adventure/Prefabs/AdventureManager", "Adventure/Prefabs/AdventureOutline" })
+			{
+				GameObject adventure = (GameObject)Resources.Load(path, load_type);
+				inline(adventure, get(adventure.GetComponent<AdventureManager>(), "m_parts"));
+			}
+
+			GameObject list = (GameObject)Resources.Load("Menu/Quest/Prefabs/MenuQuestList", load_type);
+			MenuQuestList list_component = list.GetComponent<MenuQuestList>();
+			set(list_component, "m_area_info", inline(list, get(list_component, "m_area_info")));
+			GameObject row = (GameObject)get(list_component, "m_list_row");
+			stageMarkers((GameObject)get(row.GetComponent<MenuQuestListRow>(), "m_stage_object_prefab"));
+
+			GameObject info = (GameObject)Resources.Load("Menu/QuestInfo/Prefabs/MenuQuestInfoManager", load_type);
+			MenuQuestInfoObjects objects = (MenuQuestInfoObjects)get(info.GetComponent<MenuQuestInfoManager>(), "m_objects");
+			stageMarkers((GameObject)get(objects, "m_stage_objects_prefab"));
+
+			GameObject lose = (GameObject)Resources.Load("Menu/Result/MenuResultLoseWindow", load_type);
+			Sprite[] tips = new Sprite[(int)MenuResultLoseManager.Arg.TipsType.NUM];
+			for (int i = 0; i < tips.Length; i++)
+			{
+				tips[i] = Resources.Load<Sprite>("Menu/Result/Tips" + i);
+			}
+			set(lose.GetComponent<MenuResultLoseManager>(), "m_tips_sprite_tbl", tips);
+		}
+
+		/// <summary>
+		/// Gives the GameObject/Component fields of an object a component holds inline (a [Serializable] class
+		/// or struct) named children of the prefab; returns it (a struct boxed, to be set back).
+		/// </summary>
+		private static object inline(GameObject prefab, object holder)
+		{
+			foreach (FieldInfo info in holder.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if (info.FieldType == typeof(GameObject))
+				{
+					info.SetValue(holder, prefab.transform.Find(info.Name).gameObject);
+				}
+				else if (typeof(Component).IsAssignableFrom(info.FieldType))
+				{
+					info.SetValue(holder, prefab.transform.Find(info.Name).GetComponent(info.FieldType));
+				}
+			}
+			return holder;
+		}
+
+		private static void stageMarkers(GameObject prefab)
+		{
+			GameObject[] slots = new GameObject[STAGE_MARKERS];
+			for (int i = 0; i < slots.Length; i++)
+			{
+				slots[i] = prefab.transform.Find("Stage" + i).gameObject;
+				slots[i].GetComponent<Image>();
+			}
+			set(prefab.GetComponent<MenuQuestInfoStageObjects>(), "m_stage_list", slots);
+		}
+
+		private static FieldInfo field(object target, string name)
+		{
+			return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+		}
+
+		private static object get(object target, string name)
+		{
+			return field(target, name).GetValue(target);
+		}
+
+		private static void set(object target, string name, object value)
+		{
+			field(target, name).SetValue(target, value);
+		}
+	}
+}

@@ -1,0 +1,115 @@
+// Prefab contents the engine stand-in's blank prefabs lack, as the prefab assets hold them: the arrays
+// and numbers the shop, gem shop, exchange and gacha screens index (currency icon by pay type, refresh
+// coin by shop kind, the confirm dialog's two bonus rows, the roulette's twelve slots and its speeds,
+// the new character screen's rank sprites).
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Dalmeria.Arrow.Menu.Exchange;
+using Dalmeria.Arrow.Menu.PurchaseShop;
+using Dalmeria.Arrow.Menu.Shop;
+
+namespace Arrow.Host
+{
+	public static class ShopPrefabs
+	{
+		/// <summary>
+		/// Fills the loaded (cached) prefabs, as the game loads them (Resources.Load(path)) and as the
+		/// host's open does (as a GameObject); call after EngineHost.Reset.
+		/// </summary>
+		public static void Wire()
+		{
+			wire(typeof(UnityEngine.Object));
+			wire(typeof(GameObject));
+		}
+
+		private static void wire(Type load_type)
+		{
+			s_load_type = load_type;
+			ShopBuy buy = component<ShopBuy>("Menu/Shop/ShopBuy");
+			GameObject[] price_images = new GameObject[7];
+			for (int i = 0; i < price_images.Length; i++)
+			{
+				price_images[i] = child(buy.gameObject, "PriceImage" + (i + 1));
+			}
+			set(buy, "m_price_image", price_images);
+
+			Sprite[] coins = new Sprite[7];
+			for (int i = 0; i < coins.Length; i++)
+			{
+				coins[i] = Resources.Load<Sprite>("Menu/Shop/RefreshCoin" + (i + 1));
+			}
+			set(component<ShopRefresh>("Menu/Shop/ShopRefresh"), "m_refresh_coin", coins);
+
+			MenuPurchaseShopWindow gem_shop = component<MenuPurchaseShopWindow>("Menu/PurchaseShop/Prefabs/MenuPurchaseShopWindow");
+			GameObject dialog = (GameObject)get(gem_shop.ProductList, "m_cofirm_dialog_prefab");
+			dialog.SetActive(false);
+			MenuPurchaseConfirmDialog confirm = dialog.GetComponent<MenuPurchaseConfirmDialog>();
+			set(confirm, "m_bonus_labels", new Text[] { child(dialog, "BonusLabel1").AddComponent<Text>(), child(dialog, "BonusLabel2").AddComponent<Text>() });
+			set(confirm, "m_bonus_nums", new Text[] { child(dialog, "BonusNum1").AddComponent<Text>(), child(dialog, "BonusNum2").AddComponent<Text>() });
+
+			MenuExchangeWindow exchange = component<MenuExchangeWindow>("Menu/Exchange/Prefabs/MenuExchangeWindow");
+			MenuExchangeCoinIcons roulette = (MenuExchangeCoinIcons)get(exchange, "m_roulette");
+			Vector2[] slots = new Vector2[12];
+			for (int i = 0; i < slots.Length; i++)
+			{
+				float angle = (float)(Math.PI * 2 * i / slots.Length);
+				slots[i] = new Vector2((float)Math.Sin(angle) * 200f, (float)Math.Cos(angle) * 200f);
+			}
+			set(roulette, "m_radius", 200f);
+			set(roulette, "m_icon_pos", slots);
+			set(roulette, "v_0", 30f);
+			set(roulette, "v_1", 10f);
+			set(roulette, "t_0", 0.5f);
+			set(roulette, "t_1", 0.5f);
+			set(roulette, "t_2", 0.5f);
+			set(roulette, "t_3", 0.5f);
+			set(roulette, "t_4", 0.5f);
+
+			Sprite[] ranks = new Sprite[6];
+			for (int i = 0; i < ranks.Length; i++)
+			{
+				ranks[i] = Resources.Load<Sprite>("Menu/Gacha/Rank" + (i + 1));
+			}
+			set(component<MenuGachaUnlockCharaRoot>("Menu/Gacha/Prefabs/MenuGachaUnlockCharaRoot"), "m_rank_sprites", ranks);
+		}
+
+		private static Type s_load_type;
+
+		private static T component<T>(string path) where T : Component
+		{
+			return ((GameObject)Resources.Load(path, s_load_type)).GetComponent<T>();
+		}
+
+		private static GameObject child(GameObject parent, string name)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.SetParent(parent.transform, false);
+			return go;
+		}
+
+		private static FieldInfo field(object target, string name)
+		{
+			for (Type t = target.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo info = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+				if (info != null)
+				{
+					return info;
+				}
+			}
+			throw new MissingFieldException(target.GetType().Name, name);
+		}
+
+		private static object get(object target, string name)
+		{
+			return field(target, name).GetValue(target);
+		}
+
+		private static void set(object target, string name, object value)
+		{
+			field(target, name).SetValue(target, value);
+		}
+	}
+}

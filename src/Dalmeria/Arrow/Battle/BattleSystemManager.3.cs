@@ -1,0 +1,659 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Dalmeria.Arrow.Utility.Json;
+using Dalmeria.Arrow.Utility.Network;
+using Dalmeria.Arrow.Utility.Residence;
+
+namespace Dalmeria.Arrow.Battle
+{
+	/// <summary>
+	/// The battle manager's own life: setup from the battle/start data, the state machine
+	/// (LOAD → GAME ⇄ NEXT_WAVE → END → RESULT), the wave end and win/lose rules, battle/end and the result screen.
+	/// </summary>
+	public partial class BattleSystemManager : MonoBehaviour
+	{
+		// 状態
+		public enum StateID
+		{
+			NONE,
+			LOAD,					// パーティー作成・ロード待ち
+			GAME,					// 戦闘中
+			FINISH_BLOW,			// 止めの一撃（最後の敵が倒れる演出中）
+			NEXT_WAVE,				// 次のウェーブへ（暗転あり）
+			NEXT_WAVE_SEAMLESS,		// 次のウェーブへ（継ぎ目なし）
+			END,					// 勝敗決定後の演出待ち
+			RESULT,					// battle/end 送信と結果画面
+		}
+
+		// BGMの種類
+		public enum BGM_TYPE
+		{
+			NORMAL,
+			BOSS,
+			OP_TUTORIAL,
+		}
+
+		/// <summary>
+		/// One state of the manager: what it does on entry, each frame and on leaving.
+		/// </summary>
+		public class StateObj
+		{
+			public Action	Enter;
+			public Action	Update;
+			public Action	Exit;
+
+			public StateObj( Action enter, Action update, Action exit )
+			{
+				Enter = enter;
+				Update = update;
+				Exit = exit;
+			}
+		}
+
+		/// <summary>
+		/// Story scenes played during the battle: waits start_delay, plays the scene on the manager's
+		/// adventure manager with the battle paused until the scene's EndEvent, then goes to next_state_id
+		/// (NONE: stays in the state it was in).
+		/// </summary>
+		public class AdventurePartLoop
+		{
+			private BattleSystemManager	m_manager;
+			private bool				m_playing		= false;
+			private bool				m_started		= false;
+			private bool				m_ended			= false;
+			private bool				m_listening		= false;
+			private float				m_delay			= 0.0f;
+			private string				m_demo_id;
+			private string				m_sub_demo_id;
+			private StateID				m_next_state_id	= StateID.NONE;
+			private bool				m_end_hud_disp	= true;
+
+			public AdventurePartLoop( BattleSystemManager manager )
+			{
+				m_manager = manager;
+			}
+
+			public void AdvStart( string demo_id, string sub_demo_id, StateID next_state_id, float start_delay, bool is_on_end_hud_disp )
+			{
+				m_demo_id = demo_id;
+				m_sub_demo_id = sub_demo_id;
+				m_next_state_id = next_state_id;
+				m_delay = start_delay;
+				m_end_hud_disp = is_on_end_hud_disp;
+				m_playing = true;
+				m_started = false;
+				m_ended = false;
+			}
+
+			public bool IsAdvPlaying()
+			{
+				return m_playing;
+			}
+
+			public void Update()
+			{
+				if( !m_playing ) {
+					return;
+				}
+				if( !m_started ) {
+					m_delay -= Time.deltaTime;
+					if( m_delay > 0.0f ) {
+						return;
+					}
+					m_started = true;
+					m_manager.SetADVPause( true );
+					if( BattleHud.GetInstance() != null ) {
+						BattleHud.GetInstance().SetLayoutDispWaveOnly();
+					}
+					AdventureManager adv = m_manager.adventure_manager;
+					if( adv == null ) {
+						m_ended = true;
+						return;
+					}
+					if( !m_listening ) {
+						adv.EndEvent.AddListener( () => m_ended = true );
+						m_listening = true;
+					}
+					adv.StartPlay( m_demo_id, m_sub_demo_id );
+					return;
+				}
+				if( !m_ended ) {
+					return;
+				}
+				m_playing = false;
+				m_manager.SetADVPause( false );
+				if( m_end_hud_disp && BattleHud.GetInstance() != null ) {
+					BattleHud.GetInstance().SetLayoutDispOn();
+				}
+				if( m_next_state_id != StateID.NONE ) {
+					m_manager.setState( m_next_state_id );
+				}
+			}
+		}
+
+		// 止めの一撃の演出時間
+		private const float FINISH_BLOW_TIME = 1.0f;
+
+		// ステージ設定を待つ時間（秒）
+		private const float STAGE_SETTING_WAIT_TIME = 1.0f;
+
+		private float	m_state_timer	= 0.0f;
+		private bool	m_stage_setup_started	= false;
+		private bool	m_wait_next_button		= false;
+		private bool	m_battle_end_sent	= false;
+		private ApiArrowBattleStartReceive.JSONData	m_start_data	= null;
+
+		private void Awake()
+		{
+			s_instance = this;
+			m_replay = s_replay;
+			s_replay = false;
+			if( system_setting == null ) {
+				system_setting = GetComponent<BattleSystemSetting>() ?? gameObject.AddComponent<BattleSystemSetting>();
+			}
+			if( param_setting == null ) {
+				param_setting = GetComponent<BattleParamSetting>() ?? gameObject.AddComponent<BattleParamSetting>();
+			}
+			for( int i = 0; i < param_setting.attack_effect_setting.Length; i++ ) {
+				if( param_setting.attack_effect_setting[i] == null ) {
+					param_setting.attack_effect_setting[i] = new BattleParamSetting.AttackEffectSetting();
+				}
+			}
+			BattleObjectManager.CreateManager( gameObject );
+			if( GetComponent<BattleColliderManager>() == null ) {
+				gameObject.AddComponent<BattleColliderManager>();
+			}
+			m_adventure_loop = new AdventurePartLoop( this );
+			m_state_obj_dic = new Dictionary<StateID, StateObj>();
+			m_state_obj_dic[StateID.NONE] = new StateObj( null, null, null );
+			m_state_obj_dic[StateID.LOAD] = new StateObj( enterLoad, updateLoad, null );
+			m_state_obj_dic[StateID.GAME] = new StateObj( null, updateGame, null );
+			m_state_obj_dic[StateID.FINISH_BLOW] = new StateObj( enterFinishBlow, updateFinishBlow, null );
+			m_state_obj_dic[StateID.NEXT_WAVE] = new StateObj( enterNextWave, updateNextWave, null );
+			m_state_obj_dic[StateID.NEXT_WAVE_SEAMLESS] = new StateObj( enterNextWave, updateNextWave, null );
+			m_state_obj_dic[StateID.END] = new StateObj( enterEnd, updateEnd, null );
+			m_state_obj_dic[StateID.RESULT] = new StateObj( enterResult, null, null );
+			m_cur_state_id = StateID.NONE;
+			m_cur_state_obj = m_state_obj_dic[StateID.NONE];
+		}
+
+		private void Start()
+		{
+			setState( StateID.LOAD );
+		}
+
+		private void OnDestroy()
+		{
+			if( s_instance == this ) {
+				s_instance = null;
+			}
+			BattleTutorialManager.DestroyBattleTutorialManager();
+			BattleObjectManager.DestroyManager();
+		}
+
+		private void Update()
+		{
+			m_adventure_loop.Update();
+			if( m_wave_start_adv && !m_adventure_loop.IsAdvPlaying() ) {
+				m_wave_start_adv = false;
+			}
+			if( IsMenuPause() || IsADVPause() ) {
+				return;
+			}
+			if( m_cur_state_obj != null && m_cur_state_obj.Update != null ) {
+				m_cur_state_obj.Update();
+			}
+		}
+
+		private void LateUpdate()
+		{
+			if( BattleColliderManager.GetInstance() != null ) {
+				BattleColliderManager.GetInstance().Execute();
+			}
+		}
+
+		// 状態の変更
+		private void setState( StateID state_id )
+		{
+			if( m_cur_state_obj != null && m_cur_state_obj.Exit != null ) {
+				m_cur_state_obj.Exit();
+			}
+			m_prev_state_id = m_cur_state_id;
+			m_cur_state_id = state_id;
+			m_cur_state_obj = m_state_obj_dic[state_id];
+			m_state_timer = 0.0f;
+			if( m_cur_state_obj.Enter != null ) {
+				m_cur_state_obj.Enter();
+			}
+		}
+
+		public StateID CurrentStateID
+		{
+			get { return m_cur_state_id; }
+		}
+
+		#region Load
+		/// <summary>
+		/// Reads the battle/start data (quest, waves, units, seed) and makes both parties of wave 0.
+		/// </summary>
+		private void enterLoad()
+		{
+			GameParameter param = GameParameter.GetInstance();
+			m_start_data = param.QuestInfo.BattleStartData ?? new ApiArrowBattleStartReceive.JSONData();
+			m_quest_id = param.QuestInfo.QuestId;
+			m_stage_id = m_quest_id.ToString();
+			SetRandomSeed( m_random_seed );
+
+			List<ApiArrowBattleStartReceive.JSONDataWaves> waves = m_start_data.waves ?? new List<ApiArrowBattleStartReceive.JSONDataWaves>();
+			if( stage_param == null || stage_param.wave_param_list == null || stage_param.wave_param_list.Length == 0 ) {
+				stage_param = new BattleStageParam();
+				stage_param.wave_param_list = new BattleStageParam.WaveParam[Mathf.Max( 1, waves.Count )];
+				for( int i = 0; i < stage_param.wave_param_list.Length; i++ ) {
+					stage_param.wave_param_list[i] = new BattleStageParam.WaveParam();
+					stage_param.wave_param_list[i].wave_type = ( i < waves.Count && waves[i].boss != 0 ) ? BattleStageParam.WaveType.BOSS : BattleStageParam.WaveType.NORMAL;
+				}
+			}
+
+			List<ApiArrowBattleStartReceive.JSONDataBattleUnits> units = m_start_data.battleUnits ?? new List<ApiArrowBattleStartReceive.JSONDataBattleUnits>();
+			m_player_unit_id_list_tbl = new int[][]{ units.Select( x => x.id ).ToArray() };
+			m_enemy_unit_id_list_tbl = new int[waves.Count][];
+			for( int i = 0; i < waves.Count; i++ ) {
+				m_enemy_unit_id_list_tbl[i] = ( waves[i].enemies ?? new List<ApiArrowBattleStartReceive.JSONDataWavesEnemies>() ).Select( x => x.id ).ToArray();
+			}
+			int wave_num = Mathf.Max( 1, StageWaveMax );
+			m_player_death_timing = new float[wave_num][];
+			m_enemy_death_timing = new float[wave_num][];
+			m_player_give_damage = new float[wave_num][];
+			m_enemy_give_damage = new float[wave_num][];
+			for( int i = 0; i < wave_num; i++ ) {
+				m_player_death_timing[i] = Enumerable.Repeat( -1.0f, PLAYER_MAX ).ToArray();
+				m_enemy_death_timing[i] = Enumerable.Repeat( -1.0f, PLAYER_MAX ).ToArray();
+				m_player_give_damage[i] = new float[PLAYER_MAX];
+				m_enemy_give_damage[i] = new float[PLAYER_MAX];
+			}
+
+			wave_no = 0;
+			wave_time = StageSetTime;
+			stage_timer = wave_time;
+			m_wave_finished = WaveFinished.NONE;
+
+			BattleCharacter[] players = new BattleCharacter[Mathf.Min( units.Count, PLAYER_MAX )];
+			for( int i = 0; i < players.Length; i++ ) {
+				ApiArrowBattleStartReceive.JSONDataBattleUnits u = units[i];
+				players[i] = BattleCharacter.CreateBattleCharacter( u.id, u.evolveLv, u.promoteLv, u.level, u.grownParams, u.hitPointRate, u.skillPoint, i, false );
+			}
+			m_party = new BattleParty( players, false );
+			createEnemyParty( 0 );
+
+			// クエスト1-1の戦闘チュートリアル（未完了なら）
+			BattleTutorialManager.CreateBattleTutorialManager( gameObject );
+
+			// ステージ背景（設定バンドルにこのクエストのデータがあれば）
+			if( stage_manager == null ) {
+				stage_manager = BattleStageManager.CreateStageManager( gameObject );
+			}
+			BattleStageManager.LoadStartStageSetting();
+			m_stage_setup_started = false;
+			if( BattleHud.GetInstance() != null ) {
+				BattleHud.GetInstance().IconUseNum = players.Length;
+				if( BattleHud.GetInstance().chara_state != null ) {
+					BattleHud.GetInstance().chara_state.SetBattleCharacters( players );
+				}
+			}
+		}
+
+		// 指定ウェーブの敵パーティーを作る
+		private void createEnemyParty( int wave )
+		{
+			if( m_enemy_party != null ) {
+				foreach( BattleCharacter chara in m_enemy_party.GetCharacters() ) {
+					if( chara != null ) {
+						Destroy( chara.gameObject );
+					}
+				}
+			}
+			List<ApiArrowBattleStartReceive.JSONDataWavesEnemies> enemies = ( m_start_data.waves != null && wave < m_start_data.waves.Count && m_start_data.waves[wave].enemies != null )
+				? m_start_data.waves[wave].enemies : new List<ApiArrowBattleStartReceive.JSONDataWavesEnemies>();
+			BattleCharacter[] charas = new BattleCharacter[Mathf.Min( enemies.Count, PLAYER_MAX )];
+			for( int i = 0; i < charas.Length; i++ ) {
+				ApiArrowBattleStartReceive.JSONDataWavesEnemies e = enemies[i];
+				charas[i] = BattleCharacter.CreateBattleCharacter( e.id, e.evolveLv, e.promoteLv, e.level, e.grownParams, e.hitPointRate, e.skillPoint, i, true );
+			}
+			m_enemy_party = new BattleParty( charas, true );
+			m_enemy_party.VSParty = m_party;
+			m_party.VSParty = m_enemy_party;
+		}
+
+		private void updateLoad()
+		{
+			m_state_timer += Time.deltaTime;
+			if( !m_stage_setup_started && BattleStageManager.IsStageSettingLoaded() ) {
+				TextAsset stage_json = BattleStageManager.GetStageJson( m_stage_id );
+				if( stage_json != null ) {
+					stage_manager.StartDataSetup( stage_json );
+					m_stage_setup_started = true;
+				}
+			}
+			if( !m_party.IsLoaded() || !m_enemy_party.IsLoaded() ) {
+				return;
+			}
+			// 背景のデータ待ち（設定が来ないときは背景なしで始める）
+			if( m_stage_setup_started && !stage_manager.IsLoaded() ) {
+				return;
+			}
+			if( !m_stage_setup_started && m_state_timer < STAGE_SETTING_WAIT_TIME ) {
+				return;
+			}
+			if( m_stage_setup_started ) {
+				stage_manager.StageStart( IsBoss() ? BattleStageManager.StageType.BOSS : BattleStageManager.StageType.NORMAL );
+			}
+			m_setup_load_finished = true;
+			PlayBGM( IsBoss() ? BGM_TYPE.BOSS : BGM_TYPE.NORMAL );
+			setState( StateID.GAME );
+			BattleTutorialManager.StartSetup();
+			playWaveStartAdv( AdventureSituation.TimingType.STAGE_START );
+		}
+		#endregion
+
+		#region Game
+		/// <summary>
+		/// The wave runs: the timer counts down (a draw at 0 is a loss), an enemy side wiped out ends the wave
+		/// (the last wave: win), the player side wiped out is a loss. In auto mode each player character uses
+		/// its active skill when it can, no more often than AutoModeActiveSkillInt.
+		/// </summary>
+		private void updateGame()
+		{
+			if( m_timer_enable && !IsActiveAct() ) {
+				stage_timer -= Time.deltaTime;
+				if( stage_timer < 0.0f ) {
+					stage_timer = 0.0f;
+				}
+			}
+			if( m_auto_mode_active_skill_int_timer > 0.0f ) {
+				m_auto_mode_active_skill_int_timer -= Time.deltaTime;
+			}
+			if( m_auto_mode_active_skill_int_timer_enemy > 0.0f ) {
+				m_auto_mode_active_skill_int_timer_enemy -= Time.deltaTime;
+			}
+			if( m_auto_mode && m_auto_mode_active_skill_int_timer <= 0.0f ) {
+				foreach( BattleCharacter chara in m_party.GetLiveCharacters() ) {
+					if( chara.IsChangeSequenceActiveSkill() ) {
+						chara.ChangeSequenceActiveSkill();
+						break;
+					}
+				}
+			}
+			if( m_auto_mode_active_skill_int_timer_enemy <= 0.0f ) {
+				foreach( BattleCharacter chara in m_enemy_party.GetLiveCharacters() ) {
+					if( chara.IsChangeSequenceActiveSkill() ) {
+						chara.ChangeSequenceActiveSkill();
+						break;
+					}
+				}
+			}
+
+			WaveFinished result = JudgeWave( m_party.IsWipeOut(), m_enemy_party.IsWipeOut(), stage_timer, IsLastWave() );
+			switch( result ) {
+			case WaveFinished.LOSE:
+				m_wave_finished = WaveFinished.LOSE;
+				setState( StateID.END );
+				break;
+			case WaveFinished.WIN:
+				m_finish_blow = true;
+				setState( StateID.FINISH_BLOW );
+				break;
+			case WaveFinished.FINISHED:
+				// 自動なら次のウェーブへ、手動なら次へボタンを待つ
+				if( m_auto_mode ) {
+					SetNextWave();
+				} else if( !m_wait_next_button ) {
+					m_wait_next_button = true;
+					if( BattleHud.GetInstance() != null ) {
+						BattleHud.GetInstance().SetNextButton( true );
+					}
+					BattleTutorialManager.Start_Battle1_1_NextWaveButton();
+				}
+				break;
+			}
+		}
+
+		/// <summary>
+		/// The quest's story scene of this timing, when it has one still to be seen: played with the battle
+		/// paused (characters hold their active skills while it plays).
+		/// </summary>
+		private void playWaveStartAdv( AdventureSituation.TimingType timing )
+		{
+			if( adventure_manager == null || !adventure_manager.IsNeedPlay( m_stage_id, timing ) ) {
+				return;
+			}
+			m_wave_start_adv = true;
+			PlayADV( m_stage_id, AdventureSituation.ToString( new AdventureSituation( timing, false ) ), StateID.NONE, 0.0f, true );
+		}
+
+		/// <summary>
+		/// The rule at the end of a frame of play: the player side wiped out or the time up is LOSE; else the enemy
+		/// side wiped out is WIN on the last wave and FINISHED (go on to the next wave) before it; else NONE.
+		/// </summary>
+		public static WaveFinished JudgeWave( bool player_wipe_out, bool enemy_wipe_out, float rest_time, bool last_wave )
+		{
+			if( player_wipe_out || rest_time <= 0.0f ) {
+				return WaveFinished.LOSE;
+			}
+			if( enemy_wipe_out ) {
+				return last_wave ? WaveFinished.WIN : WaveFinished.FINISHED;
+			}
+			return WaveFinished.NONE;
+		}
+
+		private void enterFinishBlow()
+		{
+			QuakeClear();
+		}
+
+		private void updateFinishBlow()
+		{
+			m_state_timer += Time.deltaTime;
+			if( m_state_timer < FINISH_BLOW_TIME ) {
+				return;
+			}
+			m_wave_finished = WaveFinished.WIN;
+			setState( StateID.END );
+		}
+		#endregion
+
+		#region NextWave
+		// 次のウェーブの敵を出す
+		private void enterNextWave()
+		{
+			m_wait_next_button = false;
+			wave_no++;
+			createEnemyParty( wave_no );
+			BattleTutorialManager.NextWaveSetup();
+			stage_timer = wave_time;
+			if( BattleHud.GetInstance() != null ) {
+				BattleHud.GetInstance().SetNextButton( false );
+			}
+		}
+
+		private void updateNextWave()
+		{
+			if( !m_enemy_party.IsLoaded() ) {
+				return;
+			}
+			if( IsBoss() ) {
+				PlayBGM( BGM_TYPE.BOSS );
+				if( m_stage_setup_started ) {
+					stage_manager.StageStart( BattleStageManager.StageType.BOSS );
+				}
+			}
+			setState( StateID.GAME );
+			BattleTutorialManager.StartSetup();
+			if( wave_no == 2 ) {
+				playWaveStartAdv( AdventureSituation.TimingType.THIRD_WAVE_START );
+			}
+		}
+
+		// ウェーブ移動時の回復（生きている者の状態異常を解き、移動の準備）
+		private void characterRecoveryMoveWave()
+		{
+			foreach( BattleCharacter chara in m_party.GetLiveCharacters() ) {
+				chara.ClearAbnormalState();
+			}
+		}
+		#endregion
+
+		#region End
+		// 勝敗の演出
+		private void enterEnd()
+		{
+			bool win = m_wave_finished == WaveFinished.WIN;
+			if( wave_no < m_wave_victory_or_defeat_list.Length ) {
+				m_wave_victory_or_defeat_list[wave_no] = win ? 1 : -1;
+			}
+			m_stage_star = win ? StarOf( m_party.GetCharacters().Length, m_party.LiveCharaNum ) : 0;
+			if( win ) {
+				BattleTutorialManager.SetFinishBattleTutorialComplete();
+			}
+			foreach( BattleCharacter chara in m_party.GetLiveCharacters() ) {
+				if( win ) {
+					chara.ChangeSequenceWin( true );
+				} else {
+					chara.ChangeSequenceLose();
+				}
+			}
+			foreach( BattleCharacter chara in m_enemy_party.GetLiveCharacters() ) {
+				if( win ) {
+					chara.ChangeSequenceLose();
+				} else {
+					chara.ChangeSequenceWin( true );
+				}
+			}
+			StopBGM( 0.5f );
+		}
+
+		/// <summary>
+		/// Stars for a won stage: 3 with nobody down, 2 with one down, else 1.
+		/// </summary>
+		public static int StarOf( int party_num, int live_num )
+		{
+			int down = party_num - live_num;
+			if( down <= 0 ) {
+				return 3;
+			}
+			if( down == 1 ) {
+				return 2;
+			}
+			return 1;
+		}
+
+		private void updateEnd()
+		{
+			m_state_timer += Time.deltaTime;
+			float wait = ( m_wave_finished == WaveFinished.WIN ) ? ResultWaitTime : LoseResultWaitTime;
+			if( m_state_timer < wait ) {
+				return;
+			}
+			setState( StateID.RESULT );
+		}
+		#endregion
+
+		#region Result
+		// battle/end を送って結果画面へ
+		private void enterResult()
+		{
+			if( m_battle_end_sent ) {
+				return;
+			}
+			m_battle_end_sent = true;
+			StartCoroutine( sendBattleEnd() );
+		}
+
+		private System.Collections.IEnumerator sendBattleEnd()
+		{
+			bool win = m_wave_finished == WaveFinished.WIN;
+			ApiArrowBattleEndSend.JSONData send = new ApiArrowBattleEndSend.JSONData();
+			send.transactionId = m_start_data.transactionId;
+			send.star = m_stage_star;
+			send.finishBlow = m_finish_blow ? 1 : 0;
+			m_connection = HTTPConnection.Run( "battle/end", send, new ApiArrowBattleEndReceive.JSONData() );
+			while( !m_connection.IsComplete ) {
+				yield return null;
+			}
+			if( !m_connection.IsSuccess ) {
+				yield break;
+			}
+			GameParameter.GetInstance().QuestInfo.IsReturnedBattle = true;
+			showResult( win );
+		}
+
+		/// <summary>
+		/// Opens the win or lose result screen (BattleSystemManager.Result.cs, built with the result screens).
+		/// </summary>
+		partial void showResult( bool win );
+		#endregion
+
+		/// <summary>
+		/// An enemy fell: its wave's items (from the battle/start data) are counted as treasure got.
+		/// </summary>
+		public void AddDropItem( BattleCharacter chara )
+		{
+			int num = 0;
+			if( m_start_data != null && m_start_data.waves != null && wave_no < m_start_data.waves.Count ) {
+				List<ApiArrowBattleStartReceive.JSONDataWavesEnemies> enemies = m_start_data.waves[wave_no].enemies;
+				if( enemies != null && chara.PlayerNo < enemies.Count && enemies[chara.PlayerNo].items != null ) {
+					num = enemies[chara.PlayerNo].items.Count;
+				}
+			}
+			if( num <= 0 ) {
+				return;
+			}
+			if( BattleHud.GetInstance() != null ) {
+				BattleHud.GetInstance().AddGetItemNum( num );
+			} else {
+				TreasureNum += num;
+			}
+		}
+
+		#region Ambient
+		// キャラの環境色
+		private void applyCharaAmbientColor()
+		{
+			if( !m_chara_ambient_enable ) {
+				return;
+			}
+			foreach( BattleCharacter chara in allCharacters() ) {
+				chara.SetAmbientColor( m_chara_ambient_color );
+			}
+		}
+
+		// ステージの環境色（ボス戦とそれ以外）
+		private void applyStageAmbientColor()
+		{
+			if( stage_manager == null ) {
+				return;
+			}
+			Color color = m_stage_ns_ambient_color;
+			if( IsBoss() ) {
+				color = m_stage_bs_ambient_color;
+			}
+			m_stage_ambient_color = color;
+		}
+
+		private IEnumerable<BattleCharacter> allCharacters()
+		{
+			if( m_party != null ) {
+				foreach( BattleCharacter chara in m_party.GetCharacters() ) {
+					yield return chara;
+				}
+			}
+			if( m_enemy_party != null ) {
+				foreach( BattleCharacter chara in m_enemy_party.GetCharacters() ) {
+					yield return chara;
+				}
+			}
+		}
+		#endregion
+	}
+}

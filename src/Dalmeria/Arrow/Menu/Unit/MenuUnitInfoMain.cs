@@ -1,0 +1,195 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Dalmeria.Arrow.Utility.Audio;
+
+namespace Dalmeria.Arrow.Menu.Unit
+{
+	/// <summary>
+	/// メインキャラインフォ: an owned unit's card, level and power, its six equipment slots (each opens the
+	/// equipment window) and the EXP item panel. The list item that opened it polls FlagEquip and FlagClose.
+	/// </summary>
+	public class MenuUnitInfoMain : MonoBehaviour
+	{
+		private const string PREFAB_PATH = "Menu/Unit/Prefabs/MenuUnitInfoMain";
+
+		/// <summary>Equipment slots of a unit.</summary>
+		public const int EQUIP_NUM = 6;
+
+		/// <summary>
+		/// 表示パラメータ.
+		/// </summary>
+		public class Arg
+		{
+			public Arg(RectTransform parent, int unit_id, GameObject parent_object, bool tutorial)
+			{
+				Parent = parent;
+				UnitId = unit_id;
+				ParentObject = parent_object;
+				Tutorial = tutorial;
+			}
+
+			public RectTransform Parent { get; private set; }
+			public int UnitId { get; set; }
+			/// <summary>The list that opened the info.</summary>
+			public GameObject ParentObject { get; private set; }
+			/// <summary>Passed to the equipment slots (beginners' equipment tutorial).</summary>
+			public bool Tutorial { get; private set; }
+		}
+
+		[SerializeField]
+		private RectTransform m_card_root;
+
+		[SerializeField]
+		private RectTransform[] m_equip_root = new RectTransform[EQUIP_NUM];
+
+		[SerializeField]
+		private RectTransform m_result_root;
+
+		[SerializeField]
+		private Text m_text_level;
+
+		[SerializeField]
+		private Text m_text_power;
+
+		private Arg m_arg;
+		private MenuUnitCard m_card;
+		private MenuUnitEquip[] m_equip = new MenuUnitEquip[EQUIP_NUM];
+		private MenuUnitExp m_exp;
+
+		/// <summary>Set when an item was equipped (the opener clears it).</summary>
+		public bool FlagEquip { get; set; }
+
+		/// <summary>Set when the info was closed (the opener destroys it).</summary>
+		public bool FlagClose { get; private set; }
+
+		public int UnitId
+		{
+			get { return m_arg.UnitId; }
+		}
+
+		public static MenuUnitInfoMain Instantiate(Arg arg)
+		{
+			GameObject obj = (GameObject)Object.Instantiate(Resources.Load(PREFAB_PATH));
+			if (arg.Parent != null)
+			{
+				obj.GetComponent<RectTransform>().SetParent(arg.Parent, false);
+			}
+			MenuUnitInfoMain inst = obj.GetComponent<MenuUnitInfoMain>();
+			inst.m_arg = arg;
+			inst.setup();
+			return inst;
+		}
+
+		private void setup()
+		{
+			m_card = MenuUnitCard.Instantiate(new MenuUnitCard.Arg(m_card_root, m_arg.UnitId));
+			if (m_card_root != null)
+			{
+				m_card.transform.SetParent(m_card_root, false);
+			}
+			for (int i = 0; i < EQUIP_NUM; i++)
+			{
+				m_equip[i] = MenuUnitEquip.Instantiate(new MenuUnitEquip.Arg(m_equip_root[i], m_result_root, false, m_arg.UnitId, i, m_arg.Tutorial, true, true));
+			}
+			updateStatus();
+		}
+
+		/// <summary>
+		/// Runs a pressed slot and takes over its equipped flag; refreshes the status after an equip or
+		/// EXP item use.
+		/// </summary>
+		public void Update()
+		{
+			bool flag_update = false;
+			for (int i = 0; i < EQUIP_NUM; i++)
+			{
+				if (m_equip[i] == null)
+				{
+					continue;
+				}
+				m_equip[i].Execute();
+				if (m_equip[i].FlagEquip)
+				{
+					m_equip[i].FlagEquip = false;
+					FlagEquip = true;
+					flag_update = true;
+				}
+			}
+			if (m_exp != null && m_exp.FlagUseItem)
+			{
+				m_exp.FlagUseItem = false;
+				flag_update = true;
+			}
+			if (flag_update)
+			{
+				updateStatus();
+			}
+		}
+
+		/// <summary>
+		/// Shows another unit in the same info.
+		/// </summary>
+		public void ChangeUnit(int unit_id)
+		{
+			m_arg.UnitId = unit_id;
+			m_card.ChangeUnit(unit_id);
+			for (int i = 0; i < EQUIP_NUM; i++)
+			{
+				m_equip[i].ChangeInfo(unit_id);
+			}
+			if (m_exp != null)
+			{
+				Object.Destroy(m_exp.gameObject);
+				m_exp = null;
+			}
+			updateStatus();
+		}
+
+		/// <summary>
+		/// 経験値アイテム: opens the EXP item panel of the unit.
+		/// </summary>
+		public MenuUnitExp OnExpButton()
+		{
+			AudioManager.PlaySECommon("MENU_NORMAL_DESIDE", 0f);
+			if (m_exp == null)
+			{
+				m_exp = MenuUnitExp.Instantiate(new MenuUnitExp.Arg(m_result_root, m_arg.UnitId));
+			}
+			return m_exp;
+		}
+
+		/// <summary>
+		/// Next (or previous) unit of the same list.
+		/// </summary>
+		public void OnNextButton(bool flag_prev)
+		{
+			MenuUnitListManager.UnitInfo next = MenuUnitListManager.GetInstance().GetUnitInfoNext(m_arg.UnitId, GameParameter.CharacterParam.AreaType.ALL, flag_prev);
+			if (next != null)
+			{
+				ChangeUnit(next.UnitId);
+			}
+		}
+
+		public void OnClose()
+		{
+			AudioManager.PlaySECommon("MENU_NORMAL_CANCEL", 0f);
+			FlagClose = true;
+		}
+
+		public void Destroy()
+		{
+			Object.Destroy(gameObject);
+		}
+
+		private void updateStatus()
+		{
+			MenuUnitListManager.UnitInfo info = MenuUnitListManager.GetInstance().GetUnitInfo(m_arg.UnitId);
+			if (info == null)
+			{
+				return;
+			}
+			m_text_level.text = info.Level.ToString();
+			m_text_power.text = (info.UnitType != null ? info.UnitType.BattlePower : 0).ToString("#,0");
+		}
+	}
+}

@@ -1,0 +1,343 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Arrow.Host;
+using Dalmeria.Arrow;
+using Dalmeria.Arrow.Battle;
+using Dalmeria.Arrow.Battle.Hud;
+using Dalmeria.Arrow.Utility.Json;
+using Dalmeria.Arrow.Utility.Miscellaneous;
+using Dalmeria.Arrow.Utility.Residence;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Arrow.Tests
+{
+	/// <summary>
+	/// Battle (J1-J5) through the host's battle scenes, started from the battle/start data in
+	/// GameParameter.QuestInfo with master unit data from cp.dat; battle/end goes to the server stand-in.
+	/// Then the rules: damage and critical, targeting by area, wave end and win/lose, seeded replays.
+	/// </summary>
+	public class BattleTests : IDisposable
+	{
+		private readonly GameServerStandIn m_server = new GameServerStandIn();
+		private readonly List<string> m_log = new List<string>();
+		private readonly List<string> m_errors = new List<string>();
+
+		// two units (101: front, 102: back) and an enemy (900)
+		private const string MASTER = "{\"version\":[{\"name\":\"parameter\",\"version\":3}],\"parameter\":{\"unit_data\":{"
+			+ "\"1\":{\"id\":\"1\",\"unitid\":101,\"name\":\"A\",\"power\":10,\"intellect\":5,\"speed\":20,\"powerRate\":100,\"unitType\":2,\"battlerType\":0,\"unitSubType\":[],\"base\":[500,50,40,20,20]},"
+			+ "\"2\":{\"id\":\"2\",\"unitid\":102,\"name\":\"B\",\"power\":5,\"intellect\":10,\"speed\":10,\"unitType\":1,\"battlerType\":2,\"unitSubType\":[],\"base\":[300,20,60,10,30]},"
+			+ "\"3\":{\"id\":\"3\",\"unitid\":900,\"name\":\"E\",\"power\":5,\"intellect\":5,\"speed\":5,\"unitType\":0,\"battlerType\":0,\"unitSubType\":[],\"base\":[200,30,30,10,10]}}}}";
+
+		public BattleTests()
+		{
+			EngineHost.Reset();
+			EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "arrow-net-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(EngineHost.PersistentDataPath);
+			EngineHost.LogHandler = x => { lock (m_errors) { m_errors.Add(x); } };
+			FileIO.WriteFileString(GameConstParameter.CACHE_FILE_NAME, MASTER);
+			m_server.Log = x => { lock (m_log) { m_log.Add(x); } };
+			m_server.Start(Path.Combine(AppContext.BaseDirectory, "ServerData"));
+			EngineHost.ServerUrl = m_server.Url;
+			Scenes.Register();
+		}
+
+		public void Dispose()
+		{
+			m_server.Stop();
+			EngineHost.ServerUrl = null;
+			EngineHost.LogHandler = null;
+		}
+
+		private static ApiArrowBattleStartReceive.JSONData startData(int waves)
+		{
+			var data = new ApiArrowBattleStartReceive.JSONData();
+			data.transactionId = "T-1";
+			data.battleUnits = new List<ApiArrowBattleStartReceive.JSONDataBattleUnits>();
+			foreach (int id in new[] { 101, 102 })
+			{
+				var unit = new ApiArrowBattleStartReceive.JSONDataBattleUnits();
+				unit.id = id;
+				unit.level = 3;
+				unit.grownParams = new List<int>();
+				data.battleUnits.Add(unit);
+			}
+			data.waves = new List<ApiArrowBattleStartReceive.JSONDataWaves>();
+			for (int w = 0; w < waves; w++)
+			{
+				var wave = new ApiArrowBattleStartReceive.JSONDataWaves();
+				wave.boss = (w == waves - 1) ? 1 : 0;
+				var enemy = new ApiArrowBattleStartReceive.JSONDataWavesEnemies();
+				enemy.id = 900;
+				enemy.level = 1;
+				enemy.grownParams = new List<int>();
+				wave.enemies = new List<ApiArrowBattleStartReceive.JSONDataWavesEnemies> { enemy };
+				data.waves.Add(wave);
+			}
+			return data;
+		}
+
+		/// <summary>Loads a battle scene with the start data and runs until the battle is in play.</summary>
+		private BattleSystemManager startBattle(string scene, int waves, long quest_id = 100102)
+		{
+			new GameObject("Scene").AddComponent<CheckResident>();
+			EngineHost.RunFrame();
+			GameParameter.GetInstance().QuestInfo.QuestId = quest_id;
+			GameParameter.GetInstance().QuestInfo.BattleStartData = startData(waves);
+			UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+			Assert.True(EngineHost.RunUntil(() => BattleSystemManager.GetInstance() != null && BattleSystemManager.GetInstance().IsGame(), 300), "battle did not start");
+			return BattleSystemManager.GetInstance();
+		}
+
+		private static void click(string path)
+		{
+			GameObject.Find(path).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		}
+
+		private static BattleSystemManager bareManager()
+		{
+			EngineHost.Reset();
+			return new GameObject("BattleSystem").AddComponent<BattleSystemManager>();
+		}
+
+		// ---- jobs ----
+
+		[Fact]
+		public void J1_QuestBattleFromStartData_FightsBothWavesToAWinAndSendsBattleEnd()
+		{
+			BattleSystemManager manager = startBattle("Battle", 2);
+
+			BattleCharacter[] players = manager.GetParty(false).GetCharacters();
+			Assert.Equal(new[] { 101, 102 }, players.Select(x => x.CharacterUnitID));
+			// HP: base 500 + power (10 + 100% a level over 2 levels = 12) x 10
+			Assert.Equal(620f, players[0].GetMaxHP());
+			Assert.Equal(GameParameter.CharacterParam.AreaType.BACK, players[1].AreaType);
+			Assert.Single(manager.GetParty(true).GetCharacters());
+
+			// the first wave's enemy falls: the next button brings the second
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("BattleHud/Next") != null, 3000), "no next button");
+			click("BattleHud/Next");
+			Assert.True(EngineHost.RunUntil(() => m_log.Any(x => x.Contains("battle/end")), 3000), "no battle/end");
+			Assert.True(manager.IsWin());
+			Assert.Equal(1, manager.StageWaveNo);
+			Assert.True(players[0].GetHP() < 620f);
+			Assert.Contains(m_log, x => x.Contains("battle/end") && x.Contains("\"star\":3") && x.Contains("\"transactionId\":\"T-1\""));
+			Assert.True(EngineHost.RunUntil(() => GameParameter.GetInstance().QuestInfo.IsReturnedBattle, 300));
+			Assert.True(!m_errors.Any(x => x.Contains("Exception")), string.Join("\n", m_errors.Take(2)));
+		}
+
+		[Fact]
+		public void J2_PauseMenuStopsTheBattleAndSavesTheSoundSwitch_AutoModeUsesTheActiveSkill()
+		{
+			BattleSystemManager manager = startBattle("Battle", 1);
+
+			click("BattleHud/Pause");
+			EngineHost.RunFrame();
+			float timer = manager.StageTimer;
+			EngineHost.RunFrames(30);
+			Assert.True(manager.IsMenuPause());
+			Assert.Equal(timer, manager.StageTimer);
+			float bgm = SaveData.GetInstance().AudioVolumeBgm;
+			click("BattleHud/PauseMenu/Sound_bgm/Off");
+			Assert.Equal(0f, SaveData.GetInstance().AudioVolumeBgm);
+			SaveData.GetInstance().AudioVolumeBgm = bgm;
+			click("BattleHud/PauseMenu/Resume");
+			EngineHost.RunFrames(30);
+			Assert.False(manager.IsMenuPause());
+			Assert.True(manager.StageTimer < timer);
+
+			BattleCharacter player = manager.GetParty(false).GetCharacter(0);
+			player.sp = BattleCharaParam.SP_MAX;
+			manager.SetAutoMode(true);
+			Assert.True(player.AutoMode);
+			Assert.True(EngineHost.RunUntil(() => player.SequenceState == BattleCharacter.SeqState.ACTIVE || player.GetSP() < BattleCharaParam.SP_MAX, 120), "no active skill");
+		}
+
+		[Fact]
+		public void J3_ArenaBattle_IsOneWaveWithoutCounterChance()
+		{
+			BattleSystemManager manager = startBattle("BattleArena", 2);
+
+			Assert.Equal(BattleSystemManager.SystemType.ARENA, manager.BattleSystemType);
+			Assert.Equal(1, manager.StageWaveMax);
+			Assert.False(manager.IsExecutableCounterChance());
+		}
+
+		[Fact]
+		public void J4_BattleTutorial1_1_HoldsTheLastEnemyForTheActiveSkillThenPassesTheTutorial()
+		{
+			BattleSystemManager manager = startBattle("Battle", 2, 100101);
+			Assert.NotNull(BattleTutorialManager.GetInstance());
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("BattleHud/Next") != null, 3000), "no next button");
+			click("BattleHud/Next");
+
+			BattleCharacter enemy = null;
+			Assert.True(EngineHost.RunUntil(() => manager.StageWaveNo == 1 && (enemy = manager.GetParty(true).GetCharacter(0)).GetHP() <= 1f, 3000), "enemy not held");
+			EngineHost.RunFrames(90);
+			Assert.Equal(1f, enemy.GetHP());
+			Assert.False(manager.GetParty(false).IsWipeOut());
+			// the guide points at the first character's active skill icon
+			BattleHud.GetInstance().chara_state.icons[0].chara_icon.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+
+			Assert.True(EngineHost.RunUntil(() => m_log.Any(x => x.Contains("battle/end")), 3000), "no battle/end");
+			Assert.True(manager.IsWin());
+			Assert.Contains(m_log, x => x.Contains("tutorial/pass"));
+		}
+
+		[Fact]
+		public void J4_OpeningTutorialBattle_StartsItsTutorialOnceLoaded()
+		{
+			BattleSystemManager manager = startBattle("BattleFirstTutorial", 1);
+
+			Assert.True(manager.IsOpeningTutorial());
+			Assert.True(manager.IsSetupLoadFinished());
+			Assert.True((bool)typeof(BattleSystemManager).GetField("m_opening_tutorial_battle_start", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(manager));
+		}
+
+		[Fact]
+		public void J5_StageBackground_ManagerIsMadeUnderTheBattleSystem()
+		{
+			BattleSystemManager manager = startBattle("Battle", 1);
+
+			Assert.NotNull(manager.stage_manager);
+			Assert.Same(manager.transform, manager.stage_manager.transform.parent);
+		}
+
+		// ---- rules ----
+
+		[Theory]
+		[InlineData(10f, 100f, 0f, 50f, 200f, false, 66f)]		// defence 50: 100 x 100 / 150
+		[InlineData(10f, 100f, 50f, 50f, 200f, false, 80f)]	// half the defence passed through: 100 x 100 / 125
+		[InlineData(10f, 100f, 0f, 0f, 5f, true, 200f)]		// critical roll under the rate: x2
+		[InlineData(95f, 100f, 0f, 0f, 200f, false, 0f)]		// hit roll over hit less avoid (100 - 10): miss
+		[InlineData(10f, 0.5f, 0f, 0f, 200f, false, 1f)]		// at least 1
+		public void Rule_DamageDefenceThroughCriticalAndMiss(float hit_roll, float power, float through, float def, float crit_roll, bool critical, float expected)
+		{
+			bareManager();
+			var atk = new BattleAtkParam();
+			atk.atk_power = power;
+			atk.atk_scale = 1f;
+			atk.def_through = through;
+			atk.atk_critical_per = 10f;
+			var defence = new BattleDefParam();
+			defence.def_physics = def;
+			defence.avoid_per = 10f;
+			bool is_critical;
+
+			float damage = BattleCharacterColliderReceptor.CalcDamage(atk, defence, hit_roll, crit_roll, out is_critical);
+
+			Assert.Equal(expected, damage);
+			Assert.Equal(critical, is_critical);
+		}
+
+		[Theory]
+		[InlineData(GameParameter.CharacterParam.CharaAttr.SPEED, 100f, 220f)]	// 100 x 1.1 x 2
+		[InlineData(GameParameter.CharacterParam.CharaAttr.POWER, 100f, 55f)]	// 100 x 1.1 / 2
+		[InlineData(GameParameter.CharacterParam.CharaAttr.SPEED, 200f, 255f)]	// capped
+		public void Rule_PhysicalCriticalRateByAttribute(GameParameter.CharacterParam.CharaAttr attr, float critical_per, float expected)
+		{
+			bareManager();
+			var chara = new BattleCharaParam();
+			chara.chara_attr = attr;
+			chara.atk_physics_critical_per = critical_per;
+
+			var atk = new BattleAtkParam(chara, BattleAtkParam.AttackType.ATTACK, new BattleSkillParam(), -1, BattleSkillParam.SkillNo.ATTACK);
+
+			Assert.Equal(expected, atk.atk_critical_per, 3);
+		}
+
+		[Theory]
+		[InlineData(false, false, 10f, false, BattleSystemManager.WaveFinished.NONE)]
+		[InlineData(true, false, 10f, false, BattleSystemManager.WaveFinished.LOSE)]
+		[InlineData(false, false, 0f, false, BattleSystemManager.WaveFinished.LOSE)]		// time up
+		[InlineData(true, true, 10f, true, BattleSystemManager.WaveFinished.LOSE)]		// both down: lose
+		[InlineData(false, true, 10f, false, BattleSystemManager.WaveFinished.FINISHED)]	// next wave
+		[InlineData(false, true, 10f, true, BattleSystemManager.WaveFinished.WIN)]
+		public void Rule_WaveEndAndWinLose(bool player_wipe_out, bool enemy_wipe_out, float rest, bool last_wave, BattleSystemManager.WaveFinished expected)
+		{
+			Assert.Equal(expected, BattleSystemManager.JudgeWave(player_wipe_out, enemy_wipe_out, rest, last_wave));
+		}
+
+		[Fact]
+		public void Rule_WaveEnd_EnemyWipedOutBeforeTheLastWave_NextButtonBringsTheNextWave()
+		{
+			BattleSystemManager manager = startBattle("Battle", 2);
+			BattleCharacter enemy = manager.GetParty(true).GetCharacter(0);
+
+			enemy.GetType().GetField("m_death", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(enemy, true);
+
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("BattleHud/Next") != null, 300), "no next button");
+			Assert.Equal(0, manager.StageWaveNo);
+			click("BattleHud/Next");
+			Assert.True(EngineHost.RunUntil(() => manager.StageWaveNo == 1 && manager.IsGame(), 300));
+			Assert.True(manager.IsBoss());
+			Assert.False(manager.GetParty(true).IsWipeOut());
+		}
+
+		[Fact]
+		public void Rule_TargetingByArea()
+		{
+			BattleSystemManager manager = startBattle("Battle", 1);
+			BattleCharacter front = manager.GetParty(false).GetCharacter(0);
+			BattleCharacter back = manager.GetParty(false).GetCharacter(1);
+			BattleCharacter enemy = manager.GetParty(true).GetCharacter(0);
+			var select = new BattleTargetSelectParam();
+			select.target_obj_attr = BattleTargetSelectParam.TargetObjectAttr.PLAYER;
+
+			select.target_area = BattleTargetSelectParam.AreaType.BACK;
+			Assert.Equal(new[] { back }, enemy.SelectTargets(select));
+			select.target_area = BattleTargetSelectParam.AreaType.FRONT_LINE;
+			Assert.Equal(new[] { front }, enemy.SelectTargets(select));
+			select.target_area = BattleTargetSelectParam.AreaType.ALL;
+			select.target_select_type = BattleTargetSelectParam.TargetSelectType.ALL;
+			Assert.Equal(2, enemy.SelectTargets(select).Count);
+			Assert.Equal(back.transform.position.z, BattleHitTargetParam.GetAreaCenter(BattleTargetSelectParam.AreaType.BACK, manager.GetParty(false), manager.GetParty(true)).z);
+		}
+
+		[Fact]
+		public void Rule_TimeUp_EndsTheBattleInALossWithNoStars()
+		{
+			BattleSystemManager manager = startBattle("Battle", 1);
+
+			manager.StageTimer = 0.01f;
+
+			Assert.True(EngineHost.RunUntil(() => m_log.Any(x => x.Contains("battle/end")), 600), "no battle/end");
+			Assert.True(manager.IsLose());
+			Assert.Contains(m_log, x => x.Contains("battle/end") && x.Contains("\"star\":0"));
+		}
+
+		/// <summary>Runs a battle to its end; the frames it took and everyone's HP at the end.</summary>
+		private string runToEnd()
+		{
+			BattleSystemManager manager = startBattle("Battle", 2);
+			manager.SetAutoMode(true);
+			int frames = 0;
+			while (manager.IsGame() || manager.CurrentStateID == BattleSystemManager.StateID.NEXT_WAVE)
+			{
+				EngineHost.RunFrame();
+				Assert.True(++frames < 5000);
+			}
+			return frames + ":" + string.Join(",", manager.GetAllCharacters().Select(x => x.GetHP()));
+		}
+
+		[Fact]
+		public void Rule_SeededReplay_SameSeedSameOutcome()
+		{
+			string first = runToEnd();
+			string second;
+			using (BattleTests again = new BattleTests())
+			{
+				second = again.runToEnd();
+			}
+
+			Assert.Equal(first, second);
+			BattleSystemManager.SetRandomSeed(1234);
+			int[] draws = Enumerable.Range(0, 8).Select(x => BattleSystemManager.GetRandomRange(0, 1000)).ToArray();
+			BattleSystemManager.SetRandomSeed(1234);
+			Assert.Equal(draws, Enumerable.Range(0, 8).Select(x => BattleSystemManager.GetRandomRange(0, 1000)).ToArray());
+		}
+	}
+}

@@ -1,0 +1,328 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Arrow.Host;
+using GameServer;
+using Dalmeria.Arrow.Menu.Common;
+using Dalmeria.Arrow.Menu.EventInfo;
+using Dalmeria.Arrow.Menu.Home;
+using Dalmeria.Arrow.Menu.Tutorial;
+using Dalmeria.Arrow.Utility.Json;
+using Dalmeria.Arrow.Utility.Lib.JSON;
+using Dalmeria.Arrow.Utility.Miscellaneous;
+using Dalmeria.Arrow.Utility.UI;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Arrow.Tests
+{
+	/// <summary>
+	/// The Home scene from the host's scene table (status, sub-menus and badges, banners, hide requests),
+	/// the common icons, tutorial guidance and web pages.
+	/// </summary>
+	public class HomeTests : IDisposable
+	{
+		private readonly List<string> m_errors = new List<string>();
+		private readonly List<string> m_requests = new List<string>();
+		private readonly GameServerStandIn m_server = new GameServerStandIn();
+
+		public HomeTests()
+		{
+			m_server.Log = x => { lock (m_requests) { m_requests.Add(x); } };
+			m_server.Start(System.IO.Path.Combine(AppContext.BaseDirectory, "ServerData"));
+		}
+
+		public void Dispose()
+		{
+			m_server.Stop();
+			EngineHost.ServerUrl = null;
+		}
+
+		/// <summary>
+		/// Home with the resident managers; master data unlocks Exchange at team level 1 and the Arena at 10,
+		/// then the scene is loaded again, as the download's scene change does, so Home starts from what
+		/// GameParameter holds.
+		/// </summary>
+		private MenuHomeManager BootHome(string open_window = null, GameParameter.UserInfoType.BadgeKind[] badges = null, params ApiArrowCommonReceive.JSONDataBanners[] banners)
+		{
+			EngineHost.Reset();
+			EngineHost.LogHandler = line => { if (line.Contains("Exception")) { m_errors.Add(line); } };
+			EngineHost.ServerUrl = m_server.Url;
+			Scenes.Register();
+			UnityEngine.SceneManagement.SceneManager.LoadScene("Home");
+			EngineHost.RunFrames(2);
+			GameConstParameter.GetInstance().UpdateMasterData(new JSONBufferedObject(
+				"{\"parameter\":{\"user_unlock\":{\"1\":{\"level\":10},\"3\":{\"level\":1}}}}"));
+			GameParameter param = GameParameter.GetInstance();
+			param.UserInfo.Money = 5000;
+			param.UserInfo.FreeGem = 100;
+			param.UserInfo.BuyGem = 20;
+			param.UserInfo.Stamina = 30;
+			foreach (GameParameter.UserInfoType.BadgeKind kind in badges ?? new GameParameter.UserInfoType.BadgeKind[0])
+			{
+				param.UserInfo.SetBadge(kind, true);
+			}
+			param.Banners = banners.ToList();
+			param.OpenHomeWindow = open_window;
+			UnityEngine.SceneManagement.SceneManager.LoadScene("Home");
+			EngineHost.RunFrames(3);
+			return MenuHomeManager.GetInstance();
+		}
+
+		private static string[] MiddleChildren()
+		{
+			RectTransform middle = MenuHomeManager.GetTopNode(MenuHomeManager.TopNode.Middle);
+			List<string> names = new List<string>();
+			for (int i = 0; i < middle.childCount; i++)
+			{
+				names.Add(middle.GetChild(i).name);
+			}
+			return names.ToArray();
+		}
+
+		[Fact]
+		public void HomeShowsTheUserStatusAndItsButtonsBootTheScreensTheyName()
+		{
+			BootHome();
+			MenuHomeStatus status = Object.FindObjectsOfType<MenuHomeStatus>().Single();
+
+			Assert.Equal("5000", status.MoneyText.text);
+			Assert.Equal("120", status.CrystalText.text);
+			Assert.Equal("30/" + GameParameter.GetInstance().UserInfo.StaminaMax, status.StaminaText.text);
+			status.OnMoney();
+			status.OnCrystal();
+			status.OnStamina();
+			EngineHost.RunFrames(2);
+			Assert.Single(Object.FindObjectsOfType<Dalmeria.Arrow.Menu.Exchange.MenuExchangeWindow>());
+			Assert.Single(Object.FindObjectsOfType<Dalmeria.Arrow.Menu.PurchaseShop.MenuPurchaseShopWindow>());
+			Assert.Single(Object.FindObjectsOfType<Dalmeria.Arrow.Menu.Stamina.MenuStaminaWindow>());
+			Assert.Empty(m_errors);
+		}
+
+		[Theory]
+		[InlineData("Crusade", null)]
+		[InlineData("Quest", "MenuQuest(Clone)")]
+		[InlineData("!FirstVisitToHome", null)]
+		public void HomeOpensTheWindowOtherScreensAskedForWhenItIsOpen(string window, string opened)
+		{
+			BootHome(window);
+			Assert.Equal(opened == null ? new[] { "Main" } : new[] { "Main", opened }, MiddleChildren());
+			Assert.Null(GameParameter.GetInstance().OpenHomeWindow);
+		}
+
+		[Theory]
+		[InlineData("Quest", 0, true)]
+		[InlineData("Exchange", 0, true)]
+		[InlineData("Arena", 0, false)]
+		[InlineData("GroundArena", 0, false)]
+		[InlineData("GachaEvent", 0, false)]
+		[InlineData("GachaEvent", 1, true)]
+		public void ContentsOpenByTheUnlockLevelsAndTheEventState(string scene, int event_chest, bool can_boot)
+		{
+			BootHome();
+			GameParameter.GetInstance().UserInfo.EventChestEnable = event_chest;
+			Assert.Equal(can_boot, MenuHomeSceneBooter.CanBootScene(scene));
+		}
+
+		[Fact]
+		public void ASubMenuMarksTheBadgedAndLockedIconsAndCountsTheBadges()
+		{
+			MenuHomeManager home = BootHome(null, new[] { GameParameter.UserInfoType.BadgeKind.Mailbox, GameParameter.UserInfoType.BadgeKind.Daily });
+
+			home.OnCategory(2);
+			MenuHomeIcon[] icons = home.SubMenu.GetComponentsInChildren<MenuHomeIcon>();
+			Assert.Equal(new[] { "Mail", "Mission" }, icons.Where(x => x.Attention).Select(x => x.name).ToArray());
+			Assert.Equal(LocalizeTable.GetText("HOME_SUBMENU_NOTICE", 2), home.SubMenu.ExplanationText.text);
+
+			// the arena (level 10) stays locked at level 1, and its icon boots nothing
+			home.OnCategory(0);
+			MenuHomeIcon arena = home.SubMenu.GetComponentsInChildren<MenuHomeIcon>().Single(x => x.name == "Arena");
+			Assert.True(arena.Lock);
+			Assert.False(home.SubMenu.GetComponentsInChildren<MenuHomeIcon>().Single(x => x.name == "Quest").Lock);
+			Assert.Equal(LocalizeTable.GetText("HOME_SUBMENU_NO_NOTICE", 0), home.SubMenu.ExplanationText.text);
+			arena.GetComponent<Button>().onClick.Invoke();
+			Assert.DoesNotContain("MenuArena(Clone)", MiddleChildren());
+			home.SubMenu.GetComponentsInChildren<MenuHomeIcon>().Single(x => x.name == "Quest").GetComponent<Button>().onClick.Invoke();
+			Assert.Contains("MenuQuest(Clone)", MiddleChildren());
+			Assert.Empty(m_errors);
+		}
+
+		private static ApiArrowCommonReceive.JSONDataBanners Banner(string jump, string option)
+		{
+			return new ApiArrowCommonReceive.JSONDataBanners { url = "banner_01", jump = jump, option = option };
+		}
+
+		[Fact]
+		public void BannersGoWhereTheirDataSays()
+		{
+			BootHome(null, null,
+				Banner("Home/Exchange", null),
+				Banner("Home/Web", "%VIEW_URL%news?user=%USER_ID%"),
+				Banner("Home/WebView", "<WEB_TITLE_BANNER>http://pages.invalid/event"),
+				Banner("Title", null));
+			MenuHomeBanner banner = Object.FindObjectsOfType<MenuHomeBanner>().Single();
+			GameParameter.GetInstance().AccountInfo.UserId = 1001;
+
+			banner.OnClick();
+			Assert.Single(Object.FindObjectsOfType<Dalmeria.Arrow.Menu.Exchange.MenuExchangeWindow>());
+			banner.OnAnimationEnd();
+			banner.OnClick();
+			Assert.Equal(Dalmeria.Arrow.Utility.Network.HTTPManager.ViewUrl + "news?user=1001", EngineHost.OpenedUrls.Last());
+			banner.OnAnimationEnd();
+			banner.OnClick();
+			EngineHost.RunFrames(2);
+			EventInfoManager page = Object.FindObjectsOfType<EventInfoManager>().Single();
+			Assert.Equal(LocalizeTable.GetText("WEB_TITLE_BANNER"), page.m_text_title.text);
+			Assert.True(Object.FindObjectsOfType<WebViewer>().Single().IsActive());
+			banner.OnAnimationEnd();
+			banner.OnClick();
+			EngineHost.RunFrames(20);
+			Assert.Equal("Title", EngineHost.ActiveScene);
+			Assert.Empty(m_errors);
+		}
+
+		[Fact]
+		public void HideRequestsHideTheirPartsUntilTheyGo()
+		{
+			BootHome();
+			GameObject main = MenuHomeManager.GetTopNode(MenuHomeManager.TopNode.Middle).Find("Main").gameObject;
+			GameObject status = Object.FindObjectsOfType<MenuHomeStatus>().Single().gameObject;
+			GameObject screen = new GameObject("Screen");
+			MenuHomeHideRequest request = screen.AddComponent<MenuHomeHideRequest>();
+			request.HideStatus = true;
+			EngineHost.RunFrame();
+			Assert.False(main.activeSelf);
+			Assert.False(status.activeSelf);
+
+			request.HideMain = false;
+			EngineHost.RunFrame();
+			Assert.True(main.activeSelf);
+			Assert.False(status.activeSelf);
+
+			Object.Destroy(screen);
+			EngineHost.RunFrames(2);
+			Assert.True(status.activeSelf);
+		}
+			[Fact]
+		public void CommonIconsShowTheirIdsAndSceneStartPlacesItsScreen()
+		{
+			EngineHost.Reset();
+			Scenes.Register();
+			UnityEngine.SceneManagement.SceneManager.LoadScene("Title");
+			EngineHost.RunFrame();
+			CharIcon icon = new GameObject("Icon").AddComponent<CharIcon>();
+			icon.SetIcon(10002301);
+			EngineHost.RunFrame();
+			CharIconSlave slave = icon.GetComponentInChildren<CharIconSlave>();
+			Assert.Equal("10002301_0", slave.IconImage.GetComponent<LocalizeImage>().SpriteName);
+			icon.SetIcon(0);
+			Assert.False(slave.gameObject.activeSelf);
+
+			GameObject start = new GameObject("SceneStart");
+			start.SetActive(false);
+			typeof(SceneStart).GetField("m_prefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.SetValue(start.AddComponent<SceneStart>(), Resources.Load("Menu/Quest/Prefabs/MenuQuest"));
+			start.SetActive(true);
+			EngineHost.RunFrame();
+			Assert.Equal(Dalmeria.Arrow.Utility.Residence.ResidentUI2D.GetMainGameObject().transform, GameObject.Find("MenuQuest(Clone)").transform.parent);
+			Assert.Null(GameObject.Find("SceneStart"));
+		}
+
+		[Fact]
+		public void TheFrontmostWindowMonitorIsToldWhenItComesToTheFrontAndGoesBack()
+		{
+			EngineHost.Reset();
+			List<string> calls = new List<string>();
+			GameObject root = new GameObject("Root");
+			Func<string, GameObject> window = name =>
+			{
+				GameObject go = new GameObject(name);
+				go.SetActive(false);
+				go.transform.SetParent(root.transform, false);
+				WindowHierarchyMonitor monitor = go.AddComponent<WindowHierarchyMonitor>();
+				typeof(WindowHierarchyMonitor).GetField("m_is_base_window", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(monitor, false);
+				monitor.OnFront.AddListener(() => calls.Add(name + " front"));
+				monitor.OnBack.AddListener(() => calls.Add(name + " back"));
+				go.SetActive(true);
+				return go;
+			};
+			GameObject first = window("First");
+			EngineHost.RunFrame();
+			GameObject second = window("Second");
+			EngineHost.RunFrame();
+			Assert.Equal(new[] { "First back" }, calls);
+
+			// moved behind the first: the first comes to the front; gone: nothing changes for the first
+			second.transform.SetSiblingIndex(0);
+			EngineHost.RunFrame();
+			Object.Destroy(second);
+			EngineHost.RunFrame();
+			Assert.Equal(new[] { "First back", "First front", "Second back" }, calls);
+		}
+
+		[Fact]
+		public void ATutorialGuidesThroughItsButtonsInOrderThenSendsItsCompletion()
+		{
+			BootHome();
+			GameParameter.GetInstance().UserInfo.Tutorial = new ApiArrowUserInfoReceive.JSONDataTutorial { v100 = 1 };
+			Assert.True(TutorialManager.IsComplete(TutorialManager.Id.BEGINNERS_BATTLE1_A));
+			Assert.False(TutorialManager.IsComplete(TutorialManager.Id.USERNAME));
+			Button first = new GameObject("First").AddComponent<Button>();
+			Button second = new GameObject("Second").AddComponent<Button>();
+			Button other = new GameObject("Other").AddComponent<Button>();
+			int finished = 0;
+			TutorialManager manager = TutorialManager.Instantiate(new TutorialManager.Arg().AddTargetButton(first).AddTargetButton(second)
+				.SetDiableAllButton(true).SetCompleteId(TutorialManager.Id.USERNAME));
+			manager.OnFinished.AddListener(() => finished++);
+			EngineHost.RunFrame();
+			Assert.False(other.interactable);
+
+			second.onClick.Invoke();
+			Assert.Equal(0, manager.RouteIndex);
+			first.onClick.Invoke();
+			second.onClick.Invoke();
+			Assert.Equal(1, finished);
+			Assert.True(TutorialManager.IsComplete(TutorialManager.Id.USERNAME));
+			Assert.True(EngineHost.RunUntil(() => { lock (m_requests) { return m_requests.Any(x => x.Contains("tutorial/pass") && x.Contains("106")); } }, 300));
+			Assert.True(other.interactable);
+			Assert.Null(first.GetComponent<TutorialButtonHack>());
+
+			// a button that must not end it (the caller ends it); none at all: it ends at once
+			TutorialManager waiting = TutorialManager.Instantiate(new TutorialManager.Arg().SetTargetButton(first, false).SetCompleteId(TutorialManager.Id.EXCAVATE));
+			EngineHost.RunFrame();
+			first.onClick.Invoke();
+			EngineHost.RunFrame();
+			Assert.True(waiting != null);
+			TutorialManager.Destroy(waiting);
+			TutorialManager.Instantiate(new TutorialManager.Arg().SetCompleteId(TutorialManager.Id.GUILD));
+			EngineHost.RunFrame();
+			Assert.False(TutorialManager.IsComplete(TutorialManager.Id.EXCAVATE));
+			Assert.True(TutorialManager.IsComplete(TutorialManager.Id.GUILD));
+
+			// a demo plays first (its scenario is not on the device: it ends at once), then the guidance goes on
+			TutorialManager.Instantiate(new TutorialManager.Arg().SetDemoId("99045", "S").SetCompleteId(TutorialManager.Id.QUESTS));
+			Assert.True(EngineHost.RunUntil(() => TutorialManager.IsComplete(TutorialManager.Id.QUESTS), 100));
+			EngineHost.RunFrame();
+			Assert.Empty(Object.FindObjectsOfType<AdventureManager>());
+			Assert.True(m_errors.Count == 0, string.Join("|", m_errors).Replace("\n", " "));
+		}
+
+		[Fact]
+		public void AHelpPageOpensItsPageFromTheViewUrl()
+		{
+			BootHome();
+			EventInfoManager.Instantiate(new EventInfoManager.Arg(EventInfoManager.WebType.HELP));
+			EngineHost.RunFrames(2);
+
+			WebViewer viewer = Object.FindObjectsOfType<WebViewer>().Single();
+			Assert.True(viewer.IsActive());
+			Assert.StartsWith(Dalmeria.Arrow.Utility.Network.HTTPManager.ViewUrl + "Information_", (string)typeof(WebViewer).GetField("m_url", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(viewer));
+			Object.FindObjectsOfType<EventInfoManager>().Single().Close();
+			EngineHost.RunFrames(2);
+			Assert.Empty(Object.FindObjectsOfType<EventInfoManager>());
+			Assert.Empty(m_errors);
+		}
+	}
+}

@@ -1,0 +1,284 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Dalmeria.Arrow.Menu.Common;
+using Dalmeria.Arrow.Menu.Teaming;
+using Dalmeria.Arrow.Menu.Unit;
+using Dalmeria.Arrow.Menu.Upgrade;
+using Dalmeria.Arrow.Utility.Json;
+using Dalmeria.Arrow.Utility.Lib.JSON;
+using Dalmeria.Arrow.Utility.Miscellaneous;
+using Dalmeria.Arrow.Utility.Residence;
+using Dalmeria.Arrow.Utility.UI;
+using GameServer;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Arrow.Tests
+{
+	/// <summary>
+	/// Units, equipment upgrade and team formation (G1-G7): the screens are made from their prefabs as the game
+	/// makes them, with the master data and replies of tests/Arrow.Tests/ServerData/Units. Units: 10000001 (Archer,
+	/// front, level 1, its ring equipped), 10000002 (Mage, rear), 10000003 (Knight, middle, not owned, 10 soul stones).
+	/// </summary>
+	public class UnitTests : IDisposable
+	{
+		private const int ARCHER = 10000001;
+		private const int MAGE = 10000002;
+		private const int KNIGHT = 10000003;
+		private const int SWORD = 20010001;
+		private const int POTION = 20300001;
+		private const int DUST = 20400001;
+
+		private readonly GameServerStandIn m_server = new GameServerStandIn();
+		private readonly List<string> m_log = new List<string>();
+		private readonly List<string> m_errors = new List<string>();
+
+		public UnitTests()
+		{
+			EngineHost.Reset();
+			EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "arrow-units-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(EngineHost.PersistentDataPath);
+			EngineHost.LogHandler = line => { if (line.Contains("Exception")) { m_errors.Add(line); } };
+			string data = Path.Combine(AppContext.BaseDirectory, "ServerData", "Units");
+			m_server.Log = x => { lock (m_log) { m_log.Add(x); } };
+			m_server.Start(data);
+			EngineHost.ServerUrl = m_server.Url;
+			Arrow.Host.UnitPrefabs.Wire();
+			new GameObject("Scene").AddComponent<CheckResident>();
+			EngineHost.RunFrame();
+			GameConstParameter.GetInstance().UpdateMasterData(new JSONBufferedObject(File.ReadAllText(Path.Combine(data, "master.json"))));
+
+			GameParameter.UserInfoType user = GameParameter.GetInstance().UserInfo;
+			user.Tutorial = new ApiArrowUserInfoReceive.JSONDataTutorial();
+			foreach (FieldInfo field in typeof(ApiArrowUserInfoReceive.JSONDataTutorial).GetFields().Where(x => x.FieldType == typeof(int)))
+			{
+				field.SetValue(user.Tutorial, 1);
+			}
+			user.Money = 5000;
+			user.FreeGem = 100;
+			user.Units = new Dictionary<int, GameParameter.UserInfoType.UnitType>
+			{
+				{ ARCHER, unit(1, 300, new[] { 1, 0, 0, 0, 0, 0 }) },
+				{ MAGE, unit(1, 200, new[] { 0, 0, 0, 0, 0, 0 }) },
+			};
+			user.Items = new Dictionary<int, GameParameter.UserInfoType.ItemType>();
+			GameParameter.GetInstance().AddItem(SWORD, 1);
+			GameParameter.GetInstance().AddItem(POTION, 10);
+			GameParameter.GetInstance().AddItem(DUST, 6);
+			GameParameter.GetInstance().AddItem(MenuUnitListManager.CalcSoulStoneId(KNIGHT), 10);
+			GameParameter.GetInstance().QuestInfo.UnitsId = new List<int>();
+			MenuUnitListManager.Destroy();
+		}
+
+		public void Dispose()
+		{
+			m_server.Stop();
+			EngineHost.ServerUrl = null;
+			EngineHost.LogHandler = null;
+			MenuUnitListManager.Destroy();
+		}
+
+		private static GameParameter.UserInfoType.UnitType unit(int level, int power, int[] equip)
+		{
+			return new GameParameter.UserInfoType.UnitType { Level = level, EvolveLv = 1, BattlePower = power, Equip = equip, GrownParams = new int[3], SkillLv = new int[5] };
+		}
+
+		private string[] requests(string command)
+		{
+			lock (m_log)
+			{
+				return m_log.Where(x => x.StartsWith("[server] " + command + " ")).Select(x => x.Replace(" ", "")).ToArray();
+			}
+		}
+
+		private static T open<T>(string prefab) where T : Component
+		{
+			var obj = UnityEngine.Object.Instantiate(Resources.Load(prefab)) as GameObject;
+			return obj.GetComponent<T>();
+		}
+
+		private static object field(object owner, string name)
+		{
+			return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+		}
+
+		private static MenuUnitListItem listItem(MenuUnitListItem.LockType type, int unit_id)
+		{
+			MenuUnitListItem item = open<MenuUnitListItem>("Menu/Unit/Prefabs/MenuUnitListItem");
+			item.SetupUnitInfo(type, unit_id);
+			MenuUnitListManager.GetInstance().GetUnitInfo(unit_id).ObjectListItem = item.gameObject;
+			return item;
+		}
+
+		private static void pressYes()
+		{
+			Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<MessageBox>() != null, 60), "no dialog");
+			MessageBox box = UnityEngine.Object.FindObjectOfType<MessageBox>();
+			box.OnOpenEnd();
+			box.OnYes();
+			box.OnCloseEnd();
+		}
+
+		// ---- jobs ----
+
+		[Fact]
+		public void G1_RosterSortsTheUnits_AndAnOwnedOneOpensItsInfoCard()
+		{
+			MenuUnitListManager roster = MenuUnitListManager.GetInstance();
+			Assert.Equal(2, roster.GetCountUnlocked());
+			Assert.Equal(KNIGHT, roster.GetUnitInfoUnlockable(0).UnitId);
+			MenuUnitListItem item = listItem(MenuUnitListItem.LockType.LOCK_TYPE_UNLOCKED, ARCHER);
+			Assert.Equal(LocalizeTable.GetText("UNIT_CONSTELLATION_NAME_10000101"), item.m_name.text);
+
+			item.OnClickButtonMain();
+			MenuUnitInfoMain info = UnityEngine.Object.FindObjectOfType<MenuUnitInfoMain>();
+			Assert.Equal("1", ((Text)field(info, "m_text_level")).text);
+			Assert.Equal("300", ((Text)field(info, "m_text_power")).text);
+			info.OnClose();
+			EngineHost.RunFrames(2);
+			Assert.True(item.FlagCloseMainInfo);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<MenuUnitInfoMain>());
+			Assert.Empty(m_errors);
+		}
+
+		[Fact]
+		public void G2_UnlockFromSoulStones_AsksThePrice_SendsUnitEvolve_AndOwnsTheUnit()
+		{
+			MenuUnitListItem item = listItem(MenuUnitListItem.LockType.LOCK_TYPE_UNLOCKABLE, KNIGHT);
+			item.OnClickButtonMain();
+			Assert.Equal(LocalizeTable.GetText("UNIT_UNLOCK_COFIRM", 1000), UnityEngine.Object.FindObjectOfType<MessageBox>().Message);
+			pressYes();
+
+			Assert.True(EngineHost.RunUntil(() => MenuUnitListManager.GetInstance().GetUnitInfo(KNIGHT).Rank == 1, 300), "not unlocked");
+			Assert.Contains("\"unitId\":10000003", Assert.Single(requests("unit/evolve")));
+			Assert.Equal(150, GameParameter.GetInstance().UserInfo.Units[KNIGHT].BattlePower);
+		}
+
+		[Fact]
+		public void G3_HoldingAnExpItemUsesItUntilReleased_ThenSendsItemUseAndUnitStatus()
+		{
+			listItem(MenuUnitListItem.LockType.LOCK_TYPE_UNLOCKED, ARCHER);
+			MenuUnitExp exp = MenuUnitExp.Instantiate(new MenuUnitExp.Arg(null, ARCHER));
+			Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<MenuUnitExpItem>() != null, 10), "no item");
+			MenuUnitExpItem potion = UnityEngine.Object.FindObjectOfType<MenuUnitExpItem>();
+
+			potion.OnClickPointerDown();
+			EngineHost.RunFrames(1);
+			potion.OnClickPointerUp();
+			Assert.True(EngineHost.RunUntil(() => requests("unit/status").Length == 1, 300), "no unit/status");
+			Assert.Contains("\"itemId\":20300001,\"num\":1,\"unitId\":10000001", Assert.Single(requests("item/use")));
+			Assert.Equal(340, GameParameter.GetInstance().UserInfo.Units[ARCHER].BattlePower);
+			Assert.Empty(m_errors);
+		}
+
+		[Fact]
+		public void G4_AnEmptySlotOpensTheItem_AndEquippingSendsUnitEquip()
+		{
+			listItem(MenuUnitListItem.LockType.LOCK_TYPE_UNLOCKED, ARCHER);
+			MenuUnitInfoMain info = MenuUnitInfoMain.Instantiate(new MenuUnitInfoMain.Arg(null, ARCHER, null, false));
+			EngineHost.RunFrame();
+			MenuUnitEquip slot = ((MenuUnitEquip[])field(info, "m_equip"))[1];
+			Assert.Equal(MenuUnitListManager.EquipStateType.ABLE_EQUIP, MenuUnitListManager.GetInstance().GetUnitInfo(ARCHER).EquipList[1].state_type);
+
+			slot.OnClickButton();
+			EngineHost.RunFrame();
+			MenuInventoryDisplayWindow window = UnityEngine.Object.FindObjectOfType<MenuInventoryDisplayWindow>();
+			Assert.Equal(SWORD, window.IconId);
+			window.OnEquipButton();
+			Assert.True(EngineHost.RunUntil(() => info.FlagEquip, 300), "not equipped");
+			Assert.Contains("\"equipNo\":1", Assert.Single(requests("unit/equip")));
+			Assert.Equal(1, GameParameter.GetInstance().UserInfo.Units[ARCHER].Equip[1]);
+		}
+
+		[Fact]
+		public void G5_GradeUpPopupShowsAfterItsWait_AndItsOkShowsTheReturnedItems()
+		{
+			listItem(MenuUnitListItem.LockType.LOCK_TYPE_UNLOCKED, ARCHER);
+			var values = new List<float> { 1, 2, 3 };
+			MenuUnitQualityUp popup = MenuUnitQualityUp.Instantiate(new MenuUnitQualityUp.Arg(null, MenuUnitQualityUp.QualityUpType.GRADE,
+				ARCHER, 0, 1, values, values, values, 0.5f, new List<int> { DUST }, new List<int> { 3 }));
+			EngineHost.RunFrames(2);
+			Assert.False(popup.m_main_panel.activeSelf);
+			EngineHost.RunFrames(30);
+			Assert.True(popup.m_main_panel.activeSelf);
+
+			popup.OnClickOk();
+			EngineHost.RunFrame();
+			CharIcon returned = UnityEngine.Object.FindObjectOfType<MenuUnitPromoteReturn>().GetComponentInChildren<CharIcon>();
+			Assert.Equal(DUST, returned.IconId);
+			Assert.Equal(3, returned.OwnedCount);
+			Assert.Empty(m_errors);
+		}
+
+		[Fact]
+		public void G6_UpgradeWithMaterials_FillsTheGauge_AndSendsUnitEnchant()
+		{
+			MenuUpgradeManager upgrade = open<MenuUpgradeManager>("Menu/Upgrade/Prefabs/MenuUpgrade");
+			EngineHost.RunFrame();
+			Assert.Equal(new[] { "10000101", "10000201" }, upgrade.UnitDataList.Select(x => x.Id).ToArray());
+			upgrade.OnEquipmentSelect(20100001);
+			Assert.Equal(0, upgrade.SelectEquip);
+
+			MenuUpgradeInventoryList list = upgrade.OnUpgradeButton();
+			list.OnOpenEnd();
+			EngineHost.RunFrames(2);
+			for (int i = 0; i < 3; i++)
+			{
+				list.OnAddInventory(0);
+				EngineHost.RunFrame();
+			}
+			list.OnUpgradeButton();
+			Assert.True(EngineHost.RunUntil(() => GameParameter.GetInstance().UserInfo.Units[ARCHER].Equip[0] == 2, 300), "not upgraded");
+			string sent = Assert.Single(requests("unit/enchant"));
+			Assert.Contains("\"money\":100", sent);
+			Assert.Contains("{\"id\":20400001,\"num\":3}", sent);
+			Assert.Equal(3, GameParameter.GetInstance().UserInfo.Items[DUST].Num);
+		}
+
+		[Fact]
+		public void G6_ChoosingACharacterShowsIt_AndGemsUpgradeToTheCap()
+		{
+			MenuUpgradeManager upgrade = open<MenuUpgradeManager>("Menu/Upgrade/Prefabs/MenuUpgrade");
+			EngineHost.RunFrame();
+			MenuUpgradeSaintList saints = upgrade.OnCharaSelectButton();
+			saints.OnSaintSelect(1);
+			Assert.Equal(MAGE, upgrade.SelectUnitId);
+			saints.OnSaintSelect(0);
+
+			upgrade.OnEquipmentSelect(20100001);
+			MenuUpgradeGemManager gems = upgrade.OnGemButton();
+			Assert.Equal(30, gems.GemCost);
+			gems.OnOkButtonClicked();
+			Assert.True(EngineHost.RunUntil(() => requests("unit/enchant").Length == 1, 300), "not sent");
+			Assert.Contains("\"gem\":30", requests("unit/enchant")[0]);
+		}
+
+		[Fact]
+		public void G7_TeamFormation_AddsUnitsFrontToRear_AndOkKeepsTheTeam()
+		{
+			MenuTeamingManager teaming = MenuTeamingManager.InstantiateChat(false);
+			var results = new List<MenuTeamingManager.ResultType>();
+			teaming.OnFinished.AddListener(results.Add);
+			EngineHost.RunFrame();
+			Assert.Equal(2, teaming.NowSubIcons.Length);
+
+			teaming.NowSubIcons.Single(x => x.GetComponent<MenuTeamingSubIcon>().UnitId == MAGE).GetComponent<MenuTeamingSubIcon>().OnIcon();
+			teaming.AddUnit(ARCHER);
+			EngineHost.RunFrame();
+			MenuTeamingResultWindow result = (MenuTeamingResultWindow)field(teaming, "m_result_window");
+			MenuTeamingRegularIcon[] row = result.RegularIconContainer.GetComponentsInChildren<MenuTeamingRegularIcon>();
+			Assert.Equal(new[] { ARCHER, MAGE }, row.Select(x => x.UnitId).ToArray());
+			Assert.Equal("500", result.TotalPowerText.text);
+			Assert.True(teaming.NowSubIcons.All(x => x.GetComponent<MenuTeamingSubIcon>().IsSelected));
+
+			teaming.OnDecide();
+			Assert.Equal(new[] { MenuTeamingManager.ResultType.OK }, results);
+			Assert.Equal(new[] { MAGE, ARCHER }, GameParameter.GetInstance().QuestInfo.UnitsId);
+			Assert.Empty(m_errors);
+		}
+	}
+}
