@@ -2,7 +2,8 @@
 // (Menu/Quest/Prefabs/MenuQuest, booted by Home's quest icon) holds the quest menu's root; the story scene
 // player's parts and the quest map's area header (objects the prefabs hold in serialized classes); the stage-progress
 // markers (four slots: the group's last stage, then the stages before it) that the quest map rows and the
-// quest info window show, and the lose screen's tip pictures (one per tip type).
+// quest info window show, the lose screen's tip pictures (one per tip type), and the replay summary's two
+// sides (name, win and lose marks, avatar, character row: the player's side first).
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -54,6 +55,22 @@ namespace Arrow.Host
 				tips[i] = Resources.Load<Sprite>("Menu/Result/Tips" + i);
 			}
 			set(lose.GetComponent<MenuResultLoseManager>(), "m_tips_sprite_tbl", tips);
+
+			GameObject replay = (GameObject)Resources.Load("Menu/Result/MenuResultArenaReplay", load_type);
+			MenuResultArenaReplay summary = replay.GetComponent<MenuResultArenaReplay>();
+			set(summary, "m_party_name_text", sides<Text>(replay, "PartyName"));
+			set(summary, "m_win_icon", Array.ConvertAll(sides<Transform>(replay, "Win"), x => x.gameObject));
+			set(summary, "m_lose_icon", Array.ConvertAll(sides<Transform>(replay, "Lose"), x => x.gameObject));
+			set(summary, "m_avataricon", sides<Dalmeria.Arrow.Menu.Common.AvatarIcon>(replay, "Avatar"));
+			set(summary, "m_chricon_parent", sides<RectTransform>(replay, "Characters"));
+		}
+
+		/// <summary>
+		/// The two sides' children (name0, name1) of the prefab with their T.
+		/// </summary>
+		private static T[] sides<T>(GameObject prefab, string name) where T : Component
+		{
+			return new T[] { prefab.transform.Find(name + "0").GetComponent<T>(), prefab.transform.Find(name + "1").GetComponent<T>() };
 		}
 
 		/// <summary>

@@ -1,8 +1,8 @@
 // Prefab contents the engine stand-in's blank prefabs lack, as the prefab assets hold them: Home's upgrade
 // content (Menu/Upgrade/Prefabs/MenuUpgrade, booted by Home's upgrade icon) holds the upgrade screen with its six
 // equipment slots (each pointing back at the screen) and their selection frames; the team formation screen holds
-// its three row bars (front, center, rear) and the grand arena's three team buttons; a unit icon of the formation's
-// list holds its three team marks.
+// its own-unit list with the three rows (front, center, rear) in it, its three row bars and the grand arena's three
+// team buttons; a unit icon of the formation's list holds its three team marks.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -33,6 +33,8 @@ namespace Arrow.Host
 			for (int i = 0; i < icons.Length; i++)
 			{
 				icons[i] = upgrade.transform.Find("Equip" + i).GetComponent<MenuUpgradeEquipmentIcon>();
+				// The slot points back at the screen (not at a blank one of its own).
+				icons[i].transform.Find("m_upgrade").SetParent(null, false);
 				set(icons[i], "m_upgrade", manager);
 				frames[i] = upgrade.transform.Find("SelectFrame" + i).gameObject;
 			}
@@ -42,6 +44,12 @@ namespace Arrow.Host
 			GameObject teaming = (GameObject)Resources.Load("Menu/Teaming/Prefabs/MenuTeaming", load_type);
 			MenuTeamingResultWindow result = (MenuTeamingResultWindow)get(teaming.GetComponent<MenuTeamingManager>(), "m_result_window");
 			set(result, "m_position_bar", children(result.gameObject, "Bar", 3));
+			MenuTeamingSubIcons sub_icons = (MenuTeamingSubIcons)get(teaming.GetComponent<MenuTeamingManager>(), "m_sub_icons");
+			foreach (GameObject row in new GameObject[] { sub_icons.front, sub_icons.center, sub_icons.rear })
+			{
+				row.transform.SetParent(sub_icons.own.transform, false);
+				row.AddComponent<ScrollRect>();
+			}
 			MenuTeamingGrandArenaData grand_arena = teaming.GetComponent<MenuTeamingGrandArenaData>();
 			GameObject team_icon = (GameObject)get(grand_arena, "m_team_icon_button");
 			set(team_icon.GetComponent<MenuTeamingTeamIcon>(), "m_team_buttons", children(team_icon, "Team", 3));

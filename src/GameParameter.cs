@@ -85,6 +85,36 @@ public partial class GameParameter : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The largest multiplier an up-event of that kind of stage gives the bonus now (its field's value), 1 when none.
+	/// </summary>
+	public int GetCampaignScale(StageIdType stage_type, UpEventCampaignType campaign_type)
+	{
+		long now = Dalmeria.Arrow.Utility.Miscellaneous.TimeHelper.GetNowUnixTime();
+		int scale = 1;
+		foreach (ApiArrowCommonReceive.JSONDataUpEvents up in m_up_events)
+		{
+			if (up.kind != (int)stage_type || now < up.from || up.to <= now)
+			{
+				continue;
+			}
+			int value = 0;
+			switch (campaign_type)
+			{
+				case UpEventCampaignType.MONEY: value = up.money; break;
+				case UpEventCampaignType.ITEM: value = up.item; break;
+				case UpEventCampaignType.SKIP_BONUS_ITEM: value = up.skipBonusItem; break;
+				case UpEventCampaignType.SOUL_STONE: value = up.soulStone; break;
+				case UpEventCampaignType.GEM: value = up.gem; break;
+			}
+			if (scale < value)
+			{
+				scale = value;
+			}
+		}
+		return scale;
+	}
+
+	/// <summary>
 	/// The account the requests are sent as.
 	/// </summary>
 	public class AccountInfoType
@@ -315,6 +345,33 @@ public partial class GameParameter : MonoBehaviour
 		public List<ApiArrowCommonReceive.JSONDataEmployUnits> EmployUnits = new List<ApiArrowCommonReceive.JSONDataEmployUnits>();
 		/// <summary>バトルから戻ってきたか</summary>
 		public bool IsReturnedBattle;
+		/// <summary>ギルド画面で最初に取得したギルドステータス (バトルから戻った時に使う)</summary>
+		public Dalmeria.Arrow.Menu.Guild.GuildStatus GuildStatus;
+		/// <summary>ギルドレイドで雇える傭兵 (raid/area の返信から)</summary>
+		public Dalmeria.Arrow.Menu.Guild.MercenaryInfo[] MerInfo;
+		/// <summary>ギルドレイドのエリア状況 (raid/area の返信)</summary>
+		public ApiArrowRaidAreaReceive.JSONData RaidArea;
+		/// <summary>挑戦中のレイドエリア</summary>
+		public ApiArrowRaidAreaReceive.JSONDataAreas RaidAreaSelect;
+		/// <summary>挑戦中エリアのステージ状況 (raid/stage の返信)</summary>
+		public Dalmeria.Arrow.Utility.Json.ApiArrowRaidStageReceive.JSONData RaidStageData;
+		/// <summary>レイドバトル前のギルドコイン</summary>
+		public int BeforeMoneyGuild;
+		/// <summary>チャットのデュエルで送る battle/start (chat) の内容</summary>
+		public ApiArrowChatBattleStartSend.JSONData ChatStartSend;
+		/// <summary>レイドエリアごとの画像のアセット (エリア番号で引く; Menu/GuildRaid/Assets/RaidArea00..)</summary>
+		public List<GameObject> GetRaidAssetBundleData
+		{
+			get
+			{
+				while (m_raid_asset_bundle_data.Count < 10)
+				{
+					m_raid_asset_bundle_data.Add(Resources.Load("Menu/GuildRaid/Assets/RaidArea" + m_raid_asset_bundle_data.Count.ToString("D2")) as GameObject);
+				}
+				return m_raid_asset_bundle_data;
+			}
+		}
+		private List<GameObject> m_raid_asset_bundle_data = new List<GameObject>();
 		/// <summary>リトライか</summary>
 		public bool IsRetry;
 		/// <summary>スキップチケット数</summary>
@@ -334,6 +391,13 @@ public partial class GameParameter : MonoBehaviour
 		public bool IsTopStage;
 		/// <summary>洞窟攻略戦の結果 (cave/offense/end の返信)</summary>
 		public ApiArrowCaveOffenseEndReceive.JSONData CaveOffenseResult;
+		/// <summary>発掘の状態 (cave/status の返信) と、それを受けた時刻 (epoch 秒)</summary>
+		public ApiArrowCaveStatusReceive.JSONData CaveStatus;
+		public long CaveStatusSetTime;
+		/// <summary>発掘の防衛状態 (cave/defenseStatus の返信)</summary>
+		public ApiArrowCaveDefenseStatusReceive.JSONData CaveDefenseStatus;
+		/// <summary>襲撃先の候補 (cave/offenseSearch の返信)</summary>
+		public ApiArrowCaveOffenseSearchReceive.JSONData CaveOffenseSearch;
 		/// <summary>遠征の状態 (crusade/status の返信)</summary>
 		public ApiArrowCrusadeStatusReceive.JSONData CrusadeStatus;
 		/// <summary>グランドアリーナの状態 (grandArena/status の返信)</summary>

@@ -6,8 +6,6 @@ using Dalmeria.Arrow.Menu.Common;
 using Dalmeria.Arrow.Utility.Json;
 using Dalmeria.Arrow.Utility.Network;
 using Dalmeria.Arrow.Utility.Miscellaneous;
-using Dalmeria.Arrow.Utility.Residence;
-using Dalmeria.Arrow.Utility.UI;
 
 /// <summary>
 /// Uses an item that gives experience to a unit: the unit and the number of items are chosen, then

@@ -144,8 +144,15 @@ namespace GameServer
 						return;
 					}
 					writeLog("[server] " + context.Request.Url.AbsolutePath + " failed: " + e.Message);
-					context.Response.StatusCode = 500;
-					context.Response.Close();
+					try
+					{
+						context.Response.StatusCode = 500;
+						context.Response.Close();
+					}
+					catch (ObjectDisposedException)
+					{
+						// the client went away (its request was dropped) while the reply was written
+					}
 				}
 			}
 		}

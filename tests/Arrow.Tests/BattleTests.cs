@@ -52,7 +52,7 @@ namespace Arrow.Tests
 			EngineHost.LogHandler = null;
 		}
 
-		private static ApiArrowBattleStartReceive.JSONData startData(int waves)
+		private static ApiArrowBattleStartReceive.JSONData startData(int waves, bool pvp = false)
 		{
 			var data = new ApiArrowBattleStartReceive.JSONData();
 			data.transactionId = "T-1";
@@ -77,16 +77,38 @@ namespace Arrow.Tests
 				wave.enemies = new List<ApiArrowBattleStartReceive.JSONDataWavesEnemies> { enemy };
 				data.waves.Add(wave);
 			}
+			data.wavesPvp = new List<ApiArrowBattleStartReceive.JSONDataWavesPvp>();
+			data.grandArenaBattleUnits = new List<ApiArrowBattleStartReceive.JSONDataGrandArenaBattleUnits> { new ApiArrowBattleStartReceive.JSONDataGrandArenaBattleUnits() };
+			data.grandArenaBattleUnits[0].teams = new List<ApiArrowBattleStartReceive.JSONDataGrandArenaBattleUnitsTeams>();
+			data.grandArenaWavesPvp = new List<ApiArrowBattleStartReceive.JSONDataGrandArenaWavesPvp> { new ApiArrowBattleStartReceive.JSONDataGrandArenaWavesPvp() };
+			data.grandArenaWavesPvp[0].teams = new List<ApiArrowBattleStartReceive.JSONDataGrandArenaWavesPvpTeams>();
+			for (int match = 0; pvp && match < 3; match++)
+			{
+				var team = new ApiArrowBattleStartReceive.JSONDataGrandArenaBattleUnitsTeams();
+				team.units = new List<ApiArrowBattleStartReceive.JSONDataGrandArenaBattleUnitsTeamsUnits> { new ApiArrowBattleStartReceive.JSONDataGrandArenaBattleUnitsTeamsUnits { id = 101 + match % 2, level = 3, grownParams = new List<int>() } };
+				data.grandArenaBattleUnits[0].teams.Add(team);
+				var rivals = new ApiArrowBattleStartReceive.JSONDataGrandArenaWavesPvpTeams();
+				rivals.units = new List<ApiArrowBattleStartReceive.JSONDataGrandArenaWavesPvpTeamsUnits> { new ApiArrowBattleStartReceive.JSONDataGrandArenaWavesPvpTeamsUnits { id = 900, level = 1, grownParams = new List<int>() } };
+				data.grandArenaWavesPvp[0].teams.Add(rivals);
+			}
+			if (pvp)
+			{
+				var rival = new ApiArrowBattleStartReceive.JSONDataWavesPvp();
+				rival.id = 900;
+				rival.level = 1;
+				rival.grownParams = new List<int>();
+				data.wavesPvp.Add(rival);
+			}
 			return data;
 		}
 
 		/// <summary>Loads a battle scene with the start data and runs until the battle is in play.</summary>
-		private BattleSystemManager startBattle(string scene, int waves, long quest_id = 100102)
+		private BattleSystemManager startBattle(string scene, int waves, long quest_id = 100102, bool pvp = false)
 		{
 			new GameObject("Scene").AddComponent<CheckResident>();
 			EngineHost.RunFrame();
 			GameParameter.GetInstance().QuestInfo.QuestId = quest_id;
-			GameParameter.GetInstance().QuestInfo.BattleStartData = startData(waves);
+			GameParameter.GetInstance().QuestInfo.BattleStartData = startData(waves, pvp);
 			UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
 			Assert.True(EngineHost.RunUntil(() => BattleSystemManager.GetInstance() != null && BattleSystemManager.GetInstance().IsGame(), 300), "battle did not start");
 			return BattleSystemManager.GetInstance();
@@ -106,9 +128,11 @@ namespace Arrow.Tests
 		// ---- jobs ----
 
 		[Fact]
-		public void J1_QuestBattleFromStartData_FightsBothWavesToAWinAndSendsBattleEnd()
+		public void J1_QuestBattleFromStartData_FightsBothWavesToAWinAndSendsBattleEnd_TheReplyFillsTheResult()
 		{
 			BattleSystemManager manager = startBattle("Battle", 2);
+			GameParameter.GetInstance().UserInfo.Money = 500;
+			GameParameter.GetInstance().QuestInfo.BattleStartData.bonusItems = new List<ApiArrowBattleStartReceive.JSONDataBonusItems> { new ApiArrowBattleStartReceive.JSONDataBonusItems { id = 20010001, num = 2 } };
 
 			BattleCharacter[] players = manager.GetParty(false).GetCharacters();
 			Assert.Equal(new[] { 101, 102 }, players.Select(x => x.CharacterUnitID));
@@ -126,6 +150,12 @@ namespace Arrow.Tests
 			Assert.True(players[0].GetHP() < 620f);
 			Assert.Contains(m_log, x => x.Contains("battle/end") && x.Contains("\"star\":3") && x.Contains("\"transactionId\":\"T-1\""));
 			Assert.True(EngineHost.RunUntil(() => GameParameter.GetInstance().QuestInfo.IsReturnedBattle, 300));
+			// the result screen's data: the reply's common money and team exp less what was there, drops, units
+			GameParameter.ResultInfoType result = GameParameter.GetInstance().ResultInfo;
+			Assert.Equal(new[] { 3, 200, 60 }, new[] { result.StarNum, result.Money, result.TeamExp });
+			Assert.Equal(new[] { 101, 102 }, result.PlyayerCharas.Select(x => x.id));
+			Assert.Equal(2, result.GetItems.Single(x => x.id == 20010001).num);
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<Dalmeria.Arrow.Menu.Result.MenuResultWinManager>());
 			Assert.True(!m_errors.Any(x => x.Contains("Exception")), string.Join("\n", m_errors.Take(2)));
 		}
 
@@ -157,13 +187,36 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void J3_ArenaBattle_IsOneWaveWithoutCounterChance()
+		public void J3_ArenaBattle_FightsTheRivalTeamAndSendsArenaEndWithSeedDeathsAndDamage()
 		{
-			BattleSystemManager manager = startBattle("BattleArena", 2);
+			BattleSystemManager manager = startBattle("BattleArena", 0, 100102, true);
 
 			Assert.Equal(BattleSystemManager.SystemType.ARENA, manager.BattleSystemType);
 			Assert.Equal(1, manager.StageWaveMax);
 			Assert.False(manager.IsExecutableCounterChance());
+			Assert.Equal(900, manager.GetParty(true).GetCharacter(0).CharacterUnitID);
+
+			Assert.True(EngineHost.RunUntil(() => m_log.Any(x => x.Contains("arena/end")), 3000), "no arena/end");
+			string end = m_log.First(x => x.Contains("arena/end"));
+			Assert.Contains("\"seed\":0", end);
+			Assert.Contains("\"win\":1", end);
+			// the rival fell (a death time in ms) and the first unit dealt damage
+			Assert.Matches("\"wavesPvp\":\\[\\{\"unitId\":900,\"death\":[0-9]+,\"damage\":[0-9]+", end);
+			Assert.Matches("\"battleUnit\":\\[\\{\"unitId\":101,\"death\":-1,\"damage\":[1-9]", end);
+			Assert.DoesNotContain(m_log, x => x.Contains("battle/end"));
+		}
+
+		[Fact]
+		public void J3_GrandArena_TeamAfterTeamUntilTwoWins_SendsEachMatchResult()
+		{
+			BattleSystemManager manager = startBattle("BattleGrandArena", 0, 100102, true);
+			Assert.Equal(101, manager.GetParty(false).GetCharacter(0).CharacterUnitID);
+
+			Assert.True(EngineHost.RunUntil(() => m_log.Any(x => x.Contains("grandArena/end")), 5000), "no grandArena/end");
+			Assert.Equal(2, manager.GrandArenaWinCount);
+			Assert.Equal(1, manager.StageWaveNo);
+			Assert.Equal(102, manager.GetParty(false).GetCharacter(0).CharacterUnitID);
+			Assert.Contains(m_log, x => x.Contains("grandArena/end") && x.Contains("\"win\":[1,1]"));
 		}
 
 		[Fact]
@@ -204,6 +257,23 @@ namespace Arrow.Tests
 
 			Assert.NotNull(manager.stage_manager);
 			Assert.Same(manager.transform, manager.stage_manager.transform.parent);
+		}
+
+		[Fact]
+		public void MenuCharacter_WithoutABattle_LoadsAndPlaysItsDemoAct()
+		{
+			new GameObject("Scene").AddComponent<CheckResident>();
+			EngineHost.RunFrame();
+			BattleCharacterUI chara = BattleCharacterUI.CreateMenuCharacter(101, new GameObject("ModelRoot"));
+			chara.StartPreload();
+			EngineHost.RunFrames(2);
+
+			Assert.True(chara.IsInitialized());
+			Assert.Equal(600f, chara.GetMaxHP());	// level 1: base 500 + power 10 x 10
+			chara.ChangeSequenceDemoAct001();
+			EngineHost.RunFrames(2);
+			Assert.Equal(BattleCharacter.SeqState.DEMO_ACT001, chara.SequenceState);
+			Assert.DoesNotContain(m_errors, x => x.Contains("Exception"));
 		}
 
 		// ---- rules ----
@@ -259,6 +329,17 @@ namespace Arrow.Tests
 		public void Rule_WaveEndAndWinLose(bool player_wipe_out, bool enemy_wipe_out, float rest, bool last_wave, BattleSystemManager.WaveFinished expected)
 		{
 			Assert.Equal(expected, BattleSystemManager.JudgeWave(player_wipe_out, enemy_wipe_out, rest, last_wave));
+		}
+
+		[Theory]
+		[InlineData(1, 0, 0, false)]
+		[InlineData(2, 0, 1, true)]
+		[InlineData(1, 1, 1, false)]
+		[InlineData(0, 2, 1, true)]
+		[InlineData(1, 1, 2, true)]		// the third match decides whatever
+		public void Rule_GrandArenaIsDecidedByTwoWinsOrLossesOrTheThirdMatch(int wins, int losses, int match, bool decided)
+		{
+			Assert.Equal(decided, BattleSystemManager.IsGrandArenaDecided(wins, losses, match));
 		}
 
 		[Fact]

@@ -146,6 +146,31 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
+		public void A15_PrototypeTitleCyclesItsSettingsThenStartsTheBattle()
+		{
+			Dalmeria.Arrow.Battle.BattleSystemManager.debug_start_wave_set = -1;
+			Dalmeria.Arrow.Battle.BattleSystemManager.debug_model_type = -1;
+			UnityEngine.SceneManagement.SceneManager.LoadScene("ProtoTitle");
+			EngineHost.RunFrames(2);
+			var waves = new List<string>();
+			for (int i = 0; i < 5; i++)
+			{
+				find<Button>("StartWave").onClick.Invoke();
+				waves.Add(find<Text>("StartWave").text);
+			}
+			Assert.Equal(new[] { "StartWave:0", "StartWave:1", "StartWave:2", "StartWave:3", "StartWave:0" }, waves);
+			find<Button>("ModelSelect").onClick.Invoke();
+			find<Button>("ModelSelect").onClick.Invoke();
+			Assert.Equal("Model:Proto", find<Text>("ModelSelect").text);
+			find<Button>("ModelSelect").onClick.Invoke();
+			Assert.Equal("Model:Reduction", find<Text>("ModelSelect").text);
+
+			find<Button>("Battle").onClick.Invoke();
+			EngineHost.RunFrames(2);
+			Assert.Equal("Battle", EngineHost.ActiveScene);
+		}
+
+		[Fact]
 		public void A14_ReceiptLogSurvivesARestartUntilCleared()
 		{
 			new GameObject("Scene").AddComponent<CheckResident>();

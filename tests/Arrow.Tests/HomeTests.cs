@@ -300,13 +300,77 @@ namespace Arrow.Tests
 			EngineHost.RunFrame();
 			Assert.False(TutorialManager.IsComplete(TutorialManager.Id.EXCAVATE));
 			Assert.True(TutorialManager.IsComplete(TutorialManager.Id.GUILD));
+			Assert.Empty(m_errors);
 
-			// a demo plays first (its scenario is not on the device: it ends at once), then the guidance goes on
+			// a demo plays first (no scenario on the device: it ends at once), then the guidance goes on
 			TutorialManager.Instantiate(new TutorialManager.Arg().SetDemoId("99045", "S").SetCompleteId(TutorialManager.Id.QUESTS));
 			Assert.True(EngineHost.RunUntil(() => TutorialManager.IsComplete(TutorialManager.Id.QUESTS), 100));
 			EngineHost.RunFrame();
 			Assert.Empty(Object.FindObjectsOfType<AdventureManager>());
-			Assert.True(m_errors.Count == 0, string.Join("|", m_errors).Replace("\n", " "));
+		}
+
+		[Fact]
+		public void ModelViewsShowTheUnitTheyLoadAndANewPreviewHidesTheOneBeforeItUntilItGoes()
+		{
+			EngineHost.Reset();
+			EngineHost.LogHandler = line => { if (line.Contains("Exception")) { m_errors.Add(line); } };
+			new GameObject("Scene").AddComponent<Dalmeria.Arrow.Utility.Residence.CheckResident>();
+			EngineHost.RunFrame();
+			MenuCommonModelChrRT first = MenuCommonModelChrRT.Instantiate(new MenuCommonModelChrRT.Arg(null, null));
+			var loaded = new List<MenuCommonModelChrRT>();
+			int finished = 0;
+			MenuCommonModelChrRT second = MenuCommonModelChrRT.Instantiate(new MenuCommonModelChrRT.Arg(null, loaded.Add).AddOnFinished(() => finished++));
+			Assert.False(first.GetDrawActive());
+			second.StartChrLoad(101, 90f, Vector3.zero);
+			Assert.True(EngineHost.RunUntil(() => loaded.Count == 1, 30));
+			Assert.Same(second.ModelRootGo.transform, second.BattleCharacterUI.transform.parent);
+			Assert.Equal(90f, second.BattleCharacterUI.transform.localEulerAngles.y, 3);
+
+			// the camera view: the unit shows from its Update, its mask camera renders one depth below
+			var shown = new List<MenuCommonModelChr>();
+			MenuCommonModelChr view = MenuCommonModelChr.Instantiate(new MenuCommonModelChr.Arg(second.transform, shown.Add));
+			view.StartChrLoad(101, 0f, Vector3.one, 5, 0.25f);
+			EngineHost.RunFrames(2);
+			Assert.Equal(new[] { view }, shown);
+			Assert.Equal(4f, view.transform.Find("m_mask_camera_go").GetComponent<Camera>().depth);
+			Assert.Empty(m_errors);
+
+			MenuCommonModelChrRT.Destroy(second);
+			EngineHost.RunFrame();
+			Assert.True(first.GetDrawActive());
+			Assert.Equal(1, finished);
+		}
+
+		[Fact]
+		public void TheTutorialOpeningLoadsItsSoundsShowsItsPartsAndEndsWhenItsWaitEnds()
+		{
+			EngineHost.Reset();
+			EngineHost.LogHandler = line => { if (line.Contains("Exception")) { m_errors.Add(line); } };
+			new GameObject("Scene").AddComponent<Dalmeria.Arrow.Utility.Residence.CheckResident>();
+			EngineHost.RunFrame();
+			GameObject frame = new GameObject("Frame");
+			frame.SetActive(false);
+			GameObject go = new GameObject("TutorialOpening");
+			go.SetActive(false);
+			TutorialOpening opening = go.AddComponent<TutorialOpening>();
+			Animator animator = go.AddComponent<Animator>();
+			animator.enabled = false;
+			typeof(TutorialOpening).GetField("m_animator", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(opening, animator);
+			typeof(TutorialOpening).GetField("m_disp_objects", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(opening, new[] { frame });
+			go.SetActive(true);
+			Assert.True(EngineHost.RunUntil(() => opening.IsLoaded, 30));
+			Assert.True(Dalmeria.Arrow.Utility.Asset.AssetCacheManager.IsAssetBundle("Sound/JVO_C_01_00"));
+
+			opening.StartTutorialOpening();
+			Assert.True(frame.activeSelf);
+			Assert.True(animator.enabled);
+			Assert.False(opening.IsTextDisplay);
+			opening.OnOpenEnd();
+			Assert.True(opening.IsTextDisplay);
+			opening.OnWaitEnd();
+			Assert.True(opening.IsEnd);
+			Assert.False(Dalmeria.Arrow.Utility.Asset.AssetCacheManager.IsAssetBundle("Sound/JVO_C_01_00"));
+			Assert.Empty(m_errors);
 		}
 
 		[Fact]

@@ -8,6 +8,8 @@ using Dalmeria.Arrow.Menu.Common;
 using Dalmeria.Arrow.Menu.Quest;
 using Dalmeria.Arrow.Menu.QuestInfo;
 using Dalmeria.Arrow.Battle;
+using Dalmeria.Arrow.Menu.ChallengeQuest;
+using Dalmeria.Arrow.Menu.Teaming;
 using Dalmeria.Arrow.Menu.Result;
 using Dalmeria.Arrow.Utility.Asset;
 using Dalmeria.Arrow.Utility.Json;
@@ -249,6 +251,23 @@ namespace Arrow.Tests
 			Assert.Equal(4, GameParameter.GetInstance().QuestInfo.SkipTicketNum);
 		}
 	
+		[Fact]
+		public void F4_ChallengeQuestInfoShowsTheBossAndChecksStamina()
+		{
+			GameParameter.GetInstance().UserInfo.Stamina = 7;
+
+			MenuChallengeQuestInfo info = MenuChallengeQuestInfo.Instantiate(400101);
+			EngineHost.RunFrame();
+
+			Assert.Equal("岩窟の番人", info.transform.Find("m_boss_name_text").GetComponent<Text>().text);
+			Assert.Equal("番人を倒して宝を手に入れよう。", info.transform.Find("m_abstract_text").GetComponent<Text>().text);
+			Assert.Single(info.transform.Find("m_item_icon_root").GetComponentsInChildren<MenuQuestInfoItemIcon>());
+			info.OnNext();
+			EngineHost.RunFrames(2);
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<MessageBox>());
+			Assert.Null(UnityEngine.Object.FindObjectOfType<MenuTeamingManager>());
+		}
+
 		/// <summary>The result of a cleared stage as the battle hands it over.</summary>
 		private static void battleResult(BattleSystemManager.SystemType type)
 		{
@@ -299,6 +318,30 @@ namespace Arrow.Tests
 			Assert.Equal("経験値 +0", lose.transform.Find("m_team_exp").GetComponent<Text>().text);
 			Assert.Equal(MenuResultLoseManager.ResultFinishType.NEXT, lose.FinishType);
 			Assert.Empty(m_errors);
+		}
+
+		[Fact]
+		public void F5_ArenaReplaySummaryShowsBothSides()
+		{
+			var replay = new ApiArrowArenaReplayListReceive.JSONDataReplayList();
+			replay.attackName = "Arrows";
+			replay.attackLevel = 12;
+			replay.name = "Rival";
+			replay.level = 9;
+			replay.win = 1;
+			replay.battleUnits = new List<ApiArrowArenaReplayListReceive.JSONDataReplayListBattleUnits> { new ApiArrowArenaReplayListReceive.JSONDataReplayListBattleUnits { id = 10000101, level = 5, evolveLv = 1 } };
+			replay.wavesPvp = new List<ApiArrowArenaReplayListReceive.JSONDataReplayListWavesPvp>();
+			GameParameter.GetInstance().ArenaReplay = new ApiArrowArenaReplayListReceive.JSONData { replayList = new List<ApiArrowArenaReplayListReceive.JSONDataReplayList> { replay } };
+			GameParameter.GetInstance().SelectReplayNum = 0;
+
+			MenuResultArenaReplay summary = MenuResultArenaReplay.Instantiate(new MenuResultArenaReplay.Arg().SetDispType(MenuResultArenaReplay.DisplayType.ARENA));
+
+			Assert.Equal(new[] { "Arrows", "Rival" }, new[] { summary.ShareInfo.PartyInfo[0].Name, summary.ShareInfo.PartyInfo[1].Name });
+			Assert.Equal("Arrows", summary.transform.Find("PartyName0").GetComponent<Text>().text);
+			Assert.True(summary.transform.Find("Win0").gameObject.activeSelf);
+			Assert.True(summary.transform.Find("Lose1").gameObject.activeSelf);
+			Assert.Single(summary.transform.Find("Characters0").GetComponentsInChildren<CharIcon>());
+			Assert.Empty(summary.transform.Find("Characters1").GetComponentsInChildren<CharIcon>());
 		}
 
 		// ---- rules ----

@@ -163,7 +163,7 @@ namespace Arrow.Tests
 			Assert.Equal(60, GameParameter.GetInstance().UserLevelCap);
 			GameParameter.UserInfoType user = GameParameter.GetInstance().UserInfo;
 			Assert.Equal("Player1001", user.Nickname);
-			Assert.Equal(new[] { 10000100, 10000200 }, user.Units.Keys.ToArray());
+			Assert.Equal(new[] { 10000001, 10000002 }, user.Units.Keys.ToArray());
 			Assert.Equal(5, user.Items[20020001].Num);
 			Assert.Null(UnityEngine.Object.FindObjectOfType<MenuTitleTouchScreen>());
 			Assert.Empty(m_errors);
@@ -192,7 +192,7 @@ namespace Arrow.Tests
 			Assert.Contains("parameter/get", commands());
 			Assert.True(master.IsValid);
 			Assert.Equal(1, master.MaxVersion);
-			Assert.Equal(new[] { 10000100, 10000200, 10000300 }, master.UnitData.Keys.OrderBy(x => x).ToArray());
+			Assert.Equal(new[] { 10000101, 10000201, 10000301 }, master.UnitData.Keys.OrderBy(x => x).ToArray());
 			Assert.Equal("Iron Sword", master.ItemData[20010001].Name);
 			Assert.Equal(360, master.GameInfo.StaminaRecoverySecond);
 			Assert.True(FileIO.IsExistFile(GameConstParameter.CACHE_FILE_NAME));

@@ -7,6 +7,7 @@ using Dalmeria.Arrow.Menu.Common;
 using Dalmeria.Arrow.Menu.Teaming;
 using Dalmeria.Arrow.Menu.Unit;
 using Dalmeria.Arrow.Menu.Upgrade;
+using Dalmeria.Arrow.Utility.Asset;
 using Dalmeria.Arrow.Utility.Json;
 using Dalmeria.Arrow.Utility.Lib.JSON;
 using Dalmeria.Arrow.Utility.Miscellaneous;
@@ -49,7 +50,10 @@ namespace Arrow.Tests
 			EngineHost.ServerUrl = m_server.Url;
 			Arrow.Host.UnitPrefabs.Wire();
 			new GameObject("Scene").AddComponent<CheckResident>();
+			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
 			EngineHost.RunFrame();
+			AssetCacheManager.RequestLoad(AssetCacheManager.GroupID.NONE, "Other/Card/Image");
+			EngineHost.RunFrames(2);
 			GameConstParameter.GetInstance().UpdateMasterData(new JSONBufferedObject(File.ReadAllText(Path.Combine(data, "master.json"))));
 
 			GameParameter.UserInfoType user = GameParameter.GetInstance().UserInfo;
@@ -136,18 +140,25 @@ namespace Arrow.Tests
 
 			item.OnClickButtonMain();
 			MenuUnitInfoMain info = UnityEngine.Object.FindObjectOfType<MenuUnitInfoMain>();
-			Assert.Equal("1", ((Text)field(info, "m_text_level")).text);
-			Assert.Equal("300", ((Text)field(info, "m_text_power")).text);
+			EngineHost.RunFrame();
+			MenuUnitInfo card = (MenuUnitInfo)field(info, "m_info");
+			Assert.Equal(LocalizeTable.GetText("UNIT_INFO_MAIN_LV") + "1", card.m_text_level.text);
+			Assert.Equal("300", card.m_text_power.text);
+			Assert.Equal(item.m_name.text, card.m_name.text);
 			info.OnClose();
 			EngineHost.RunFrames(2);
 			Assert.True(item.FlagCloseMainInfo);
 			Assert.Null(UnityEngine.Object.FindObjectOfType<MenuUnitInfoMain>());
+			Assert.Null(UnityEngine.Object.FindObjectOfType<MenuUnitInfo>());
 			Assert.Empty(m_errors);
 		}
 
 		[Fact]
 		public void G2_UnlockFromSoulStones_AsksThePrice_SendsUnitEvolve_AndOwnsTheUnit()
 		{
+			Arrow.Host.Scenes.Register();
+			UnityEngine.SceneManagement.SceneManager.LoadScene("Home");
+			EngineHost.RunFrames(3);
 			MenuUnitListItem item = listItem(MenuUnitListItem.LockType.LOCK_TYPE_UNLOCKABLE, KNIGHT);
 			item.OnClickButtonMain();
 			Assert.Equal(LocalizeTable.GetText("UNIT_UNLOCK_COFIRM", 1000), UnityEngine.Object.FindObjectOfType<MessageBox>().Message);
@@ -156,6 +167,8 @@ namespace Arrow.Tests
 			Assert.True(EngineHost.RunUntil(() => MenuUnitListManager.GetInstance().GetUnitInfo(KNIGHT).Rank == 1, 300), "not unlocked");
 			Assert.Contains("\"unitId\":10000003", Assert.Single(requests("unit/evolve")));
 			Assert.Equal(150, GameParameter.GetInstance().UserInfo.Units[KNIGHT].BattlePower);
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<MenuGachaUnlockCharaRoot>());
+			Assert.Empty(m_errors);
 		}
 
 		[Fact]
@@ -169,9 +182,9 @@ namespace Arrow.Tests
 			potion.OnClickPointerDown();
 			EngineHost.RunFrames(1);
 			potion.OnClickPointerUp();
-			Assert.True(EngineHost.RunUntil(() => requests("unit/status").Length == 1, 300), "no unit/status");
+			Assert.True(EngineHost.RunUntil(() => GameParameter.GetInstance().UserInfo.Units[ARCHER].BattlePower == 340, 300), "no unit/status");
 			Assert.Contains("\"itemId\":20300001,\"num\":1,\"unitId\":10000001", Assert.Single(requests("item/use")));
-			Assert.Equal(340, GameParameter.GetInstance().UserInfo.Units[ARCHER].BattlePower);
+			Assert.Single(requests("unit/status"));
 			Assert.Empty(m_errors);
 		}
 
@@ -229,8 +242,8 @@ namespace Arrow.Tests
 			for (int i = 0; i < 3; i++)
 			{
 				list.OnAddInventory(0);
-				EngineHost.RunFrame();
 			}
+			Assert.True(EngineHost.RunUntil(() => ((Button)field(list, "m_upgrade_button")).interactable, 300), "gauge not full");
 			list.OnUpgradeButton();
 			Assert.True(EngineHost.RunUntil(() => GameParameter.GetInstance().UserInfo.Units[ARCHER].Equip[0] == 2, 300), "not upgraded");
 			string sent = Assert.Single(requests("unit/enchant"));
@@ -279,6 +292,164 @@ namespace Arrow.Tests
 			Assert.Equal(new[] { MenuTeamingManager.ResultType.OK }, results);
 			Assert.Equal(new[] { MAGE, ARCHER }, GameParameter.GetInstance().QuestInfo.UnitsId);
 			Assert.Empty(m_errors);
+		}
+
+		// ---- rules ----
+
+		/// <summary>Unlock: the soul stones needed and the coin price follow the unit's unlock rank.</summary>
+		[Theory]
+		[InlineData(1, 10, 1, 1000)]
+		[InlineData(1, 9, 0, 1000)]
+		[InlineData(2, 10, 0, 50000)]
+		[InlineData(3, 80, 1, 200000)]
+		public void UnlockNeedsTheStonesOfItsRank_AndCostsItsPrice(int unlock_rank, int stones, int unlockable, int price)
+		{
+			Dictionary<int, GameConstParameter.UnitDataType> table = GameConstParameter.GetInstance().UnitData;
+			GameConstParameter.UnitDataType knight = table[10000301];
+			knight.UnlockFlg = unlock_rank;
+			table[10000301] = knight;
+			GameParameter.GetInstance().UserInfo.Items[MenuUnitListManager.CalcSoulStoneId(KNIGHT)].Num = stones;
+
+			Assert.Equal(unlockable, MenuUnitListManager.GetInstance().GetCountUnlockable());
+			Assert.Equal(price, MenuUnitListManager.GetMoneyUnlock(KNIGHT));
+		}
+
+		[Fact]
+		public void HoldingAnExpItemStopsAtTheTeamLevelCap()
+		{
+			listItem(MenuUnitListItem.LockType.LOCK_TYPE_UNLOCKED, ARCHER);
+			MenuUnitExp.Instantiate(new MenuUnitExp.Arg(null, ARCHER));
+			Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<MenuUnitExpItem>() != null, 10), "no item");
+			MenuUnitExpItem potion = UnityEngine.Object.FindObjectOfType<MenuUnitExpItem>();
+
+			potion.OnClickPointerDown();
+			EngineHost.RunFrames(90);
+			MenuUnitListManager.UnitInfo info = MenuUnitListManager.GetInstance().GetUnitInfo(ARCHER);
+			Assert.Equal(3, info.Level);
+			Assert.Equal(449, info.Exp);
+			potion.OnClickPointerUp();
+			Assert.True(EngineHost.RunUntil(() => requests("item/use").Length == 1, 300), "no item/use");
+			Assert.Contains("\"num\":5", requests("item/use")[0]);
+		}
+
+		/// <summary>Reinforce: the coin cost and the points needed by the slot's level; gems pay up to the accessory's cap.</summary>
+		[Theory]
+		[InlineData(1, "100", 10, 30)]
+		[InlineData(2, "200", 20, 20)]
+		public void ReinforceCostsFollowTheSlotLevel(int level, string coins, int points, int gems)
+		{
+			GameParameter.GetInstance().UserInfo.Units[ARCHER].Equip[0] = level;
+			MenuUpgradeManager upgrade = open<MenuUpgradeManager>("Menu/Upgrade/Prefabs/MenuUpgrade");
+			EngineHost.RunFrame();
+			upgrade.OnEquipmentSelect(20100001);
+
+			MenuUpgradeInventoryList list = upgrade.OnUpgradeButton();
+			Assert.Equal(coins, ((Text)field(list, "m_upgrade_cost")).text);
+			Assert.Equal(points, ((Dalmeria.Arrow.Battle.Hud.CharaStateGauge)field(list, "m_upgrade_gauge")).MaxValue);
+			Assert.Equal(gems, upgrade.OnGemButton().GemCost);
+		}
+
+		[Fact]
+		public void ASlotAtItsCapOrEmptyIsNotSelected_AndShortCoinsSendNothing()
+		{
+			GameParameter.UserInfoType user = GameParameter.GetInstance().UserInfo;
+			user.Units[ARCHER].Equip[0] = 3;
+			MenuUpgradeManager upgrade = open<MenuUpgradeManager>("Menu/Upgrade/Prefabs/MenuUpgrade");
+			EngineHost.RunFrame();
+			upgrade.OnEquipmentSelect(20100001);
+			Assert.Equal(-1, upgrade.SelectEquip);
+			Assert.Null(upgrade.OnGemButton());
+			Assert.False(upgrade.getIsEquipUpgradeChara(0));
+
+			user.Units[ARCHER].Equip[0] = 1;
+			user.Money = 99;
+			Assert.True(upgrade.getIsEquipUpgradeChara(0));
+			upgrade.OnEquipmentSelect(20100001);
+			MenuUpgradeInventoryList list = upgrade.OnUpgradeButton();
+			list.OnOpenEnd();
+			EngineHost.RunFrames(2);
+			for (int i = 0; i < 3; i++)
+			{
+				list.OnAddInventory(0);
+			}
+			Assert.True(EngineHost.RunUntil(() => ((Button)field(list, "m_upgrade_button")).interactable, 300), "gauge not full");
+			list.OnUpgradeButton();
+			EngineHost.RunFrames(10);
+			Assert.Empty(requests("unit/enchant"));
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<Toast>());
+		}
+
+		[Fact]
+		public void ATeamTakesFiveUnitsOnce_AndAnEmptyTeamIsRefused()
+		{
+			for (int i = 4; i <= 7; i++)
+			{
+				GameParameter.GetInstance().UserInfo.Units.Add(10000000 + i, unit(1, 100, new int[6]));
+			}
+			MenuTeamingManager teaming = MenuTeamingManager.InstantiateChallengeQuest();
+			var results = new List<MenuTeamingManager.ResultType>();
+			teaming.OnFinished.AddListener(results.Add);
+			teaming.OnDecide();
+			Assert.Empty(results);
+
+			Assert.True(teaming.AddUnit(ARCHER));
+			Assert.False(teaming.AddUnit(ARCHER));
+			foreach (int id in new[] { MAGE, 10000004, 10000005, 10000006 })
+			{
+				Assert.True(teaming.AddUnit(id));
+			}
+			Assert.False(teaming.AddUnit(10000007));
+			teaming.RemoveUnit(MAGE);
+			Assert.True(teaming.AddUnit(10000007));
+
+			teaming.OnDecide();
+			Assert.Equal(new[] { MenuTeamingManager.ResultType.NEXT }, results);
+			Assert.Equal(5, GameParameter.GetInstance().QuestInfo.UnitsId.Count);
+		}
+
+		[Fact]
+		public void GrandArenaTeamsDoNotShareAUnit()
+		{
+			var status = new ApiArrowGrandArenaStatusReceive.JSONData();
+			status.defenseUnitIds = new ApiArrowGrandArenaStatusReceive.JSONDataDefenseUnitIds
+			{
+				units0 = new List<ApiArrowGrandArenaStatusReceive.JSONDataDefenseUnitIdsUnits0> { new ApiArrowGrandArenaStatusReceive.JSONDataDefenseUnitIdsUnits0 { id = ARCHER } },
+				units1 = new List<ApiArrowGrandArenaStatusReceive.JSONDataDefenseUnitIdsUnits1>(),
+				units2 = new List<ApiArrowGrandArenaStatusReceive.JSONDataDefenseUnitIdsUnits2>(),
+			};
+			var enemy_units = new ApiArrowGrandArenaStatusReceive.JSONDataArenaEnemiesUnitIds
+			{
+				units0 = new List<ApiArrowGrandArenaStatusReceive.JSONDataArenaEnemiesUnitIdsUnits0>(),
+				units1 = new List<ApiArrowGrandArenaStatusReceive.JSONDataArenaEnemiesUnitIdsUnits1>(),
+				units2 = new List<ApiArrowGrandArenaStatusReceive.JSONDataArenaEnemiesUnitIdsUnits2>(),
+			};
+			status.arenaEnemies = new List<ApiArrowGrandArenaStatusReceive.JSONDataArenaEnemies>
+			{
+				new ApiArrowGrandArenaStatusReceive.JSONDataArenaEnemies { name = "Rival", power = new List<int> { 0, 0, 0 }, unitIds = enemy_units },
+			};
+			GameParameter.GetInstance().QuestInfo.GrandArenaStatus = status;
+			MenuTeamingManager teaming = MenuTeamingManager.InstantiateGrandArena(false, 0);
+			MenuTeamingGrandArenaData teams = teaming.GetComponent<MenuTeamingGrandArenaData>();
+
+			teams.OnTeamIcon(1);
+			Assert.False(teaming.AddUnit(ARCHER));
+			Assert.True(teaming.AddUnit(MAGE));
+			Assert.Equal(new[] { MAGE }, teams.Teams[1]);
+			Assert.True(teaming.NowSubIcons.Single(x => x.GetComponent<MenuTeamingSubIcon>().UnitId == MAGE).GetComponent<MenuTeamingSubIcon>().IsSelected);
+		}
+
+		[Fact]
+		public void AnArenaAttackStartsTheBattleWithTheTeam()
+		{
+			bool loaded = false;
+			EngineHost.RegisterScene("BattleArena", () => loaded = true);
+			GameParameter.GetInstance().QuestInfo.UnitsId = new List<int> { MAGE };
+			MenuTeamingManager teaming = MenuTeamingManager.InstantiateArena(true, 4001);
+			teaming.OnDecide();
+
+			Assert.True(EngineHost.RunUntil(() => loaded, 300), "no battle");
+			Assert.Contains("\"battleId\":4001", Assert.Single(requests("battle/start")));
+			Assert.Equal(4001, GameParameter.GetInstance().QuestInfo.QuestId);
 		}
 	}
 }

@@ -38,11 +38,24 @@ namespace Dalmeria.Arrow.Battle
 		/// </summary>
 		public static BattleCharacter CreateBattleCharacter( int unit_id, int evolve_lv, int promote_lv, int level, List<int> grown_params, int hit_point_rate, int skill_point, int player_no, bool enemy )
 		{
-			GameConstParameter.UnitDataType unit_data = FindUnitData( unit_id, evolve_lv );
 			GameObject obj = new GameObject( ( enemy ? "Enemy" : "Player" ) + player_no );
 			obj.SetActive( false );
 			BattleCharacter chara = obj.AddComponent<BattleCharacter>();
-			chara.m_init_mode = InitMode.BATTLE;
+			chara.setup( InitMode.BATTLE, unit_id, evolve_lv, promote_lv, level, grown_params, hit_point_rate, skill_point, player_no, enemy );
+			chara.transform.position = new Vector3( ( player_no - 2 ) * BattleSystemManager.CommonPositioningWidth, 0.0f,
+				( enemy ? 1.0f : -1.0f ) * ( BattleSystemManager.CommonPositioningDist + BattleSystemManager.AreaForeFrontOffset( chara.m_area_type ) ) );
+			obj.SetActive( true );
+			return chara;
+		}
+
+		/// <summary>
+		/// Sets the character up from its unit (battle or menu mode) and makes its parts.
+		/// </summary>
+		protected void setup( InitMode init_mode, int unit_id, int evolve_lv, int promote_lv, int level, List<int> grown_params, int hit_point_rate, int skill_point, int player_no, bool enemy )
+		{
+			BattleCharacter chara = this;
+			GameConstParameter.UnitDataType unit_data = FindUnitData( unit_id, evolve_lv );
+			chara.m_init_mode = init_mode;
 			chara.m_player_no = player_no;
 			chara.m_enemy = enemy;
 			chara.ObjAttr = enemy ? BattleObject.ObjectAttr.ENEMY : BattleObject.ObjectAttr.PLAYER;
@@ -59,10 +72,6 @@ namespace Dalmeria.Arrow.Battle
 			chara.hp = ( hit_point_rate > 0 ) ? chara.m_battle_chara_param.max_hp * hit_point_rate / 100.0f : chara.m_battle_chara_param.max_hp;
 			chara.sp = Mathf.Clamp( skill_point, 0, BattleCharaParam.SP_MAX );
 			chara.setupParts();
-			chara.transform.position = new Vector3( ( player_no - 2 ) * BattleSystemManager.CommonPositioningWidth, 0.0f,
-				( enemy ? 1.0f : -1.0f ) * ( BattleSystemManager.CommonPositioningDist + BattleSystemManager.AreaForeFrontOffset( chara.m_area_type ) ) );
-			obj.SetActive( true );
-			return chara;
 		}
 
 		/// <summary>
@@ -164,7 +173,10 @@ namespace Dalmeria.Arrow.Battle
 			m_bullet_setting = GetComponent<BattleBulletSetting>() ?? gameObject.AddComponent<BattleBulletSetting>();
 			m_bullet_create_manager = BattleBulletCreateManager.Create( gameObject, m_bullet_setting, BattleSystemManager.BATTLE_COM_EFFECT_IDENTIFIER, m_se_bank_name, this );
 			m_def_param = new BattleDefParam( m_battle_chara_param );
-			createAtkParam();
+			// a menu character has no battle around it to read its attack values' settings from
+			if( m_init_mode == InitMode.BATTLE ) {
+				createAtkParam();
+			}
 			m_character_collider_receptor.Setup( this );
 			BattleAniEventReceptor receptor = BattleAniEventReceptor.Create( m_animator, m_model );
 			receptor.ParentCharacter = this;
@@ -565,9 +577,11 @@ namespace Dalmeria.Arrow.Battle
 		{
 			if( !m_is_loaded ) {
 				m_is_loaded = true;
-				m_battle_ready = true;
+				m_battle_ready = m_init_mode == InitMode.BATTLE;
 				m_end_start_in = true;
-				changeSeq( SeqState.FW );
+				if( m_battle_ready ) {
+					changeSeq( SeqState.FW );
+				}
 				return;
 			}
 			BattleSystemManager manager = BattleSystemManager.GetInstance();

@@ -92,6 +92,9 @@ namespace Dalmeria.Arrow.Battle
 			}
 			chara.DecHP( damage, is_critical );
 			chara.AddTotalDamage( damage );
+			if( attacker != null && BattleSystemManager.GetInstance() != null ) {
+				BattleSystemManager.GetInstance().AddGiveDamage( attacker, damage );
+			}
 			CallHitSE( atk_param.skill_no );
 			if( chara.GetHP() <= 0.0f ) {
 				chara.SetDeath( attacker, atk_param.atk_type, atk_param.skill_no, true );

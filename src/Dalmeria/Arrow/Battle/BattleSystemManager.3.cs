@@ -249,7 +249,7 @@ namespace Dalmeria.Arrow.Battle
 			List<ApiArrowBattleStartReceive.JSONDataWaves> waves = m_start_data.waves ?? new List<ApiArrowBattleStartReceive.JSONDataWaves>();
 			if( stage_param == null || stage_param.wave_param_list == null || stage_param.wave_param_list.Length == 0 ) {
 				stage_param = new BattleStageParam();
-				stage_param.wave_param_list = new BattleStageParam.WaveParam[Mathf.Max( 1, waves.Count )];
+				stage_param.wave_param_list = new BattleStageParam.WaveParam[isGrandArena() ? GRAND_ARENA_MATCH_NUM : Mathf.Max( 1, waves.Count )];
 				for( int i = 0; i < stage_param.wave_param_list.Length; i++ ) {
 					stage_param.wave_param_list[i] = new BattleStageParam.WaveParam();
 					stage_param.wave_param_list[i].wave_type = ( i < waves.Count && waves[i].boss != 0 ) ? BattleStageParam.WaveType.BOSS : BattleStageParam.WaveType.NORMAL;
@@ -262,7 +262,7 @@ namespace Dalmeria.Arrow.Battle
 			for( int i = 0; i < waves.Count; i++ ) {
 				m_enemy_unit_id_list_tbl[i] = ( waves[i].enemies ?? new List<ApiArrowBattleStartReceive.JSONDataWavesEnemies>() ).Select( x => x.id ).ToArray();
 			}
-			int wave_num = Mathf.Max( 1, StageWaveMax );
+			int wave_num = isGrandArena() ? GRAND_ARENA_MATCH_NUM : Mathf.Max( 1, StageWaveMax );
 			m_player_death_timing = new float[wave_num][];
 			m_enemy_death_timing = new float[wave_num][];
 			m_player_give_damage = new float[wave_num][];
@@ -279,12 +279,9 @@ namespace Dalmeria.Arrow.Battle
 			stage_timer = wave_time;
 			m_wave_finished = WaveFinished.NONE;
 
-			BattleCharacter[] players = new BattleCharacter[Mathf.Min( units.Count, PLAYER_MAX )];
-			for( int i = 0; i < players.Length; i++ ) {
-				ApiArrowBattleStartReceive.JSONDataBattleUnits u = units[i];
-				players[i] = BattleCharacter.CreateBattleCharacter( u.id, u.evolveLv, u.promoteLv, u.level, u.grownParams, u.hitPointRate, u.skillPoint, i, false );
-			}
-			m_party = new BattleParty( players, false );
+			m_win_count = 0;
+			m_lose_count = 0;
+			createPlayerParty( 0 );
 			createEnemyParty( 0 );
 
 			// クエスト1-1の戦闘チュートリアル（未完了なら）
@@ -296,6 +293,36 @@ namespace Dalmeria.Arrow.Battle
 			}
 			BattleStageManager.LoadStartStageSetting();
 			m_stage_setup_started = false;
+		}
+
+		/// <summary>
+		/// The player's party: the battle/start units, or in a grand arena the team of the match.
+		/// </summary>
+		private void createPlayerParty( int match )
+		{
+			destroyParty( m_party );
+			BattleCharacter[] players;
+			if( isGrandArena() ) {
+				List<ApiArrowBattleStartReceive.JSONDataGrandArenaBattleUnitsTeamsUnits> units = grandArenaTeam( m_start_data.grandArenaBattleUnits, match );
+				players = new BattleCharacter[Mathf.Min( units.Count, PLAYER_MAX )];
+				for( int i = 0; i < players.Length; i++ ) {
+					ApiArrowBattleStartReceive.JSONDataGrandArenaBattleUnitsTeamsUnits u = units[i];
+					players[i] = BattleCharacter.CreateBattleCharacter( u.id, u.evolveLv, u.promoteLv, u.level, u.grownParams, u.hitPointRate, u.skillPoint, i, false );
+				}
+			} else {
+				List<ApiArrowBattleStartReceive.JSONDataBattleUnits> units = m_start_data.battleUnits ?? new List<ApiArrowBattleStartReceive.JSONDataBattleUnits>();
+				players = new BattleCharacter[Mathf.Min( units.Count, PLAYER_MAX )];
+				for( int i = 0; i < players.Length; i++ ) {
+					ApiArrowBattleStartReceive.JSONDataBattleUnits u = units[i];
+					players[i] = BattleCharacter.CreateBattleCharacter( u.id, u.evolveLv, u.promoteLv, u.level, u.grownParams, u.hitPointRate, u.skillPoint, i, false );
+				}
+			}
+			m_party = new BattleParty( players, false );
+			m_party.SetAutoMode( m_auto_mode );
+			if( m_enemy_party != null ) {
+				m_enemy_party.VSParty = m_party;
+				m_party.VSParty = m_enemy_party;
+			}
 			if( BattleHud.GetInstance() != null ) {
 				BattleHud.GetInstance().IconUseNum = players.Length;
 				if( BattleHud.GetInstance().chara_state != null ) {
@@ -304,26 +331,90 @@ namespace Dalmeria.Arrow.Battle
 			}
 		}
 
+		private static void destroyParty( BattleParty party )
+		{
+			if( party == null ) {
+				return;
+			}
+			foreach( BattleCharacter chara in party.GetCharacters() ) {
+				if( chara != null ) {
+					Destroy( chara.gameObject );
+				}
+			}
+		}
+
+		// グランドアリーナの指定試合のチーム（先鋒、中堅、大将）
+		private static List<ApiArrowBattleStartReceive.JSONDataGrandArenaBattleUnitsTeamsUnits> grandArenaTeam( List<ApiArrowBattleStartReceive.JSONDataGrandArenaBattleUnits> units, int match )
+		{
+			if( units == null || units.Count == 0 || units[0].teams == null || match >= units[0].teams.Count || units[0].teams[match].units == null ) {
+				return new List<ApiArrowBattleStartReceive.JSONDataGrandArenaBattleUnitsTeamsUnits>();
+			}
+			return units[0].teams[match].units;
+		}
+
+		private static List<ApiArrowBattleStartReceive.JSONDataGrandArenaWavesPvpTeamsUnits> grandArenaRivalTeam( List<ApiArrowBattleStartReceive.JSONDataGrandArenaWavesPvp> waves, int match )
+		{
+			if( waves == null || waves.Count == 0 || waves[0].teams == null || match >= waves[0].teams.Count || waves[0].teams[match].units == null ) {
+				return new List<ApiArrowBattleStartReceive.JSONDataGrandArenaWavesPvpTeamsUnits>();
+			}
+			return waves[0].teams[match].units;
+		}
+
+		private bool isGrandArena()
+		{
+			return system_type == SystemType.GRAND_ARENA;
+		}
+
 		// 指定ウェーブの敵パーティーを作る
 		private void createEnemyParty( int wave )
 		{
-			if( m_enemy_party != null ) {
-				foreach( BattleCharacter chara in m_enemy_party.GetCharacters() ) {
-					if( chara != null ) {
-						Destroy( chara.gameObject );
-					}
+			destroyParty( m_enemy_party );
+			BattleCharacter[] charas;
+			if( isGrandArena() ) {
+				List<ApiArrowBattleStartReceive.JSONDataGrandArenaWavesPvpTeamsUnits> rivals = grandArenaRivalTeam( m_start_data.grandArenaWavesPvp, wave );
+				charas = new BattleCharacter[Mathf.Min( rivals.Count, PLAYER_MAX )];
+				for( int i = 0; i < charas.Length; i++ ) {
+					ApiArrowBattleStartReceive.JSONDataGrandArenaWavesPvpTeamsUnits r = rivals[i];
+					charas[i] = BattleCharacter.CreateBattleCharacter( r.id, r.evolveLv, r.promoteLv, r.level, r.grownParams, r.hitPointRate, r.skillPoint, i, true );
 				}
-			}
-			List<ApiArrowBattleStartReceive.JSONDataWavesEnemies> enemies = ( m_start_data.waves != null && wave < m_start_data.waves.Count && m_start_data.waves[wave].enemies != null )
-				? m_start_data.waves[wave].enemies : new List<ApiArrowBattleStartReceive.JSONDataWavesEnemies>();
-			BattleCharacter[] charas = new BattleCharacter[Mathf.Min( enemies.Count, PLAYER_MAX )];
-			for( int i = 0; i < charas.Length; i++ ) {
-				ApiArrowBattleStartReceive.JSONDataWavesEnemies e = enemies[i];
-				charas[i] = BattleCharacter.CreateBattleCharacter( e.id, e.evolveLv, e.promoteLv, e.level, e.grownParams, e.hitPointRate, e.skillPoint, i, true );
+			} else if( isPvp() ) {
+				// 対人戦：相手のチーム
+				List<ApiArrowBattleStartReceive.JSONDataWavesPvp> rivals = m_start_data.wavesPvp ?? new List<ApiArrowBattleStartReceive.JSONDataWavesPvp>();
+				charas = new BattleCharacter[Mathf.Min( rivals.Count, PLAYER_MAX )];
+				for( int i = 0; i < charas.Length; i++ ) {
+					ApiArrowBattleStartReceive.JSONDataWavesPvp r = rivals[i];
+					charas[i] = BattleCharacter.CreateBattleCharacter( r.id, r.evolveLv, r.promoteLv, r.level, r.grownParams, r.hitPointRate, r.skillPoint, i, true );
+				}
+			} else {
+				List<ApiArrowBattleStartReceive.JSONDataWavesEnemies> enemies = ( m_start_data.waves != null && wave < m_start_data.waves.Count && m_start_data.waves[wave].enemies != null )
+					? m_start_data.waves[wave].enemies : new List<ApiArrowBattleStartReceive.JSONDataWavesEnemies>();
+				charas = new BattleCharacter[Mathf.Min( enemies.Count, PLAYER_MAX )];
+				for( int i = 0; i < charas.Length; i++ ) {
+					ApiArrowBattleStartReceive.JSONDataWavesEnemies e = enemies[i];
+					charas[i] = BattleCharacter.CreateBattleCharacter( e.id, e.evolveLv, e.promoteLv, e.level, e.grownParams, e.hitPointRate, e.skillPoint, i, true );
+				}
 			}
 			m_enemy_party = new BattleParty( charas, true );
 			m_enemy_party.VSParty = m_party;
 			m_party.VSParty = m_enemy_party;
+		}
+
+		// 対人戦（アリーナ・チャット対戦）か：相手は wavesPvp、結果は arena/end・chat/battleEnd
+		private bool isPvp()
+		{
+			return system_type == SystemType.ARENA || system_type == SystemType.MOCK;
+		}
+
+		/// <summary>
+		/// Records damage a character dealt, by side, wave and party member (sent with a PvP battle's end).
+		/// </summary>
+		public void AddGiveDamage( BattleCharacter attacker, float damage )
+		{
+			float[][] tbl = attacker.IsEnemy() ? m_enemy_give_damage : m_player_give_damage;
+			if( tbl == null || attacker.PlayerNo >= PLAYER_MAX ) {
+				return;
+			}
+			tbl[Mathf.Min( wave_no, tbl.Length - 1 )][attacker.PlayerNo] += damage;
 		}
 
 		private void updateLoad()
@@ -394,7 +485,11 @@ namespace Dalmeria.Arrow.Battle
 				}
 			}
 
-			WaveFinished result = JudgeWave( m_party.IsWipeOut(), m_enemy_party.IsWipeOut(), stage_timer, IsLastWave() );
+			WaveFinished result = JudgeWave( m_party.IsWipeOut(), m_enemy_party.IsWipeOut(), stage_timer, IsLastWave() || isGrandArena() );
+			if( isGrandArena() && result != WaveFinished.NONE ) {
+				endGrandArenaMatch( result == WaveFinished.WIN );
+				return;
+			}
 			switch( result ) {
 			case WaveFinished.LOSE:
 				m_wave_finished = WaveFinished.LOSE;
@@ -430,6 +525,34 @@ namespace Dalmeria.Arrow.Battle
 			}
 			m_wave_start_adv = true;
 			PlayADV( m_stage_id, AdventureSituation.ToString( new AdventureSituation( timing, false ) ), StateID.NONE, 0.0f, true );
+		}
+
+		/// <summary>
+		/// A grand arena match ended: it is recorded (1 won, -1 lost); two wins or two losses, or the third
+		/// match, end the battle, else the next match starts with both sides' next teams.
+		/// </summary>
+		private void endGrandArenaMatch( bool win )
+		{
+			m_wave_victory_or_defeat_list[wave_no] = win ? 1 : -1;
+			if( win ) {
+				m_win_count++;
+			} else {
+				m_lose_count++;
+			}
+			if( IsGrandArenaDecided( m_win_count, m_lose_count, wave_no ) ) {
+				m_wave_finished = ( m_win_count > m_lose_count ) ? WaveFinished.WIN : WaveFinished.LOSE;
+				setState( StateID.END );
+			} else {
+				setState( StateID.NEXT_WAVE );
+			}
+		}
+
+		/// <summary>
+		/// Whether a grand arena is decided after match match_no (0-based): two wins, two losses, or all matches played.
+		/// </summary>
+		public static bool IsGrandArenaDecided( int win_count, int lose_count, int match_no )
+		{
+			return win_count >= 2 || lose_count >= 2 || match_no >= GRAND_ARENA_MATCH_NUM - 1;
 		}
 
 		/// <summary>
@@ -469,6 +592,9 @@ namespace Dalmeria.Arrow.Battle
 		{
 			m_wait_next_button = false;
 			wave_no++;
+			if( isGrandArena() ) {
+				createPlayerParty( wave_no );
+			}
 			createEnemyParty( wave_no );
 			BattleTutorialManager.NextWaveSetup();
 			stage_timer = wave_time;
@@ -509,7 +635,7 @@ namespace Dalmeria.Arrow.Battle
 		private void enterEnd()
 		{
 			bool win = m_wave_finished == WaveFinished.WIN;
-			if( wave_no < m_wave_victory_or_defeat_list.Length ) {
+			if( !isGrandArena() && wave_no < m_wave_victory_or_defeat_list.Length ) {
 				m_wave_victory_or_defeat_list[wave_no] = win ? 1 : -1;
 			}
 			m_stage_star = win ? StarOf( m_party.GetCharacters().Length, m_party.LiveCharaNum ) : 0;
@@ -573,11 +699,27 @@ namespace Dalmeria.Arrow.Battle
 		private System.Collections.IEnumerator sendBattleEnd()
 		{
 			bool win = m_wave_finished == WaveFinished.WIN;
-			ApiArrowBattleEndSend.JSONData send = new ApiArrowBattleEndSend.JSONData();
-			send.transactionId = m_start_data.transactionId;
-			send.star = m_stage_star;
-			send.finishBlow = m_finish_blow ? 1 : 0;
-			m_connection = HTTPConnection.Run( "battle/end", send, new ApiArrowBattleEndReceive.JSONData() );
+			keepResultBase();
+			if( isGrandArena() ) {
+				m_connection = HTTPConnection.Run( "grandArena/end", makeGrandArenaEnd(), new ApiArrowGrandArenaEndReceive.JSONData() );
+			} else if( system_type == SystemType.ARENA ) {
+				m_connection = HTTPConnection.Run( "arena/end", makeArenaEnd( win ), new ApiArrowArenaEndReceive.JSONData() );
+			} else if( system_type == SystemType.MOCK ) {
+				ApiArrowArenaEndSend.JSONData arena = makeArenaEnd( win );
+				ApiArrowChatBattleEndSend.JSONData chat = new ApiArrowChatBattleEndSend.JSONData();
+				chat.transactionId = arena.transactionId;
+				chat.seed = arena.seed;
+				chat.win = arena.win;
+				chat.battleUnit = arena.battleUnit.Select( x => new ApiArrowChatBattleEndSend.JSONDataBattleUnit{ unitId = x.unitId, death = x.death, damage = x.damage } ).ToList();
+				chat.wavesPvp = arena.wavesPvp.Select( x => new ApiArrowChatBattleEndSend.JSONDataWavesPvp{ unitId = x.unitId, death = x.death, damage = x.damage } ).ToList();
+				m_connection = HTTPConnection.Run( "chat/battleEnd", chat, new ApiArrowChatBattleEndReceive.JSONData() );
+			} else {
+				ApiArrowBattleEndSend.JSONData send = new ApiArrowBattleEndSend.JSONData();
+				send.transactionId = m_start_data.transactionId;
+				send.star = m_stage_star;
+				send.finishBlow = m_finish_blow ? 1 : 0;
+				m_connection = HTTPConnection.Run( "battle/end", send, new ApiArrowBattleEndReceive.JSONData() );
+			}
 			while( !m_connection.IsComplete ) {
 				yield return null;
 			}
@@ -586,6 +728,83 @@ namespace Dalmeria.Arrow.Battle
 			}
 			GameParameter.GetInstance().QuestInfo.IsReturnedBattle = true;
 			showResult( win );
+		}
+
+		/// <summary>
+		/// A PvP battle's end: seed, win, and each side's units with their death time (ms of the battle, -1:
+		/// alive) and damage dealt, so the battle can be replayed.
+		/// </summary>
+		private ApiArrowArenaEndSend.JSONData makeArenaEnd( bool win )
+		{
+			ApiArrowArenaEndSend.JSONData send = new ApiArrowArenaEndSend.JSONData();
+			send.transactionId = m_start_data.transactionId;
+			send.seed = m_random_seed;
+			send.win = win ? 1 : 0;
+			send.battleUnit = new List<ApiArrowArenaEndSend.JSONDataBattleUnit>();
+			foreach( BattleCharacter chara in m_party.GetCharacters() ) {
+				ApiArrowArenaEndSend.JSONDataBattleUnit unit = new ApiArrowArenaEndSend.JSONDataBattleUnit();
+				unit.unitId = chara.CharacterUnitID;
+				unit.death = deathTiming( m_player_death_timing[0][chara.PlayerNo] );
+				unit.damage = (int)m_player_give_damage[0][chara.PlayerNo];
+				send.battleUnit.Add( unit );
+			}
+			send.wavesPvp = new List<ApiArrowArenaEndSend.JSONDataWavesPvp>();
+			foreach( BattleCharacter chara in m_enemy_party.GetCharacters() ) {
+				ApiArrowArenaEndSend.JSONDataWavesPvp unit = new ApiArrowArenaEndSend.JSONDataWavesPvp();
+				unit.unitId = chara.CharacterUnitID;
+				unit.death = deathTiming( m_enemy_death_timing[0][chara.PlayerNo] );
+				unit.damage = (int)m_enemy_give_damage[0][chara.PlayerNo];
+				send.wavesPvp.Add( unit );
+			}
+			return send;
+		}
+
+		/// <summary>
+		/// A grand arena's end: seed, each match's result (1 won, 0 lost), and per match both teams' units with
+		/// their death time (ms, -1: alive) and damage dealt.
+		/// </summary>
+		private ApiArrowGrandArenaEndSend.JSONData makeGrandArenaEnd()
+		{
+			ApiArrowGrandArenaEndSend.JSONData send = new ApiArrowGrandArenaEndSend.JSONData();
+			send.transactionId = m_start_data.transactionId;
+			send.seed = m_random_seed;
+			send.win = m_wave_victory_or_defeat_list.Take( wave_no + 1 ).Select( x => x > 0 ? 1 : 0 ).ToList();
+			ApiArrowGrandArenaEndSend.JSONDataBattleUnit mine = new ApiArrowGrandArenaEndSend.JSONDataBattleUnit();
+			mine.teams = new List<ApiArrowGrandArenaEndSend.JSONDataBattleUnitTeams>();
+			ApiArrowGrandArenaEndSend.JSONDataWavesPvp rival = new ApiArrowGrandArenaEndSend.JSONDataWavesPvp();
+			rival.teams = new List<ApiArrowGrandArenaEndSend.JSONDataWavesPvpTeams>();
+			for( int match = 0; match <= wave_no; match++ ) {
+				ApiArrowGrandArenaEndSend.JSONDataBattleUnitTeams team = new ApiArrowGrandArenaEndSend.JSONDataBattleUnitTeams();
+				team.units = new List<ApiArrowGrandArenaEndSend.JSONDataBattleUnitTeamsUnits>();
+				List<ApiArrowBattleStartReceive.JSONDataGrandArenaBattleUnitsTeamsUnits> units = grandArenaTeam( m_start_data.grandArenaBattleUnits, match );
+				for( int i = 0; i < units.Count && i < PLAYER_MAX; i++ ) {
+					ApiArrowGrandArenaEndSend.JSONDataBattleUnitTeamsUnits unit = new ApiArrowGrandArenaEndSend.JSONDataBattleUnitTeamsUnits();
+					unit.unitId = units[i].id;
+					unit.death = deathTiming( m_player_death_timing[match][i] );
+					unit.damage = (int)m_player_give_damage[match][i];
+					team.units.Add( unit );
+				}
+				mine.teams.Add( team );
+				ApiArrowGrandArenaEndSend.JSONDataWavesPvpTeams rival_team = new ApiArrowGrandArenaEndSend.JSONDataWavesPvpTeams();
+				rival_team.units = new List<ApiArrowGrandArenaEndSend.JSONDataWavesPvpTeamsUnits>();
+				List<ApiArrowBattleStartReceive.JSONDataGrandArenaWavesPvpTeamsUnits> rivals = grandArenaRivalTeam( m_start_data.grandArenaWavesPvp, match );
+				for( int i = 0; i < rivals.Count && i < PLAYER_MAX; i++ ) {
+					ApiArrowGrandArenaEndSend.JSONDataWavesPvpTeamsUnits unit = new ApiArrowGrandArenaEndSend.JSONDataWavesPvpTeamsUnits();
+					unit.unitId = rivals[i].id;
+					unit.death = deathTiming( m_enemy_death_timing[match][i] );
+					unit.damage = (int)m_enemy_give_damage[match][i];
+					rival_team.units.Add( unit );
+				}
+				rival.teams.Add( rival_team );
+			}
+			send.battleUnit = new List<ApiArrowGrandArenaEndSend.JSONDataBattleUnit>{ mine };
+			send.wavesPvp = new List<ApiArrowGrandArenaEndSend.JSONDataWavesPvp>{ rival };
+			return send;
+		}
+
+		private static int deathTiming( float time )
+		{
+			return ( time < 0.0f ) ? -1 : (int)( time * DEATH_TIMING_PARAM_SCALE );
 		}
 
 		/// <summary>

@@ -1,12 +1,89 @@
+using System.Collections.Generic;
 using Dalmeria.Arrow.Menu.Result;
+using Dalmeria.Arrow.Utility.Json;
 
 namespace Dalmeria.Arrow.Battle
 {
 	public partial class BattleSystemManager
 	{
+		// battle/end の前の所持金とチーム経験値（返信の共通データとの差が獲得分）
+		private int m_money_before_end;
+		private int m_team_exp_before_end;
+
+		/// <summary>
+		/// Keeps the money, team exp and team level before battle/end; its reply's common data brings the new totals.
+		/// </summary>
+		private void keepResultBase()
+		{
+			GameParameter.UserInfoType user = GameParameter.GetInstance().UserInfo;
+			m_money_before_end = user.Money;
+			m_team_exp_before_end = user.TeamExpTotal;
+			m_old_team_level = user.TeamLevel;
+		}
+
+		/// <summary>
+		/// GameParameter.ResultInfo for the result screens: stars, the money and team exp the battle/end reply
+		/// added, the quest's hero exp and the start data's drops (won), each unit's and enemy's damage dealt.
+		/// </summary>
+		private void setResultInfo( bool win )
+		{
+			GameParameter.ResultInfoType info = new GameParameter.ResultInfoType();
+			GameParameter.UserInfoType user = GameParameter.GetInstance().UserInfo;
+			info.BattleType = system_type;
+			info.StarNum = m_stage_star;
+			info.Money = user.Money - m_money_before_end;
+			info.TeamExp = user.TeamExpTotal - m_team_exp_before_end;
+			GameConstParameter.CampaignDataType campaign;
+			if( win && GameConstParameter.GetInstance().CampaignData.TryGetValue( (int)m_quest_id, out campaign ) ) {
+				info.HeroExp = campaign.HeroExp;
+			}
+			int waves = m_player_give_damage.Length;
+			foreach( BattleCharacter chara in m_party.GetCharacters() ) {
+				GameParameter.ResultInfoType.PlayerCharaType unit = new GameParameter.ResultInfoType.PlayerCharaType();
+				unit.id = chara.CharacterUnitID;
+				unit.level = chara.GetOriginalBattleCharaParam().level;
+				unit.active = !chara.IsDeath();
+				unit.employ = !user.Units.ContainsKey( unit.id );
+				for( int w = 0; w < waves; w++ ) {
+					unit.gave_damage += m_player_give_damage[w][chara.PlayerNo];
+				}
+				info.PlyayerCharas.Add( unit );
+			}
+			List<ApiArrowBattleStartReceive.JSONDataWaves> start_waves = m_start_data.waves ?? new List<ApiArrowBattleStartReceive.JSONDataWaves>();
+			for( int w = 0; w < start_waves.Count && w <= wave_no && w < waves; w++ ) {
+				List<ApiArrowBattleStartReceive.JSONDataWavesEnemies> enemies = start_waves[w].enemies ?? new List<ApiArrowBattleStartReceive.JSONDataWavesEnemies>();
+				for( int i = 0; i < enemies.Count && i < PLAYER_MAX; i++ ) {
+					info.EnemyCharas.Add( new GameParameter.ResultInfoType.EnemyCharaType{ id = enemies[i].id, level = enemies[i].level, evolveLv = enemies[i].evolveLv, promoteLv = enemies[i].promoteLv, gave_damage = m_enemy_give_damage[w][i] } );
+					if( win && enemies[i].items != null ) {
+						foreach( ApiArrowBattleStartReceive.JSONDataWavesEnemiesItems item in enemies[i].items ) {
+							addResultItem( info, item.id, item.num );
+						}
+					}
+				}
+			}
+			if( win && m_start_data.bonusItems != null ) {
+				foreach( ApiArrowBattleStartReceive.JSONDataBonusItems item in m_start_data.bonusItems ) {
+					addResultItem( info, item.id, item.num );
+				}
+			}
+			GameParameter.GetInstance().ResultInfo = info;
+		}
+
+		// 獲得アイテム（同じ道具はまとめる）
+		private static void addResultItem( GameParameter.ResultInfoType info, int id, int num )
+		{
+			GameParameter.ResultInfoType.ItemType got = info.GetItems.Find( x => x.id == id );
+			if( got == null ) {
+				info.GetItems.Add( new GameParameter.ResultInfoType.ItemType{ id = id, num = num } );
+			} else {
+				got.num += num;
+			}
+		}
+
 		// 勝敗の結果画面
 		partial void showResult( bool win )
 		{
+			setResultInfo( win );
 			if( win ) {
 				MenuResultWinManager.Arg arg = new MenuResultWinManager.Arg();
 				arg.SetType( system_type );

@@ -13,12 +13,6 @@ using Dalmeria.Arrow.Utility.UI;
 using Dalmeria.Arrow.Utility.Debug;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Battle;
-using Dalmeria.Arrow.Battle.Character;
-using Dalmeria.Arrow.Battle.Camera;
-using Dalmeria.Arrow.Battle.Environment;
-using Dalmeria.Arrow.Utility.Sound;
-using Dalmeria.Arrow.Battle.Utility;
-using Dalmeria.Arrow.UI;
 using Dalmeria.Arrow.Utility.Residence;
 
 namespace Dalmeria.Arrow.Menu.Arena

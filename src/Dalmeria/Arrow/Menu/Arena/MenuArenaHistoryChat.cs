@@ -10,12 +10,6 @@ using Dalmeria.Arrow.Utility.Json;
  
  
 using Dalmeria.Arrow.Battle;
-using Dalmeria.Arrow.Battle.Character;
-using Dalmeria.Arrow.Battle.Camera;
-using Dalmeria.Arrow.Battle.Environment;
-using Dalmeria.Arrow.Utility.Sound;
-using Dalmeria.Arrow.Battle.Utility;
-using Dalmeria.Arrow.UI;
 
 namespace Dalmeria.Arrow.Menu.Arena
 {

@@ -8,7 +8,6 @@ using Dalmeria.Arrow.Utility.UI;
 using Dalmeria.Arrow.Utility.Json;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 
-using GameParameter = global::GameParameter;
 
 namespace Dalmeria.Arrow.Menu.Chat
 {

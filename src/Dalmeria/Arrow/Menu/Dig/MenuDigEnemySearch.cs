@@ -8,7 +8,6 @@ using Dalmeria.Arrow.Utility.Debug;
 using Dalmeria.Arrow.Utility.UI;
 using Dalmeria.Arrow.Utility.Json;
 using Dalmeria.Arrow.Utility.Residence;
-using Dalmeria.Arrow.Utility.Unit;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Menu.Teaming;
 
@@ -218,10 +217,10 @@ namespace Dalmeria.Arrow.Menu.Dig
 						(result) =>
 						{
 							MenuDigBaseManger.ExplorerType etype = MenuDigBaseManger.ExplorerType.EXP_TYPE_COIN;
-							// OK on the reward window picks coins and any other result picks
+							// COIN on the reward window picks coins and any other result picks
 							// experience, so a dismissed window still claims the experience
 							// reward.
-							if(result== MenuDigStrikeReward.ResultType.OK)
+							if(result== MenuDigStrikeReward.ResultType.COIN)
 							{
 								etype = MenuDigBaseManger.ExplorerType.EXP_TYPE_COIN;
 							}
@@ -410,7 +409,7 @@ namespace Dalmeria.Arrow.Menu.Dig
 			wnd.OnFinished.AddListener(
 			(result) =>
 			{
-				if(result == MenuDigMissionResult.ResultType.DECIDE)
+				if(result == MenuDigMissionResult.ResultType.OK)
 				{
 					on_ok = true;
 

@@ -26,32 +26,54 @@ namespace Dalmeria.Arrow.Menu.Guild
 		}
 
 		#region ギルド
-		/// <summary>ギルドステータス取得</summary>
+		/// <summary>ギルドステータス取得 (未所属なら GuildDetail が null)</summary>
 		public void RequestGuildStatus(UnityAction<GuildStatus> on_complete)
 		{
-			request("guild/status", new JSONObject(), (JSONObject param) =>
+			ApiArrowGuildStatusReceive.JSONData rec = new ApiArrowGuildStatusReceive.JSONData();
+			run("guild/status", new ApiArrowGuildStatusSend.JSONData(), rec, (bool ok) =>
 			{
 				GuildStatus status = null;
-				if (param != null)
+				if (ok)
 				{
 					status = new GuildStatus();
-					JSONObject guild = param.GetObject("guild");
-					status.GuildDetail = (guild != null) ? readGuildDetail(guild) : null;
-					JSONArray applies = param.GetArray("applyGuilds");
-					if (applies != null)
+					if (rec.guildStatus != null)
 					{
-						foreach (JSONValue v in applies)
+						ApiArrowGuildStatusReceive.JSONDataGuildStatus g = rec.guildStatus;
+						GuildDetail detail = new GuildDetail();
+						detail.GuildId = g.id;
+						detail.GuildName = g.name;
+						detail.GuildIconId = g.logo;
+						detail.CountryId = g.country;
+						detail.GuildPoint = g.point;
+						detail.GuildMessage = g.message;
+						detail.MemberMax = g.userMax;
+						detail.ApplyUserNum = g.applyUserNum;
+						detail.JoinType = (GuildJoinType)g.joinKind;
+						detail.JoinLevel = g.joinLevel;
+						foreach (ApiArrowGuildStatusReceive.JSONDataGuildUsers u in rec.guildUsers)
 						{
-							status.ApplyGuilds.Add(readGuildInfo(v.Obj, new GuildInfo()));
+							detail.Members.Add(member(u.id, u.avatar, u.name, u.level, u.role, u.lastLogin, u.point, u.raidNum));
 						}
+						status.GuildDetail = detail;
 					}
-					if (param.ContainsKey("guildBuyGem"))
+					foreach (ApiArrowGuildStatusReceive.JSONDataApplyGuilds a in rec.applyGuilds)
 					{
-						status.GuildBuyGem = param.GetInt("guildBuyGem");
+						GuildInfo info = new GuildInfo();
+						info.GuildId = a.id;
+						info.GuildName = a.name;
+						info.GuildIconId = a.logo;
+						info.CountryId = a.country;
+						info.GuildMessage = a.message;
+						info.JoinType = (GuildJoinType)a.joinKind;
+						info.JoinLevel = a.joinLevel;
+						info.MemberNum = a.userNum;
+						info.JoinStatus = a.joinStatus;
+						status.ApplyGuilds.Add(info);
 					}
-					status.RespectNum = param.GetInt("respectNum");
-					status.RespectMax = param.GetInt("respectMax");
-					status.RecieveMoney = param.GetInt("rewardMoney");
+					status.GuildBuyGem = rec.buyGem;
+					status.RespectNum = rec.respectNum;
+					status.RespectMax = rec.respectMax;
+					status.RecieveMoney = rec.recieveCoin;
 				}
 				on_complete(status);
 			});
@@ -62,19 +84,26 @@ namespace Dalmeria.Arrow.Menu.Guild
 		{
 			ApiArrowGuildSearchSend.JSONData send = new ApiArrowGuildSearchSend.JSONData();
 			send.guildId = guild_id;
-			request("guild/search", send.ToJSONObject(), (JSONObject param) =>
+			ApiArrowGuildSearchReceive.JSONData rec = new ApiArrowGuildSearchReceive.JSONData();
+			run("guild/search", send, rec, (bool ok) =>
 			{
 				GuildInfo[] list = null;
-				if (param != null)
+				if (ok)
 				{
 					List<GuildInfo> guilds = new List<GuildInfo>();
-					JSONArray arr = param.GetArray("guilds");
-					if (arr != null)
+					foreach (ApiArrowGuildSearchReceive.JSONDataGuilds g in rec.guilds)
 					{
-						foreach (JSONValue v in arr)
-						{
-							guilds.Add(readGuildInfo(v.Obj, new GuildInfo()));
-						}
+						GuildInfo info = new GuildInfo();
+						info.GuildId = g.id;
+						info.GuildName = g.name;
+						info.GuildIconId = g.logo;
+						info.CountryId = g.country;
+						info.GuildMessage = g.message;
+						info.JoinType = (GuildJoinType)g.joinKind;
+						info.JoinLevel = g.joinLevel;
+						info.MemberNum = g.userNum;
+						info.JoinStatus = g.joinStatus;
+						guilds.Add(info);
 					}
 					list = guilds.ToArray();
 				}
@@ -85,49 +114,65 @@ namespace Dalmeria.Arrow.Menu.Guild
 		/// <summary>ギルド作成</summary>
 		public void RequestGuildCreate(string name, int icon_id, int country_id, UnityAction<bool> on_complete)
 		{
-			JSONObject send = new JSONObject();
-			send["name"] = name;
-			send["logo"] = icon_id;
-			send["country"] = country_id;
-			request("guild/create", send, (JSONObject param) => on_complete(param != null));
+			ApiArrowGuildCreateSend.JSONData send = new ApiArrowGuildCreateSend.JSONData();
+			send.name = name;
+			send.logo = icon_id;
+			send.country = country_id;
+			run("guild/create", send, null, on_complete);
 		}
 
-		/// <summary>ギルド加入 (参加受付なら加入、申請制なら申請) : (1 成功 / 2 拒否・待ち時間秒, 0 通信失敗)</summary>
+		/// <summary>ギルド加入 (参加受付なら加入、申請制なら申請) : (1 成功 / 2 再加入待ち (待ち秒数) / 0 通信失敗, 待ち秒数)</summary>
 		public void RequestGuildJoin(int guild_id, UnityAction<int, int> on_complete)
 		{
-			request("guild/join", guildIdObject(guild_id), (JSONObject param) =>
+			ApiArrowGuildJoinSend.JSONData send = new ApiArrowGuildJoinSend.JSONData();
+			send.guildId = guild_id;
+			ApiArrowGuildJoinReceive.JSONData rec = new ApiArrowGuildJoinReceive.JSONData();
+			run("guild/join", send, rec, (bool ok) =>
 			{
-				if (param == null)
+				if (!ok)
 				{
 					on_complete(0, 0);
-					return;
 				}
-				on_complete(param.GetInt("joinResult"), param.GetInt("waitTime"));
+				else if (rec.rejoinRestSec > 0)
+				{
+					on_complete(2, rec.rejoinRestSec);
+				}
+				else
+				{
+					on_complete(1, 0);
+				}
 			});
 		}
 
 		/// <summary>ギルド加入申請取り消し</summary>
 		public void RequestGuildApplyCancel(int guild_id, UnityAction<bool> on_complete)
 		{
-			request("guild/applyCancel", guildIdObject(guild_id), (JSONObject param) => on_complete(param != null));
+			ApiArrowGuildApplyCancelSend.JSONData send = new ApiArrowGuildApplyCancelSend.JSONData();
+			send.guildId = guild_id;
+			run("guild/applyCancel", send, null, on_complete);
 		}
 
 		/// <summary>ギルド設定変更 : 変更後の設定 (失敗時 null)</summary>
 		public void RequestEditGuildSettings(GuildInfo info, UnityAction<GuildInfo> on_complete)
 		{
-			JSONObject send = guildIdObject(info.GuildId);
-			send["logo"] = info.GuildIconId;
-			send["country"] = info.CountryId;
-			send["message"] = info.GuildMessage;
-			send["joinKind"] = (int)info.JoinType;
-			send["joinLevel"] = info.JoinLevel;
-			request("guild/edit", send, (JSONObject param) =>
+			ApiArrowGuildEditSend.JSONData send = new ApiArrowGuildEditSend.JSONData();
+			send.guildId = info.GuildId;
+			send.message = info.GuildMessage;
+			send.logo = info.GuildIconId;
+			send.joinKind = (int)info.JoinType;
+			send.joinLevel = info.JoinLevel;
+			ApiArrowGuildEditReceive.JSONData rec = new ApiArrowGuildEditReceive.JSONData();
+			run("guild/edit", send, rec, (bool ok) =>
 			{
 				GuildInfo result = null;
-				if (param != null)
+				if (ok && rec.guildEdit != null)
 				{
-					JSONObject guild = param.GetObject("guild");
-					result = readGuildInfo((guild != null) ? guild : param, new GuildInfo());
+					// 国は変えられないので送った値のまま
+					result = new GuildInfo(info);
+					result.GuildIconId = rec.guildEdit.logo;
+					result.GuildMessage = rec.guildEdit.message;
+					result.JoinType = (GuildJoinType)rec.guildEdit.joinKind;
+					result.JoinLevel = rec.guildEdit.joinLevel;
 				}
 				on_complete(result);
 			});
@@ -136,13 +181,17 @@ namespace Dalmeria.Arrow.Menu.Guild
 		/// <summary>ギルド解散</summary>
 		public void RequestBreakGuild(int guild_id, UnityAction<bool> on_complete)
 		{
-			request("guild/delete", guildIdObject(guild_id), (JSONObject param) => on_complete(param != null));
+			ApiArrowGuildDeleteSend.JSONData send = new ApiArrowGuildDeleteSend.JSONData();
+			send.guildId = guild_id;
+			run("guild/delete", send, null, on_complete);
 		}
 
 		/// <summary>ギルド脱退</summary>
 		public void RequestDrawal(int guild_id, UnityAction<bool> on_complete)
 		{
-			request("guild/drawal", guildIdObject(guild_id), (JSONObject param) => on_complete(param != null));
+			ApiArrowGuildDrawalSend.JSONData send = new ApiArrowGuildDrawalSend.JSONData();
+			send.guildId = guild_id;
+			run("guild/drawal", send, null, on_complete);
 		}
 
 		/// <summary>ギルドメール送信</summary>
@@ -152,46 +201,60 @@ namespace Dalmeria.Arrow.Menu.Guild
 			send.guildId = guild_id;
 			send.title = subject;
 			send.body = body;
-			request("guild/sendGroupMail", send.ToJSONObject(), (JSONObject param) => on_complete(param != null));
+			run("guild/sendGroupMail", send, null, on_complete);
 		}
 
 		/// <summary>メンバー一覧取得 (失敗時 null)</summary>
 		public void RequestGetMemberList(int guild_id, UnityAction<List<GuildMemberInfo>> on_complete)
 		{
-			request("guild/getMemberList", guildIdObject(guild_id), (JSONObject param) =>
+			ApiArrowGuildGetMemberListSend.JSONData send = new ApiArrowGuildGetMemberListSend.JSONData();
+			send.guildId = guild_id;
+			ApiArrowGuildGetMemberListReceive.JSONData rec = new ApiArrowGuildGetMemberListReceive.JSONData();
+			run("guild/getMemberList", send, rec, (bool ok) =>
 			{
-				on_complete((param != null) ? readMembers(param.GetArray("members")) : null);
+				List<GuildMemberInfo> members = null;
+				if (ok)
+				{
+					members = new List<GuildMemberInfo>();
+					foreach (ApiArrowGuildGetMemberListReceive.JSONDataGuildUsers u in rec.guildUsers)
+					{
+						members.Add(member(u.id, u.avatar, u.name, u.level, u.role, u.lastLogin, u.point, u.raidNum));
+					}
+				}
+				on_complete(members);
 			});
 		}
 
 		/// <summary>新しい申請人数取得 (失敗時 -1)</summary>
 		public void RequestGetNewApplyNum(int guild_id, UnityAction<int> on_complete)
 		{
-			request("guild/newApplyNum", guildIdObject(guild_id), (JSONObject param) =>
-			{
-				on_complete((param != null) ? param.GetInt("num") : -1);
-			});
+			ApiArrowGuildNewApplyNumSend.JSONData send = new ApiArrowGuildNewApplyNumSend.JSONData();
+			send.guildId = guild_id;
+			ApiArrowGuildNewApplyNumReceive.JSONData rec = new ApiArrowGuildNewApplyNumReceive.JSONData();
+			run("guild/newApplyNum", send, rec, (bool ok) => on_complete(ok ? rec.newApplyNum : -1));
 		}
 
 		/// <summary>申請者一覧取得 (失敗時 null)</summary>
 		public void RequestApplicantList(int guild_id, UnityAction<ApplicantInfo[]> on_complete)
 		{
-			request("guild/applyList", guildIdObject(guild_id), (JSONObject param) =>
+			ApiArrowGuildApplyListSend.JSONData send = new ApiArrowGuildApplyListSend.JSONData();
+			send.guildId = guild_id;
+			ApiArrowGuildApplyListReceive.JSONData rec = new ApiArrowGuildApplyListReceive.JSONData();
+			run("guild/applyList", send, rec, (bool ok) =>
 			{
 				ApplicantInfo[] list = null;
-				if (param != null)
+				if (ok)
 				{
 					List<ApplicantInfo> users = new List<ApplicantInfo>();
-					JSONArray arr = param.GetArray("users");
-					if (arr != null)
+					foreach (ApiArrowGuildApplyListReceive.JSONDataApplyUsers u in rec.applyUsers)
 					{
-						foreach (JSONValue v in arr)
-						{
-							ApplicantInfo info = new ApplicantInfo();
-							readPerson(v.Obj, info);
-							info.WorldID = v.Obj.GetInt("world");
-							users.Add(info);
-						}
+						ApplicantInfo info = new ApplicantInfo();
+						info.UserID = u.id;
+						info.WorldID = u.world;
+						info.IconID = u.avatar;
+						info.Name = u.name;
+						info.Level = u.level;
+						users.Add(info);
 					}
 					list = users.ToArray();
 				}
@@ -199,40 +262,58 @@ namespace Dalmeria.Arrow.Menu.Guild
 			});
 		}
 
-		/// <summary>申請者の許可/拒否 : (成否, 人数, 最大人数, 加入したメンバー)</summary>
+		/// <summary>申請者の許可/拒否 (orderNo 1:許可 0:拒否) : (成否, 人数, 最大人数, 加入したメンバー)</summary>
 		public void RequestPermitApplicant(int guild_id, ApplicantInfo applicant, bool is_permit, UnityAction<bool, int, int, GuildMemberInfo> on_complete)
 		{
-			JSONObject send = guildIdObject(guild_id);
-			send["userId"] = applicant.UserID;
-			send["world"] = applicant.WorldID;
-			send["permit"] = is_permit ? 1 : 0;
-			request("guild/permit", send, (JSONObject param) =>
+			ApiArrowGuildPermitSend.JSONData send = new ApiArrowGuildPermitSend.JSONData();
+			send.guildId = guild_id;
+			send.userId = applicant.UserID;
+			send.world = applicant.WorldID;
+			send.orderNo = is_permit ? 1 : 0;
+			ApiArrowGuildPermitReceive.JSONData rec = new ApiArrowGuildPermitReceive.JSONData();
+			run("guild/permit", send, rec, (bool ok) =>
 			{
-				if (param == null)
+				if (!ok)
 				{
 					on_complete(false, 0, 0, null);
 					return;
 				}
-				JSONObject member = param.GetObject("member");
-				on_complete(true, param.GetInt("userNum"), param.GetInt("userMax"), (member != null) ? readMember(member) : null);
+				GuildMemberInfo joined = null;
+				if (rec.guildUser != null)
+				{
+					ApiArrowGuildPermitReceive.JSONDataGuildUser u = rec.guildUser;
+					joined = member(u.id, u.avatar, u.name, u.level, u.role, u.lastLogin, u.point, u.raidNum);
+				}
+				int num = (rec.guildStatus != null) ? rec.guildStatus.userNum : 0;
+				int max = (rec.guildStatus != null) ? rec.guildStatus.userMax : 0;
+				on_complete(true, num, max, joined);
 			});
 		}
 
 		/// <summary>役職変更・追放 : (人数 (失敗時 -1), 最大人数, 変更後のメンバー)</summary>
-		public void RequestChangeRole(int guild_id, GuildMemberInfo member, GuildMemberRole role, UnityAction<int, int, GuildMemberInfo> on_complete)
+		public void RequestChangeRole(int guild_id, GuildMemberInfo target, GuildMemberRole role, UnityAction<int, int, GuildMemberInfo> on_complete)
 		{
-			JSONObject send = guildIdObject(guild_id);
-			send["userId"] = member.UserID;
-			send["role"] = (int)role;
-			request("guild/changeRole", send, (JSONObject param) =>
+			ApiArrowGuildChangeRoleSend.JSONData send = new ApiArrowGuildChangeRoleSend.JSONData();
+			send.guildId = guild_id;
+			send.userId = target.UserID;
+			send.role = (int)role;
+			ApiArrowGuildChangeRoleReceive.JSONData rec = new ApiArrowGuildChangeRoleReceive.JSONData();
+			run("guild/changeRole", send, rec, (bool ok) =>
 			{
-				if (param == null)
+				if (!ok)
 				{
 					on_complete(-1, 0, null);
 					return;
 				}
-				JSONObject changed = param.GetObject("member");
-				on_complete(param.GetInt("userNum"), param.GetInt("userMax"), (changed != null) ? readMember(changed) : null);
+				GuildMemberInfo changed = null;
+				if (rec.guildUser != null)
+				{
+					ApiArrowGuildChangeRoleReceive.JSONDataGuildUser u = rec.guildUser;
+					changed = member(u.id, u.avatar, u.name, u.level, u.role, u.lastLogin, u.point, u.raidNum);
+				}
+				int num = (rec.guildStatus != null) ? rec.guildStatus.userNum : 0;
+				int max = (rec.guildStatus != null) ? rec.guildStatus.userMax : 0;
+				on_complete(num, max, changed);
 			});
 		}
 		#endregion
@@ -243,31 +324,33 @@ namespace Dalmeria.Arrow.Menu.Guild
 		{
 			ApiArrowGuildStateRespectSend.JSONData send = new ApiArrowGuildStateRespectSend.JSONData();
 			send.guildId = guild_id;
-			request("guild/stateRespect", send.ToJSONObject(), (JSONObject param) =>
+			ApiArrowGuildStateRespectReceive.JSONData rec = new ApiArrowGuildStateRespectReceive.JSONData();
+			run("guild/stateRespect", send, rec, (bool ok) =>
 			{
-				if (param == null)
+				if (!ok)
 				{
 					on_complete(false, 0, 0, 0);
 					return;
 				}
-				on_complete(true, param.GetInt("respectNum"), param.GetInt("respectMax"), param.GetInt("rewardMoney"));
+				on_complete(true, rec.respectNum, rec.respectMax, rec.rewardMoney);
 			});
 		}
 
 		/// <summary>応援する : (今日の応援数, 最大応援数) 失敗時 -1</summary>
 		public void RequestRespect(long target_user_id, int type, UnityAction<int, int> on_complete)
 		{
-			JSONObject send = new JSONObject();
-			send["userId"] = target_user_id;
-			send["type"] = type;
-			request("guild/respect", send, (JSONObject param) =>
+			ApiArrowGuildRespectSend.JSONData send = new ApiArrowGuildRespectSend.JSONData();
+			send.userId = target_user_id;
+			send.kind = type;
+			ApiArrowGuildRespectReceive.JSONData rec = new ApiArrowGuildRespectReceive.JSONData();
+			run("guild/respect", send, rec, (bool ok) =>
 			{
-				if (param == null)
+				if (!ok)
 				{
 					on_complete(-1, -1);
 					return;
 				}
-				on_complete(param.GetInt("respectNum"), param.GetInt("respectMax"));
+				on_complete(rec.respectNum, rec.respectMax);
 			});
 		}
 		#endregion
@@ -276,54 +359,117 @@ namespace Dalmeria.Arrow.Menu.Guild
 		/// <summary>派遣中の自分の傭兵 : (派遣最大数, 一覧) 失敗時 一覧 null</summary>
 		public void RequestMyMercenaryList(int guild_id, UnityAction<int, MercenaryInfo[]> on_complete)
 		{
-			requestMercenaries("guild/getMyLendUnitList", guildIdObject(guild_id), on_complete);
-		}
-
-		/// <summary>ギルドの傭兵一覧 (失敗時 null)</summary>
-		public void RequestAllMercenaryList(int guild_id, bool is_raid, UnityAction<MercenaryInfo[]> on_complete)
-		{
-			JSONObject send = guildIdObject(guild_id);
-			send["raid"] = is_raid ? 1 : 0;
-			request("guild/getLendUnitList", send, (JSONObject param) =>
+			ApiArrowGuildGetMyLendUnitListSend.JSONData send = new ApiArrowGuildGetMyLendUnitListSend.JSONData();
+			send.guildId = guild_id;
+			ApiArrowGuildGetMyLendUnitListReceive.JSONData rec = new ApiArrowGuildGetMyLendUnitListReceive.JSONData();
+			run("guild/getMyLendUnitList", send, rec, (bool ok) =>
 			{
-				on_complete((param != null) ? readUnits(param.GetArray("units")) : null);
+				if (!ok)
+				{
+					on_complete(0, null);
+					return;
+				}
+				List<MercenaryInfo> list = new List<MercenaryInfo>();
+				foreach (ApiArrowGuildGetMyLendUnitListReceive.JSONDataUnits u in rec.units)
+				{
+					list.Add(mercenary(u.id, u.level, u.evolveLv, u.promoteLv, true));
+				}
+				on_complete(rec.rentalMax, list.ToArray());
 			});
 		}
 
-		/// <summary>派遣できる自分のユニット (失敗時 null)</summary>
+		/// <summary>ギルドの傭兵一覧 (失敗時 null)</summary>
+		public void RequestAllMercenaryList(int guild_id, bool can_lent, UnityAction<MercenaryInfo[]> on_complete)
+		{
+			ApiArrowGuildGetLendUnitListSend.JSONData send = new ApiArrowGuildGetLendUnitListSend.JSONData();
+			send.guildId = guild_id;
+			send.canLent = can_lent ? 1 : 0;
+			ApiArrowGuildGetLendUnitListReceive.JSONData rec = new ApiArrowGuildGetLendUnitListReceive.JSONData();
+			run("guild/getLendUnitList", send, rec, (bool ok) =>
+			{
+				if (!ok)
+				{
+					on_complete(null);
+					return;
+				}
+				List<MercenaryInfo> list = new List<MercenaryInfo>();
+				foreach (ApiArrowGuildGetLendUnitListReceive.JSONDataEmployUnits u in rec.employUnits)
+				{
+					list.Add(mercenary(u.id, u.level, u.evolveLv, u.promoteLv, true));
+				}
+				on_complete(list.ToArray());
+			});
+		}
+
+		/// <summary>派遣できる自分のユニット (rentalStatus が 0 以外は派遣中) (失敗時 null)</summary>
 		public void RequestMyUnitListForMercenary(int guild_id, UnityAction<MercenaryInfo[]> on_complete)
 		{
-			request("guild/getUnitListToLend", guildIdObject(guild_id), (JSONObject param) =>
+			ApiArrowGuildGetUnitListToLendSend.JSONData send = new ApiArrowGuildGetUnitListToLendSend.JSONData();
+			send.guildId = guild_id;
+			ApiArrowGuildGetUnitListToLendReceive.JSONData rec = new ApiArrowGuildGetUnitListToLendReceive.JSONData();
+			run("guild/getUnitListToLend", send, rec, (bool ok) =>
 			{
-				on_complete((param != null) ? readUnits(param.GetArray("units")) : null);
+				if (!ok)
+				{
+					on_complete(null);
+					return;
+				}
+				List<MercenaryInfo> list = new List<MercenaryInfo>();
+				foreach (ApiArrowGuildGetUnitListToLendReceive.JSONDataUserUnits u in rec.userUnits)
+				{
+					list.Add(mercenary(u.id, u.level, u.evolveLv, u.promoteLv, u.rentalStatus != 0));
+				}
+				on_complete(list.ToArray());
 			});
 		}
 
 		/// <summary>傭兵派遣 : (派遣最大数, 派遣中一覧)</summary>
 		public void RequestSendMercenary(int guild_id, int unit_id, UnityAction<int, MercenaryInfo[]> on_complete)
 		{
-			JSONObject send = guildIdObject(guild_id);
-			send["unitId"] = unit_id;
-			requestMercenaries("guild/lendUnit", send, on_complete);
+			ApiArrowGuildLendUnitSend.JSONData send = new ApiArrowGuildLendUnitSend.JSONData();
+			send.guildId = guild_id;
+			send.unitId = unit_id;
+			ApiArrowGuildLendUnitReceive.JSONData rec = new ApiArrowGuildLendUnitReceive.JSONData();
+			run("guild/lendUnit", send, rec, (bool ok) =>
+			{
+				if (!ok)
+				{
+					on_complete(0, null);
+					return;
+				}
+				List<MercenaryInfo> list = new List<MercenaryInfo>();
+				foreach (ApiArrowGuildLendUnitReceive.JSONDataUnits u in rec.units)
+				{
+					list.Add(mercenary(u.id, u.level, u.evolveLv, u.promoteLv, true));
+				}
+				on_complete(rec.rentalMax, list.ToArray());
+			});
 		}
 
 		/// <summary>傭兵を戻す : (報酬 (失敗時 null), 派遣最大数, 派遣中一覧)</summary>
 		public void RequestRecallMercenary(int guild_id, int unit_id, UnityAction<MercenaryReward, int, MercenaryInfo[]> on_complete)
 		{
-			JSONObject send = guildIdObject(guild_id);
-			send["unitId"] = unit_id;
-			request("guild/returnLendUnit", send, (JSONObject param) =>
+			ApiArrowGuildReturnLendUnitSend.JSONData send = new ApiArrowGuildReturnLendUnitSend.JSONData();
+			send.guildId = guild_id;
+			send.unitId = unit_id;
+			ApiArrowGuildReturnLendUnitReceive.JSONData rec = new ApiArrowGuildReturnLendUnitReceive.JSONData();
+			run("guild/returnLendUnit", send, rec, (bool ok) =>
 			{
-				if (param == null)
+				if (!ok)
 				{
 					on_complete(null, 0, null);
 					return;
 				}
 				MercenaryReward reward = new MercenaryReward();
-				reward.TimeReward = param.GetInt("timeReward");
-				reward.EmployReward = param.GetInt("employReward");
-				reward.EmployRaidReward = param.GetInt("employRaidReward");
-				on_complete(reward, param.GetInt("lendMax"), readUnits(param.GetArray("units")));
+				reward.TimeReward = rec.timeReward;
+				reward.EmployReward = rec.employReward;
+				reward.EmployRaidReward = rec.raidReward;
+				List<MercenaryInfo> list = new List<MercenaryInfo>();
+				foreach (ApiArrowGuildReturnLendUnitReceive.JSONDataUnits u in rec.units)
+				{
+					list.Add(mercenary(u.id, u.level, u.evolveLv, u.promoteLv, true));
+				}
+				on_complete(reward, rec.rentalMax, list.ToArray());
 			});
 		}
 		#endregion
@@ -464,6 +610,14 @@ namespace Dalmeria.Arrow.Menu.Guild
 		#endregion
 
 		#region 非公開
+		/// <summary>コマンドを送り、成否を渡す (成功なら rec に返信が入っている)</summary>
+		private void run(string command, ApiArrowInterface send, ApiArrowInterface rec, UnityAction<bool> on_done)
+		{
+			HTTPConnection http = HTTPConnection.Run(command, send, rec);
+			http.OnSuccess.AddListener((HTTPConnection x) => on_done(true));
+			http.OnError.AddListener((HTTPConnection x) => on_done(false));
+		}
+
 		/// <summary>コマンドを送り、成功なら返信の param、失敗なら null を渡す</summary>
 		private void request(string command, JSONObject send, UnityAction<JSONObject> on_done)
 		{
@@ -478,6 +632,7 @@ namespace Dalmeria.Arrow.Menu.Guild
 			});
 		}
 
+		/// <summary>(rentalMax, units[]) の返信を読む</summary>
 		private void requestMercenaries(string command, JSONObject send, UnityAction<int, MercenaryInfo[]> on_complete)
 		{
 			request(command, send, (JSONObject param) =>
@@ -487,8 +642,33 @@ namespace Dalmeria.Arrow.Menu.Guild
 					on_complete(0, null);
 					return;
 				}
-				on_complete(param.GetInt("lendMax"), readUnits(param.GetArray("units")));
+				on_complete(param.GetInt("rentalMax"), readUnits(param.GetArray("units")));
 			});
+		}
+
+		private static GuildMemberInfo member(long id, int avatar, string name, int level, int role, long last_login, int point, int raid_num)
+		{
+			GuildMemberInfo info = new GuildMemberInfo();
+			info.UserID = id;
+			info.IconID = avatar;
+			info.Name = name;
+			info.Level = level;
+			info.Role = (GuildMemberRole)role;
+			info.LastLogin = last_login;
+			info.Point = point;
+			info.RaidNum = raid_num;
+			return info;
+		}
+
+		private static MercenaryInfo mercenary(int id, int level, int evolve_lv, int promote_lv, bool dispatched)
+		{
+			MercenaryInfo info = new MercenaryInfo();
+			info.UnitId = id;
+			info.UnitLevel = level;
+			info.UnitEvoLevel = evolve_lv;
+			info.UnitPromoteLevel = promote_lv;
+			info.IsDispatched = dispatched;
+			return info;
 		}
 
 		private static JSONObject guildIdObject(int guild_id)
@@ -498,64 +678,6 @@ namespace Dalmeria.Arrow.Menu.Guild
 			return send;
 		}
 
-		private static GuildInfo readGuildInfo(JSONObject json, GuildInfo info)
-		{
-			info.GuildId = json.GetInt("id");
-			info.GuildName = json.GetString("name");
-			info.GuildIconId = json.GetInt("logo");
-			info.CountryId = json.GetInt("country");
-			info.GuildMessage = json.GetString("message");
-			info.JoinType = (GuildJoinType)json.GetInt("joinKind");
-			info.JoinLevel = json.GetInt("joinLevel");
-			info.JoinStatus = json.GetInt("joinStatus");
-			info.MemberNum = json.GetInt("userNum");
-			return info;
-		}
-
-		private static GuildDetail readGuildDetail(JSONObject json)
-		{
-			GuildDetail detail = new GuildDetail();
-			readGuildInfo(json, detail);
-			detail.GuildPoint = json.GetInt("point");
-			detail.MemberMax = json.GetInt("userMax");
-			detail.ApplyUserNum = json.GetInt("applyUserNum");
-			detail.Members = readMembers(json.GetArray("members"));
-			return detail;
-		}
-
-		private static List<GuildMemberInfo> readMembers(JSONArray arr)
-		{
-			List<GuildMemberInfo> members = new List<GuildMemberInfo>();
-			if (arr != null)
-			{
-				foreach (JSONValue v in arr)
-				{
-					members.Add(readMember(v.Obj));
-				}
-			}
-			return members;
-		}
-
-		private static GuildMemberInfo readMember(JSONObject json)
-		{
-			GuildMemberInfo member = new GuildMemberInfo();
-			readPerson(json, member);
-			member.LastLogin = json.ContainsKey("lastLogin") ? (long)json.GetNumber("lastLogin") : 0;
-			member.Point = json.GetInt("point");
-			member.RaidNum = json.GetInt("raidNum");
-			member.Role = (GuildMemberRole)json.GetInt("role");
-			return member;
-		}
-
-		private static void readPerson(JSONObject json, Common.PersonBase person)
-		{
-			person.UserID = json.ContainsKey("userId") ? (long)json.GetNumber("userId") : 0;
-			person.Name = json.GetString("name");
-			person.IconID = json.GetInt("avatar");
-			person.Level = json.GetInt("level");
-			person.VipLevel = json.GetInt("vipLevel");
-		}
-
 		private static MercenaryInfo[] readUnits(JSONArray arr)
 		{
 			List<MercenaryInfo> units = new List<MercenaryInfo>();
@@ -563,13 +685,7 @@ namespace Dalmeria.Arrow.Menu.Guild
 			{
 				foreach (JSONValue v in arr)
 				{
-					MercenaryInfo info = new MercenaryInfo();
-					info.UnitId = v.Obj.GetInt("id");
-					info.UnitLevel = v.Obj.GetInt("level");
-					info.UnitEvoLevel = v.Obj.GetInt("evolveLv");
-					info.UnitPromoteLevel = v.Obj.GetInt("promoteLv");
-					info.IsDispatched = v.Obj.GetInt("lend") != 0;
-					units.Add(info);
+					units.Add(mercenary(v.Obj.GetInt("id"), v.Obj.GetInt("level"), v.Obj.GetInt("evolveLv"), v.Obj.GetInt("promoteLv"), true));
 				}
 			}
 			return units.ToArray();

@@ -38,12 +38,10 @@ namespace Dalmeria.Arrow.Menu.Guild
 		/// <summary>エリアパネルの親</summary>
 		[SerializeField]
 		private RectTransform m_area_parent = null;
-		/// <summary>エリア画面 (MenuGuildRaidQuest) のPrefab</summary>
-		[SerializeField]
-		private GameObject m_quest_prefab = null;
-		/// <summary>傭兵貸し出し画面のPrefab</summary>
-		[SerializeField]
-		private GameObject m_mercenary_prefab = null;
+		/// <summary>エリア画面 (MenuGuildRaidQuest) のPrefabのパス</summary>
+		private const string QUEST_PREFAB_PATH = "Menu/GuildRaid/Prefabs/MenuGuildRaidQuest";
+		/// <summary>傭兵貸し出し画面のPrefabのパス</summary>
+		private const string MERCENARY_PREFAB_PATH = "Menu/Guild/Prefabs/MenuGuildTopMercenary";
 
 		private Arg m_arg = null;
 		private List<MenuGuildRaidAreaPanel> m_panels = new List<MenuGuildRaidAreaPanel>();
@@ -82,7 +80,7 @@ namespace Dalmeria.Arrow.Menu.Guild
 		public void OnMercenaryButtonClicked()
 		{
 			MenuGuild.PlayButtonSE_OK();
-			MenuGuildTopMercenary.Instantiate(new MenuGuildTopMercenary.Arg(m_arg.ManagerClass.PageParent, m_mercenary_prefab, m_arg.ManagerClass, true));
+			MenuGuildTopMercenary.Instantiate(new MenuGuildTopMercenary.Arg(m_arg.ManagerClass.PageParent, Resources.Load(MERCENARY_PREFAB_PATH) as GameObject, m_arg.ManagerClass, true));
 		}
 
 		/// <summary>エリア状況を取り直してパネルを作り直す</summary>
@@ -131,7 +129,7 @@ namespace Dalmeria.Arrow.Menu.Guild
 			}
 			MenuGuild.PlayButtonSE_OK_Final();
 			GameParameter.GetInstance().QuestInfo.RaidAreaSelect = area;
-			MenuGuildRaidQuest quest = MenuGuildRaidQuest.Instantiate(new MenuGuildRaidQuest.Arg(m_arg.ManagerClass.PageParent, m_quest_prefab, m_arg.ManagerClass, area.id, area.resetNum));
+			MenuGuildRaidQuest quest = MenuGuildRaidQuest.Instantiate(new MenuGuildRaidQuest.Arg(m_arg.ManagerClass.PageParent, Resources.Load(QUEST_PREFAB_PATH) as GameObject, m_arg.ManagerClass, area.id, area.resetNum));
 			quest.OnFinished.AddListener((MenuGuildRaidQuest.ResultType result) => reload());
 		}
 	}

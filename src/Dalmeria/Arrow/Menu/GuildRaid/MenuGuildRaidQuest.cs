@@ -401,9 +401,9 @@ namespace Dalmeria.Arrow.Menu.GuildRaid
                         // A new info board listener is added on every refresh, so UPDATE results
                         // call updateChanceNum once per earlier refresh.
                         info_borad.SetUp(new MenuGuildRaidStageInfoBoard.Arg(m_arg.ManagerClass, m_arg.RaidAreaNo, m_stage_data), delegate () { });
-                        info_borad.OnFinished.AddListener(result =>
+                        info_borad.OnFinished.AddListener(board_result =>
                         {
-                            if (result == MenuGuildRaidStageInfoBoard.ResultType.UPDATE)
+                            if (board_result == MenuGuildRaidStageInfoBoard.ResultType.UPDATE)
                             {
                                 updateChanceNum();
                             }

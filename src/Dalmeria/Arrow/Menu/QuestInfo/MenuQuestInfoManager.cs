@@ -62,22 +62,6 @@ namespace Dalmeria.Arrow.Menu.QuestInfo
 		}
 
 		/// <summary>
-		/// Stamina needed by the stage.
-		/// </summary>
-		public int StageStamina
-		{
-			get { return getCampaignData().Stamina; }
-		}
-
-		/// <summary>
-		/// True when the user has the stamina the stage needs (equal is enough).
-		/// </summary>
-		public bool HasStamina()
-		{
-			return StageStamina <= GameParameter.GetInstance().UserInfo.Stamina;
-		}
-
-		/// <summary>
 		/// 出撃: without the stamina a notice offers the stamina window; otherwise battle/start.
 		/// </summary>
 		public void OnNext()
@@ -86,7 +70,8 @@ namespace Dalmeria.Arrow.Menu.QuestInfo
 			{
 				return;
 			}
-			if( !HasStamina() )
+			// The stage's stamina is enough (equal is enough).
+			if( GameParameter.GetInstance().UserInfo.Stamina < getCampaignData().Stamina )
 			{
 				MessageBox message_box = MessageBox.Instantiate(
 					new MessageBox.Arg( LocalizeTable.GetText( "QUEST_INFO_NO_STAMINA_NOTICE" ) )

@@ -9,7 +9,6 @@ using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Utility.Network;
 using Dalmeria.Arrow.Utility.Json;
 using Dalmeria.Arrow.Utility.Debug;
-using Dalmeria.Arrow.Utility.FixData;
 using DC2 = Dalmeria.Arrow.Menu.Common;
 
 namespace Dalmeria.Arrow.Menu.Ranking {

@@ -70,7 +70,9 @@ namespace Dalmeria.Arrow.Menu.Teaming
 		/// </summary>
 		public enum ModeType
 		{
-			CHALLENGE_QUEST = 0,
+			/// <summary>the quest team (Home's team icon)</summary>
+			QUEST = 0,
+			CHALLENGE_QUEST,
 			ARENA,
 			GRAND_ARENA,
 			CHAT,
@@ -94,6 +96,7 @@ namespace Dalmeria.Arrow.Menu.Teaming
 		private bool m_is_offense;
 		private long m_battle_id;
 		private bool m_is_starting;
+		private bool m_is_setup;
 		private List<int> m_unit_ids = new List<int>();
 		private List<GameObject> m_sub_icon_list = new List<GameObject>();
 
@@ -173,8 +176,20 @@ namespace Dalmeria.Arrow.Menu.Teaming
 			return manager;
 		}
 
+		/// <summary>
+		/// Booted from Home (not through an Instantiate): the quest team.
+		/// </summary>
+		public void Start()
+		{
+			if (!m_is_setup)
+			{
+				setup(ModeType.QUEST, false, 0);
+			}
+		}
+
 		private void setup(ModeType mode, bool is_offense, long battle_id)
 		{
+			m_is_setup = true;
 			m_mode = mode;
 			m_is_offense = is_offense;
 			m_battle_id = battle_id;
@@ -201,6 +216,7 @@ namespace Dalmeria.Arrow.Menu.Teaming
 			{
 				GameParameter.UserInfoType.UnitType unit = user_info.Units[unit_id];
 				GameObject icon = (GameObject)Instantiate(Resources.Load(SUB_ICON_PREFAB_PATH));
+				icon.name = "SubIcon_" + unit_id;
 				MenuTeamingSubIcon sub_icon = icon.GetComponent<MenuTeamingSubIcon>();
 				sub_icon.UnitId = unit_id;
 				sub_icon.IconId = GameParameter.GetUnitIconID(unit_id, unit.EvolveLv, unit.PromoteLv);
@@ -322,6 +338,7 @@ namespace Dalmeria.Arrow.Menu.Teaming
 					continue;
 				}
 				GameObject icon = (GameObject)Instantiate(Resources.Load(REGULAR_ICON_PREFAB_PATH));
+				icon.name = "RegularIcon_" + unit_id;
 				MenuTeamingRegularIcon regular_icon = icon.GetComponent<MenuTeamingRegularIcon>();
 				regular_icon.UnitId = unit_id;
 				CharIcon char_icon = icon.GetComponent<CharIcon>();

@@ -477,6 +477,9 @@ namespace Dalmeria.Arrow.Menu.Unit{
 			if ( http_recv.IsSuccess == true){
 				Debug.Log("data:" + recv);
 				var res = (ApiArrowUnitEquipReceive.JSONData)http_recv.Responce;
+				MenuUnitListManager.GetInstance().SetUnitStatus( m_arg.UnitId, res.battlePower, res.evolveLv, res.promoteLv, res.level, res.grownParams.ToArray());
+				unit_info.UnitType.Equip[ m_arg.EquipIndex] = 1;
+				GameParameter.GetInstance().AddItem( unit_info.EquipList[ m_arg.EquipIndex].id, -1);
 
 				executeEquip();
 			} else {

@@ -1,12 +1,11 @@
 using UnityEngine;
-using UnityEngine.UI;
 using Dalmeria.Arrow.Utility.Audio;
 
 namespace Dalmeria.Arrow.Menu.Unit
 {
 	/// <summary>
-	/// メインキャラインフォ: an owned unit's card, level and power, its six equipment slots (each opens the
-	/// equipment window) and the EXP item panel. The list item that opened it polls FlagEquip and FlagClose.
+	/// メインキャラインフォ: an owned unit's info (MenuUnitInfo: name, rank, grade, level, power, card), its six
+	/// equipment slots (each opens the equipment window) and the EXP item panel. The list item that opened it polls FlagEquip and FlagClose.
 	/// </summary>
 	public class MenuUnitInfoMain : MonoBehaviour
 	{
@@ -37,7 +36,7 @@ namespace Dalmeria.Arrow.Menu.Unit
 		}
 
 		[SerializeField]
-		private RectTransform m_card_root;
+		private RectTransform m_info_root;
 
 		[SerializeField]
 		private RectTransform[] m_equip_root = new RectTransform[EQUIP_NUM];
@@ -45,14 +44,8 @@ namespace Dalmeria.Arrow.Menu.Unit
 		[SerializeField]
 		private RectTransform m_result_root;
 
-		[SerializeField]
-		private Text m_text_level;
-
-		[SerializeField]
-		private Text m_text_power;
-
 		private Arg m_arg;
-		private MenuUnitCard m_card;
+		private MenuUnitInfo m_info;
 		private MenuUnitEquip[] m_equip = new MenuUnitEquip[EQUIP_NUM];
 		private MenuUnitExp m_exp;
 
@@ -82,11 +75,7 @@ namespace Dalmeria.Arrow.Menu.Unit
 
 		private void setup()
 		{
-			m_card = MenuUnitCard.Instantiate(new MenuUnitCard.Arg(m_card_root, m_arg.UnitId));
-			if (m_card_root != null)
-			{
-				m_card.transform.SetParent(m_card_root, false);
-			}
+			m_info = MenuUnitInfo.Instantiate(new MenuUnitInfo.Arg(m_info_root, m_arg.UnitId));
 			for (int i = 0; i < EQUIP_NUM; i++)
 			{
 				m_equip[i] = MenuUnitEquip.Instantiate(new MenuUnitEquip.Arg(m_equip_root[i], m_result_root, false, m_arg.UnitId, i, m_arg.Tutorial, true, true));
@@ -95,8 +84,8 @@ namespace Dalmeria.Arrow.Menu.Unit
 		}
 
 		/// <summary>
-		/// Runs a pressed slot and takes over its equipped flag; refreshes the status after an equip or
-		/// EXP item use.
+		/// Runs a pressed slot and takes over its equipped flag; refreshes the info after an equip or EXP
+		/// item use.
 		/// </summary>
 		public void Update()
 		{
@@ -132,7 +121,6 @@ namespace Dalmeria.Arrow.Menu.Unit
 		public void ChangeUnit(int unit_id)
 		{
 			m_arg.UnitId = unit_id;
-			m_card.ChangeUnit(unit_id);
 			for (int i = 0; i < EQUIP_NUM; i++)
 			{
 				m_equip[i].ChangeInfo(unit_id);
@@ -183,13 +171,7 @@ namespace Dalmeria.Arrow.Menu.Unit
 
 		private void updateStatus()
 		{
-			MenuUnitListManager.UnitInfo info = MenuUnitListManager.GetInstance().GetUnitInfo(m_arg.UnitId);
-			if (info == null)
-			{
-				return;
-			}
-			m_text_level.text = info.Level.ToString();
-			m_text_power.text = (info.UnitType != null ? info.UnitType.BattlePower : 0).ToString("#,0");
+			m_info.ChangeUnit(m_arg.UnitId);
 		}
 	}
 }
