@@ -264,6 +264,7 @@ namespace Arrow.Tests
 		{
 			new GameObject("Scene").AddComponent<CheckResident>();
 			EngineHost.RunFrame();
+			BattleObjectManager.CreateManager(new GameObject("ModelView"));	// as MenuCommonModelChrRT does
 			BattleCharacterUI chara = BattleCharacterUI.CreateMenuCharacter(101, new GameObject("ModelRoot"));
 			chara.StartPreload();
 			EngineHost.RunFrames(2);

@@ -161,12 +161,13 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void H1_OwnGuild_TopShowsTheStatusAndACheerUpdatesTheCount()
+		public void H1_OwnGuild_TopShowsTheStatusAndTheCheerRewardAndACheerUpdatesTheCount()
 		{
 			start();
 			MenuGuild guild = openGuild();
 			MenuGuildTop top = find<MenuGuildTop>();
 			Assert.Equal("Dawn", get<Text>(top, "m_guild_name_text").text);
+			Assert.Equal(LocalizeTable.GetText("GUILD_RECHEER_MONEY", 10), get<Text>(find<MenuGuildTopCheer>(), "m_recv_money_text").text);
 			Assert.Equal(GuildMemberRole.GUILD_MASTER, guild.ShareInfo.MyInfo.Role);
 			Assert.Equal(3, guild.ShareInfo.GuildData.MemberNum);
 
