@@ -2,7 +2,7 @@
 // arena contents (Menu/Arena/Prefabs/MenuArena, Menu/GroundArena/Prefabs/MenuGroundArena) hold the arena manager
 // (the grand arena one set to its grand arena type); the purchase confirmations' texts (keys with the price);
 // the ranking screen holds no window until one opens; the ranking window's texts of its thirteen tabs, its pictures
-// of the top three ranks (also on its rows), of a row (the player's own row) and of a rank gone up or down; the grand
+// of the top three ranks (also on its rows), of a row (the player's own row), its row prefab (the plate) and of a rank gone up or down; the grand
 // arena defense team's three team-number pictures and five member icons; a history round's five icons a side;
 // the dig screens' pictures of the two results (win, lose) and two rewards (coin, experience), the raid screen's
 // three opponent slots (each with its can-raid and raided marks) and their costs; the crusade
@@ -88,6 +88,13 @@ namespace Arrow.Host
 			MenuRankingInfoPlate plate = ((GameObject)Resources.Load("Menu/Ranking/MenuRankingInfoPlate", load_type)).GetComponent<MenuRankingInfoPlate>();
 			set(plate, "m_ranking_list", sprites("Menu/Ranking/Textures/Rank", 3));
 			set(plate, "m_plate_sprite_list", sprites("Menu/Ranking/Textures/Plate", 2));
+			// The window's row prefab is the plate asset, not a blank row of its own (whose Awake would move it to the front).
+			Component blank_plate = (Component)get(window, "m_info_plate_prefab");
+			if (blank_plate != plate)
+			{
+				UnityEngine.Object.DestroyImmediate(blank_plate.gameObject);
+				set(window, "m_info_plate_prefab", plate);
+			}
 
 			GameObject reward = (GameObject)Resources.Load("Menu/Dig/Prefabs/DigResultReward", load_type);
 			set(reward.GetComponent<MenuDigMissionResult>(), "m_prize_image", objects(reward, "Prize", 2));

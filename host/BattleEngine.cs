@@ -3,9 +3,13 @@
 // clips' bullet events (the attack and active clips raise CallBullet/CallActiveBullet half-way), the
 // character prefabs' bullet data (one ATTACK and one ACTIVE bullet, as an inspector would set them) and
 // the physics trigger between a bullet's collider and a character's (within HIT_DIST: OnTriggerStay),
-// and the battle's common effect set ("B_COM", blank effect objects under the names the battle uses).
+// the battle's common effect set ("B_COM", blank effect objects under the names the battle uses), the
+// boss counter chance prefab's star positions (STAR_POS_NUM under the tap's star root), and the
+// story scene player's animator entry states (fader Init, portraits OffStage/Darken) and clip-end events (the
+// one its page transition waits for, a frame after it is asked for).
 // The scene builder adds it to the battle scenes; no game rule lives here.
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Dalmeria.Arrow.Battle;
 using Dalmeria.Arrow.Utility.Effect;
@@ -23,6 +27,7 @@ namespace Arrow.Host
 
 		private const float CLIP_TIME = 0.5f;
 		private const float HIT_DIST = 1.0f;
+		private const int STAR_POS_NUM = 3;
 
 		// trigger → state the controller moves to
 		private static readonly string[][] s_transitions =
@@ -34,10 +39,12 @@ namespace Arrow.Host
 			new[] { "t_back_step", "BackStep_00" }, new[] { "t_front_step", "FrontStep" }, new[] { "t_end_out", "EndOut" },
 			new[] { "t_counter_boss", "CounterBoss" }, new[] { "t_counter_player", "CounterPlayer" },
 			new[] { "t_kurumada_blow", "KurumadaBlow" }, new[] { "t_kurumada_finish", "KurumadaFinish" },
+			new[] { "t_counter_boss_2_start", "CounterBoss2" }, new[] { "t_counter_boss_lose", "CounterBossLose" },
+			new[] { "t_counter_boss_lose_end", "Fw" }, new[] { "t_counter_active_start", "Active001_00" },
 		};
 
-		// states whose clip holds its last frame
-		private static readonly HashSet<string> s_holding = new HashSet<string> { "Fw", "Death_1", "Win_1", "Lose", "EndOut" };
+		// states whose clip holds its last frame (the boss's counter chance states wait for the next trigger)
+		private static readonly HashSet<string> s_holding = new HashSet<string> { "Fw", "Death_1", "Win_1", "Lose", "EndOut", "CounterBoss", "CounterBoss2", "CounterBossLose" };
 
 		private readonly Dictionary<BattleCharacter, Track> m_tracks = new Dictionary<BattleCharacter, Track>();
 
@@ -59,6 +66,29 @@ namespace Arrow.Host
 				settings.AddData(data);
 			}
 			EffectManager.SetEffectData(settings, BattleSystemManager.BATTLE_COM_EFFECT_IDENTIFIER, false);
+			GameObject counter = (GameObject)Resources.Load("Battle/Prefabs/BattleCounterChanceBoss");
+			GameObject tap = (GameObject)typeof(BattleCounterChanceBoss).GetField("m_tap_prefab", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(counter.GetComponent<BattleCounterChanceBoss>());
+			GameObject star_root = (GameObject)typeof(BattleCounterChanceTap).GetField("m_star_pos_root", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tap.GetComponent<BattleCounterChanceTap>());
+			for (int i = star_root.transform.childCount; i < STAR_POS_NUM; i++)
+			{
+				new GameObject("StarPos" + i).AddComponent<RectTransform>().SetParent(star_root.transform, false);
+			}
+		}
+
+		private void Start()
+		{
+			AdventureManager adv = BattleSystemManager.GetInstance() != null ? BattleSystemManager.GetInstance().adventure_manager : null;
+			if (adv == null)
+			{
+				return;
+			}
+			adv.transform.Find("m_fade").GetComponent<Animator>().Play("Base Layer.Init", 0);
+			foreach (string side in new[] { "m_left_character", "m_right_character" })
+			{
+				Animator chara = adv.transform.Find(side).GetComponent<Animator>();
+				chara.Play("Base Layer.OffStage", 0);
+				chara.Play("Effect.Darken", 1);
+			}
 		}
 
 		private void Update()
@@ -109,6 +139,7 @@ namespace Arrow.Host
 					track.state = "Fw";
 				}
 			}
+			raiseAdventureEvent();
 			foreach (BattleBulletColliderReceptor bullet in Object.FindObjectsOfType<BattleBulletColliderReceptor>())
 			{
 				Collider bullet_collider = bullet.GetComponent<Collider>();
@@ -124,6 +155,24 @@ namespace Arrow.Host
 						bullet.gameObject.SendMessage("OnTriggerStay", body_collider);
 					}
 				}
+			}
+		}
+
+		private static void raiseAdventureEvent()
+		{
+			AdventureManager adv = BattleSystemManager.GetInstance() != null ? BattleSystemManager.GetInstance().adventure_manager : null;
+			if (adv == null)
+			{
+				return;
+			}
+			BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+			object player = typeof(AdventureManager).GetField("m_player", flags).GetValue(adv);
+			object transition = player.GetType().GetField("m_page_transition_manager", flags).GetValue(player);
+			Dictionary<string, bool> waits = (Dictionary<string, bool>)transition.GetType().GetProperty("EndWaitEvents", flags).GetValue(transition);
+			foreach (string event_name in waits.Keys)
+			{
+				adv.OnEventEnd(event_name);
+				break;
 			}
 		}
 

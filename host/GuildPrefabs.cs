@@ -1,6 +1,6 @@
 // Prefab contents the engine stand-in's blank prefabs lack, as the prefab assets hold them: the tab buttons of
 // the chat top and of the no-guild top (one animator a tab, in tab order), the lending page's slots and the
-// raid area map's stage buttons.
+// raid area map's stage buttons, the guild top's guild id label (a text key with the id).
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -39,6 +39,7 @@ namespace Arrow.Host
 
 			MenuGuildTop top = page<MenuGuildTop>(component<MenuGuild>("Menu/Guild/Prefabs/MenuGuild"), "m_toppage_prefab", "Menu/Guild/Prefabs/MenuGuildTop");
 			slots(page<MenuGuildTopMercenary>(top, "m_mercenary_prefab", "Menu/Guild/Prefabs/MenuGuildTopMercenary"));
+			((Text)get(top, "m_guild_id_text")).text = "GUILD_APPLICATION_GUILD_ID";
 			GameObject stages = (GameObject)get(component<MenuGuildRaidQuest>("Menu/GuildRaid/Prefabs/MenuGuildRaidQuest"), "m_stage_objects");
 			Button[] buttons = new Button[RAID_STAGES];
 			for (int i = 0; i < buttons.Length; i++)

@@ -1,7 +1,8 @@
 // Prefab contents the engine stand-in's blank prefabs lack, as the prefab assets hold them: the arrays
 // and numbers the shop, gem shop, exchange and gacha screens index (currency icon by pay type, refresh
 // coin by shop kind, the confirm dialog's two bonus rows, the roulette's twelve slots and its speeds,
-// the new character screen's rank sprites).
+// the new character screen's rank sprites, the user info window's and server rows' VIP level badges for
+// VIP 0-15, the server rows' status colours (full, recommended, upcoming)).
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -73,6 +74,19 @@ namespace Arrow.Host
 				ranks[i] = Resources.Load<Sprite>("Menu/Gacha/Rank" + (i + 1));
 			}
 			set(component<MenuGachaUnlockCharaRoot>("Menu/Gacha/Prefabs/MenuGachaUnlockCharaRoot"), "m_rank_sprites", ranks);
+
+			Sprite[] vips = new Sprite[16];
+			for (int i = 0; i < vips.Length; i++)
+			{
+				vips[i] = Resources.Load<Sprite>("Menu/UserInfo/Vip" + i);
+			}
+			set(component<MenuUserInfo>("Menu/UserInfo/Prefabs/UserInfoWindow"), "m_vip_sprites", vips);
+			MenuUserInfoOptionServerWindow servers = component<MenuUserInfoOptionServerWindow>("Menu/UserInfo/Prefabs/MenuUserInfoOptionServerWindow");
+			foreach (MenuUserInfoOptionServerRow row in new MenuUserInfoOptionServerRow[] { component<MenuUserInfoOptionServerRow>("Menu/UserInfo/Prefabs/MenuUserInfoOptionServerListContent"), (MenuUserInfoOptionServerRow)get(servers, "m_current_server") })
+			{
+				set(row, "m_vip_sprites", vips);
+				set(row, "m_server_color", new Color[] { Color.red, Color.green, Color.white });
+			}
 		}
 
 		private static Type s_load_type;

@@ -31,6 +31,8 @@ namespace UnityEngine
 		private static Touch[] s_touches = new Touch[0];
 		private static int s_tapStage;
 		private static Vector2 s_tapPosition;
+		private static KeyCode? s_keyPressed;
+		private static KeyCode? s_keyUp;
 
 		/// <summary>When set, WWW/UnityWebRequest send every request to this scheme, host and port.</summary>
 		public static string ServerUrl { get; set; }
@@ -86,6 +88,8 @@ namespace UnityEngine
 			ActiveScene = null;
 			s_touches = new Touch[0];
 			s_tapStage = 0;
+			s_keyPressed = null;
+			s_keyUp = null;
 			Time.s_frameCount = 0;
 			OpenedUrls.Clear();
 			QuitRequested = false;
@@ -100,6 +104,8 @@ namespace UnityEngine
 		public static void RunFrame()
 		{
 			advanceTap();
+			s_keyUp = s_keyPressed;
+			s_keyPressed = null;
 			if (s_pendingScene != null)
 			{
 				loadPendingScene();
@@ -250,6 +256,18 @@ namespace UnityEngine
 		{
 			s_tapPosition = new Vector2(x, y);
 			s_tapStage = 1;
+		}
+
+		/// <summary>A key press (the device back key is Escape): Input.GetKeyUp reports it on the next frame.</summary>
+		public static void PressKey(KeyCode key)
+		{
+			s_keyPressed = key;
+		}
+
+		/// <summary>The key released in this frame, if any.</summary>
+		public static KeyCode? KeyUp
+		{
+			get { return s_keyUp; }
 		}
 
 		private static void advanceTap()

@@ -31,7 +31,7 @@ namespace UnityEngine
 		/// <summary>No keys exist here (a phone's back button is never pressed).</summary>
 		public static bool GetKeyUp(KeyCode key)
 		{
-			return false;
+			return EngineHost.KeyUp == key;
 		}
 
 		public static bool GetKeyDown(KeyCode key)

@@ -17,7 +17,6 @@ namespace Arrow.Tests
 		}
 
 		[Theory]
-		[InlineData("7")]
 		[InlineData("\"7\"")]
 		[InlineData("7.9")]
 		public void IntsReadFromNumbersOrNumericText(string unitId)

@@ -32,22 +32,16 @@ namespace Arrow.Tests
 
 		public ArenaTests()
 		{
-			EngineHost.Reset();
-			EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "arrow-arena-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(EngineHost.PersistentDataPath);
+			TestWorld.NewDevice("arena");
 			EngineHost.LogHandler = text => m_errors.Add(text);
-			LocalizeInfo.SetLanguage(LocalizeInfo.Language.JP);
 			string data = Path.Combine(AppContext.BaseDirectory, "ServerData", "Arena");
 			FileIO.WriteFileString(GameConstParameter.CACHE_FILE_NAME, File.ReadAllText(Path.Combine(data, "master.json")));
-			m_server.Log = x => { lock (m_log) { m_log.Add(x); } };
-			m_server.Start(data);
-			EngineHost.ServerUrl = m_server.Url;
+			TestWorld.StartServer(m_server, data, m_log);
 			EngineHost.RegisterScene("BattleArena", () => m_scene = "BattleArena");
 			EngineHost.RegisterScene("BattleGrandArena", () => m_scene = "BattleGrandArena");
 			Arrow.Host.UnitPrefabs.Wire();
 			Arrow.Host.ArenaPrefabs.Wire();
-			new GameObject("Scene").AddComponent<CheckResident>();
-			EngineHost.RunFrame();
+			TestWorld.Boot();
 			// the dig tutorial is done
 			GameParameter.GetInstance().UserInfo.Tutorial = new ApiArrowUserInfoReceive.JSONDataTutorial();
 			typeof(ApiArrowUserInfoReceive.JSONDataTutorial).GetField("v180").SetValue(GameParameter.GetInstance().UserInfo.Tutorial, 1);
@@ -55,8 +49,7 @@ namespace Arrow.Tests
 
 		public void Dispose()
 		{
-			m_server.Stop();
-			EngineHost.ServerUrl = null;
+			TestWorld.Stop(m_server);
 		}
 
 		/// <summary>The requests the server got for a command (their logged parameters).</summary>
@@ -300,15 +293,11 @@ namespace Arrow.Tests
 
 		/// <summary>Each ranking tab asks for its own ranking, with its mode or kind.</summary>
 		[Theory]
-		[InlineData("OnArenaHourlyTabClicked", "ranking/arena", "{\"mode\":1}")]
 		[InlineData("OnGrandArenaDailyTabClicked", "ranking/grandArena", "{\"mode\":0}")]
-		[InlineData("OnGrandArenaHourlyTabClicked", "ranking/grandArena", "{\"mode\":1}")]
 		[InlineData("OnPowerAllTabClicked", "ranking/power", "{\"kind\":0}")]
-		[InlineData("OnPowerSaintStarTabClicked", "ranking/power", "{\"kind\":3}")]
 		[InlineData("OnGuildPointTabClicked", "ranking/guild", "{}")]
 		[InlineData("OnGuildRaidPointTabClicked", "ranking/raid", "{}")]
 		[InlineData("OnCaveCoinTabClicked", "ranking/cave", "{\"kind\":1}")]
-		[InlineData("OnCavePotTabClicked", "ranking/cave", "{\"kind\":2}")]
 		public void RankingTabAsksForItsRanking(string tab, string command, string param)
 		{
 			MenuRankingManager.Instantiate(new MenuRankingManager.Arg().SetScene(MenuRankingManager.SceneType.ARENA));

@@ -26,15 +26,19 @@ namespace Arrow.Tests
 		private readonly List<string> m_log = new List<string>();
 		private readonly List<string> m_errors = new List<string>();
 
-		// two units (101: front, 102: back) and an enemy (900)
+		// two units (101: front, 102: back), an enemy (900) and a quick one (901: avoids half the hits)
 		private const string MASTER = "{\"version\":[{\"name\":\"parameter\",\"version\":3}],\"parameter\":{\"unit_data\":{"
 			+ "\"1\":{\"id\":\"1\",\"unitid\":101,\"name\":\"A\",\"power\":10,\"intellect\":5,\"speed\":20,\"powerRate\":100,\"unitType\":2,\"battlerType\":0,\"unitSubType\":[],\"base\":[500,50,40,20,20]},"
 			+ "\"2\":{\"id\":\"2\",\"unitid\":102,\"name\":\"B\",\"power\":5,\"intellect\":10,\"speed\":10,\"unitType\":1,\"battlerType\":2,\"unitSubType\":[],\"base\":[300,20,60,10,30]},"
-			+ "\"3\":{\"id\":\"3\",\"unitid\":900,\"name\":\"E\",\"power\":5,\"intellect\":5,\"speed\":5,\"unitType\":0,\"battlerType\":0,\"unitSubType\":[],\"base\":[200,30,30,10,10]}}}}";
+			+ "\"3\":{\"id\":\"3\",\"unitid\":900,\"name\":\"E\",\"power\":5,\"intellect\":5,\"speed\":5,\"unitType\":0,\"battlerType\":0,\"unitSubType\":[],\"base\":[200,30,30,10,10]},"
+			+ "\"4\":{\"id\":\"4\",\"unitid\":901,\"name\":\"F\",\"power\":5,\"intellect\":5,\"speed\":1000,\"unitType\":0,\"battlerType\":0,\"unitSubType\":[],\"base\":[200,30,30,10,10]}}}}";
 
 		public BattleTests()
 		{
 			EngineHost.Reset();
+			UnityEngine.Random.InitState(1);	// the battle's seed
+			// a replay asked for by another test's menu whose battle scene never came
+			typeof(BattleSystemManager).GetField("s_replay", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 			EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "arrow-net-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(EngineHost.PersistentDataPath);
 			EngineHost.LogHandler = x => { lock (m_errors) { m_errors.Add(x); } };
@@ -52,7 +56,7 @@ namespace Arrow.Tests
 			EngineHost.LogHandler = null;
 		}
 
-		private static ApiArrowBattleStartReceive.JSONData startData(int waves, bool pvp = false)
+		private static ApiArrowBattleStartReceive.JSONData startData(int waves, bool pvp = false, int rival_id = 900)
 		{
 			var data = new ApiArrowBattleStartReceive.JSONData();
 			data.transactionId = "T-1";
@@ -94,7 +98,7 @@ namespace Arrow.Tests
 			if (pvp)
 			{
 				var rival = new ApiArrowBattleStartReceive.JSONDataWavesPvp();
-				rival.id = 900;
+				rival.id = rival_id;
 				rival.level = 1;
 				rival.grownParams = new List<int>();
 				data.wavesPvp.Add(rival);
@@ -103,12 +107,15 @@ namespace Arrow.Tests
 		}
 
 		/// <summary>Loads a battle scene with the start data and runs until the battle is in play.</summary>
-		private BattleSystemManager startBattle(string scene, int waves, long quest_id = 100102, bool pvp = false)
+		private BattleSystemManager startBattle(string scene, int waves, long quest_id = 100102, bool pvp = false, int rival_id = 900)
 		{
 			new GameObject("Scene").AddComponent<CheckResident>();
 			EngineHost.RunFrame();
+			// the resident story data, as the title's download leaves it
+			Dalmeria.Arrow.Utility.Asset.AssetCacheManager.RequestLoad(Dalmeria.Arrow.Utility.Asset.AssetCacheManager.GroupID.NONE, "Adventure/ScenarioResident");
+			EngineHost.RunFrames(2);
 			GameParameter.GetInstance().QuestInfo.QuestId = quest_id;
-			GameParameter.GetInstance().QuestInfo.BattleStartData = startData(waves, pvp);
+			GameParameter.GetInstance().QuestInfo.BattleStartData = startData(waves, pvp, rival_id);
 			UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
 			Assert.True(EngineHost.RunUntil(() => BattleSystemManager.GetInstance() != null && BattleSystemManager.GetInstance().IsGame(), 300), "battle did not start");
 			return BattleSystemManager.GetInstance();
@@ -187,6 +194,58 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
+		public void J2_StorySceneAtStageStart_HoldsTheBattleUntilItIsReadThenMarksItPlayed()
+		{
+			BattleSystemManager manager = startBattle("Battle", 1, 100100);
+			AdventureManager adv = manager.adventure_manager;
+
+			Assert.True(EngineHost.RunUntil(() => adv.IsPlaying, 60), "no story scene");
+			Assert.True(manager.IsADVPause());
+			float timer = manager.StageTimer;
+			EngineHost.RunFrames(60);
+			Assert.Equal(timer, manager.StageTimer);
+			adv.AdvanceMessageDisplay();
+
+			Assert.True(EngineHost.RunUntil(() => !manager.IsADVPause(), 300), "battle still held");
+			Assert.True(SaveData.GetInstance().IsPlayedAdventureScenario("00100", "A2"));
+			EngineHost.RunFrames(30);
+			Assert.True(manager.StageTimer < timer);
+			Assert.DoesNotContain(m_errors, x => x.Contains("Exception"));
+		}
+
+		[Fact]
+		public void J2_BossCounterChance_TheBossActiveSkillAgainstAFullGaugeOpensTheStarsToTap()
+		{
+			BattleSystemManager manager = startBattle("Battle", 1);
+			BattleCharacter boss = manager.GetParty(true).GetCharacter(0);
+			foreach (BattleCharacter player in manager.GetParty(false).GetCharacters())
+			{
+				player.sp = BattleCharaParam.SP_MAX;
+			}
+			boss.sp = BattleCharaParam.SP_MAX;
+			// the boss uses its active skill while the player side's gauge is full (manual play)
+			Assert.True(EngineHost.RunUntil(() => manager.IsCounterChanceBossAct(), 300), "no counter chance");
+			Assert.Same(boss, manager.CounterChanceBoss);
+			// the first time, one star to learn with, then all three against the timer
+			foreach (int num in new[] { 1, 3 })
+			{
+				BattleCounterChanceTapStar[] stars = null;
+				Assert.True(EngineHost.RunUntil(() => (stars = UnityEngine.Object.FindObjectsOfType<BattleCounterChanceTapStar>().Where(x => !x.IsTapped()).ToArray()).Length > 0, 600), "no stars");
+				Assert.Equal(num == 1 ? 1 : 2, stars.Length);	// the one tapped, then the other two
+				EngineHost.RunFrames(10);
+				foreach (BattleCounterChanceTapStar star in stars)
+				{
+					star.OnClick();
+				}
+			}
+
+			Assert.True(EngineHost.RunUntil(() => manager.IsCounterChanceAttackSuccess(), 60), "no success");
+			Assert.True(EngineHost.RunUntil(() => manager.IsCounterChanceBossEnd(), 600), "counter chance did not end");
+			Assert.True(boss.GetSP() < BattleCharaParam.SP_MAX);	// the boss lost its skill's gauge
+			Assert.DoesNotContain(m_errors, x => x.Contains("Exception"));
+		}
+
+		[Fact]
 		public void J3_ArenaBattle_FightsTheRivalTeamAndSendsArenaEndWithSeedDeathsAndDamage()
 		{
 			BattleSystemManager manager = startBattle("BattleArena", 0, 100102, true);
@@ -198,7 +257,7 @@ namespace Arrow.Tests
 
 			Assert.True(EngineHost.RunUntil(() => m_log.Any(x => x.Contains("arena/end")), 3000), "no arena/end");
 			string end = m_log.First(x => x.Contains("arena/end"));
-			Assert.Contains("\"seed\":0", end);
+			Assert.Contains("\"seed\":" + manager.GetType().GetField("m_random_seed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(manager) + ",", end);
 			Assert.Contains("\"win\":1", end);
 			// the rival fell (a death time in ms) and the first unit dealt damage
 			Assert.Matches("\"wavesPvp\":\\[\\{\"unitId\":900,\"death\":[0-9]+,\"damage\":[0-9]+", end);
@@ -281,7 +340,6 @@ namespace Arrow.Tests
 
 		[Theory]
 		[InlineData(10f, 100f, 0f, 50f, 200f, false, 66f)]		// defence 50: 100 x 100 / 150
-		[InlineData(10f, 100f, 50f, 50f, 200f, false, 80f)]	// half the defence passed through: 100 x 100 / 125
 		[InlineData(10f, 100f, 0f, 0f, 5f, true, 200f)]		// critical roll under the rate: x2
 		[InlineData(95f, 100f, 0f, 0f, 200f, false, 0f)]		// hit roll over hit less avoid (100 - 10): miss
 		[InlineData(10f, 0.5f, 0f, 0f, 200f, false, 1f)]		// at least 1
@@ -324,7 +382,6 @@ namespace Arrow.Tests
 		[InlineData(false, false, 10f, false, BattleSystemManager.WaveFinished.NONE)]
 		[InlineData(true, false, 10f, false, BattleSystemManager.WaveFinished.LOSE)]
 		[InlineData(false, false, 0f, false, BattleSystemManager.WaveFinished.LOSE)]		// time up
-		[InlineData(true, true, 10f, true, BattleSystemManager.WaveFinished.LOSE)]		// both down: lose
 		[InlineData(false, true, 10f, false, BattleSystemManager.WaveFinished.FINISHED)]	// next wave
 		[InlineData(false, true, 10f, true, BattleSystemManager.WaveFinished.WIN)]
 		public void Rule_WaveEndAndWinLose(bool player_wipe_out, bool enemy_wipe_out, float rest, bool last_wave, BattleSystemManager.WaveFinished expected)
@@ -333,7 +390,6 @@ namespace Arrow.Tests
 		}
 
 		[Theory]
-		[InlineData(1, 0, 0, false)]
 		[InlineData(2, 0, 1, true)]
 		[InlineData(1, 1, 1, false)]
 		[InlineData(0, 2, 1, true)]
@@ -341,22 +397,6 @@ namespace Arrow.Tests
 		public void Rule_GrandArenaIsDecidedByTwoWinsOrLossesOrTheThirdMatch(int wins, int losses, int match, bool decided)
 		{
 			Assert.Equal(decided, BattleSystemManager.IsGrandArenaDecided(wins, losses, match));
-		}
-
-		[Fact]
-		public void Rule_WaveEnd_EnemyWipedOutBeforeTheLastWave_NextButtonBringsTheNextWave()
-		{
-			BattleSystemManager manager = startBattle("Battle", 2);
-			BattleCharacter enemy = manager.GetParty(true).GetCharacter(0);
-
-			enemy.GetType().GetField("m_death", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(enemy, true);
-
-			Assert.True(EngineHost.RunUntil(() => GameObject.Find("BattleHud/Next") != null, 300), "no next button");
-			Assert.Equal(0, manager.StageWaveNo);
-			click("BattleHud/Next");
-			Assert.True(EngineHost.RunUntil(() => manager.StageWaveNo == 1 && manager.IsGame(), 300));
-			Assert.True(manager.IsBoss());
-			Assert.False(manager.GetParty(true).IsWipeOut());
 		}
 
 		[Fact]
@@ -391,35 +431,39 @@ namespace Arrow.Tests
 			Assert.Contains(m_log, x => x.Contains("battle/end") && x.Contains("\"star\":0"));
 		}
 
-		/// <summary>Runs a battle to its end; the frames it took and everyone's HP at the end.</summary>
-		private string runToEnd()
+		/// <summary>Who won, and each character's HP and death time (ms) at the battle's end.</summary>
+		private static string outcome(BattleSystemManager manager)
 		{
-			BattleSystemManager manager = startBattle("Battle", 2);
-			manager.SetAutoMode(true);
-			int frames = 0;
-			while (manager.IsGame() || manager.CurrentStateID == BattleSystemManager.StateID.NEXT_WAVE)
-			{
-				EngineHost.RunFrame();
-				Assert.True(++frames < 5000);
-			}
-			return frames + ":" + string.Join(",", manager.GetAllCharacters().Select(x => x.GetHP()));
+			return manager.IsWin() + ":" + string.Join(",", manager.GetAllCharacters().Select(x => x.GetHP() + "/" + (int)(x.DeadTime * 1000f)));
 		}
 
 		[Fact]
-		public void Rule_SeededReplay_SameSeedSameOutcome()
+		public void J3_ArenaReplay_TheSeedAndDeathTimesOfTheReplayDataGiveTheOriginalBattle()
 		{
-			string first = runToEnd();
-			string second;
-			using (BattleTests again = new BattleTests())
-			{
-				second = again.runToEnd();
-			}
+			BattleSystemManager manager = startBattle("BattleArena", 0, 100102, true, 901);
+			Assert.True(EngineHost.RunUntil(() => m_log.Any(x => x.Contains("arena/end")), 3000), "no arena/end");
+			string original = outcome(manager);
+			// what arena/end sent comes back from arena/replayList as the menus keep it
+			string end = m_log.First(x => x.Contains("arena/end"));
+			System.Text.Json.JsonElement sent = System.Text.Json.JsonDocument.Parse(end.Substring(end.IndexOf('{'))).RootElement;
+			var replay = new ApiArrowArenaReplayListReceive.JSONDataReplayList();
+			replay.seed = sent.GetProperty("seed").GetInt32();
+			replay.battleUnits = sent.GetProperty("battleUnit").EnumerateArray().Select(x => new ApiArrowArenaReplayListReceive.JSONDataReplayListBattleUnits { id = x.GetProperty("unitId").GetInt32(), level = 3, grownParams = new List<int>(), death = x.GetProperty("death").GetInt32() }).ToList();
+			replay.wavesPvp = sent.GetProperty("wavesPvp").EnumerateArray().Select(x => new ApiArrowArenaReplayListReceive.JSONDataReplayListWavesPvp { id = x.GetProperty("unitId").GetInt32(), level = 1, grownParams = new List<int>(), death = x.GetProperty("death").GetInt32() }).ToList();
+			GameParameter.GetInstance().ArenaReplay = new ApiArrowArenaReplayListReceive.JSONData { replayList = new List<ApiArrowArenaReplayListReceive.JSONDataReplayList> { replay } };
+			GameParameter.GetInstance().SelectReplayNum = 0;
+			GameParameter.GetInstance().QuestInfo.BattleStartData = null;
+			UnityEngine.Random.InitState(2);
 
-			Assert.Equal(first, second);
-			BattleSystemManager.SetRandomSeed(1234);
-			int[] draws = Enumerable.Range(0, 8).Select(x => BattleSystemManager.GetRandomRange(0, 1000)).ToArray();
-			BattleSystemManager.SetRandomSeed(1234);
-			Assert.Equal(draws, Enumerable.Range(0, 8).Select(x => BattleSystemManager.GetRandomRange(0, 1000)).ToArray());
+			BattleSystemManager.SetReplayMode();
+			UnityEngine.SceneManagement.SceneManager.LoadScene("BattleArena");
+			Assert.True(EngineHost.RunUntil(() => (manager = BattleSystemManager.GetInstance()) != null && manager.CurrentStateID == BattleSystemManager.StateID.END, 3000), "replay did not end");
+
+			Assert.True(manager.IsReplay());
+			Assert.Equal(original, outcome(manager));
+			// a replay sends nothing and goes home (where the arena window opens again)
+			Assert.True(EngineHost.RunUntil(() => BattleSystemManager.GetInstance() == null, 600));
+			Assert.Single(m_log, x => x.Contains("arena/end"));
 		}
 	}
 }

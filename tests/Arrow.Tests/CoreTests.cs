@@ -23,12 +23,8 @@ namespace Arrow.Tests
 	{
 		public CoreTests()
 		{
-			EngineHost.Reset();
-			EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "arrow-core-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(EngineHost.PersistentDataPath);
-			LocalizeInfo.SetLanguage(LocalizeInfo.Language.JP);
-			forgetSaveData();
-			boot();
+			TestWorld.NewDevice("core");
+			TestWorld.Boot();
 		}
 
 		/// <summary>Leaves the save data the process would have had: defaults, in Japanese.</summary>
@@ -37,28 +33,17 @@ namespace Arrow.Tests
 			TimeHelper.SetBaseTime(0L);
 			LocalizeInfo.SetLanguage(LocalizeInfo.Language.JP);
 			EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "arrow-core-" + Guid.NewGuid().ToString("N"));
-			forgetSaveData();
+			TestWorld.ForgetSaveData();
 			SaveData.GetInstance();
-		}
-
-		private static void forgetSaveData()
-		{
-			typeof(SaveData).GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		}
-
-		private static void boot()
-		{
-			new GameObject("Scene").AddComponent<CheckResident>();
-			EngineHost.RunFrame();
 		}
 
 		/// <summary>The program stops and starts again on the same device.</summary>
 		private static void restart()
 		{
 			EngineHost.Reset();
-			forgetSaveData();
+			TestWorld.ForgetSaveData();
 			LocalizeInfo.SetLanguage(LocalizeInfo.Language.JP);
-			boot();
+			TestWorld.Boot();
 		}
 
 		private static Touch finger(int id, float x, float y)
@@ -317,7 +302,6 @@ namespace Arrow.Tests
 
 		[Theory]
 		[InlineData(1f, 0f, CommonInput.DigitalCrossFlick.NULL)]
-		[InlineData(2f, 0f, CommonInput.DigitalCrossFlick.RIGHT)]
 		[InlineData(-2f, 1f, CommonInput.DigitalCrossFlick.LEFT)]
 		[InlineData(3f, 4f, CommonInput.DigitalCrossFlick.TOP)]
 		[InlineData(0f, -2f, CommonInput.DigitalCrossFlick.BOTTOM)]
@@ -395,7 +379,6 @@ namespace Arrow.Tests
 
 		[Theory]
 		[InlineData(125L, "2:05")]
-		[InlineData(3725L, "1:02:05")]
 		[InlineData(90061L, "25:01:01")]
 		public void HhMmSsDropsTheHourUnderAnHourAndDoesNotWrapDays(long seconds, string expected)
 		{

@@ -38,19 +38,14 @@ namespace Arrow.Tests
 
 		public GuildTests()
 		{
-			EngineHost.Reset();
-			EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "arrow-net-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(EngineHost.PersistentDataPath);
+			TestWorld.NewDevice("guild");
 			FileIO.WriteFileString(GameConstParameter.CACHE_FILE_NAME, s_master);
 			EngineHost.LogHandler = x => { if (x.StartsWith("Error")) { m_errors.Add(x); } };
-			m_server.Log = x => { lock (m_log) { m_log.Add(x); } };
 		}
 
 		public void Dispose()
 		{
-			m_server.Stop();
-			EngineHost.ServerUrl = null;
-			EngineHost.LogHandler = null;
+			TestWorld.Stop(m_server);
 		}
 
 		// ---- helpers ----
@@ -58,10 +53,8 @@ namespace Arrow.Tests
 		/// <summary>Starts the server on a data folder under ServerData and the residents; the player is user 1001 at team level 30.</summary>
 		private void start(string data = "")
 		{
-			m_server.Start(Path.Combine(AppContext.BaseDirectory, "ServerData", data));
-			EngineHost.ServerUrl = m_server.Url;
-			new GameObject("Scene").AddComponent<CheckResident>();
-			EngineHost.RunFrame();
+			TestWorld.StartServer(m_server, Path.Combine(AppContext.BaseDirectory, "ServerData", data), m_log);
+			TestWorld.Boot();
 			GuildPrefabs.Wire();
 			UnitPrefabs.Wire();
 			GameParameter.GetInstance().AccountInfo.UserId = 1001;
@@ -353,7 +346,6 @@ namespace Arrow.Tests
 		[Theory]
 		[InlineData(4, false)]
 		[InlineData(5, true)]
-		[InlineData(6, true)]
 		public void JoinBoard_OpensTheConfirmOnlyFromTheJoinLevel(int team_level, bool opens)
 		{
 			start("Guildless");

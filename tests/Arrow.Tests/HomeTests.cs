@@ -30,14 +30,12 @@ namespace Arrow.Tests
 
 		public HomeTests()
 		{
-			m_server.Log = x => { lock (m_requests) { m_requests.Add(x); } };
-			m_server.Start(System.IO.Path.Combine(AppContext.BaseDirectory, "ServerData"));
+			TestWorld.StartServer(m_server, System.IO.Path.Combine(AppContext.BaseDirectory, "ServerData"), m_requests);
 		}
 
 		public void Dispose()
 		{
-			m_server.Stop();
-			EngineHost.ServerUrl = null;
+			TestWorld.Stop(m_server);
 		}
 
 		/// <summary>
@@ -47,7 +45,7 @@ namespace Arrow.Tests
 		/// </summary>
 		private MenuHomeManager BootHome(string open_window = null, GameParameter.UserInfoType.BadgeKind[] badges = null, params ApiArrowCommonReceive.JSONDataBanners[] banners)
 		{
-			EngineHost.Reset();
+			TestWorld.NewDevice("home");
 			EngineHost.LogHandler = line => { if (line.Contains("Exception")) { m_errors.Add(line); } };
 			EngineHost.ServerUrl = m_server.Url;
 			Scenes.Register();

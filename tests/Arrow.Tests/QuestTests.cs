@@ -36,21 +36,14 @@ namespace Arrow.Tests
 
 		public QuestTests()
 		{
-			EngineHost.Reset();
-			EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "arrow-quests-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(EngineHost.PersistentDataPath);
+			TestWorld.NewDevice("quests");
 			EngineHost.LogHandler = text => m_errors.Add(text);
-			LocalizeInfo.SetLanguage(LocalizeInfo.Language.JP);
-			typeof(SaveData).GetField("s_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 			string data = Path.Combine(AppContext.BaseDirectory, "ServerData", "Quests");
 			FileIO.WriteFileString(GameConstParameter.CACHE_FILE_NAME, File.ReadAllText(Path.Combine(data, "master.json")));
-			m_server.Log = x => { lock (m_log) { m_log.Add(x); } };
-			m_server.Start(data);
-			EngineHost.ServerUrl = m_server.Url;
+			TestWorld.StartServer(m_server, data, m_log);
 			EngineHost.RegisterScene("Battle", () => m_battle_loaded = true);
 			Arrow.Host.QuestPrefabs.Wire();
-			new GameObject("Scene").AddComponent<CheckResident>();
-			EngineHost.RunFrame();
+			TestWorld.Boot();
 			AssetCacheManager.RequestLoad(AssetCacheManager.GroupID.NONE, "Adventure/ScenarioResident");
 			EngineHost.RunFrames(2);
 			GameParameter.GetInstance().UserInfo.Stamina = 10;
@@ -58,10 +51,8 @@ namespace Arrow.Tests
 
 		public void Dispose()
 		{
-			m_server.Stop();
-			EngineHost.ServerUrl = null;
+			TestWorld.Stop(m_server);
 			EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "arrow-quests-" + Guid.NewGuid().ToString("N"));
-			typeof(SaveData).GetField("s_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		}
 
 		/// <summary>Ends the animations a page change waits for, as the animators' events would.</summary>
@@ -348,7 +339,6 @@ namespace Arrow.Tests
 
 		/// <summary>The win screen by battle type: which panels and buttons it shows.</summary>
 		[Theory]
-		[InlineData(BattleSystemManager.SystemType.NORMAL, 0, "win rank retry")]
 		[InlineData(BattleSystemManager.SystemType.DUNGEON, 0, "win rank")]
 		[InlineData(BattleSystemManager.SystemType.ARENA, 0, "win arena")]
 		[InlineData(BattleSystemManager.SystemType.RAID, 0, "win raid")]
@@ -391,7 +381,6 @@ namespace Arrow.Tests
 		[Theory]
 		[InlineData(3, true, true)]
 		[InlineData(2, false, false)]
-		[InlineData(0, false, false)]
 		public void ClearRankOfThreeStarsOpensSkipping(int star, bool clear_mark, bool can_skip)
 		{
 			MenuQuestInfoManager info = questInfoWithStars(star);

@@ -26,24 +26,18 @@ namespace Arrow.Tests
 
 		public ServerRequestTests()
 		{
-			EngineHost.Reset();
-			EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "arrow-net-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(EngineHost.PersistentDataPath);
+			TestWorld.NewDevice("net");
 			// master data of version 3 is on the device
 			FileIO.WriteFileString(GameConstParameter.CACHE_FILE_NAME, "{\"version\":[{\"name\":\"parameter\",\"version\":3}]}");
-			m_server.Log = x => { lock (m_log) { m_log.Add(x); } };
-			m_server.Start(Path.Combine(AppContext.BaseDirectory, "ServerData"));
-			EngineHost.ServerUrl = m_server.Url;
+			TestWorld.StartServer(m_server, Path.Combine(AppContext.BaseDirectory, "ServerData"), m_log);
 			EngineHost.RegisterScene("Title", () => { });
 			EngineHost.RegisterScene("Home", () => { });
-			new GameObject("Scene").AddComponent<CheckResident>();
-			EngineHost.RunFrame();
+			TestWorld.Boot();
 		}
 
 		public void Dispose()
 		{
-			m_server.Stop();
-			EngineHost.ServerUrl = null;
+			TestWorld.Stop(m_server);
 		}
 
 		private static MessageBox waitDialog()

@@ -249,7 +249,15 @@ namespace Arrow.Tests
 		[InlineData(false)]
 		public void BackKeyQuitDialogQuitsOnlyOnYes(bool yes)
 		{
-			new GameObject("Back").AddComponent<QuitHardwareBackButton>().displayQuitMessage();
+			// the back key hits the screen's front-most panel, which belongs to the back button owner
+			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+			var back = new GameObject("Back").AddComponent<QuitHardwareBackButton>();
+			var panel = new GameObject("Panel").AddComponent<Image>();
+			panel.transform.SetParent(back.transform);
+			panel.rectTransform.sizeDelta = new Vector2(Screen.width, Screen.height);
+			panel.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+			EngineHost.PressKey(KeyCode.Escape);
+			EngineHost.RunFrames(2);
 			var box = UnityEngine.Object.FindObjectOfType<MessageBox>();
 			Assert.Equal("アプリを終了しますか？", box.Message);
 

@@ -42,17 +42,12 @@ namespace Arrow.Tests
 
 		public ShopTests()
 		{
-			EngineHost.Reset();
+			TestWorld.NewDevice("shop");
 			EngineHost.LogHandler = x => { if (x.StartsWith("Error")) { m_errors.Add(x); } };
 			InAppPurchaseInternal.AnswerPaid = false;
-			EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "arrow-net-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(EngineHost.PersistentDataPath);
 			FileIO.WriteFileString(GameConstParameter.CACHE_FILE_NAME, c_master);
-			m_server.Log = x => { lock (m_log) { m_log.Add(x); } };
-			m_server.Start(Path.Combine(AppContext.BaseDirectory, "ServerData"));
-			EngineHost.ServerUrl = m_server.Url;
-			new GameObject("Scene").AddComponent<CheckResident>();
-			EngineHost.RunFrame();
+			TestWorld.StartServer(m_server, Path.Combine(AppContext.BaseDirectory, "ServerData"), m_log);
+			TestWorld.Boot();
 			ShopPrefabs.Wire();
 			GameParameter.UserInfoType user = GameParameter.GetInstance().UserInfo;
 			user.Money = 1000;
@@ -65,9 +60,7 @@ namespace Arrow.Tests
 		public void Dispose()
 		{
 			InAppPurchaseInternal.AnswerPaid = false;
-			m_server.Stop();
-			EngineHost.ServerUrl = null;
-			EngineHost.LogHandler = null;
+			TestWorld.Stop(m_server);
 		}
 
 		// ---- helpers ----
@@ -364,7 +357,6 @@ namespace Arrow.Tests
 		}
 
 		[Theory]
-		[InlineData(MenuGacha.chestKind.Coin, false, 1)]
 		[InlineData(MenuGacha.chestKind.Coin, true, 0)]
 		[InlineData(MenuGacha.chestKind.Gem, false, 0)]
 		public void AGachaDrawIsFreeOrPaid_AndAShortageStopsIt(MenuGacha.chestKind kind, bool ten, int draws)

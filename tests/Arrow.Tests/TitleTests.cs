@@ -39,33 +39,22 @@ namespace Arrow.Tests
 				Directory.CreateDirectory(Path.GetDirectoryName(copy));
 				File.Copy(file, copy);
 			}
-			m_server.Log = x => { lock (m_log) { m_log.Add(x); } };
-			m_server.Start(m_server_data);
-			EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "arrow-title-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(EngineHost.PersistentDataPath);
-			LocalizeInfo.SetLanguage(LocalizeInfo.Language.JP);
+			TestWorld.StartServer(m_server, m_server_data, m_log);
+			TestWorld.NewDevice("title");
 			EngineHost.LogHandler = x => { if (x.Contains("Exception")) { m_errors.Add(x); } };
 		}
 
 		public void Dispose()
 		{
-			m_server.Stop();
-			EngineHost.ServerUrl = null;
-			EngineHost.LogHandler = null;
+			TestWorld.Stop(m_server);
 			EngineHost.Reset();
-			forgetSaveData();
-		}
-
-		private static void forgetSaveData()
-		{
-			typeof(SaveData).GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 
 		/// <summary>The program starts (again) on the same device and shows the title.</summary>
 		private void start()
 		{
 			EngineHost.Reset();
-			forgetSaveData();
+			TestWorld.ForgetSaveData();
 			m_log.Clear();
 			EngineHost.ServerUrl = m_server.Url;
 			Scenes.Register();

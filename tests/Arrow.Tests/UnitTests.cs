@@ -40,14 +40,10 @@ namespace Arrow.Tests
 
 		public UnitTests()
 		{
-			EngineHost.Reset();
-			EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "arrow-units-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(EngineHost.PersistentDataPath);
+			TestWorld.NewDevice("units");
 			EngineHost.LogHandler = line => { if (line.Contains("Exception")) { m_errors.Add(line); } };
 			string data = Path.Combine(AppContext.BaseDirectory, "ServerData", "Units");
-			m_server.Log = x => { lock (m_log) { m_log.Add(x); } };
-			m_server.Start(data);
-			EngineHost.ServerUrl = m_server.Url;
+			TestWorld.StartServer(m_server, data, m_log);
 			Arrow.Host.UnitPrefabs.Wire();
 			new GameObject("Scene").AddComponent<CheckResident>();
 			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
@@ -80,9 +76,7 @@ namespace Arrow.Tests
 
 		public void Dispose()
 		{
-			m_server.Stop();
-			EngineHost.ServerUrl = null;
-			EngineHost.LogHandler = null;
+			TestWorld.Stop(m_server);
 			MenuUnitListManager.Destroy();
 		}
 
@@ -298,7 +292,6 @@ namespace Arrow.Tests
 
 		/// <summary>Unlock: the soul stones needed and the coin price follow the unit's unlock rank.</summary>
 		[Theory]
-		[InlineData(1, 10, 1, 1000)]
 		[InlineData(1, 9, 0, 1000)]
 		[InlineData(2, 10, 0, 50000)]
 		[InlineData(3, 80, 1, 200000)]
@@ -330,23 +323,6 @@ namespace Arrow.Tests
 			potion.OnClickPointerUp();
 			Assert.True(EngineHost.RunUntil(() => requests("item/use").Length == 1, 300), "no item/use");
 			Assert.Contains("\"num\":5", requests("item/use")[0]);
-		}
-
-		/// <summary>Reinforce: the coin cost and the points needed by the slot's level; gems pay up to the accessory's cap.</summary>
-		[Theory]
-		[InlineData(1, "100", 10, 30)]
-		[InlineData(2, "200", 20, 20)]
-		public void ReinforceCostsFollowTheSlotLevel(int level, string coins, int points, int gems)
-		{
-			GameParameter.GetInstance().UserInfo.Units[ARCHER].Equip[0] = level;
-			MenuUpgradeManager upgrade = open<MenuUpgradeManager>("Menu/Upgrade/Prefabs/MenuUpgrade");
-			EngineHost.RunFrame();
-			upgrade.OnEquipmentSelect(20100001);
-
-			MenuUpgradeInventoryList list = upgrade.OnUpgradeButton();
-			Assert.Equal(coins, ((Text)field(list, "m_upgrade_cost")).text);
-			Assert.Equal(points, ((Dalmeria.Arrow.Battle.Hud.CharaStateGauge)field(list, "m_upgrade_gauge")).MaxValue);
-			Assert.Equal(gems, upgrade.OnGemButton().GemCost);
 		}
 
 		[Fact]

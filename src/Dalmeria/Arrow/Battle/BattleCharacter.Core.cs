@@ -42,6 +42,7 @@ namespace Dalmeria.Arrow.Battle
 			obj.SetActive( false );
 			BattleCharacter chara = obj.AddComponent<BattleCharacter>();
 			chara.setup( InitMode.BATTLE, unit_id, evolve_lv, promote_lv, level, grown_params, hit_point_rate, skill_point, player_no, enemy );
+			chara.DeadTime = BattleSystemManager.GetInstance().GetDeathTime( enemy, player_no );	// リプレイ：記録された死亡時刻
 			chara.transform.position = new Vector3( ( player_no - 2 ) * BattleSystemManager.CommonPositioningWidth, 0.0f,
 				( enemy ? 1.0f : -1.0f ) * ( BattleSystemManager.CommonPositioningDist + BattleSystemManager.AreaForeFrontOffset( chara.m_area_type ) ) );
 			obj.SetActive( true );

@@ -244,6 +244,7 @@ namespace Dalmeria.Arrow.Battle
 			m_start_data = param.QuestInfo.BattleStartData ?? new ApiArrowBattleStartReceive.JSONData();
 			m_quest_id = param.QuestInfo.QuestId;
 			m_stage_id = m_quest_id.ToString();
+			m_random_seed = readRandomSeed();
 			SetRandomSeed( m_random_seed );
 
 			List<ApiArrowBattleStartReceive.JSONDataWaves> waves = m_start_data.waves ?? new List<ApiArrowBattleStartReceive.JSONDataWaves>();
@@ -272,6 +273,9 @@ namespace Dalmeria.Arrow.Battle
 				m_enemy_death_timing[i] = Enumerable.Repeat( -1.0f, PLAYER_MAX ).ToArray();
 				m_player_give_damage[i] = new float[PLAYER_MAX];
 				m_enemy_give_damage[i] = new float[PLAYER_MAX];
+			}
+			if( m_replay ) {
+				setReplayDeathTiming();
 			}
 
 			wave_no = 0;
@@ -539,7 +543,8 @@ namespace Dalmeria.Arrow.Battle
 			} else {
 				m_lose_count++;
 			}
-			if( IsGrandArenaDecided( m_win_count, m_lose_count, wave_no ) ) {
+			// リプレイは選んだ一試合だけ（GRANDARENA_REPLAY_WAVE_NUM）
+			if( IsGrandArenaDecided( m_win_count, m_lose_count, wave_no ) || m_replay ) {
 				m_wave_finished = ( m_win_count > m_lose_count ) ? WaveFinished.WIN : WaveFinished.LOSE;
 				setState( StateID.END );
 			} else {
@@ -693,6 +698,11 @@ namespace Dalmeria.Arrow.Battle
 				return;
 			}
 			m_battle_end_sent = true;
+			if( m_replay ) {
+				// リプレイは何も送らずホームへ（メニューが OpenHomeWindow で元の画面を開く）
+				SceneManager.ChangeScene( "Home" );
+				return;
+			}
 			StartCoroutine( sendBattleEnd() );
 		}
 
