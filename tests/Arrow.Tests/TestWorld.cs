@@ -23,6 +23,8 @@ namespace Arrow.Tests
 			Directory.CreateDirectory(EngineHost.PersistentDataPath);
 			ForgetSaveData();
 			LocalizeInfo.SetLanguage(LocalizeInfo.Language.JP);
+			// a replay asked for by a menu whose battle scene never came
+			typeof(Dalmeria.Arrow.Battle.BattleSystemManager).GetField("s_replay", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		}
 
 		/// <summary>Drops the save data read so far: the next use reads the device folder again.</summary>
