@@ -1,7 +1,7 @@
 // Prefab contents the engine stand-in's blank prefabs lack, as the prefab assets hold them: Home's arena and grand
 // arena contents (Menu/Arena/Prefabs/MenuArena, Menu/GroundArena/Prefabs/MenuGroundArena) hold the arena manager
 // (the grand arena one set to its grand arena type); the purchase confirmations' texts (keys with the price);
-// the ranking screen holds no window until one opens; the ranking window's texts of its thirteen tabs, its pictures
+// the ranking screen (also as Home's ranking content) holds no window until one opens; the ranking window's texts of its thirteen tabs, its pictures
 // of the top three ranks (also on its rows), of a row (the player's own row), its row prefab (the plate) and of a rank gone up or down; the grand
 // arena defense team's three team-number pictures and five member icons; a history round's five icons a side;
 // the dig screens' pictures of the two results (win, lose) and two rewards (coin, experience), the raid screen's
@@ -60,12 +60,16 @@ namespace Arrow.Host
 			set(participant, "m_self_unit_icons", icons(round, "Self"));
 			set(participant, "m_rival_unit_icons", icons(round, "Rival"));
 
-			MenuRankingManager ranking = ((GameObject)Resources.Load("Menu/Ranking/MenuRanking", load_type)).GetComponent<MenuRankingManager>();
-			Component blank_window = (Component)get(ranking, "m_window");
-			if (blank_window != null)
+			// The ranking screen's own prefab and Home's ranking content (Menu/Ranking/Prefabs/MenuRanking) hold it.
+			foreach (string path in new string[] { "Menu/Ranking/MenuRanking", "Menu/Ranking/Prefabs/MenuRanking" })
 			{
-				UnityEngine.Object.DestroyImmediate(blank_window.gameObject);
-				set(ranking, "m_window", null);
+				MenuRankingManager ranking = ((GameObject)Resources.Load(path, load_type)).GetComponent<MenuRankingManager>();
+				Component blank_window = (Component)get(ranking, "m_window");
+				if (blank_window != null)
+				{
+					UnityEngine.Object.DestroyImmediate(blank_window.gameObject);
+					set(ranking, "m_window", null);
+				}
 			}
 			MenuRankingWindow window = ((GameObject)Resources.Load("Menu/Ranking/MenuRankingWindow", load_type)).GetComponent<MenuRankingWindow>();
 			FieldInfo tabs_field = field(window, "m_tabs_text");

@@ -1,5 +1,5 @@
 // Prefab contents the engine stand-in's blank prefabs lack, as the prefab assets hold them: Home's quest content
-// (Menu/Quest/Prefabs/MenuQuest, booted by Home's quest icon) holds the quest menu's root; the story scene
+// (Menu/Quest/Prefabs/MenuQuest, booted by Home's quest icon) holds the quest menu's root, its challenge quest content the challenge quest root; the story scene
 // player's parts and the quest map's area header (objects the prefabs hold in serialized classes); the stage-progress
 // markers (four slots: the group's last stage, then the stages before it) that the quest map rows and the
 // quest info window show, the lose screen's tip pictures (one per tip type), and the replay summary's two
@@ -31,6 +31,7 @@ namespace Arrow.Host
 		private static void wire(Type load_type)
 		{
 			((GameObject)Resources.Load("Menu/Quest/Prefabs/MenuQuest", load_type)).GetComponent<MenuQuestManager>();
+			((GameObject)Resources.Load("Menu/ChallengeQuest/Prefabs/MenuChallengeQuest", load_type)).GetComponent<Dalmeria.Arrow.Menu.ChallengeQuest.MenuChallengeQuest>();
 
 			foreach (string path in new string[] { "Adventure/Prefabs/AdventureManager", "Adventure/Prefabs/AdventureOutline" })
 			{

@@ -1,4 +1,5 @@
-// Prefab contents the engine stand-in's blank prefabs lack, as the prefab assets hold them: the arrays
+// Prefab contents the engine stand-in's blank prefabs lack, as the prefab assets hold them: Home's gacha and shop
+// contents hold their screens; the arrays
 // and numbers the shop, gem shop, exchange and gacha screens index (currency icon by pay type, refresh
 // coin by shop kind, the confirm dialog's two bonus rows, the roulette's twelve slots and its speeds,
 // the new character screen's rank sprites, the user info window's and server rows' VIP level badges for
@@ -74,6 +75,8 @@ namespace Arrow.Host
 				ranks[i] = Resources.Load<Sprite>("Menu/Gacha/Rank" + (i + 1));
 			}
 			set(component<MenuGachaUnlockCharaRoot>("Menu/Gacha/Prefabs/MenuGachaUnlockCharaRoot"), "m_rank_sprites", ranks);
+			// Home's gacha content holds its screen (the coin chest: no Arg).
+			component<Dalmeria.Arrow.Menu.Gacha.MenuGacha>("Menu/Gacha/Prefabs/MenuGacha");
 
 			Sprite[] vips = new Sprite[16];
 			for (int i = 0; i < vips.Length; i++)

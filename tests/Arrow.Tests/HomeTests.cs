@@ -100,6 +100,21 @@ namespace Arrow.Tests
 		}
 
 		[Theory]
+		[InlineData("Gacha", typeof(Dalmeria.Arrow.Menu.Gacha.MenuGacha))]
+		[InlineData("Mission", typeof(Dalmeria.Arrow.Menu.Mission.MenuMissionManager))]
+		[InlineData("Ranking", typeof(Dalmeria.Arrow.Menu.Ranking.MenuRankingManager))]
+		[InlineData("LoginBonus", typeof(Dalmeria.Arrow.Menu.LoginBonus.MenuLoginBonusWindow))]
+		public void AContentIconOpensTheContentsScreen(string content, Type screen)
+		{
+			BootHome();
+			Assert.True(MenuHomeSceneBooter.BootScene(content));
+			RectTransform middle = MenuHomeManager.GetTopNode(MenuHomeManager.TopNode.Middle);
+			GameObject opened = middle.GetChild(middle.childCount - 1).gameObject;
+			Assert.Equal("Menu" + content + "(Clone)", opened.name);
+			Assert.Contains(opened.GetComponents<Component>(), c => c.GetType() == screen);
+		}
+
+		[Theory]
 		[InlineData("Crusade", null)]
 		[InlineData("Quest", "MenuQuest(Clone)")]
 		[InlineData("!FirstVisitToHome", null)]

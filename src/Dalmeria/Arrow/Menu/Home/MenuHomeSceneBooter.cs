@@ -68,7 +68,7 @@ namespace Dalmeria.Arrow.Menu.Home
 		}
 
 		/// <summary>
-		/// コンテンツ画面を出す: ゴールド交換, ジェムショップ, スタミナ購入はそれぞれの窓;
+		/// コンテンツ画面を出す: ゴールド交換, ジェムショップ, スタミナ購入, ショップ, メール, 発掘はそれぞれの Instantiate で;
 		/// ほかはプレハブ (Menu/&lt;名前&gt;/Prefabs/Menu&lt;名前&gt;) をホームの中段に.
 		/// 未解放なら出さずに false (show_lock_message のときは解放レベルをトーストで知らせる).
 		/// </summary>
@@ -98,6 +98,18 @@ namespace Dalmeria.Arrow.Menu.Home
 				return true;
 			case "Stamina":
 				Dalmeria.Arrow.Menu.Stamina.MenuStaminaWindow.Instantiate(null);
+				MenuHomeManager.RequestStartingContents();
+				return true;
+			case "Shop":
+				Dalmeria.Arrow.Menu.Shop.ShopMain.Instantiate(new Dalmeria.Arrow.Menu.Shop.ShopMain.Arg(string.Empty, scene_name));
+				MenuHomeManager.RequestStartingContents();
+				return true;
+			case "Mail":
+				Dalmeria.Arrow.Menu.Mail.MailBox.Instantiate();
+				MenuHomeManager.RequestStartingContents();
+				return true;
+			case "Dig":
+				Dalmeria.Arrow.Menu.Dig.MenuDigTopMenu.Instantiate(new Dalmeria.Arrow.Menu.Dig.MenuDigTopMenu.Arg());
 				MenuHomeManager.RequestStartingContents();
 				return true;
 			}
