@@ -259,6 +259,22 @@ namespace Arrow.Tests
 			Assert.Null(UnityEngine.Object.FindObjectOfType<MenuTeamingManager>());
 		}
 
+		[Fact]
+		public void F4_ChallengeQuestOpensTheMainPanelOnTheOpenBossAndTheSchedule()
+		{
+			// as Home's challenge quest icon boots its content
+			GameObject root = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Menu/ChallengeQuest/Prefabs/MenuChallengeQuest"));
+			Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<MenuChallengeQuestSchedule>() != null, 300), "no challenge quest");
+
+			Assert.Contains(requests(), x => x.Contains("portal/status"));
+			MenuChallengeQuestMain main = root.GetComponentInChildren<MenuChallengeQuestMain>();
+			MenuChallengeQuestMain.Arg arg = (MenuChallengeQuestMain.Arg)field(main, "m_arg");
+			Assert.Equal(20000002, arg.UnitId);
+			Assert.Same(root.GetComponent<MenuChallengeQuest>(), arg.ManagerClass);
+			Assert.Equal(20000100, main.GetComponentInChildren<MenuChallengeQuestSchedule>().BossId);
+			Assert.Empty(m_errors);
+		}
+
 		/// <summary>The result of a cleared stage as the battle hands it over.</summary>
 		private static void battleResult(BattleSystemManager.SystemType type)
 		{
