@@ -162,6 +162,22 @@ namespace Arrow.Tests
 			Assert.Empty(m_errors);
 		}
 
+		[Fact]
+		public void AClosedSubMenuGoesAtTheEndOfItsCloseAnimationAndLeavesTheNextOneOpen()
+		{
+			MenuHomeManager home = BootHome();
+			home.OnCategory(2);
+			MenuHomeSubMenu first = home.SubMenu;
+			home.CloseSubMenu();
+			home.OnCategory(0);
+			MenuHomeSubMenu second = home.SubMenu;
+
+			EngineHost.RunFrames(2);
+			Assert.True(first == null);
+			Assert.Same(second, home.SubMenu);
+			Assert.Empty(m_errors);
+		}
+
 		private static ApiArrowCommonReceive.JSONDataBanners Banner(string jump, string option)
 		{
 			return new ApiArrowCommonReceive.JSONDataBanners { url = "banner_01", jump = jump, option = option };

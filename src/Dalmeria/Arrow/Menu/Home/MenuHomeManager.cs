@@ -296,6 +296,7 @@ namespace Dalmeria.Arrow.Menu.Home
 			if (m_sub_menu != null)
 			{
 				m_sub_menu.OnClick.RemoveListener(onClickIcon);
+				m_sub_menu.OnFinished.RemoveListener(onSubMenuFinished);
 				m_sub_menu.StartFadeout();
 			}
 			onSubMenuFinished();
