@@ -253,7 +253,7 @@ namespace Dalmeria.Arrow.Menu.GuildRaid
 					{
 						m_arg.StageData.chasers[0].num = before_num;
 						m_enemy_now_count.text = LocalizeTable.GetText("GUILD_CHASE_REMAIN_ENEMY", before_num);
-						Toast pre_toast = Toast.Instantiate(new Toast.Arg("GUILD_RAID_CHACER_UPDATE"));
+						Toast pre_toast = Toast.Instantiate(new Toast.Arg(LocalizeTable.GetText("GUILD_RAID_CHACER_UPDATE")));
 						StartCoroutine(delayAnimation(reward, kill_num, before_num, pre_toast.DisplayTime));
 					}
 					else
