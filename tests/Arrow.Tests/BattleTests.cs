@@ -138,6 +138,7 @@ namespace Arrow.Tests
 		public void J1_QuestBattleFromStartData_FightsBothWavesToAWinAndSendsBattleEnd_TheReplyFillsTheResult()
 		{
 			BattleSystemManager manager = startBattle("Battle", 2);
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), x => x.isPlaying && x.clip.name == "bgm_battle_normal_loop");
 			GameParameter.GetInstance().UserInfo.Money = 500;
 			GameParameter.GetInstance().QuestInfo.BattleStartData.bonusItems = new List<ApiArrowBattleStartReceive.JSONDataBonusItems> { new ApiArrowBattleStartReceive.JSONDataBonusItems { id = 20010001, num = 2 } };
 
@@ -180,8 +181,9 @@ namespace Arrow.Tests
 			float bgm = SaveData.GetInstance().AudioVolumeBgm;
 			click("BattleHud/PauseMenu/Sound_bgm/Off");
 			Assert.Equal(0f, SaveData.GetInstance().AudioVolumeBgm);
-			SaveData.GetInstance().AudioVolumeBgm = bgm;
 			click("BattleHud/PauseMenu/Resume");
+			Assert.Contains("\"AudioVolumeBgm\":0,", FileIO.ReadFileString(SaveData.OPTION_FILENAME));
+			SaveData.GetInstance().AudioVolumeBgm = bgm;
 			EngineHost.RunFrames(30);
 			Assert.False(manager.IsMenuPause());
 			Assert.True(manager.StageTimer < timer);

@@ -89,6 +89,7 @@ namespace Arrow.Tests
 			Assert.Equal("5000", status.MoneyText.text);
 			Assert.Equal("120", status.CrystalText.text);
 			Assert.Equal("30/" + GameParameter.GetInstance().UserInfo.StaminaMax, status.StaminaText.text);
+			Assert.Contains(Object.FindObjectsOfType<AudioSource>(), x => x.isPlaying && x.clip.name == "bgm_home_loop");
 			status.OnMoney();
 			status.OnCrystal();
 			status.OnStamina();

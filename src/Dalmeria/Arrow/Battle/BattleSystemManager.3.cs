@@ -247,6 +247,14 @@ namespace Dalmeria.Arrow.Battle
 			m_random_seed = readRandomSeed();
 			SetRandomSeed( m_random_seed );
 
+			// 戦闘BGM（通常、ボス、オープニングチュートリアル）
+			m_bgm_normal_clip_name = "BGM_BATTLE_NORMAL";
+			m_bgm_boss_clip_name = "BGM_BATTLE_BOSS";
+			m_bgm_op_tutorial_clip_name = "BGM_BATTLE_OP_TUTORIAL";
+			foreach( string clip_name in new[]{ m_bgm_normal_clip_name, m_bgm_boss_clip_name, m_bgm_op_tutorial_clip_name } ) {
+				Utility.Audio.AudioManager.LoadClipBGM( clip_name );
+			}
+
 			List<ApiArrowBattleStartReceive.JSONDataWaves> waves = m_start_data.waves ?? new List<ApiArrowBattleStartReceive.JSONDataWaves>();
 			if( stage_param == null || stage_param.wave_param_list == null || stage_param.wave_param_list.Length == 0 ) {
 				stage_param = new BattleStageParam();

@@ -37,6 +37,7 @@ namespace Dalmeria.Arrow.Battle.Hud
         public void PauseEnd()
         {
             gameObject.SetActive( false );
+            SaveData.Save();
         }
 
         /// <summary>セットアップ処理</summary>

@@ -167,6 +167,8 @@ namespace Dalmeria.Arrow.Menu.Home
 
 		public void OnDestroy()
 		{
+			Utility.Audio.AudioManager.StopBGM();
+			Utility.Audio.AudioManager.ClearClipBGM("BGM_HOME");
 			if (s_instance == this)
 			{
 				s_instance = null;
@@ -175,6 +177,8 @@ namespace Dalmeria.Arrow.Menu.Home
 
 		public void Start()
 		{
+			Utility.Audio.AudioManager.LoadClipBGM("BGM_HOME");
+			Utility.Audio.AudioManager.PlayBGM("BGM_HOME", 0);
 			m_status = MenuHomeStatus.Instantiate(new MenuHomeStatus.Arg());
 			m_status.transform.SetParent(m_front_node, false);
 			m_avatar = MenuHomeAvatar.Instantiate(new MenuHomeAvatar.Arg());
