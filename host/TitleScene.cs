@@ -116,7 +116,8 @@ namespace Arrow.Host
 		}
 
 		/// <summary>
-		/// login/check: the server addresses and the account, then user/info, then the resource download.
+		/// login/check: the server addresses and the account (the first boot ends; a purchase left pending in the
+		/// receipt log is resent), then user/info, then the resource download.
 		/// </summary>
 		private static void login(GameObject download, MenuTitleTouchScreen screen)
 		{
@@ -137,8 +138,14 @@ namespace Arrow.Host
 				SaveData save = SaveData.GetInstance();
 				save.UserId = receive.userId;
 				save.UserHash = receive.key;
-				save.FirstBoot = false;
+				if (save.FirstBoot)
+				{
+					// the first boot ends: install tracking starts (later boots start it in ResidentManager)
+					save.FirstBoot = false;
+					Dalmeria.Arrow.Sdk.PartytrackController.Initialize();
+				}
 				SaveData.Save();
+				Dalmeria.Arrow.Menu.PurchaseShop.PurchaseShopManager.ResendPendingPurchase();
 
 				ApiArrowUserInfoReceive.JSONData user = new ApiArrowUserInfoReceive.JSONData();
 				HTTPConnection info = HTTPConnection.Run("user/info", new ApiArrowUserInfoSend.JSONData(), user);

@@ -46,8 +46,7 @@ namespace Arrow.Tests
 		/// <summary>A new start of the program: the save data and receipt log are read again from the files.</summary>
 		private static void restart()
 		{
-			typeof(SaveData).GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			typeof(PurchaseLogManager).GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			TestWorld.ForgetSaveData();
 		}
 
 		private static T find<T>(string name) where T : Component
@@ -187,20 +186,6 @@ namespace Arrow.Tests
 			restart();
 			Assert.Equal(string.Empty, PurchaseLogManager.GetInstance().GetTransactionID());
 			Assert.False(FileIO.IsExistFile("tlog.dat") || FileIO.IsExistFile("plog.dat"));
-		}
-
-		[Fact]
-		public void A14_InstallTrackingStartsFromTheSecondBoot()
-		{
-			TestWorld.Boot();
-			Assert.DoesNotContain(m_log, x => x.StartsWith("Partytrack start"));
-			SaveData.GetInstance().FirstBoot = false;
-			SaveData.Save();
-
-			EngineHost.Reset();
-			restart();
-			TestWorld.Boot();
-			Assert.Contains(m_log, x => x.StartsWith("Partytrack start"));
 		}
 
 		[Fact]

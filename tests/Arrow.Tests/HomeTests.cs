@@ -293,9 +293,11 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void ATutorialGuidesThroughItsButtonsInOrderThenSendsItsCompletion()
+		public void ATutorialGuidesThroughItsButtonsInOrderThenSendsItsCompletion_AndTracksIt()
 		{
 			BootHome();
+			List<string> tracking = new List<string>();
+			EngineHost.LogHandler = line => { if (line.Contains("Exception")) { m_errors.Add(line); } else if (line.StartsWith("Partytrack")) { tracking.Add(line); } };
 			GameParameter.GetInstance().UserInfo.Tutorial = new ApiArrowUserInfoReceive.JSONDataTutorial { v100 = 1 };
 			Assert.True(TutorialManager.IsComplete(TutorialManager.Id.BEGINNERS_BATTLE1_A));
 			Assert.False(TutorialManager.IsComplete(TutorialManager.Id.USERNAME));
@@ -316,6 +318,7 @@ namespace Arrow.Tests
 			Assert.Equal(1, finished);
 			Assert.True(TutorialManager.IsComplete(TutorialManager.Id.USERNAME));
 			Assert.True(EngineHost.RunUntil(() => { lock (m_requests) { return m_requests.Any(x => x.Contains("tutorial/pass") && x.Contains("106")); } }, 300));
+			Assert.Equal(new[] { "Partytrack event: 39791" }, tracking);
 			Assert.True(other.interactable);
 			Assert.Null(first.GetComponent<TutorialButtonHack>());
 

@@ -39,11 +39,12 @@ namespace Arrow.Tests
 		private readonly GameServerStandIn m_server = new GameServerStandIn();
 		private readonly List<string> m_log = new List<string>();
 		private readonly List<string> m_errors = new List<string>();
+		private readonly List<string> m_tracking = new List<string>();
 
 		public ShopTests()
 		{
 			TestWorld.NewDevice("shop");
-			EngineHost.LogHandler = x => { if (x.StartsWith("Error")) { m_errors.Add(x); } };
+			EngineHost.LogHandler = x => { if (x.StartsWith("Error")) { m_errors.Add(x); } else if (x.StartsWith("Partytrack")) { m_tracking.Add(x); } };
 			InAppPurchaseInternal.AnswerPaid = false;
 			FileIO.WriteFileString(GameConstParameter.CACHE_FILE_NAME, c_master);
 			TestWorld.StartServer(m_server, Path.Combine(AppContext.BaseDirectory, "ServerData"), m_log);
@@ -256,21 +257,27 @@ namespace Arrow.Tests
 			Assert.Equal(120, window.ProductList.VIPPoint);
 			bool completed = false;
 			window.ProductList.BuyProduct_OnComplete.AddListener(() => completed = true);
+			// the receipt log holds the transaction while the store is asked, and is cleared after the cancel
+			string logged = null, path = Path.Combine(EngineHost.PersistentDataPath, "tlog.dat");
+			Action<string> log = m_server.Log;
+			m_server.Log = x => { if (x.Contains("sale/cancel") && File.Exists(path)) { logged = File.ReadAllText(path); } log(x); };
 
 			buy(window, 1, "AdlutButton", null);
 
 			Assert.True(waitSent("sale/cancel"));
+			Assert.Equal("T-0001", logged);
 			Assert.Equal("{\"os\":1,\"saleId\":1,\"eventId\":0,\"ageKind\":2}", sent("sale/begin")[0]);
 			Assert.Equal("{\"transactionId\":\"T-0001\"}", sent("sale/cancel")[0]);
 			Assert.True(EngineHost.RunUntil(() => window.GetComponent<CanvasGroup>().interactable, 300));
 			Assert.Empty(sent("sale/commit"));
+			Assert.False(FileIO.IsExistFile("tlog.dat"));
 			Assert.False(completed);
 			Assert.Equal(100, GameParameter.GetInstance().UserInfo.Gem);
 			Assert.Empty(m_errors);
 		}
 
 		[Fact]
-		public void WhenTheStoreAnswersPaid_TheSaleIsCommittedAndTheListReloaded()
+		public void WhenTheStoreAnswersPaid_TheSaleIsCommittedWithTheReceiptLogsReceipt_ThenTrackedAndTheLogCleared()
 		{
 			InAppPurchaseInternal.AnswerPaid = true;
 			MenuPurchaseShopWindow window = openGemShop();
@@ -280,9 +287,11 @@ namespace Arrow.Tests
 			buy(window, 1, "AdlutButton", null);
 
 			Assert.True(waitSent("sale/commit"));
-			Assert.StartsWith("{\"transactionId\":\"T-0001\",\"receipt\":", sent("sale/commit")[0]);
+			Assert.StartsWith("{\"transactionId\":\"T-0001\",\"receipt\":\"{\\\"original_json\\\":", sent("sale/commit")[0]);
 			Assert.True(EngineHost.RunUntil(() => completed && sent("sale/info").Count == 2, 300));
 			Assert.Equal(200, GameParameter.GetInstance().UserInfo.Gem);
+			Assert.False(FileIO.IsExistFile("tlog.dat"));
+			Assert.Equal(new[] { "Partytrack payment: gem_100 x1 200 JPY" }, m_tracking);
 		}
 
 		[Theory]

@@ -27,10 +27,11 @@ namespace Arrow.Tests
 			typeof(Dalmeria.Arrow.Battle.BattleSystemManager).GetField("s_replay", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		}
 
-		/// <summary>Drops the save data read so far: the next use reads the device folder again.</summary>
+		/// <summary>Drops the save data and receipt log read so far: the next use reads the device folder again.</summary>
 		public static void ForgetSaveData()
 		{
 			typeof(SaveData).GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			typeof(Dalmeria.Arrow.Sdk.PurchaseLogManager).GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 
 		/// <summary>Starts the server stand-in on a data folder; the program's requests go to it, its log lines to log.</summary>

@@ -29,6 +29,7 @@ namespace Arrow.Tests
 		private readonly GameServerStandIn m_server = new GameServerStandIn();
 		private readonly List<string> m_log = new List<string>();
 		private readonly List<string> m_errors = new List<string>();
+		private readonly List<string> m_tracking = new List<string>();
 		private readonly string m_server_data = Path.Combine(Path.GetTempPath(), "arrow-title-server-" + Guid.NewGuid().ToString("N"));
 
 		public TitleTests()
@@ -41,7 +42,7 @@ namespace Arrow.Tests
 			}
 			TestWorld.StartServer(m_server, m_server_data, m_log);
 			TestWorld.NewDevice("title");
-			EngineHost.LogHandler = x => { if (x.Contains("Exception")) { m_errors.Add(x); } };
+			EngineHost.LogHandler = x => { if (x.Contains("Exception")) { m_errors.Add(x); } else if (x.StartsWith("Partytrack")) { m_tracking.Add(x); } };
 		}
 
 		public void Dispose()
@@ -265,6 +266,28 @@ namespace Arrow.Tests
 				Assert.Contains(request, commands());
 				Assert.Equal(100101L, GameParameter.GetInstance().QuestInfo.QuestId);
 			}
+		}
+
+		[Fact]
+		public void A14_AFirstBootStartsInstallTrackingAtItsLogin_APurchaseLeftInTheReceiptLogIsResentThere()
+		{
+			start();
+			Assert.Empty(m_tracking);
+			FileIO.WriteFileString("tlog.dat", "T-9");
+			FileIO.WriteFileString("plog.dat", "receipt");
+			touch();
+			terms(true);
+			Assert.True(EngineHost.RunUntil(() => !FileIO.IsExistFile("tlog.dat"), 300), "the receipt log was not cleared");
+			Assert.Equal(new[] { "user/create", "login/check", "sale/commit" }, commands().Take(3));
+			Assert.EndsWith("{\"transactionId\":\"T-9\",\"receipt\":\"receipt\"}", m_log[2]);
+			Assert.Equal(new[] { "Partytrack start: 0" }, m_tracking);
+
+			// the next start: tracking starts with the program, not again at the login; nothing is left to resend
+			start();
+			touch();
+			Assert.True(EngineHost.RunUntil(() => commands().Contains("user/info"), 300));
+			Assert.Equal(new[] { "login/check", "user/info" }, commands().Take(2));
+			Assert.Equal(2, m_tracking.Count);
 		}
 
 		// ---- rules ----

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using Dalmeria.Arrow.Plugin;
+using Dalmeria.Arrow.Sdk;
 using Dalmeria.Arrow.Utility.Json;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Utility.Network;
@@ -10,7 +11,8 @@ using Dalmeria.Arrow.Utility.Network;
 namespace Dalmeria.Arrow.Menu.PurchaseShop {
 	/// <summary>
 	/// Gem shop requests: the product list (sale/info) and a purchase (age check, sale/begin,
-	/// the store through InAppPurchaseInternal, then sale/commit or sale/cancel).
+	/// the store through InAppPurchaseInternal, then sale/commit or sale/cancel), kept in the
+	/// receipt log (PurchaseLogManager) until it is committed or cancelled.
 	/// </summary>
 	public class PurchaseShopManager : MonoBehaviour {
 		private const string m_age_dialog_path = "Menu/PurchaseShop/Prefabs/MenuPurchaseAgeVerificationDialog";
@@ -94,16 +96,14 @@ namespace Dalmeria.Arrow.Menu.PurchaseShop {
 				yield break;
 			}
 			string transaction_id = begin_receive.transactionId;
+			PurchaseLogManager log = PurchaseLogManager.GetInstance();
+			log.SetTransactionID(transaction_id);
 
 			//--ストア
 			bool is_answered = false;
 			bool is_paid = false;
-			string receipt = string.Empty;
-			string signature = string.Empty;
 			InAppPurchaseInternal.RequestPurchase(product.ProductId, transaction_id, (paid, json, sign) => {
 				is_paid = paid;
-				receipt = json;
-				signature = sign;
 				is_answered = true;
 			});
 			while (!is_answered) {
@@ -118,6 +118,7 @@ namespace Dalmeria.Arrow.Menu.PurchaseShop {
 				while (!http.IsComplete) {
 					yield return null;
 				}
+				log.Clear();
 				callback(false);
 				yield break;
 			}
@@ -125,12 +126,30 @@ namespace Dalmeria.Arrow.Menu.PurchaseShop {
 			//--購入確定
 			var commit_send = new ApiArrowSaleCommitSend.JSONData();
 			commit_send.transactionId = transaction_id;
-			commit_send.receipt = receipt;
+			commit_send.receipt = log.GetReceipt();
 			http = HTTPConnection.Run("sale/commit", commit_send, new ApiArrowSaleCommitReceive.JSONData());
 			while (!http.IsComplete) {
 				yield return null;
 			}
+			if (http.IsSuccess) {
+				log.Clear();
+				PartytrackController.SendPaymentEvent(product.ProductId, product.Price);
+			}
 			callback(http.IsSuccess);
+		}
+
+		/// <summary>
+		/// ログイン時: 確定できずに残った購入 (tlog.dat とレシート) があれば sale/commit を送り直す
+		/// </summary>
+		public static void ResendPendingPurchase() {
+			PurchaseLogManager log = PurchaseLogManager.GetInstance();
+			if (!log.IsManaged()) {
+				return;
+			}
+			var commit_send = new ApiArrowSaleCommitSend.JSONData();
+			commit_send.transactionId = log.GetTransactionID();
+			commit_send.receipt = log.GetReceipt();
+			HTTPConnection.Run("sale/commit", commit_send, new ApiArrowSaleCommitReceive.JSONData()).OnSuccess.AddListener(x => log.Clear());
 		}
 
 		/// <summary>

@@ -156,7 +156,7 @@ namespace Dalmeria.Arrow.Menu.Tutorial
 		}
 
 		/// <summary>
-		/// 完了を記録してサーバーへ通過を送る (tutorial/pass).
+		/// 完了を記録してサーバーへ通過を送る (tutorial/pass)、インストール計測にも送る.
 		/// </summary>
 		public static void SendComplete(Id id)
 		{
@@ -173,6 +173,7 @@ namespace Dalmeria.Arrow.Menu.Tutorial
 			ApiArrowTutorialPassSend.JSONData send = new ApiArrowTutorialPassSend.JSONData();
 			send.section = (int)id;
 			HTTPConnection.Run("tutorial/pass", send, new ApiArrowTutorialPassReceive.JSONData());
+			Sdk.PartytrackController.SendTutorialEvent();
 		}
 
 		/// <summary>
