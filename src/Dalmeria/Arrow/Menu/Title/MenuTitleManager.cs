@@ -1,67 +1,67 @@
-// The Title scene's start, as the scene's own script would do it (that script is not in the first commit):
-// it opens the touch screen with its Arg. A touch logs in: a new user first accepts the terms of use and is
-// made with user/create; login/check sets the server addresses and the account; user/info fills the user's
-// state; then the resource download takes over. Restore opens the take-over plan select (code input:
-// passcode → login/transfer → login); server change opens the server list on the title.
 using UnityEngine;
 using Boomlagoon.JSON;
-using Dalmeria.Arrow.Menu.Title;
 using Dalmeria.Arrow.Utility.Json;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Utility.Network;
 
-namespace Arrow.Host
+namespace Dalmeria.Arrow.Menu.Title
 {
-	public static class TitleScene
+	/// <summary>
+	/// The Title scene's script: opens the touch screen. A touch logs in: a new user first accepts the terms
+	/// of use and is made with user/create; login/check sets the server addresses, the account and its world;
+	/// user/info fills the user's state; then the resource download takes over. Restore opens the take-over
+	/// plan select (code input: passcode → login/transfer → login); server change opens the server list.
+	/// </summary>
+	public class MenuTitleManager : MonoBehaviour
 	{
-		/// <summary>
-		/// Opens the touch screen under parent; the rest follows from its buttons. download: the scene's
-		/// (inactive) resource download object, woken after the login.
-		/// </summary>
-		public static MenuTitleTouchScreen Open(RectTransform parent, GameObject download)
+		/// <summary>Where the title's screens are placed.</summary>
+		[SerializeField]
+		private RectTransform m_parent = null;
+		/// <summary>The scene's (inactive) resource download, woken after the login.</summary>
+		[SerializeField]
+		private GameObject m_resource_download = null;
+
+		private MenuTitleTouchScreen m_touch_screen = null;
+
+		public void Start()
 		{
 			SaveData save = SaveData.GetInstance();
-			MenuTitleTouchScreen screen = null;
 			MenuTitleTouchScreen.Arg arg = new MenuTitleTouchScreen.Arg()
-				.SetParent(parent)
+				.SetParent(m_parent)
 				.SetUserId(save.IsValidUser ? save.UserId.ToString() : string.Empty)
 				.SetServerName(LocalizeTable.GetText("TITLE_SERVER_NAME", GameParameter.GetInstance().AccountInfo.WorldId))
 				.AddOnTouchScreenButton(delegate
 				{
-					screen.Interactive = false;
+					m_touch_screen.Interactive = false;
 					if (SaveData.GetInstance().IsValidUser)
 					{
-						login(download, screen);
+						login();
 					}
 					else
 					{
-						acceptTerms(parent, download, screen);
+						acceptTerms();
 					}
 				})
-				.AddOnRestoreButton(delegate
-				{
-					takeOver(parent, download, screen);
-				})
+				.AddOnRestoreButton(takeOver)
 				.AddOnServerChangeButton(delegate
 				{
 					MenuUserInfoOptionServerWindow.Instantiate(MenuUserInfoOptionServerWindow.Type.OnTitle);
 				});
-			screen = MenuTitleTouchScreen.Instantiate(arg);
-			return screen;
+			m_touch_screen = MenuTitleTouchScreen.Instantiate(arg);
 		}
 
 		/// <summary>
 		/// A new user: the terms of use, then user/create (OK); rejecting leaves the terms open.
 		/// </summary>
-		private static void acceptTerms(RectTransform parent, GameObject download, MenuTitleTouchScreen screen)
+		private void acceptTerms()
 		{
 			MenuTitleAcceptableUsePolicy.Instantiate(new MenuTitleAcceptableUsePolicy.Arg()
-				.SetParent(parent)
+				.SetParent(m_parent)
 				.AddOnFinished(delegate(MenuTitleAcceptableUsePolicy.ResultType result)
 				{
 					if (result != MenuTitleAcceptableUsePolicy.ResultType.OK)
 					{
-						screen.Interactive = true;
+						m_touch_screen.Interactive = true;
 						return;
 					}
 					HTTPConnection http = HTTPConnection.Run("user/create", new JSONObject());
@@ -71,7 +71,7 @@ namespace Arrow.Host
 						created.UserId = (long)x.ResponceJson.GetNumber("userId");
 						created.UserHash = x.ResponceJson.GetString("key");
 						SaveData.Save();
-						login(download, screen);
+						login();
 					});
 				}));
 		}
@@ -79,10 +79,10 @@ namespace Arrow.Host
 		/// <summary>
 		/// Restore: the plan select; code input asks for the passcode, login/transfer gives the account's key.
 		/// </summary>
-		private static void takeOver(RectTransform parent, GameObject download, MenuTitleTouchScreen screen)
+		private void takeOver()
 		{
 			MenuTitleTakeOverPlanSelect.Instantiate(new MenuTitleTakeOverPlanSelect.Arg()
-				.SetParent(parent)
+				.SetParent(m_parent)
 				.AddOnFinished(delegate(MenuTitleTakeOverPlanSelect.ResultType plan)
 				{
 					if (plan != MenuTitleTakeOverPlanSelect.ResultType.CODE_INPUT)
@@ -91,7 +91,7 @@ namespace Arrow.Host
 					}
 					MenuTitleTakeOver.Arg input = new MenuTitleTakeOver.Arg();
 					MenuTitleTakeOver.Instantiate(input
-						.SetParent(parent)
+						.SetParent(m_parent)
 						.AddOnFinished(delegate(MenuTitleTakeOver.ResultType result)
 						{
 							if (result != MenuTitleTakeOver.ResultType.OK)
@@ -108,17 +108,18 @@ namespace Arrow.Host
 								save.UserId = receive.userId;
 								save.UserHash = receive.key;
 								SaveData.Save();
-								screen.Interactive = false;
-								login(download, screen);
+								m_touch_screen.Interactive = false;
+								login();
 							});
 						}));
 				}));
 		}
 
 		/// <summary>
-		/// login/check: the server addresses and the account, then user/info, then the resource download.
+		/// login/check: the server addresses and the account; its reply header's world is the account's world
+		/// (taken by the world check, not reported as a change).
 		/// </summary>
-		private static void login(GameObject download, MenuTitleTouchScreen screen)
+		private void login()
 		{
 			ApiArrowLoginCheckSend.JSONData send = new ApiArrowLoginCheckSend.JSONData();
 			send.key = SaveData.GetInstance().UserHash;
@@ -126,6 +127,7 @@ namespace Arrow.Host
 			send.platformUserId = string.Empty;
 			ApiArrowLoginCheckReceive.JSONData receive = new ApiArrowLoginCheckReceive.JSONData();
 			HTTPConnection http = HTTPConnection.Run("login/check", send, receive);
+			http.IgnoreErrorOfChangeWorldId();
 			http.OnSuccess.AddListener(delegate(HTTPConnection x)
 			{
 				HTTPManager.ApiUrl = receive.host;
@@ -139,15 +141,22 @@ namespace Arrow.Host
 				save.UserHash = receive.key;
 				save.FirstBoot = false;
 				SaveData.Save();
+				loggedIn();
+			});
+		}
 
-				ApiArrowUserInfoReceive.JSONData user = new ApiArrowUserInfoReceive.JSONData();
-				HTTPConnection info = HTTPConnection.Run("user/info", new ApiArrowUserInfoSend.JSONData(), user);
-				info.OnSuccess.AddListener(delegate(HTTPConnection y)
-				{
-					game_parameter.UpdateUserInfo(user);
-					MenuTitleTouchScreen.Destroy(screen);
-					download.SetActive(true);
-				});
+		/// <summary>
+		/// Logged in: user/info, then the resource download.
+		/// </summary>
+		private void loggedIn()
+		{
+			ApiArrowUserInfoReceive.JSONData user = new ApiArrowUserInfoReceive.JSONData();
+			HTTPConnection info = HTTPConnection.Run("user/info", new ApiArrowUserInfoSend.JSONData(), user);
+			info.OnSuccess.AddListener(delegate(HTTPConnection y)
+			{
+				GameParameter.GetInstance().UpdateUserInfo(user);
+				MenuTitleTouchScreen.Destroy(m_touch_screen);
+				m_resource_download.SetActive(true);
 			});
 		}
 	}
