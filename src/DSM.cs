@@ -692,7 +692,12 @@ internal partial class DSM : MonoBehaviour
 					// inout_time and inout_nowtime are both negative here. Example: time -2.0 and
 					// nowtime -0.5 give 1 - 0.25 = 0.75 of the full volume.
 					float val = 1.0f - info.inout_nowtime / info.inout_time;
-					m_source[i].volume = CalcVolume(info.bank) * val;
+					// As in the local fade-out below: a slot already stopped when its release began loses
+					// its bank to GetSource.
+					if (info.bank != null)
+					{
+						m_source[i].volume = CalcVolume(info.bank) * val;
+					}
 					info.is_dirty = true;
 				}
 			}
