@@ -296,7 +296,7 @@ namespace Arrow.Host
 				for (int i = 0; i < args.Count; i++)
 				{
 					Type type = parameters[i].ParameterType;
-					values[i] = type.IsEnum ? Enum.Parse(type, args[i]) : Convert.ChangeType(args[i], type, System.Globalization.CultureInfo.InvariantCulture);
+					values[i] = args[i] == "null" && !type.IsValueType ? null : type.IsEnum ? Enum.Parse(type, args[i]) : Convert.ChangeType(args[i], type, System.Globalization.CultureInfo.InvariantCulture);
 				}
 				object result = method.Invoke(target, values);
 				Console.WriteLine("called " + target.GetType().Name + "." + method_name + (method.ReturnType == typeof(void) ? string.Empty : " = " + result));

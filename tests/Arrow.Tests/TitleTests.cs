@@ -148,6 +148,7 @@ namespace Arrow.Tests
 			Assert.Equal(new[] { "user/create", "login/check", "user/info" }, commands().Take(3));
 			Assert.Contains("\"key\":\"key-1001\"", m_log[1]);
 			Assert.Equal(1001L, GameParameter.GetInstance().AccountInfo.UserId);
+			Assert.Equal(1, GameParameter.GetInstance().AccountInfo.WorldId);
 			Assert.Equal("http://arrow-api.invalid/api/", HTTPManager.ApiUrl);
 			Assert.Equal(60, GameParameter.GetInstance().UserLevelCap);
 			GameParameter.UserInfoType user = GameParameter.GetInstance().UserInfo;
@@ -236,6 +237,32 @@ namespace Arrow.Tests
 			screen.OnOpenEnd();
 			screen.OnServerChange();
 			Assert.NotNull(UnityEngine.Object.FindObjectOfType<MenuUserInfoOptionServerWindow>());
+		}
+
+		[Fact]
+		public void B3_TheLoginGivesTheWorld_AServerPickedInTheOptionsIsTheTitles_WhereATouchLogsInAgain()
+		{
+			start();
+			touch();
+			terms(true);
+			finishDownload();
+			Assert.True(EngineHost.RunUntil(() => EngineHost.ActiveScene == "Home", 300));
+			MenuUserInfoOptionWindow.Instantiate().OnServerSwitchButton();
+			MenuUserInfoOptionServerWindow list = UnityEngine.Object.FindObjectOfType<MenuUserInfoOptionServerWindow>();
+			list.OnOpenEnd();
+			Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectsOfType<MenuUserInfoOptionServerRow>().Any(x => x.Id == 2), 300));
+			UnityEngine.Object.FindObjectsOfType<MenuUserInfoOptionServerRow>().First(x => x.Id == 2).OnPointerClick(null);
+			UnityEngine.Object.FindObjectOfType<MenuUserInfoOptionServerConfirmWindow>().OnOk();
+			Assert.True(EngineHost.RunUntil(() => EngineHost.ActiveScene == "Title" && UnityEngine.Object.FindObjectOfType<MenuTitleTouchScreen>() != null, 300));
+			Assert.Equal(LocalizeTable.GetText("TITLE_SERVER_NAME", 2), UnityEngine.Object.FindObjectOfType<MenuTitleTouchScreen>().ServerName);
+
+			// the download's music ends its fade-out before the touch stops it again
+			EngineHost.RunFrames(100);
+			m_log.Clear();
+			touch();
+			Assert.True(EngineHost.RunUntil(() => m_log.Count >= 2, 300));
+			Assert.Equal(new[] { "login/check", "user/info" }, commands().Take(2));
+			Assert.Empty(m_errors);
 		}
 
 		[Theory]
