@@ -109,7 +109,7 @@ namespace Arrow.Tests
 		[InlineData("test/oldmaster", null, "NETWORK_ERROR_OLD_MASTER_DATA", null, "Title", false)]
 		[InlineData("test/oldmaster", "old", null, null, null, true)]
 		[InlineData("test/newpatch", null, null, null, null, true)]
-		[InlineData("test/shortage", null, "NETWORK_ERROR_903", null, null, false)]
+		[InlineData("test/shortage", null, "NETWORK_ERROR_902", null, null, false)]
 		[InlineData("test/info", null, null, "NETWORK_ERROR_903", null, true)]
 		[InlineData("test/message", null, "NETWORK_ERROR_903", null, "Home", true)]
 		public void ReplyShowsTheDialogOrToastTheCodePicks_ThenGoesWhereItSays(string command, string ignore, string dialog, string toast, string scene, bool success)
