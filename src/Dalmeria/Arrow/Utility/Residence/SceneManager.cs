@@ -77,7 +77,7 @@ namespace Dalmeria.Arrow.Utility.Residence
 		void Awake()
 		{
 			s_scene_manager = this;
-			m_scene_name = EngineHost.ActiveScene ?? string.Empty;
+			m_scene_name = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 		}
 
 		private IEnumerator changeScene( string scene_name, GameObject target, string method, bool is_fade )
