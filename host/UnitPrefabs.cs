@@ -2,12 +2,15 @@
 // content (Menu/Upgrade/Prefabs/MenuUpgrade, booted by Home's upgrade icon) holds the upgrade screen with its six
 // equipment slots (each pointing back at the screen) and their selection frames; the team formation screen holds
 // its own-unit list with the three rows (front, center, rear) in it, its three row bars and the grand arena's three
-// team buttons; a unit icon of the formation's list holds its three team marks.
+// team buttons; a unit icon of the formation's list holds its three team marks. Home's unit content
+// (Menu/Unit/Prefabs/MenuUnit) holds the roster; the grade-up and rank-up popups hold their old, new and growth
+// value texts in their main panel.
 using System;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Dalmeria.Arrow.Menu.Teaming;
+using Dalmeria.Arrow.Menu.Unit;
 using Dalmeria.Arrow.Menu.Upgrade;
 
 namespace Arrow.Host
@@ -26,6 +29,14 @@ namespace Arrow.Host
 
 		private static void wire(Type load_type)
 		{
+			((GameObject)Resources.Load("Menu/Unit/Prefabs/MenuUnit", load_type)).GetComponent<MenuUnitManager>();
+			foreach (string popup in new string[] { "Menu/Unit/Prefabs/MenuUnitQualityUp", "Menu/Unit/Prefabs/MenuUnitEvolution" })
+			{
+				MenuUnitQualityUp quality_up = ((GameObject)Resources.Load(popup, load_type)).GetComponent<MenuUnitQualityUp>();
+				quality_up.m_text_value_old = texts(quality_up.m_main_panel, "ValueOld");
+				quality_up.m_text_value_new = texts(quality_up.m_main_panel, "ValueNew");
+				quality_up.m_text_value_grow = texts(quality_up.m_main_panel, "ValueGrow");
+			}
 			GameObject upgrade = (GameObject)Resources.Load("Menu/Upgrade/Prefabs/MenuUpgrade", load_type);
 			MenuUpgradeManager manager = upgrade.GetComponent<MenuUpgradeManager>();
 			MenuUpgradeEquipmentIcon[] icons = new MenuUpgradeEquipmentIcon[MenuUpgradeManager.EQUIP_NUM];
@@ -67,6 +78,11 @@ namespace Arrow.Host
 				list[i] = prefab.transform.Find(name + i).gameObject;
 			}
 			return list;
+		}
+
+		private static Text[] texts(GameObject panel, string name)
+		{
+			return Array.ConvertAll(children(panel, name, MenuUnitQualityUp.ITEM_NUM), x => x.AddComponent<Text>());
 		}
 
 		private static FieldInfo field(object target, string name)

@@ -4,10 +4,10 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Dalmeria.Arrow.Menu.Common;
+using Dalmeria.Arrow.Menu.Home;
 using Dalmeria.Arrow.Menu.Teaming;
 using Dalmeria.Arrow.Menu.Unit;
 using Dalmeria.Arrow.Menu.Upgrade;
-using Dalmeria.Arrow.Utility.Asset;
 using Dalmeria.Arrow.Utility.Json;
 using Dalmeria.Arrow.Utility.Lib.JSON;
 using Dalmeria.Arrow.Utility.Miscellaneous;
@@ -22,8 +22,9 @@ namespace Arrow.Tests
 {
 	/// <summary>
 	/// Units, equipment upgrade and team formation (G1-G7): the screens are made from their prefabs as the game
-	/// makes them, with the master data and replies of tests/Arrow.Tests/ServerData/Units. Units: 10000001 (Archer,
-	/// front, level 1, its ring equipped), 10000002 (Mage, rear), 10000003 (Knight, middle, not owned, 10 soul stones).
+	/// makes them (the unit rows by Home's unit content, the roster), with the master data and replies of
+	/// tests/Arrow.Tests/ServerData/Units. Units: 10000001 (Archer, front, level 1, its ring equipped), 10000002 (Mage,
+	/// rear), 10000003 (Knight, middle, not owned, 10 soul stones).
 	/// </summary>
 	public class UnitTests : IDisposable
 	{
@@ -48,8 +49,6 @@ namespace Arrow.Tests
 			new GameObject("Scene").AddComponent<CheckResident>();
 			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
 			EngineHost.RunFrame();
-			AssetCacheManager.RequestLoad(AssetCacheManager.GroupID.NONE, "Other/Card/Image");
-			EngineHost.RunFrames(2);
 			GameConstParameter.GetInstance().UpdateMasterData(new JSONBufferedObject(File.ReadAllText(Path.Combine(data, "master.json"))));
 
 			GameParameter.UserInfoType user = GameParameter.GetInstance().UserInfo;
@@ -104,12 +103,23 @@ namespace Arrow.Tests
 			return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
 		}
 
-		private static MenuUnitListItem listItem(MenuUnitListItem.LockType type, int unit_id)
+		/// <summary>The unit's row of the roster, which Home's Unit icon opens (once a test).</summary>
+		private static MenuUnitListItem row(int unit_id)
 		{
-			MenuUnitListItem item = open<MenuUnitListItem>("Menu/Unit/Prefabs/MenuUnitListItem");
-			item.SetupUnitInfo(type, unit_id);
-			MenuUnitListManager.GetInstance().GetUnitInfo(unit_id).ObjectListItem = item.gameObject;
-			return item;
+			if (UnityEngine.Object.FindObjectOfType<MenuUnitManager>() == null)
+			{
+				Assert.True(MenuHomeSceneBooter.BootScene("Unit"));
+				EngineHost.RunFrames(2);
+			}
+			return MenuUnitListManager.GetInstance().GetUnitInfo(unit_id).ObjectListItem.GetComponent<MenuUnitListItem>();
+		}
+
+		/// <summary>A tap on an owned unit's row: its unit info.</summary>
+		private static MenuUnitInfoMain openInfo(int unit_id)
+		{
+			row(unit_id).OnClickButtonMain();
+			EngineHost.RunFrame();
+			return UnityEngine.Object.FindObjectOfType<MenuUnitInfoMain>();
 		}
 
 		private static void pressYes()
@@ -124,17 +134,15 @@ namespace Arrow.Tests
 		// ---- jobs ----
 
 		[Fact]
-		public void G1_RosterSortsTheUnits_AndAnOwnedOneOpensItsInfoCard()
+		public void G1_TheRosterListsOwnedThenUnlockableUnits_AndAnOwnedOneOpensItsInfoCard()
 		{
-			MenuUnitListManager roster = MenuUnitListManager.GetInstance();
-			Assert.Equal(2, roster.GetCountUnlocked());
-			Assert.Equal(KNIGHT, roster.GetUnitInfoUnlockable(0).UnitId);
-			MenuUnitListItem item = listItem(MenuUnitListItem.LockType.LOCK_TYPE_UNLOCKED, ARCHER);
+			MenuUnitListItem item = row(ARCHER);
+			Transform roster = item.transform.parent;
+			Assert.Equal(new[] { "ListItem_10000001", "ListItem_10000002", "ListItem_10000003" }, Enumerable.Range(0, roster.childCount).Select(i => roster.GetChild(i).name));
 			Assert.Equal(LocalizeTable.GetText("UNIT_CONSTELLATION_NAME_10000101"), item.m_name.text);
+			Assert.False(row(KNIGHT).m_locked_image.activeSelf);
 
-			item.OnClickButtonMain();
-			MenuUnitInfoMain info = UnityEngine.Object.FindObjectOfType<MenuUnitInfoMain>();
-			EngineHost.RunFrame();
+			MenuUnitInfoMain info = openInfo(ARCHER);
 			MenuUnitInfo card = (MenuUnitInfo)field(info, "m_info");
 			Assert.Equal(LocalizeTable.GetText("UNIT_INFO_MAIN_LV") + "1", card.m_text_level.text);
 			Assert.Equal("300", card.m_text_power.text);
@@ -148,12 +156,12 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void G2_UnlockFromSoulStones_AsksThePrice_SendsUnitEvolve_AndOwnsTheUnit()
+		public void G2_UnlockFromSoulStones_AsksThePrice_SendsUnitEvolve_ThenItsRowOpensTheUnitInfo()
 		{
 			Arrow.Host.Scenes.Register();
 			UnityEngine.SceneManagement.SceneManager.LoadScene("Home");
 			EngineHost.RunFrames(3);
-			MenuUnitListItem item = listItem(MenuUnitListItem.LockType.LOCK_TYPE_UNLOCKABLE, KNIGHT);
+			MenuUnitListItem item = row(KNIGHT);
 			item.OnClickButtonMain();
 			Assert.Equal(LocalizeTable.GetText("UNIT_UNLOCK_COFIRM", 1000), UnityEngine.Object.FindObjectOfType<MessageBox>().Message);
 			pressYes();
@@ -161,15 +169,19 @@ namespace Arrow.Tests
 			Assert.True(EngineHost.RunUntil(() => MenuUnitListManager.GetInstance().GetUnitInfo(KNIGHT).Rank == 1, 300), "not unlocked");
 			Assert.Contains("\"unitId\":10000003", Assert.Single(requests("unit/evolve")));
 			Assert.Equal(150, GameParameter.GetInstance().UserInfo.Units[KNIGHT].BattlePower);
-			Assert.NotNull(UnityEngine.Object.FindObjectOfType<MenuGachaUnlockCharaRoot>());
+			MenuGachaUnlockCharaRoot reveal = UnityEngine.Object.FindObjectOfType<MenuGachaUnlockCharaRoot>();
+			reveal.OnOpenEnd();
+			reveal.OnCloseEnd();
+			EngineHost.RunFrame();
+			item.OnClickButtonMain();
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<MenuUnitInfoMain>());
 			Assert.Empty(m_errors);
 		}
 
 		[Fact]
-		public void G3_HoldingAnExpItemUsesItUntilReleased_ThenSendsItemUseAndUnitStatus()
+		public void G3_HoldingAnExpItemUsesItUntilReleased_ThenSendsItemUseAndUnitStatus_AndTheRowShowsTheLevel()
 		{
-			listItem(MenuUnitListItem.LockType.LOCK_TYPE_UNLOCKED, ARCHER);
-			MenuUnitExp exp = MenuUnitExp.Instantiate(new MenuUnitExp.Arg(null, ARCHER));
+			openInfo(ARCHER).OnExpButton();
 			Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<MenuUnitExpItem>() != null, 10), "no item");
 			MenuUnitExpItem potion = UnityEngine.Object.FindObjectOfType<MenuUnitExpItem>();
 
@@ -179,15 +191,14 @@ namespace Arrow.Tests
 			Assert.True(EngineHost.RunUntil(() => GameParameter.GetInstance().UserInfo.Units[ARCHER].BattlePower == 340, 300), "no unit/status");
 			Assert.Contains("\"itemId\":20300001,\"num\":1,\"unitId\":10000001", Assert.Single(requests("item/use")));
 			Assert.Single(requests("unit/status"));
+			Assert.Equal(2, row(ARCHER).m_chara_icon.Lv);
 			Assert.Empty(m_errors);
 		}
 
 		[Fact]
 		public void G4_AnEmptySlotOpensTheItem_AndEquippingSendsUnitEquip()
 		{
-			listItem(MenuUnitListItem.LockType.LOCK_TYPE_UNLOCKED, ARCHER);
-			MenuUnitInfoMain info = MenuUnitInfoMain.Instantiate(new MenuUnitInfoMain.Arg(null, ARCHER, null, false));
-			EngineHost.RunFrame();
+			MenuUnitInfoMain info = openInfo(ARCHER);
 			MenuUnitEquip slot = ((MenuUnitEquip[])field(info, "m_equip"))[1];
 			Assert.Equal(MenuUnitListManager.EquipStateType.ABLE_EQUIP, MenuUnitListManager.GetInstance().GetUnitInfo(ARCHER).EquipList[1].state_type);
 
@@ -202,22 +213,32 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void G5_GradeUpPopupShowsAfterItsWait_AndItsOkShowsTheReturnedItems()
+		public void G5_GradeUpAndRankUpSendTheirRequests_ThenShowTheirPopupsAfterTheWait()
 		{
-			listItem(MenuUnitListItem.LockType.LOCK_TYPE_UNLOCKED, ARCHER);
-			var values = new List<float> { 1, 2, 3 };
-			MenuUnitQualityUp popup = MenuUnitQualityUp.Instantiate(new MenuUnitQualityUp.Arg(null, MenuUnitQualityUp.QualityUpType.GRADE,
-				ARCHER, 0, 1, values, values, values, 0.5f, new List<int> { DUST }, new List<int> { 3 }));
+			GameParameter.UserInfoType user = GameParameter.GetInstance().UserInfo;
+			user.Units[ARCHER].Equip = new[] { 1, 1, 1, 1, 1, 1 };
+			user.Money = 40000;
+			GameParameter.GetInstance().AddItem(MenuUnitListManager.CalcSoulStoneId(MAGE), 20);
+			MenuUnitInfoMain info = openInfo(ARCHER);
+
+			info.OnGradeUpButton();
+			Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<MenuUnitQualityUp>() != null, 300), "no grade-up");
+			Assert.Contains("\"unitId\":10000001", Assert.Single(requests("unit/promote")));
+			MenuUnitQualityUp popup = UnityEngine.Object.FindObjectOfType<MenuUnitQualityUp>();
+			Assert.Equal("MenuUnitQualityUp(Clone)", popup.name);
+			Assert.Equal(1, MenuUnitListManager.GetInstance().GetUnitInfo(ARCHER).Grade);
 			EngineHost.RunFrames(2);
 			Assert.False(popup.m_main_panel.activeSelf);
 			EngineHost.RunFrames(30);
 			Assert.True(popup.m_main_panel.activeSelf);
-
 			popup.OnClickOk();
 			EngineHost.RunFrame();
-			CharIcon returned = UnityEngine.Object.FindObjectOfType<MenuUnitPromoteReturn>().GetComponentInChildren<CharIcon>();
-			Assert.Equal(DUST, returned.IconId);
-			Assert.Equal(3, returned.OwnedCount);
+
+			info.OnNextButton(false);
+			info.OnRankUpButton();
+			Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<MenuUnitQualityUp>() != null, 300), "no rank-up");
+			Assert.Contains("\"unitId\":10000002", Assert.Single(requests("unit/evolve")));
+			Assert.Equal("MenuUnitEvolution(Clone)", UnityEngine.Object.FindObjectOfType<MenuUnitQualityUp>().name);
 			Assert.Empty(m_errors);
 		}
 
@@ -310,8 +331,7 @@ namespace Arrow.Tests
 		[Fact]
 		public void HoldingAnExpItemStopsAtTheTeamLevelCap()
 		{
-			listItem(MenuUnitListItem.LockType.LOCK_TYPE_UNLOCKED, ARCHER);
-			MenuUnitExp.Instantiate(new MenuUnitExp.Arg(null, ARCHER));
+			openInfo(ARCHER).OnExpButton();
 			Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<MenuUnitExpItem>() != null, 10), "no item");
 			MenuUnitExpItem potion = UnityEngine.Object.FindObjectOfType<MenuUnitExpItem>();
 
@@ -323,6 +343,26 @@ namespace Arrow.Tests
 			potion.OnClickPointerUp();
 			Assert.True(EngineHost.RunUntil(() => requests("item/use").Length == 1, 300), "no item/use");
 			Assert.Contains("\"num\":5", requests("item/use")[0]);
+		}
+
+		/// <summary>Grade-up needs every slot equipped; rank-up the soul stones, then the coins (short of coins: the offer to
+		/// exchange gems); else nothing is sent.</summary>
+		[Fact]
+		public void GradeUpNeedsEverySlotEquipped_RankUpItsStonesThenItsCoins()
+		{
+			GameParameter.GetInstance().AddItem(MenuUnitListManager.CalcSoulStoneId(ARCHER), 20);
+			MenuUnitInfoMain info = openInfo(MAGE);
+			info.OnGradeUpButton();
+			info.OnRankUpButton();
+			Assert.Null(UnityEngine.Object.FindObjectOfType<MessageBox>());
+
+			info.ChangeUnit(ARCHER);
+			info.OnGradeUpButton();
+			info.OnRankUpButton();
+			Assert.Equal(LocalizeTable.GetText("GOLDRUSH_BUY_COIN"), UnityEngine.Object.FindObjectOfType<MessageBox>().Message);
+			EngineHost.RunFrames(10);
+			Assert.Empty(requests("unit/promote"));
+			Assert.Empty(requests("unit/evolve"));
 		}
 
 		[Fact]

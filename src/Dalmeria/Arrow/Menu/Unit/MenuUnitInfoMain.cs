@@ -1,11 +1,16 @@
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using Dalmeria.Arrow.Utility.Audio;
+using Dalmeria.Arrow.Utility.Json;
+using Dalmeria.Arrow.Utility.Network;
 
 namespace Dalmeria.Arrow.Menu.Unit
 {
 	/// <summary>
 	/// メインキャラインフォ: an owned unit's info (MenuUnitInfo: name, rank, grade, level, power, card), its six
-	/// equipment slots (each opens the equipment window) and the EXP item panel. The list item that opened it polls FlagEquip and FlagClose.
+	/// equipment slots (each opens the equipment window), the EXP item panel and the grade-up and rank-up. The list item
+	/// that opened it polls FlagEquip and FlagClose.
 	/// </summary>
 	public class MenuUnitInfoMain : MonoBehaviour
 	{
@@ -13,6 +18,9 @@ namespace Dalmeria.Arrow.Menu.Unit
 
 		/// <summary>Equipment slots of a unit.</summary>
 		public const int EQUIP_NUM = 6;
+
+		/// <summary>Seconds the grade-up and rank-up popups wait (their jingle) before they show.</summary>
+		private const float QUALITY_UP_WAIT = 0.5f;
 
 		/// <summary>
 		/// 表示パラメータ.
@@ -158,6 +166,38 @@ namespace Dalmeria.Arrow.Menu.Unit
 			}
 		}
 
+		/// <summary>
+		/// 昇格: with every slot equipped, sends unit/promote and shows the grade-up popup.
+		/// </summary>
+		public void OnGradeUpButton()
+		{
+			AudioManager.PlaySECommon("MENU_NORMAL_DESIDE", 0f);
+			if (MenuUnitListManager.GetInstance().CheckPromoteUnit(m_arg.UnitId))
+			{
+				StartCoroutine(procQualityUp("unit/promote", MenuUnitQualityUp.QualityUpType.GRADE));
+			}
+		}
+
+		/// <summary>
+		/// 進化: with the soul stones and the coins for the next rank (short of coins: the offer to buy some), sends
+		/// unit/evolve and shows the rank-up popup.
+		/// </summary>
+		public void OnRankUpButton()
+		{
+			AudioManager.PlaySECommon("MENU_NORMAL_DESIDE", 0f);
+			MenuUnitListManager list = MenuUnitListManager.GetInstance();
+			if (!list.CheckEvolveUnit(m_arg.UnitId))
+			{
+				return;
+			}
+			if (!list.CheckMoneyEvolveUnit(m_arg.UnitId))
+			{
+				MenuUnitListManager.CreateConfirmBuyCoin();
+				return;
+			}
+			StartCoroutine(procQualityUp("unit/evolve", MenuUnitQualityUp.QualityUpType.RANK));
+		}
+
 		public void OnClose()
 		{
 			AudioManager.PlaySECommon("MENU_NORMAL_CANCEL", 0f);
@@ -172,6 +212,54 @@ namespace Dalmeria.Arrow.Menu.Unit
 		private void updateStatus()
 		{
 			m_info.ChangeUnit(m_arg.UnitId);
+		}
+
+		/// <summary>
+		/// Sends the grade-up (unit/promote: no message class of its own, the unit id out and the unit's state back as
+		/// unit/evolve's) or the rank-up, takes the unit's new state and shows the popup with the old and new growth.
+		/// </summary>
+		private IEnumerator procQualityUp(string command, MenuUnitQualityUp.QualityUpType type)
+		{
+			int unit_id = m_arg.UnitId;
+			MenuUnitListManager list = MenuUnitListManager.GetInstance();
+			MenuUnitListManager.UnitInfo unit_info = list.GetUnitInfo(unit_id);
+			bool grade = type == MenuUnitQualityUp.QualityUpType.GRADE;
+			int level_old = grade ? unit_info.Grade : unit_info.Rank;
+			int[] grown_old = unit_info.UnitType.GrownParams;
+
+			ApiArrowUnitEvolveSend.JSONData send = new ApiArrowUnitEvolveSend.JSONData();
+			send.unitId = unit_id;
+			HTTPConnection http = HTTPConnection.Run(command, send, new ApiArrowUnitEvolveReceive.JSONData());
+			while (!http.IsComplete)
+			{
+				yield return null;
+			}
+			if (!http.IsSuccess)
+			{
+				yield break;
+			}
+			ApiArrowUnitEvolveReceive.JSONData res = (ApiArrowUnitEvolveReceive.JSONData)http.Responce;
+			if (grade)
+			{
+				list.PromoteUnit(unit_id, res.battlePower, res.evolveLv, res.promoteLv, res.level, res.grownParams.ToArray(), null, null);
+			}
+			else
+			{
+				list.EvolveUnit(unit_id, res.battlePower, res.evolveLv, res.promoteLv, res.level, res.grownParams.ToArray());
+			}
+
+			List<float> value_old = new List<float>();
+			List<float> value_new = new List<float>();
+			List<float> value_grow = new List<float>();
+			for (int i = 0; i < res.grownParams.Count; i++)
+			{
+				value_old.Add(i < grown_old.Length ? grown_old[i] : 0);
+				value_new.Add(res.grownParams[i]);
+				value_grow.Add(value_new[i] - value_old[i]);
+			}
+			MenuUnitQualityUp.Instantiate(new MenuUnitQualityUp.Arg(m_result_root, type, unit_id, level_old, grade ? res.promoteLv : res.evolveLv,
+				value_old, value_new, value_grow, QUALITY_UP_WAIT));
+			ChangeUnit(unit_id);
 		}
 	}
 }
