@@ -3,8 +3,8 @@
 // equipment slots (each pointing back at the screen) and their selection frames; the team formation screen holds
 // its own-unit list with the three rows (front, center, rear) in it, its three row bars and the grand arena's three
 // team buttons; a unit icon of the formation's list holds its three team marks. Home's unit content
-// (Menu/Unit/Prefabs/MenuUnit) holds the roster; the grade-up and rank-up popups hold their old, new and growth
-// value texts in their main panel.
+// (Menu/Unit/Prefabs/MenuUnit) holds the roster; the grade-up and rank-up popups hold their old and new value texts
+// in their main panel, the rank-up popup its growth texts too.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -35,7 +35,10 @@ namespace Arrow.Host
 				MenuUnitQualityUp quality_up = ((GameObject)Resources.Load(popup, load_type)).GetComponent<MenuUnitQualityUp>();
 				quality_up.m_text_value_old = texts(quality_up.m_main_panel, "ValueOld");
 				quality_up.m_text_value_new = texts(quality_up.m_main_panel, "ValueNew");
-				quality_up.m_text_value_grow = texts(quality_up.m_main_panel, "ValueGrow");
+				if (popup.EndsWith("Evolution"))
+				{
+					quality_up.m_text_value_grow = texts(quality_up.m_main_panel, "ValueGrow");
+				}
 			}
 			GameObject upgrade = (GameObject)Resources.Load("Menu/Upgrade/Prefabs/MenuUpgrade", load_type);
 			MenuUpgradeManager manager = upgrade.GetComponent<MenuUpgradeManager>();
