@@ -43,6 +43,8 @@ namespace Dalmeria.Arrow.Menu.Mail
 		private GameObject m_receive_button;
 
 		private Arg m_arg;
+		/// <summary>一覧 (既読で行が作り直されるので, 行はメールから引き直す)</summary>
+		private MailBox m_box;
 
 		public ApiArrowMailboxGetMailReceive.JSONDataMailboxs MailData { get { return m_arg.MailData; } }
 
@@ -106,7 +108,7 @@ namespace Dalmeria.Arrow.Menu.Mail
 				send.ids = ids;
 				http = HTTPConnection.Run("mailbox/protectionOff", send, new ApiArrowMailboxProtectionOffReceive.JSONData());
 			}
-			http.OnSuccess.AddListener(x => m_arg.Button.OnMailProtection(protect_on));
+			http.OnSuccess.AddListener(x => m_box.Buttons.Find(y => y.MailData == MailData).OnMailProtection(protect_on));
 		}
 
 		/// <summary>
@@ -120,7 +122,7 @@ namespace Dalmeria.Arrow.Menu.Mail
 			}
 			CommonSE.PlayOK();
 			m_receive_button.SetActive(false);
-			m_arg.Button.GetComponentInParent<MailBox>().Receive(new List<ApiArrowMailboxGetMailReceive.JSONDataMailboxs> { MailData });
+			m_box.Receive(new List<ApiArrowMailboxGetMailReceive.JSONDataMailboxs> { MailData });
 			GetComponent<BaseWindow>().OnClose();
 		}
 
@@ -136,6 +138,7 @@ namespace Dalmeria.Arrow.Menu.Mail
 		private void setArg(Arg arg)
 		{
 			m_arg = arg;
+			m_box = arg.Button.GetComponentInParent<MailBox>();
 			var mail = arg.MailData;
 			m_title_text.text = mail.title;
 			m_from_text.text = mail.from;
