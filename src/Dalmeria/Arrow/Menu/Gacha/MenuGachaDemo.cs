@@ -105,8 +105,9 @@ namespace Dalmeria.Arrow.Menu.Gacha
 			{
 				m_get_demo.ReStart(element.Id);
 			}
-			m_result_text.text += LocalizeTable.GetText("MASTER_ITEM_DATA_NAME_" + element.Id) + " x" + element.Count + "\n";
-			if (GameParameter.GetUnitKind(element.Id) == GameParameter.UnitKind.PLAYABLE)
+			bool is_unit = GameParameter.GetUnitKind(element.Id) == GameParameter.UnitKind.PLAYABLE;
+			m_result_text.text += LocalizeTable.GetText((is_unit ? "MASTER_UNIT_DATA_NAME_" : "MASTER_ITEM_DATA_NAME_") + element.Id) + " x" + element.Count + "\n";
+			if (is_unit)
 			{
 				m_unlock = MenuGachaUnlockCharaRoot.Instantiate(new MenuGachaUnlockCharaRoot.Arg().SetParent(gameObject));
 				m_unlock.OnEnd.AddListener(() =>
