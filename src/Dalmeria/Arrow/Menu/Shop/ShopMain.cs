@@ -81,9 +81,6 @@ namespace Dalmeria.Arrow.Menu.Shop
 
 		private const string m_prefab_path = "Menu/Shop/ShopMain";
 
-		/// <summary>リフレッシュに使う通貨（ジェム）の数</summary>
-		private const int m_refresh_num = 50;
-
 		[SerializeField]
 		private Text m_title_text;
 		[SerializeField]
@@ -304,18 +301,40 @@ namespace Dalmeria.Arrow.Menu.Shop
 		}
 
 		/// <summary>
-		/// リフレッシュボタン: 確認して YES なら shop/refresh
+		/// リフレッシュボタン: 費用のジェム (shop/list の refreshGem) を示して確認し, YES なら shop/refresh
+		/// (ジェムが足りなければ購入と同じくジェムショップへの案内)
 		/// </summary>
 		public void OnRefresh()
 		{
 			CommonSE.PlaySelect();
-			ShopRefresh.Instantiate(new ShopRefresh.Arg(Kind, m_refresh_num).AddOnFinished(x =>
+			var send = new ApiArrowShopListSend.JSONData();
+			send.kind = (int)Kind;
+			var receive = new ApiArrowShopListReceive.JSONData();
+			HTTPConnection.Run("shop/list", send, receive).OnSuccess.AddListener(x =>
 			{
-				if (x == ShopRefresh.ResultType.YES && this)
+				int cost = (int)receive.refreshGem;
+				ShopRefresh.Instantiate(new ShopRefresh.Arg(Kind, cost).AddOnFinished(y =>
 				{
+					if (y != ShopRefresh.ResultType.YES || !this)
+					{
+						return;
+					}
+					if (GameParameter.GetInstance().UserInfo.Gem < cost)
+					{
+						CommonSE.PlayError();
+						var message = MessageBox.Instantiate(new MessageBox.Arg(LocalizeTable.GetText("EXCHANGE_NO_JEWEL_NOTICE")).SetFrameType("BasicYesNo").SetCancelable(false));
+						message.OnFinished.AddListener(z =>
+						{
+							if (z == MessageBox.ResultType.YES)
+							{
+								PurchaseShop.MenuPurchaseShopWindow.Instantiate(null);
+							}
+						});
+						return;
+					}
 					requestRefresh();
-				}
-			}));
+				}));
+			});
 		}
 
 		private void requestRefresh()
