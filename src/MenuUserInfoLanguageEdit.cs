@@ -137,6 +137,12 @@ public class MenuUserInfoLanguageEdit : MonoBehaviour
 
             // Reloading to the title scene rebuilds every screen with the new localisation table.
             SceneManager.ChangeScene("Title");
+            // This window and the option window under it sit on the resident front layer, which the scene change keeps.
+            foreach (MenuUserInfoOptionWindow option in FindObjectsOfType<MenuUserInfoOptionWindow>())
+            {
+                Destroy(option.gameObject);
+            }
+            Destroy(gameObject);
         }
         // 通信失敗
         else

@@ -49,8 +49,7 @@ public class MenuUserInfoOptionTimeZoneWindow : MonoBehaviour
     }
 
     int getLocalTimeZone () {
-        // Hours drops the minutes of the difference, and the two clock reads can land a tick
-        // apart.
-        return (System.DateTime.Now - System.DateTime.UtcNow).Hours;
+        // Hours drops the minutes of the offset.
+        return System.TimeZoneInfo.Local.GetUtcOffset(System.DateTime.Now).Hours;
     }
 }

@@ -231,6 +231,6 @@ public class MenuUserInfoOptionWindow : MonoBehaviour
     /// Whole hours only; minutes of the offset are dropped.
     /// </summary>
     int getTimeZone() {
-        return (System.DateTime.Now - System.DateTime.UtcNow).Hours;
+        return System.TimeZoneInfo.Local.GetUtcOffset(System.DateTime.Now).Hours;
     }
 }
