@@ -481,12 +481,13 @@ public class MenuInventoryListWindow : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// After a child window closes, the detail window is closed too if the shown item's stock has
-	/// dropped to zero or below.
+	/// After a child window closes (a sale, a use, a craft), the list and the detail show the new
+	/// stock, and the detail window is closed too if the shown item's stock has dropped to zero or below.
 	/// </summary>
 	private void onChildClosed()
 	{
 		m_is_child_window_opened = false;
+		OnRefresh();
 
 		var count = MenuInventoryDataUtility.GetStockCount (m_detail_window.Id);
 		if (count <= 0)

@@ -9,12 +9,14 @@ using Dalmeria.Arrow.Utility.Miscellaneous;
 
 /// <summary>
 /// Uses an item that gives experience to a unit: the unit and the number of items are chosen, then
-/// item/use is sent and the used items leave the stock.
+/// item/use is sent, the unit takes the level and experience of the reply and the used items leave the stock.
 /// </summary>
 [RequireComponent(typeof(Animator))]
 public class MenuInventoryUseItemWindow : MonoBehaviour
 {
 	public class OnEndEvent : UnityEvent {}
+
+	private const string UNIT_ICON_PREFAB_PATH = "Menu/Inventory/Prefabs/MenuInventoryUseItemUnitIcon";
 
 	[SerializeField]
 	private CharIcon m_icon;
@@ -24,6 +26,9 @@ public class MenuInventoryUseItemWindow : MonoBehaviour
 	private Text m_count_text;
 	[SerializeField]
 	private Text m_use_text;
+	/// <summary>選べるユニット (アイコンのボタンで SelectUnit)</summary>
+	[SerializeField]
+	private Transform m_unit_list;
 
 	private int m_icon_id;
 	private int m_unit_id = -1;
@@ -46,6 +51,7 @@ public class MenuInventoryUseItemWindow : MonoBehaviour
 			m_icon.IconId = value;
 			m_name_text.text = MenuInventoryDataUtility.GetName(value);
 			UseCount = 1;
+			createUnitList();
 		}
 	}
 
@@ -131,12 +137,38 @@ public class MenuInventoryUseItemWindow : MonoBehaviour
 
 		if (http_send_recv.IsSuccess)
 		{
+			GameParameter.UserInfoType.UnitType unit = GameParameter.GetInstance().UserInfo.Units[m_unit_id];
+			unit.Level = json_recv.nowLevel;
+			unit.Exp = json_recv.nowExp;
 			GameParameter.GetInstance().AddItem(m_icon_id, -m_use_count);
 			UseCount = 1;
+			createUnitList();
 		}
 		else
 		{
 			CommonSE.PlayError();
+		}
+	}
+
+	/// <summary>
+	/// 持っているユニットのアイコンを並べる (レベル付き)
+	/// </summary>
+	private void createUnitList()
+	{
+		foreach (Transform child in m_unit_list)
+		{
+			Destroy(child.gameObject);
+		}
+		foreach (var unit in GameParameter.GetInstance().UserInfo.Units)
+		{
+			var obj = (GameObject)Instantiate(Resources.Load(UNIT_ICON_PREFAB_PATH));
+			obj.name = "Unit_" + unit.Key;
+			obj.transform.SetParent(m_unit_list, false);
+			var icon = obj.GetComponent<CharIcon>();
+			icon.IconId = unit.Key;
+			icon.Lv = unit.Value.Level;
+			int unit_id = unit.Key;
+			obj.GetComponent<Button>().onClick.AddListener(() => SelectUnit(unit_id));
 		}
 	}
 }

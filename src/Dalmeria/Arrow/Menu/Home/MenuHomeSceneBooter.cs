@@ -68,7 +68,7 @@ namespace Dalmeria.Arrow.Menu.Home
 		}
 
 		/// <summary>
-		/// コンテンツ画面を出す: ゴールド交換, ジェムショップ, スタミナ購入, ショップ, メール, 発掘はそれぞれの Instantiate で;
+		/// コンテンツ画面を出す: ゴールド交換, ジェムショップ, スタミナ購入, ショップ, メール, 所持品, 発掘はそれぞれの Instantiate で;
 		/// ほかはプレハブ (Menu/&lt;名前&gt;/Prefabs/Menu&lt;名前&gt;) をホームの中段に.
 		/// 未解放なら出さずに false (show_lock_message のときは解放レベルをトーストで知らせる).
 		/// </summary>
@@ -97,7 +97,7 @@ namespace Dalmeria.Arrow.Menu.Home
 				MenuHomeManager.RequestStartingContents();
 				return true;
 			case "Stamina":
-				Dalmeria.Arrow.Menu.Stamina.MenuStaminaWindow.Instantiate(null);
+				Dalmeria.Arrow.Menu.Stamina.MenuStaminaWindow.Instantiate(() => { });
 				MenuHomeManager.RequestStartingContents();
 				return true;
 			case "Shop":
@@ -106,6 +106,10 @@ namespace Dalmeria.Arrow.Menu.Home
 				return true;
 			case "Mail":
 				Dalmeria.Arrow.Menu.Mail.MailBox.Instantiate();
+				MenuHomeManager.RequestStartingContents();
+				return true;
+			case "Inventory":
+				MenuInventoryListWindow.Instantiate(new MenuInventoryListWindow.Arg().SetParent(MenuHomeManager.GetTopNode(MenuHomeManager.TopNode.Middle)).SetType(MenuInventoryListSwitcher.ContentType.INVENTORY));
 				MenuHomeManager.RequestStartingContents();
 				return true;
 			case "Dig":
