@@ -99,6 +99,82 @@ namespace Arrow.Tests
 			Assert.Empty(m_errors);
 		}
 
+		private static void MasterData(string json)
+		{
+			typeof(GameConstParameter).GetMethod("updateInfo", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.Invoke(GameConstParameter.GetInstance(), new object[] { Boomlagoon.JSON.JSONObject.Parse(json) });
+		}
+
+		[Fact]
+		public void TheStaminaButtonBuysStamina_AndItsHelperGoes()
+		{
+			BootHome();
+			MasterData("{\"gameInfo\":{\"buyStaminaRecover\":60,\"buyStaminaPrices\":[5]}}");
+			Object.FindObjectsOfType<MenuHomeStatus>().Single().OnStamina();
+			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<MessageBox>() != null, 300), "no dialog");
+			MessageBox box = Object.FindObjectOfType<MessageBox>();
+			box.OnOpenEnd();
+			box.OnYes();
+			box.OnCloseEnd();
+
+			Assert.True(EngineHost.RunUntil(() => m_requests.Count(x => x.Contains("shared/buyStamina")) == 2 && Object.FindObjectOfType<Dalmeria.Arrow.Menu.Stamina.MenuStaminaWindow>() == null, 300), "not bought " + string.Join("\n", m_errors));
+			Assert.Empty(m_errors);
+		}
+
+		/// <summary>Home's inventory icon opens the list; the item's detail (with its child windows) shows.</summary>
+		private MenuInventoryDetailWindow OpenInventoryItem(int id)
+		{
+			BootHome();
+			MasterData("{\"parameter\":{\"item_data\":{\"" + id + "\":{\"id\":\"" + id + "\",\"type\":2,\"sell\":10,\"effect\":{\"id\":1,\"value\":[100]},\"showFlg\":1}}}}");
+			GameParameter.GetInstance().AddItem(id, 5);
+			Assert.True(MenuHomeSceneBooter.BootScene("Inventory"));
+			MenuInventoryListWindow list = MenuHomeManager.GetTopNode(MenuHomeManager.TopNode.Middle).GetComponentInChildren<MenuInventoryListWindow>();
+			list.OnOpenEnd();
+			Assert.True(EngineHost.RunUntil(() => list.GetComponentInChildren<MenuInventoryIconManager>() != null, 300), "no list");
+			list.OnIconClicked(id);
+			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<MenuInventoryDetailWindow>() != null, 300), "no detail");
+			MenuInventoryDetailWindow detail = Object.FindObjectOfType<MenuInventoryDetailWindow>();
+			detail.OnOpenEnd();
+			EngineHost.RunFrames(20);
+			return detail;
+		}
+
+		[Fact]
+		public void TheInventoryOpensFromHome_AndASaleUpdatesTheListAndTheDetail()
+		{
+			MenuInventoryDetailWindow detail = OpenInventoryItem(30010001);
+			detail.OnSellClicked();
+			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<MenuInventorySellWindow>() != null, 300), "no sell window");
+			MenuInventorySellWindow sell = Object.FindObjectOfType<MenuInventorySellWindow>();
+			sell.OnSell();
+			Assert.True(EngineHost.RunUntil(() => MenuInventoryDataUtility.GetStockCount(30010001) == 4, 300), "not sold");
+			sell.OnCloseEnd();
+			EngineHost.RunFrames(2);
+
+			MenuInventoryListWindow list = Object.FindObjectOfType<MenuInventoryListWindow>();
+			Assert.Equal(4, list.GetComponentInChildren<MenuInventoryIconManager>().GetComponentInChildren<CharIcon>().OwnedCount);
+			Assert.Equal("4", detail.transform.Find("m_count_text").GetComponent<Text>().text);
+			Assert.Empty(m_errors);
+		}
+
+		[Fact]
+		public void AnExpItemIsUsedOnAUnitPickedFromItsList_AndTheUnitTakesTheReplysLevel()
+		{
+			MenuInventoryDetailWindow detail = OpenInventoryItem(30010002);
+			GameParameter.UserInfoType.UnitType unit = new GameParameter.UserInfoType.UnitType { Level = 5, Exp = 120, EvolveLv = 1 };
+			GameParameter.GetInstance().UserInfo.Units[10000101] = unit;
+			detail.OnInfoClicked();
+			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<MenuInventoryUseItemWindow>() != null, 300), "no use window");
+			MenuInventoryUseItemWindow use = Object.FindObjectOfType<MenuInventoryUseItemWindow>();
+			use.GetComponentsInChildren<CharIcon>().Single(x => x.name == "Unit_10000101").GetComponent<Button>().onClick.Invoke();
+			use.OnUseButton();
+
+			Assert.True(EngineHost.RunUntil(() => unit.Level == 6, 300), "no level from the reply");
+			Assert.Equal(220, unit.Exp);
+			Assert.Contains("\"unitId\":10000101", m_requests.Single(x => x.Contains("item/use")));
+			Assert.Equal(4, MenuInventoryDataUtility.GetStockCount(30010002));
+		}
+
 		[Theory]
 		[InlineData("Gacha", typeof(Dalmeria.Arrow.Menu.Gacha.MenuGacha))]
 		[InlineData("Mission", typeof(Dalmeria.Arrow.Menu.Mission.MenuMissionManager))]

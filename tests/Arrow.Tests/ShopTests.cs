@@ -33,7 +33,7 @@ namespace Arrow.Tests
 			"{\"version\":[{\"name\":\"parameter\",\"version\":3}],\"gameInfo\":{\"monthlyCardRepurchaseCount\":2},\"parameter\":{" +
 			"\"item_data\":{\"20010001\":{\"id\":\"20010001\",\"autoSale\":1,\"sell\":100,\"soulId\":-1},\"20020001\":{\"id\":\"20020001\",\"autoSale\":1,\"sell\":50,\"soulId\":-1}," +
 			"\"20030001\":{\"id\":\"20030001\",\"autoSale\":0,\"sell\":10,\"soulId\":-1}}," +
-			"\"unit_data\":{\"10012301\":{\"unitType\":2,\"battlerType\":1}}," +
+			"\"unit_data\":{\"10000201\":{\"unitType\":2,\"battlerType\":1}}," +
 			"\"reward_mission\":{\"101\":{\"id\":\"101\",\"title\":\"M101\",\"resourceId\":\"20010001\",\"teamExp\":30,\"itemId\":20020001,\"itemNum\":2},\"102\":{\"id\":\"102\",\"title\":\"M102\",\"resourceId\":\"20010001\",\"moneyType\":2,\"moneyNum\":500}}}}";
 
 		private readonly GameServerStandIn m_server = new GameServerStandIn();
@@ -166,19 +166,25 @@ namespace Arrow.Tests
 		}
 
 		[Theory]
-		[InlineData("OnOk", 1)]
-		[InlineData("OnCancel", 0)]
-		public void E1_RefreshIsSentOnlyWhenConfirmed_AndTheNewGoodsAreShown(string button, int requests)
+		[InlineData("OnOk", 100, 1)]
+		[InlineData("OnCancel", 100, 0)]
+		[InlineData("OnOk", 20, 0)]
+		public void E1_RefreshCostsTheGemsOfShopList_IsSentOnlyWhenConfirmedAndPaid_AndTheNewGoodsAreShown(string button, int gems, int requests)
 		{
+			GameParameter.GetInstance().UserInfo.BuyGem = gems;
 			ShopMain shop = openShop("Arena");
 			shop.OnRefresh();
 			ShopRefresh refresh = find<ShopRefresh>();
+			Assert.Equal("{\"kind\":4}", sent("shop/list")[0]);
+			Assert.Equal("× 50", get<Text>(refresh, "m_num_text").text);
 			Assert.Equal(LocalizeTable.GetText("ARENA_SHOP_REFRESH_EXPLANATION"), get<Text>(refresh, "m_explanation_text").text);
 			refresh.OnOpenEnd();
 			typeof(ShopRefresh).GetMethod(button).Invoke(refresh, null);
 			refresh.OnCloseEnd();
 
 			Assert.Equal(requests, count("shop/refresh", requests));
+			MessageBox shortage = UnityEngine.Object.FindObjectOfType<MessageBox>();
+			Assert.Equal(gems < 50 ? LocalizeTable.GetText("EXCHANGE_NO_JEWEL_NOTICE") : null, shortage != null ? shortage.Message : null);
 			if (requests > 0)
 			{
 				Assert.Equal("{\"kind\":4}", sent("shop/refresh")[0]);
@@ -345,7 +351,8 @@ namespace Arrow.Tests
 			demo.OnNext();
 			MenuGachaUnlockCharaRoot unlock = demo.Unlock;
 			Assert.NotNull(unlock);
-			Assert.True(EngineHost.RunUntil(() => get<LocalizeImage>(unlock, "m_name").SpriteName == "Gacha_TXT_MASTER_UNIT_DATA_NAME_10012301@jp", 300));
+			Assert.True(EngineHost.RunUntil(() => get<LocalizeImage>(unlock, "m_name").SpriteName == "Gacha_TXT_MASTER_UNIT_DATA_NAME_10000201@jp", 300));
+			Assert.EndsWith(LocalizeTable.GetText("MASTER_UNIT_DATA_NAME_10000201") + " x1\n", get<Text>(demo, "m_result_text").text);
 			demo.OnNext();
 			Assert.Equal(2, demo.Index);
 			unlock.OnCloseEnd();
@@ -427,7 +434,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void E6_MailOpensAndIsRead_Protected_ThenTheBonusAttachmentsAreReceivedAndDeleted()
+		public void E6_MailOpensAndIsRead_Protected_ThenAnOpenedBonusMailsAttachmentsAreReceivedAndDeleted()
 		{
 			MailBox box = openMail();
 			Assert.Equal(new long[] { 2, 1 }, box.Buttons.Select(x => x.MailData.id).ToArray());
@@ -439,10 +446,16 @@ namespace Arrow.Tests
 			Assert.True(EngineHost.RunUntil(() => box.Mails.First(x => x.id == 1).read == (int)MAIL_READ_FLAG.READ, 300));
 			window.OnProtect(true);
 			Assert.True(waitSent("mailbox/protectionOn"));
-			Assert.True(EngineHost.RunUntil(() => box.Mails.First(x => x.id == 1).protection == (int)PROTECT_FLAG.PROTECTED, 300));
+			// the read rebuilt the list: the new row shows the lock
+			Assert.True(EngineHost.RunUntil(() => get<GameObject>(box.Buttons.First(x => x.MailData.id == 1), "m_lock_icon").activeSelf, 300));
+			window.OnClose();
+			window.GetComponent<BaseWindow>().OnCloseEnd();
 
 			box.OnTab((int)TAB_FLAG.BONUS);
-			box.OnAllReceive();
+			box.Buttons.First(x => x.MailData.id == 3).OnMailOpen();
+			Assert.True(waitSent("mailbox/read", 2));
+			EngineHost.RunFrames(2);
+			find<MailWindow>().OnReceive();
 			Assert.True(waitSent("mailbox/receipt"));
 			Assert.Equal("{\"ids\":[3]}", sent("mailbox/receipt")[0]);
 			MailItemWindow items = find<MailItemWindow>();
