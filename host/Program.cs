@@ -296,6 +296,13 @@ namespace Arrow.Host
 				for (int i = 0; i < args.Count; i++)
 				{
 					Type type = parameters[i].ParameterType;
+					if (typeof(UnityEngine.Object).IsAssignableFrom(type))
+					{
+						// an object argument, as the inspector gives one: the object at that path (or its component)
+						GameObject argument = find(args[i]);
+						values[i] = type == typeof(GameObject) ? (object)argument : component(argument, type.Name);
+						continue;
+					}
 					values[i] = type.IsEnum ? Enum.Parse(type, args[i]) : Convert.ChangeType(args[i], type, System.Globalization.CultureInfo.InvariantCulture);
 				}
 				object result = method.Invoke(target, values);

@@ -2,12 +2,13 @@
 // contents hold their screens; the arrays
 // and numbers the shop, gem shop, exchange and gacha screens index (currency icon by pay type, refresh
 // coin by shop kind, the confirm dialog's two bonus rows, the roulette's twelve slots and its speeds,
-// the new character screen's rank sprites, the user info window's and server rows' VIP level badges for
+// the new character screen's rank sprites, the gacha lineup's slots, the gem shop age dialog's age buttons, the user info window's and server rows' VIP level badges for
 // VIP 0-15, the server rows' status colours (full, recommended, upcoming)).
 using System;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
+using Dalmeria.Arrow.Menu.Common;
 using Dalmeria.Arrow.Menu.Exchange;
 using Dalmeria.Arrow.Menu.PurchaseShop;
 using Dalmeria.Arrow.Menu.Shop;
@@ -16,6 +17,9 @@ namespace Arrow.Host
 {
 	public static class ShopPrefabs
 	{
+		private const int LINEUP_MAIN = 2;
+		private const int LINEUP_SUB = 1;
+
 		/// <summary>
 		/// Fills the loaded (cached) prefabs, as the game loads them (Resources.Load(path)) and as the
 		/// host's open does (as a GameObject); call after EngineHost.Reset.
@@ -77,6 +81,12 @@ namespace Arrow.Host
 			set(component<MenuGachaUnlockCharaRoot>("Menu/Gacha/Prefabs/MenuGachaUnlockCharaRoot"), "m_rank_sprites", ranks);
 			// Home's gacha content holds its screen (the coin chest: no Arg).
 			component<Dalmeria.Arrow.Menu.Gacha.MenuGacha>("Menu/Gacha/Prefabs/MenuGacha");
+			// the lineup's slots: as many as a chest's lineup lists
+			MenuGachaDetail lineup = component<MenuGachaDetail>("Menu/Gacha/Prefabs/MenuGachaDetail");
+			lineup.m_main_items = PrefabParts.Parts<CharIcon>(lineup.gameObject, PrefabParts.Names("Main", LINEUP_MAIN));
+			lineup.m_sub_items = PrefabParts.Parts<CharIcon>(lineup.gameObject, PrefabParts.Names("Sub", LINEUP_SUB));
+			// the gem shop's age dialog: a button an age bracket, each named as the dialog reads it
+			PrefabParts.Parts<Button>(component<MenuPurchaseAgeVerificationDialog>("Menu/PurchaseShop/Prefabs/MenuPurchaseAgeVerificationDialog").gameObject, "LowTeenButton", "HighTeenButton", "AdlutButton");
 
 			Sprite[] vips = new Sprite[16];
 			for (int i = 0; i < vips.Length; i++)

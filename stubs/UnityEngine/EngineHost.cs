@@ -659,16 +659,24 @@ namespace UnityEngine
 			return RuntimeHelpers.GetUninitializedObject(type);
 		}
 
-		/// <summary>Unity's defaults for null serialized fields: "" strings, empty arrays/lists, constructed [Serializable] classes and UnityEvents.</summary>
+		/// <summary>Unity's defaults for null serialized fields: "" strings, empty arrays/lists, constructed [Serializable] classes and UnityEvents, within [Serializable] structs too.</summary>
 		internal static void InitSerializedDefaults(object target, Type type, Type stop, int depth)
 		{
 			foreach (FieldInfo field in serializedFields(type, stop))
 			{
+				Type fieldType = field.FieldType;
+				if (depth < c_maxDepth && fieldType.IsValueType && !fieldType.IsPrimitive && !fieldType.IsEnum && fieldType.IsSerializable
+					&& fieldType.Assembly != typeof(object).Assembly && fieldType.Assembly != typeof(Object).Assembly)
+				{
+					object inner = field.GetValue(target);
+					InitSerializedDefaults(inner, fieldType, typeof(object), depth + 1);
+					field.SetValue(target, inner);
+					continue;
+				}
 				if (field.GetValue(target) != null)
 				{
 					continue;
 				}
-				Type fieldType = field.FieldType;
 				object value = null;
 				if (fieldType == typeof(string))
 				{
