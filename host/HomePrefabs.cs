@@ -1,6 +1,6 @@
 // Prefab contents the engine stand-in's blank prefabs lack, as the prefab assets hold them: Home's pull-down menu
-// icons (named after the content each boots), the web page window's page and title key per page type (and the
-// canvas scaler it sizes the page by), the mission rows' currency icons (one per currency type) and the loading
+// icons (named after the content each boots), the web page window's page and title key per page type, the
+// resident UI's canvas and scaler (the page is sized by it), the mission rows' currency icons (one per currency type) and the loading
 // indicator's component with its loading image prefab.
 using System;
 using UnityEngine;
@@ -40,9 +40,11 @@ namespace Arrow.Host
 			Array.ForEach(icons, x => { x.GetComponent<Image>(); x.GetComponent<Button>(); });
 			Set(pulldown.GetComponent<MenuHomePulldownMenu>(), "m_icons", icons);
 
-			GameObject web = (GameObject)Resources.Load("Menu/EventInfo/Prefabs/MenuEventInfo", load_type);
-			web.GetComponent<CanvasScaler>();
-			EventInfoManager info = web.GetComponent<EventInfoManager>();
+			// the resident UI (where the web page window goes) is a canvas with its scaler, which the page is sized by
+			GameObject resident = (GameObject)Resources.Load("Other/ResidentUI2D", load_type);
+			resident.GetComponent<Canvas>();
+			resident.GetComponent<CanvasScaler>();
+			EventInfoManager info = ((GameObject)Resources.Load("Menu/EventInfo/Prefabs/MenuEventInfo", load_type)).GetComponent<EventInfoManager>();
 			info.m_url = new string[(int)EventInfoManager.WebType.NUM];
 			info.m_text_id_title = new string[info.m_url.Length];
 			for (int i = 0; i < info.m_url.Length; i++)
@@ -64,10 +66,9 @@ namespace Arrow.Host
 			GameObject result_element = (GameObject)Get(result.GetComponent<MenuMissionResultRewardWindow>(), "m_reward_element_prefab");
 			Set(result_element.GetComponent<MenuMissionRewardElement>(), "m_currency_sprites", currencies);
 
-			// The loading image is a prefab of its own (a child of the indicator's would be copied twice).
+			// the loading image is a prefab of its own (not a part of the indicator, which copies it when it wakes)
 			LoadingIndicator indicator = ((GameObject)Resources.Load("Other/LoadingIndicator", load_type)).GetComponent<LoadingIndicator>();
-			indicator.transform.Find("m_loading_image_prefab").SetParent(null, false);
-			Set(indicator, "m_loading_image_prefab", GameObject.CreatePlaceholderPrefab("LoadingImage"));
+			((GameObject)Get(indicator, "m_loading_image_prefab")).transform.SetParent(null, false);
 		}
 	}
 }

@@ -92,7 +92,9 @@ namespace Arrow.Host
 			Set(create, "m_history", history);
 
 			MenuInventoryCollectionWindow collection = load("Menu/Inventory/Prefabs/MenuInventoryCollectionWindow").GetComponent<MenuInventoryCollectionWindow>();
+			// the list item is a prefab of its own (not a part of the window)
 			GameObject item = (GameObject)Get(collection, "m_list_item_prefab");
+			item.transform.SetParent(null, false);
 			CharIconBack back = (CharIconBack)Get(item.GetComponent<MenuInventoryCollectionWindowIcon>(), "m_icon_back");
 			object backs = Get(back, "m_sprite");
 			Set(backs, "saint", Sprites("Menu/Common/IconBackSaint", 1));
@@ -111,7 +113,10 @@ namespace Arrow.Host
 			MenuInventoryListSwitcher switcher = list.GetComponent<MenuInventoryListSwitcher>();
 			Set(switcher, "m_inventory_objects", new GameObject[] { inventory_tabs.gameObject });
 			Set(switcher, "m_fragment_objects", new GameObject[] { fragment_tabs.gameObject });
+			fragment_tabs.gameObject.SetActive(false);
 			Set(list_window, "m_switcher", switcher);
+			// the panel the detail window is put on
+			Part(list, "DirectionBase");
 		}
 
 		private static Type s_load_type;
