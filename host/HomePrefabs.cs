@@ -1,7 +1,7 @@
 // Prefab contents the engine stand-in's blank prefabs lack, as the prefab assets hold them: Home's pull-down menu
-// icons (named after the content each boots), the web page window's page and title key per page type, the
-// resident UI's canvas and scaler (the page is sized by it), the mission rows' currency icons (one per currency type) and the loading
-// indicator's component with its loading image prefab.
+// icons (named after the content each boots), the web page window's page and title key per page type, a
+// mission row's title text and button and its reward element's currency icons (one per currency type), and the
+// loading indicator's component with its loading image (a prefab of its own).
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -40,10 +40,6 @@ namespace Arrow.Host
 			Array.ForEach(icons, x => { x.GetComponent<Image>(); x.GetComponent<Button>(); });
 			Set(pulldown.GetComponent<MenuHomePulldownMenu>(), "m_icons", icons);
 
-			// the resident UI (where the web page window goes) is a canvas with its scaler, which the page is sized by
-			GameObject resident = (GameObject)Resources.Load("Other/ResidentUI2D", load_type);
-			resident.GetComponent<Canvas>();
-			resident.GetComponent<CanvasScaler>();
 			EventInfoManager info = ((GameObject)Resources.Load("Menu/EventInfo/Prefabs/MenuEventInfo", load_type)).GetComponent<EventInfoManager>();
 			info.m_url = new string[(int)EventInfoManager.WebType.NUM];
 			info.m_text_id_title = new string[info.m_url.Length];
@@ -55,20 +51,27 @@ namespace Arrow.Host
 				info.m_text_id_title[i] = "WEB_TITLE_" + (Array.IndexOf(s_web_titles, kind) >= 0 ? kind : "HELP");
 			}
 
+			// a mission row carries its title and button; its reward element is a prefab of its own
 			Sprite[] currencies = Sprites("Menu/Mission/Currency", CURRENCY_TYPES);
 			foreach (string path in new string[] { "Menu/Mission/Prefabs/MenuMission", "Menu/Mission/Prefabs/MenuMissionManager" })
 			{
 				GameObject row = (GameObject)Get(((GameObject)Resources.Load(path, load_type)).GetComponent<MenuMissionManager>(), "m_row_prefab");
-				GameObject element = (GameObject)Get(row.GetComponent<MenuMissionReward>(), "m_reward_element_prefab");
-				Set(element.GetComponent<MenuMissionRewardElement>(), "m_currency_sprites", currencies);
+				row.GetComponent<Text>();
+				row.GetComponent<Button>();
+				rewardElement(row.GetComponent<MenuMissionReward>(), currencies);
 			}
-			GameObject result = (GameObject)Resources.Load("Menu/Mission/Prefabs/MenuMissionResultRewardWindow", load_type);
-			GameObject result_element = (GameObject)Get(result.GetComponent<MenuMissionResultRewardWindow>(), "m_reward_element_prefab");
-			Set(result_element.GetComponent<MenuMissionRewardElement>(), "m_currency_sprites", currencies);
+			rewardElement(((GameObject)Resources.Load("Menu/Mission/Prefabs/MenuMissionResultRewardWindow", load_type)).GetComponent<MenuMissionResultRewardWindow>(), currencies);
 
 			// the loading image is a prefab of its own (not a part of the indicator, which copies it when it wakes)
 			LoadingIndicator indicator = ((GameObject)Resources.Load("Other/LoadingIndicator", load_type)).GetComponent<LoadingIndicator>();
 			((GameObject)Get(indicator, "m_loading_image_prefab")).transform.SetParent(null, false);
+		}
+
+		private static void rewardElement(Component owner, Sprite[] currencies)
+		{
+			GameObject element = (GameObject)Get(owner, "m_reward_element_prefab");
+			element.transform.SetParent(null, false);
+			Set(element.GetComponent<MenuMissionRewardElement>(), "m_currency_sprites", currencies);
 		}
 	}
 }

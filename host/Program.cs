@@ -238,7 +238,7 @@ namespace Arrow.Host
 			}
 			catch (Exception e)
 			{
-				Console.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e));
+				Console.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e).Message);
 			}
 			return true;
 		}

@@ -142,10 +142,10 @@ namespace Arrow.Tests
 			EngineHost.RunFrame();
 			Assert.True(second == null);
 
+			Arrow.Host.HomePrefabs.Wire();
 			GameObject indicator = LoadingIndicator.Instantiate(parent.transform);
-			indicator.GetComponent<LoadingIndicator>();
 			Assert.Same(parent.transform, indicator.transform.parent);
-			Assert.NotNull(indicator.transform.Find("m_loading_image_prefab(Clone)"));
+			Assert.Equal("m_loading_image_prefab(Clone)", indicator.transform.GetChild(0).name);
 		}
 
 		[Fact]

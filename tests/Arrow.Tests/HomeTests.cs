@@ -10,6 +10,7 @@ using Dalmeria.Arrow.Menu.Tutorial;
 using Dalmeria.Arrow.Utility.Json;
 using Dalmeria.Arrow.Utility.Lib.JSON;
 using Dalmeria.Arrow.Utility.Miscellaneous;
+using Dalmeria.Arrow.Utility.Residence;
 using Dalmeria.Arrow.Utility.UI;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -163,6 +164,19 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
+		public void ThePullDownMenuMarksItsBadgedIconsAndAnIconBootsItsContent()
+		{
+			BootHome(null, new[] { GameParameter.UserInfoType.BadgeKind.Mailbox });
+			MenuHomePulldownMenu pulldown = Object.FindObjectsOfType<MenuHomePulldownMenu>().Single();
+			MenuHomeIcon[] icons = pulldown.GetComponentsInChildren<MenuHomeIcon>();
+			Assert.Equal(new[] { "Mail" }, icons.Where(x => x.Attention).Select(x => x.name));
+
+			pulldown.OnClickIcon(icons.Single(x => x.name == "Mission"));
+			Assert.Contains("MenuMission(Clone)", MiddleChildren());
+			Assert.Empty(m_errors);
+		}
+
+		[Fact]
 		public void AClosedSubMenuGoesAtTheEndOfItsCloseAnimationAndLeavesTheNextOneOpen()
 		{
 			MenuHomeManager home = BootHome();
@@ -190,6 +204,7 @@ namespace Arrow.Tests
 				Banner("Home/Exchange", null),
 				Banner("Home/Web", "%VIEW_URL%news?user=%USER_ID%"),
 				Banner("Home/WebView", "<WEB_TITLE_BANNER>http://pages.invalid/event"),
+				Banner("Home/Prefab", "EventNotice"),
 				Banner("Title", null));
 			MenuHomeBanner banner = Object.FindObjectsOfType<MenuHomeBanner>().Single();
 			GameParameter.GetInstance().AccountInfo.UserId = 1001;
@@ -205,6 +220,13 @@ namespace Arrow.Tests
 			EventInfoManager page = Object.FindObjectsOfType<EventInfoManager>().Single();
 			Assert.Equal(LocalizeTable.GetText("WEB_TITLE_BANNER"), page.m_text_title.text);
 			Assert.True(Object.FindObjectsOfType<WebViewer>().Single().IsActive());
+			// a prefab from Home's bundle, loaded as the download loads the bundles
+			Dalmeria.Arrow.Utility.Asset.AssetCacheManager.LoadFileInfoJson(null);
+			Dalmeria.Arrow.Utility.Asset.AssetCacheManager.SetupCacheAll(Dalmeria.Arrow.Utility.Asset.AssetCacheManager.SetupCacheFlag.ON_MEMORY);
+			EngineHost.RunFrames(5);
+			banner.OnAnimationEnd();
+			banner.OnClick();
+			Assert.Contains("EventNotice(Clone)", ResidentUI2D.GetMainGameObject().transform.Cast<Transform>().Select(x => x.name));
 			banner.OnAnimationEnd();
 			banner.OnClick();
 			EngineHost.RunFrames(20);
@@ -402,16 +424,22 @@ namespace Arrow.Tests
 			Assert.Empty(m_errors);
 		}
 
-		[Fact]
-		public void AHelpPageOpensItsPageFromTheViewUrl()
+		[Theory]
+		[InlineData(EventInfoManager.WebType.HELP, "help.html", "WEB_TITLE_HELP")]
+		[InlineData(EventInfoManager.WebType.TERMS, "terms_jp.html", "WEB_TITLE_TERMS")]
+		[InlineData(EventInfoManager.WebType.SUPPORT, "support_android.html", "WEB_TITLE_SUPPORT")]
+		[InlineData(EventInfoManager.WebType.FAQ, "faq_android.html", "WEB_TITLE_FAQ")]
+		[InlineData(EventInfoManager.WebType.MAINTENANCE, "maintenance_jp.html", "WEB_TITLE_MAINTENANCE")]
+		public void AWebPageOpensItsPageFromTheViewUrlUnderItsTitle(EventInfoManager.WebType type, string page, string title)
 		{
 			BootHome();
-			EventInfoManager.Instantiate(new EventInfoManager.Arg(EventInfoManager.WebType.HELP));
+			EventInfoManager.Instantiate(new EventInfoManager.Arg(type));
 			EngineHost.RunFrames(2);
 
 			WebViewer viewer = Object.FindObjectsOfType<WebViewer>().Single();
 			Assert.True(viewer.IsActive());
-			Assert.StartsWith(Dalmeria.Arrow.Utility.Network.HTTPManager.ViewUrl + "Information_", (string)typeof(WebViewer).GetField("m_url", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(viewer));
+			Assert.StartsWith(Dalmeria.Arrow.Utility.Network.HTTPManager.ViewUrl + "Information_jp/" + page + "?region=jp", (string)typeof(WebViewer).GetField("m_url", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(viewer));
+			Assert.Equal(LocalizeTable.GetText(title), Object.FindObjectsOfType<EventInfoManager>().Single().m_text_title.text);
 			Object.FindObjectsOfType<EventInfoManager>().Single().Close();
 			EngineHost.RunFrames(2);
 			Assert.Empty(Object.FindObjectsOfType<EventInfoManager>());

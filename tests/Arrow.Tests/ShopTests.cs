@@ -231,7 +231,7 @@ namespace Arrow.Tests
 				}
 				else
 				{
-					age.ButtonOnClick(new GameObject(age_button));
+					age.ButtonOnClick(age.GetComponentsInChildren<Button>().Single(x => x.name == age_button).gameObject);
 				}
 			}
 			if (parent_agree != null)
@@ -312,7 +312,8 @@ namespace Arrow.Tests
 			if (begins > 0)
 			{
 				find<MenuPurchaseConfirmDialog>().OKButtonOnClick();
-				find<MenuPurchaseAgeVerificationDialog>().ButtonOnClick(new GameObject("AdlutButton"));
+				MenuPurchaseAgeVerificationDialog age = find<MenuPurchaseAgeVerificationDialog>();
+				age.ButtonOnClick(age.GetComponentsInChildren<Button>().Single(x => x.name == "AdlutButton").gameObject);
 				Assert.True(waitSent("sale/cancel"));
 			}
 			EngineHost.RunFrames(10);
@@ -330,8 +331,8 @@ namespace Arrow.Tests
 			MenuGacha gacha = MenuGacha.Instantiate(new MenuGacha.Arg().SetKind(MenuGacha.chestKind.Coin));
 			Assert.True(EngineHost.RunUntil(() => gacha.Chest != null, 300));
 			gacha.OnDetail();
-			MenuGachaItemList lineup = find<MenuGachaDetail>().GetComponent<MenuGachaItemList>();
-			Assert.Equal(new[] { 20010001, 20020001 }, lineup.m_main_item);
+			MenuGachaDetail detail = find<MenuGachaDetail>();
+			Assert.Equal(new[] { 20010001, 20020001, 20030001 }, detail.m_main_items.Concat(detail.m_sub_items).Select(x => x.IconId));
 
 			gacha.OnDraw1();
 			Assert.True(waitSent("chest/drawLots"));
@@ -479,6 +480,8 @@ namespace Arrow.Tests
 			MenuMissionManager missions = MenuMissionManager.Instantiate();
 			Assert.True(EngineHost.RunUntil(() => missions.Entries.Count == 2, 300));
 			GameParameter.GetInstance().UserInfo.Items.Clear();
+			// every row is built, the gold reward's too; only the cleared one can be claimed
+			Assert.Equal(new[] { true, false }, get<Transform>(missions, "m_list").Cast<Transform>().Select(x => x.GetComponent<Button>().interactable));
 
 			missions.OnClaim(102);
 			Assert.Equal(0, count("reward/clear", 0));
