@@ -48,11 +48,9 @@ namespace Arrow.Host
 		/// <summary>
 		/// A radio button's buttons: a part a choice, in choice order.
 		/// </summary>
-		public static Button[] Radio(RadioButton radio, params string[] choices)
+		public static void Radio(RadioButton radio, params string[] choices)
 		{
-			Button[] buttons = Parts<Button>(radio.gameObject, choices);
-			Set(radio, "m_buttons", buttons);
-			return buttons;
+			Set(radio, "m_buttons", Parts<Button>(radio.gameObject, choices));
 		}
 
 		/// <summary>

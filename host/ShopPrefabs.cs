@@ -2,8 +2,9 @@
 // contents hold their screens; the arrays
 // and numbers the shop, gem shop, exchange and gacha screens index (currency icon by pay type, refresh
 // coin by shop kind, the confirm dialog's two bonus rows, the roulette's twelve slots and its speeds,
-// the new character screen's rank sprites, the gacha lineup's slots, the gem shop age dialog's age buttons, the user info window's and server rows' VIP level badges for
-// VIP 0-15, the server rows' status colours (full, recommended, upcoming)).
+// the new character screen's rank sprites, the user info window's and server rows' VIP level badges for
+// VIP 0-15, the server rows' status colours (full, recommended, upcoming)); the gacha lineup's slots and the
+// gem shop age dialog's age buttons.
 using System;
 using System.Reflection;
 using UnityEngine;
