@@ -296,7 +296,19 @@ namespace Arrow.Host
 				for (int i = 0; i < args.Count; i++)
 				{
 					Type type = parameters[i].ParameterType;
-					values[i] = args[i] == "null" && !type.IsValueType ? null : type.IsEnum ? Enum.Parse(type, args[i]) : Convert.ChangeType(args[i], type, System.Globalization.CultureInfo.InvariantCulture);
+					if (args[i] == "null" && !type.IsValueType)
+					{
+						values[i] = null;
+						continue;
+					}
+					if (typeof(UnityEngine.Object).IsAssignableFrom(type))
+					{
+						// an object argument, as the inspector gives one: the object at that path (or its component)
+						GameObject argument = find(args[i]);
+						values[i] = type == typeof(GameObject) ? (object)argument : component(argument, type.Name);
+						continue;
+					}
+					values[i] = type.IsEnum ? Enum.Parse(type, args[i]) : Convert.ChangeType(args[i], type, System.Globalization.CultureInfo.InvariantCulture);
 				}
 				object result = method.Invoke(target, values);
 				Console.WriteLine("called " + target.GetType().Name + "." + method_name + (method.ReturnType == typeof(void) ? string.Empty : " = " + result));
