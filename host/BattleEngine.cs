@@ -1,7 +1,8 @@
 // The engine's part of a battle, which Unity does from the battle assets: the characters' animator
-// controllers (a trigger moves the animator to its state; a clip plays CLIP_TIME, then back to Fw), the
-// clips' bullet events (the attack and active clips raise CallBullet/CallActiveBullet half-way), the
-// character prefabs' bullet data (one ATTACK and one ACTIVE bullet, as an inspector would set them) and
+// controllers (a trigger moves the animator to its state, t_passive to the passive_no's Passive clip; a clip
+// plays CLIP_TIME, then back to Fw), the clips' events on the model's receptor (the attack and passive clips
+// raise CallBullet, the active clip CallActiveBullet half-way and CallActiveActEnd at its end), the
+// character prefabs' bullet data (one ATTACK, ACTIVE and PASSIVE bullet, as an inspector would set them) and
 // the physics trigger between a bullet's collider and a character's (within HIT_DIST: OnTriggerStay),
 // the battle's common effect set ("B_COM", blank effect objects under the names the battle uses), the
 // boss counter chance prefab's star positions (STAR_POS_NUM under the tap's star root), and the
@@ -40,7 +41,7 @@ namespace Arrow.Host
 			new[] { "t_counter_boss", "CounterBoss" }, new[] { "t_counter_player", "CounterPlayer" },
 			new[] { "t_kurumada_blow", "KurumadaBlow" }, new[] { "t_kurumada_finish", "KurumadaFinish" },
 			new[] { "t_counter_boss_2_start", "CounterBoss2" }, new[] { "t_counter_boss_lose", "CounterBossLose" },
-			new[] { "t_counter_boss_lose_end", "Fw" }, new[] { "t_counter_active_start", "Active001_00" },
+			new[] { "t_counter_boss_lose_end", "Fw" }, new[] { "t_counter_active_start", "Active001_00" }, new[] { "t_passive", "Passive" },
 		};
 
 		// states whose clip holds its last frame (the boss's counter chance states wait for the next trigger)
@@ -112,21 +113,25 @@ namespace Arrow.Host
 					if (animator.GetBool(transition[0]))
 					{
 						animator.ResetTrigger(transition[0]);
-						animator.Play(transition[1]);
-						track.state = transition[1];
+						track.state = transition[0] == "t_passive" ? "Passive00" + (animator.GetInteger("passive_no") + 1) + "_00" : transition[1];
+						animator.Play(track.state);
 						track.time = 0f;
 						track.event_done = false;
 						break;
 					}
 				}
 				track.time += Time.deltaTime;
+				BattleAniEventReceptor receptor = animator.GetComponent<BattleAniEventReceptor>();
 				if (!track.event_done && track.time >= CLIP_TIME / 2f)
 				{
 					track.event_done = true;
-					BattleAniEventReceptor receptor = chara.GetComponent<BattleAniEventReceptor>();
 					if (receptor != null && track.state.StartsWith("Attack"))
 					{
 						receptor.CallBullet("ATTACK");
+					}
+					else if (receptor != null && track.state.StartsWith("Passive"))
+					{
+						receptor.CallBullet("PASSIVE");
 					}
 					else if (receptor != null && track.state.StartsWith("Active"))
 					{
@@ -135,6 +140,10 @@ namespace Arrow.Host
 				}
 				if (!s_holding.Contains(track.state) && track.time >= CLIP_TIME)
 				{
+					if (receptor != null && track.state.StartsWith("Active"))
+					{
+						receptor.CallActiveActEnd(0);
+					}
 					animator.Play("Fw");
 					track.state = "Fw";
 				}
@@ -183,7 +192,7 @@ namespace Arrow.Host
 			{
 				return;
 			}
-			foreach (string name in new[] { "ATTACK", "ACTIVE" })
+			foreach (string name in new[] { "ATTACK", "ACTIVE", "PASSIVE" })
 			{
 				BattleBulletSetting.BulletSettingData data = new BattleBulletSetting.BulletSettingData();
 				data.name = name;

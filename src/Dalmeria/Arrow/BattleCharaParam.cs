@@ -10,7 +10,7 @@ namespace Dalmeria.Arrow
 	public class BattleCharaParam
 	{
 		// SPの最大値
-		public const float SP_MAX = 1000.0f;
+		public const float SP_MAX = 100.0f;
 
 		public int		level;
 		public int		grade;

@@ -25,6 +25,17 @@ namespace Dalmeria.Arrow.Battle
 		// 通常攻撃の間隔（秒、速さ100で半分）
 		private const float ATTACK_INTERVAL = 1.5f;
 
+		// 術の数（通常攻撃、必殺技、パッシブ1-3：battle/start の skillParams の並び）と最初のパッシブの番号
+		private const int SKILL_NUM = 5;
+		private const int SKILL_PASSIVE = 2;
+
+		// 攻撃の番のうちパッシブを使う割合（この回数に1回）
+		private const int PASSIVE_TURN = 3;
+
+		private BattleSkillParam[]	m_skill_params	= null;
+		private int[]				m_skill_levels	= null;
+		private int					m_action_count	= 0;
+
 		// シーケンスの種類（共通）
 		private static Dictionary<SeqState, SeqType> s_com_seq_type_dic = null;
 
@@ -34,14 +45,15 @@ namespace Dalmeria.Arrow.Battle
 		#region Create
 		/// <summary>
 		/// Makes a character for battle from its unit (master UnitData by unit id and evolve level), level,
-		/// grown params, HP rate (percent, 0: full) and starting SP, as party member player_no of its side.
+		/// grown params, HP rate (percent, 0: full), starting SP and its skills' lists from battle/start (the
+		/// first entry of each is the skill's level), as party member player_no of its side.
 		/// </summary>
-		public static BattleCharacter CreateBattleCharacter( int unit_id, int evolve_lv, int promote_lv, int level, List<int> grown_params, int hit_point_rate, int skill_point, int player_no, bool enemy )
+		public static BattleCharacter CreateBattleCharacter( int unit_id, int evolve_lv, int promote_lv, int level, List<int> grown_params, int hit_point_rate, int skill_point, int player_no, bool enemy, List<int>[] skill_params )
 		{
 			GameObject obj = new GameObject( ( enemy ? "Enemy" : "Player" ) + player_no );
 			obj.SetActive( false );
 			BattleCharacter chara = obj.AddComponent<BattleCharacter>();
-			chara.setup( InitMode.BATTLE, unit_id, evolve_lv, promote_lv, level, grown_params, hit_point_rate, skill_point, player_no, enemy );
+			chara.setup( InitMode.BATTLE, unit_id, evolve_lv, promote_lv, level, grown_params, hit_point_rate, skill_point, player_no, enemy, skill_params );
 			chara.DeadTime = BattleSystemManager.GetInstance().GetDeathTime( enemy, player_no );	// リプレイ：記録された死亡時刻
 			chara.transform.position = new Vector3( ( player_no - 2 ) * BattleSystemManager.CommonPositioningWidth, 0.0f,
 				( enemy ? 1.0f : -1.0f ) * ( BattleSystemManager.CommonPositioningDist + BattleSystemManager.AreaForeFrontOffset( chara.m_area_type ) ) );
@@ -50,9 +62,11 @@ namespace Dalmeria.Arrow.Battle
 		}
 
 		/// <summary>
-		/// Sets the character up from its unit (battle or menu mode) and makes its parts.
+		/// Sets the character up from its unit (battle or menu mode) and makes its parts. Each skill's values
+		/// are the master skill data's; its level the first entry of its list (none: -1, no skill power; a
+		/// passive with no level is not usable).
 		/// </summary>
-		protected void setup( InitMode init_mode, int unit_id, int evolve_lv, int promote_lv, int level, List<int> grown_params, int hit_point_rate, int skill_point, int player_no, bool enemy )
+		protected void setup( InitMode init_mode, int unit_id, int evolve_lv, int promote_lv, int level, List<int> grown_params, int hit_point_rate, int skill_point, int player_no, bool enemy, List<int>[] skill_params )
 		{
 			BattleCharacter chara = this;
 			GameConstParameter.UnitDataType unit_data = FindUnitData( unit_id, evolve_lv );
@@ -69,6 +83,15 @@ namespace Dalmeria.Arrow.Battle
 			chara.m_effect_management_type = ( enemy ? EffectPlayer.ManagementType.ENEMY_0 : EffectPlayer.ManagementType.PLAYER_0 ) + player_no;
 			chara.m_effect_management_com_type = enemy ? EffectPlayer.ManagementType.ENEMY : EffectPlayer.ManagementType.PLAYER;
 			chara.m_org_battle_chara_param = MakeBattleCharaParam( unit_data, level, promote_lv, evolve_lv, grown_params );
+			chara.m_skill_params = new BattleSkillParam[SKILL_NUM];
+			chara.m_skill_levels = new int[SKILL_NUM];
+			for( int i = 0; i < SKILL_NUM; i++ ) {
+				chara.m_skill_params[i] = BattleSkillParam.FromSkillData( unit_id, i );
+				chara.m_skill_levels[i] = ( skill_params != null && skill_params[i] != null && skill_params[i].Count > 0 ) ? skill_params[i][0] : -1;
+			}
+			for( int i = 0; i < BattleCharaSetting.PASSIVE_NUM; i++ ) {
+				chara.m_org_battle_chara_param.passive_skill_usable[i] = chara.m_skill_levels[SKILL_PASSIVE + i] >= 0;
+			}
 			chara.m_battle_chara_param = new BattleCharaParam( chara.m_org_battle_chara_param );
 			chara.hp = ( hit_point_rate > 0 ) ? chara.m_battle_chara_param.max_hp * hit_point_rate / 100.0f : chara.m_battle_chara_param.max_hp;
 			chara.sp = Mathf.Clamp( skill_point, 0, BattleCharaParam.SP_MAX );
@@ -152,12 +175,13 @@ namespace Dalmeria.Arrow.Battle
 			return ( no < base_params.Length ) ? base_params[no] : 0.0f;
 		}
 
-		// 設定・アニメーター・当たり判定・弾の部品
+		// 設定・アニメーター・当たり判定・弾の部品（アニメーターとイベント受けはモデル（子）に）
 		private void setupParts()
 		{
 			m_chara_setting = GetComponent<BattleCharaSetting>() ?? gameObject.AddComponent<BattleCharaSetting>();
-			m_animator = GetComponent<Animator>() ?? gameObject.AddComponent<Animator>();
-			m_model = gameObject;
+			m_model = new GameObject( "model" );
+			m_model.transform.SetParent( transform, false );
+			m_animator = m_model.AddComponent<Animator>();
 			m_passive_atk_params = new BattleAtkParam[BattleCharaSetting.PASSIVE_NUM];
 			for( int i = 0; i < m_chara_setting.passive_target_select_param.Length; i++ ) {
 				if( m_chara_setting.passive_target_select_param[i] == null ) {
@@ -300,20 +324,16 @@ namespace Dalmeria.Arrow.Battle
 			return ( m_chara_param_add_change_status_timer[(int)type] != 0.0f ) ? m_chara_param_add_change_status[(int)type] : 0.0f;
 		}
 
-		// 攻撃パラメータの作成（通常攻撃・必殺技・パッシブ）
+		// 攻撃パラメータの作成（通常攻撃・必殺技・パッシブ：術データと術レベルから）
 		private void createAtkParam()
 		{
-			BattleSkillParam attack = new BattleSkillParam();
-			BattleSkillParam active = new BattleSkillParam();
-			active.atk_attr = ( m_battle_chara_param.chara_attr == GameParameter.CharacterParam.CharaAttr.PSY ) ? BattleSkillParam.AttackAttr.PK : BattleSkillParam.AttackAttr.PHYSICS;
-			active.attack_power_scale = 3.0f;
-			m_attack_atk_param = new BattleAtkParam( m_battle_chara_param, BattleAtkParam.AttackType.ATTACK, attack, -1, BattleSkillParam.SkillNo.ATTACK );
-			m_active_atk_param = new BattleAtkParam( m_battle_chara_param, BattleAtkParam.AttackType.ACTIVE, active, 1, BattleSkillParam.SkillNo.ACTIVE );
+			m_attack_atk_param = new BattleAtkParam( m_battle_chara_param, BattleAtkParam.AttackType.ATTACK, m_skill_params[0], m_skill_levels[0], BattleSkillParam.SkillNo.ATTACK );
+			m_active_atk_param = new BattleAtkParam( m_battle_chara_param, BattleAtkParam.AttackType.ACTIVE, m_skill_params[1], m_skill_levels[1], BattleSkillParam.SkillNo.ACTIVE );
 			if( m_passive_atk_params == null ) {
 				m_passive_atk_params = new BattleAtkParam[BattleCharaSetting.PASSIVE_NUM];
 			}
 			for( int i = 0; i < m_passive_atk_params.Length; i++ ) {
-				m_passive_atk_params[i] = new BattleAtkParam( m_battle_chara_param, BattleAtkParam.AttackType.PASSIVE, attack, 1, BattleSkillParam.SkillNo.PASSIVE );
+				m_passive_atk_params[i] = new BattleAtkParam( m_battle_chara_param, BattleAtkParam.AttackType.PASSIVE, m_skill_params[SKILL_PASSIVE + i], m_skill_levels[SKILL_PASSIVE + i], BattleSkillParam.SkillNo.PASSIVE );
 			}
 		}
 
@@ -562,17 +582,19 @@ namespace Dalmeria.Arrow.Battle
 			}
 		}
 
-		// 必殺技ボタン（手動）
+		// 必殺技ボタン（手動）：ゲージが足りないときの押下は残さない
 		public void RequestActiveSkill()
 		{
-			m_request_active_skill = true;
+			m_request_active_skill = sp >= BattleCharaParam.SP_MAX;
 		}
 
 		/// <summary>
 		/// The character's frame: it becomes loaded on its first frame (the parts are made at creation), then
-		/// while the battle is in play it uses a requested (or, in auto mode, ready) active skill, else attacks
-		/// its target once its attack wait (ATTACK_INTERVAL, shorter with speed) is over. The sequence follows
-		/// the animator: when the animator's state changes, the sequence of that state starts.
+		/// while the battle is in play it uses a requested (or, in auto mode, ready) active skill, else acts once
+		/// its attack wait (ATTACK_INTERVAL, shorter with speed) is over: every PASSIVE_TURN-th action is a
+		/// usable passive (in turn), the others normal attacks on its target. The sequence follows
+		/// the animator: when the animator's state changes, the sequence of that state starts; the active
+		/// skill's sequence uses the full gauge.
 		/// </summary>
 		protected override void onUpdate()
 		{
@@ -594,7 +616,7 @@ namespace Dalmeria.Arrow.Battle
 				if( ( m_request_active_skill || ( m_auto_mode && sp >= BattleCharaParam.SP_MAX ) ) && IsChangeSequenceActiveSkill() ) {
 					m_request_active_skill = false;
 					ChangeSequenceActiveSkill();
-				} else if( ChangeSequenceAttack() ) {
+				} else if( changeSequenceAction() ) {
 					m_attack_wait_timer = AttackInterval( m_battle_chara_param.base_speed );
 				}
 			}
@@ -604,6 +626,9 @@ namespace Dalmeria.Arrow.Battle
 				SeqState state = SeqStateOf( animator_state );
 				if( state != SeqState.NONE && ( m_current_seq_obj == null || m_current_seq_obj.GetSeqState() != state ) ) {
 					changeSeq( state );
+					if( state == SeqState.ACTIVE ) {
+						UseSPActiveSkill();
+					}
 				}
 			}
 			if( m_request_seq_state != SeqState.NONE ) {
@@ -615,6 +640,21 @@ namespace Dalmeria.Arrow.Battle
 				m_current_seq_obj.Update();
 			}
 			updateStatusTimer( Time.deltaTime );
+		}
+
+		// 攻撃の番の行動（パッシブの番なら使えるパッシブを順に、なければ通常攻撃）
+		private bool changeSequenceAction()
+		{
+			m_passive_skill_enable = m_attack_enable && m_action_count % PASSIVE_TURN == PASSIVE_TURN - 1;
+			bool acted = false;
+			for( int i = 0; i < BattleCharaSetting.PASSIVE_NUM && !acted; i++ ) {
+				acted = ChangeSequencePassiveSkill( ( m_action_count / PASSIVE_TURN + i ) % BattleCharaSetting.PASSIVE_NUM );
+			}
+			acted = acted || ChangeSequenceAttack();
+			if( acted ) {
+				m_action_count++;
+			}
+			return acted;
 		}
 
 		/// <summary>

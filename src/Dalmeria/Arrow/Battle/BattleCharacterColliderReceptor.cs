@@ -4,7 +4,8 @@ namespace Dalmeria.Arrow.Battle
 {
 	/// <summary>
 	/// A character's defence collider: where a bullet's hit becomes damage (hit check, defence, critical,
-	/// barriers, then HP, SP and death on the character).
+	/// barriers, then HP, SP and death on the character; the one hit gains SPAddDamageScale SP for all of
+	/// its max HP lost).
 	/// </summary>
 	public class BattleCharacterColliderReceptor : BattleColliderReceptor
 	{
@@ -78,6 +79,10 @@ namespace Dalmeria.Arrow.Battle
 			BattleDefParam def_param = chara.GetDefenceParam();
 			bool is_critical;
 			float damage = CalcDamage( atk_param, def_param, BattleSystemManager.GetRandomRange( 0.0f, 100.0f ), BattleSystemManager.GetRandomRange( 0.0f, 255.0f ), out is_critical );
+			// 演出用：必殺技で即死させる（チュートリアルで止めていた敵）
+			if( chara.DemoDamageLimit && chara.DemoDamageLimitActiveSkillInstantDeathDamage && atk_param.skill_no == BattleSkillParam.SkillNo.ACTIVE ) {
+				damage = chara.GetHP();
+			}
 			if( damage <= 0.0f ) {
 				return 0.0f;
 			}
@@ -92,6 +97,8 @@ namespace Dalmeria.Arrow.Battle
 			}
 			chara.DecHP( damage, is_critical );
 			chara.AddTotalDamage( damage );
+			// 受けたダメージ（最大HPに対する割合）でSPが溜まる
+			chara.AddSP( damage * BattleSystemManager.SPAddDamageScale / chara.GetMaxHP() );
 			if( attacker != null && BattleSystemManager.GetInstance() != null ) {
 				BattleSystemManager.GetInstance().AddGiveDamage( attacker, damage );
 			}

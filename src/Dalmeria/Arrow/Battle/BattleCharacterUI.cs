@@ -16,7 +16,7 @@ namespace Dalmeria.Arrow.Battle
 				obj.transform.SetParent( parent.transform, false );
 			}
 			BattleCharacterUI chara = obj.AddComponent<BattleCharacterUI>();
-			chara.setup( InitMode.MENU, unit_id, 1, 1, 1, null, 0, 0, 0, false );
+			chara.setup( InitMode.MENU, unit_id, 1, 1, 1, null, 0, 0, 0, false, null );
 			obj.SetActive( true );
 			return chara;
 		}

@@ -1,12 +1,13 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Dalmeria.Arrow.Battle.Hud;
+using Dalmeria.Arrow.Utility.Miscellaneous;
 
 namespace Dalmeria.Arrow.Battle
 {
 	/// <summary>
-	/// The battle screen's HUD: the character state panel (active skill icons), the next button, the pause
-	/// button and menu, the counter chance lightning and the item counters.
+	/// The battle screen's HUD: the character state panel (active skill icons), the next button, the auto
+	/// button, the pause button and menu, the counter chance lightning and the item counters.
 	/// </summary>
 	public class BattleHud : MonoBehaviour
 	{
@@ -20,6 +21,7 @@ namespace Dalmeria.Arrow.Battle
 		[SerializeField] public RectTransform		normal_item_counter		= null;
 		[SerializeField] public RectTransform		fragment_item_counter	= null;
 		[SerializeField] public PauseMenu			pause_menu				= null;
+		[SerializeField] public AutoButton			auto_button				= null;
 
 		private int		m_get_item_num		= 0;
 		private int		m_get_fragment_num	= 0;
@@ -67,6 +69,14 @@ namespace Dalmeria.Arrow.Battle
 			}
 			if( effect_canvas == null ) {
 				effect_canvas = HudRootCanvas;
+			}
+		}
+
+		// オートボタンの表示はバトルのオート状態に合わせる
+		private void Update()
+		{
+			if( auto_button != null && BattleSystemManager.GetInstance() != null ) {
+				auto_button.IsAuto = BattleSystemManager.GetInstance().IsAutoMode();
 			}
 		}
 
@@ -141,6 +151,16 @@ namespace Dalmeria.Arrow.Battle
 					return;
 				}
 			}
+		}
+
+		// オートボタン：オートを切り替え、このクエスト種別の次回の既定としてオプションファイルに残す
+		public void OnClickAuto()
+		{
+			BattleSystemManager manager = BattleSystemManager.GetInstance();
+			bool on = !manager.IsAutoMode();
+			manager.SetAutoMode( on );
+			SaveData.GetInstance().SetBattleAutoModeDefault( GameParameter.GetStageIdType( manager.QuestID ), on );
+			SaveData.Save();
 		}
 
 		// ポーズボタン：戦闘を止めてポーズメニューを開く

@@ -244,6 +244,10 @@ namespace Dalmeria.Arrow.Battle
 			m_start_data = param.QuestInfo.BattleStartData ?? new ApiArrowBattleStartReceive.JSONData();
 			m_quest_id = param.QuestInfo.QuestId;
 			m_stage_id = m_quest_id.ToString();
+			// クエストは種別ごとの前回のオート設定で始める
+			if( system_type == SystemType.ARCADE ) {
+				m_auto_mode = Dalmeria.Arrow.Utility.Miscellaneous.SaveData.GetInstance().GetBattleAutoModeDefault( GameParameter.GetStageIdType( m_quest_id ) );
+			}
 			m_random_seed = readRandomSeed();
 			SetRandomSeed( m_random_seed );
 
@@ -311,14 +315,16 @@ namespace Dalmeria.Arrow.Battle
 				players = new BattleCharacter[Mathf.Min( units.Count, PLAYER_MAX )];
 				for( int i = 0; i < players.Length; i++ ) {
 					ApiArrowBattleStartReceive.JSONDataGrandArenaBattleUnitsTeamsUnits u = units[i];
-					players[i] = BattleCharacter.CreateBattleCharacter( u.id, u.evolveLv, u.promoteLv, u.level, u.grownParams, u.hitPointRate, u.skillPoint, i, false );
+					List<int>[] skills = ( u.skillParams != null ) ? new[]{ u.skillParams.attack, u.skillParams.active, u.skillParams.passive0001, u.skillParams.passive0002, u.skillParams.passive0003 } : null;
+					players[i] = BattleCharacter.CreateBattleCharacter( u.id, u.evolveLv, u.promoteLv, u.level, u.grownParams, u.hitPointRate, u.skillPoint, i, false, skills );
 				}
 			} else {
 				List<ApiArrowBattleStartReceive.JSONDataBattleUnits> units = m_start_data.battleUnits ?? new List<ApiArrowBattleStartReceive.JSONDataBattleUnits>();
 				players = new BattleCharacter[Mathf.Min( units.Count, PLAYER_MAX )];
 				for( int i = 0; i < players.Length; i++ ) {
 					ApiArrowBattleStartReceive.JSONDataBattleUnits u = units[i];
-					players[i] = BattleCharacter.CreateBattleCharacter( u.id, u.evolveLv, u.promoteLv, u.level, u.grownParams, u.hitPointRate, u.skillPoint, i, false );
+					List<int>[] skills = ( u.skillParams != null ) ? new[]{ u.skillParams.attack, u.skillParams.active, u.skillParams.passive0001, u.skillParams.passive0002, u.skillParams.passive0003 } : null;
+					players[i] = BattleCharacter.CreateBattleCharacter( u.id, u.evolveLv, u.promoteLv, u.level, u.grownParams, u.hitPointRate, u.skillPoint, i, false, skills );
 				}
 			}
 			m_party = new BattleParty( players, false );
@@ -379,7 +385,8 @@ namespace Dalmeria.Arrow.Battle
 				charas = new BattleCharacter[Mathf.Min( rivals.Count, PLAYER_MAX )];
 				for( int i = 0; i < charas.Length; i++ ) {
 					ApiArrowBattleStartReceive.JSONDataGrandArenaWavesPvpTeamsUnits r = rivals[i];
-					charas[i] = BattleCharacter.CreateBattleCharacter( r.id, r.evolveLv, r.promoteLv, r.level, r.grownParams, r.hitPointRate, r.skillPoint, i, true );
+					List<int>[] skills = ( r.skillParams != null ) ? new[]{ r.skillParams.attack, r.skillParams.active, r.skillParams.passive0001, r.skillParams.passive0002, r.skillParams.passive0003 } : null;
+					charas[i] = BattleCharacter.CreateBattleCharacter( r.id, r.evolveLv, r.promoteLv, r.level, r.grownParams, r.hitPointRate, r.skillPoint, i, true, skills );
 				}
 			} else if( isPvp() ) {
 				// 対人戦：相手のチーム
@@ -387,7 +394,8 @@ namespace Dalmeria.Arrow.Battle
 				charas = new BattleCharacter[Mathf.Min( rivals.Count, PLAYER_MAX )];
 				for( int i = 0; i < charas.Length; i++ ) {
 					ApiArrowBattleStartReceive.JSONDataWavesPvp r = rivals[i];
-					charas[i] = BattleCharacter.CreateBattleCharacter( r.id, r.evolveLv, r.promoteLv, r.level, r.grownParams, r.hitPointRate, r.skillPoint, i, true );
+					List<int>[] skills = ( r.skillParams != null ) ? new[]{ r.skillParams.attack, r.skillParams.active, r.skillParams.passive0001, r.skillParams.passive0002, r.skillParams.passive0003 } : null;
+					charas[i] = BattleCharacter.CreateBattleCharacter( r.id, r.evolveLv, r.promoteLv, r.level, r.grownParams, r.hitPointRate, r.skillPoint, i, true, skills );
 				}
 			} else {
 				List<ApiArrowBattleStartReceive.JSONDataWavesEnemies> enemies = ( m_start_data.waves != null && wave < m_start_data.waves.Count && m_start_data.waves[wave].enemies != null )
@@ -395,7 +403,8 @@ namespace Dalmeria.Arrow.Battle
 				charas = new BattleCharacter[Mathf.Min( enemies.Count, PLAYER_MAX )];
 				for( int i = 0; i < charas.Length; i++ ) {
 					ApiArrowBattleStartReceive.JSONDataWavesEnemies e = enemies[i];
-					charas[i] = BattleCharacter.CreateBattleCharacter( e.id, e.evolveLv, e.promoteLv, e.level, e.grownParams, e.hitPointRate, e.skillPoint, i, true );
+					List<int>[] skills = ( e.skillParams != null ) ? new[]{ e.skillParams.attack, e.skillParams.active, e.skillParams.passive0001, e.skillParams.passive0002, e.skillParams.passive0003 } : null;
+					charas[i] = BattleCharacter.CreateBattleCharacter( e.id, e.evolveLv, e.promoteLv, e.level, e.grownParams, e.hitPointRate, e.skillPoint, i, true, skills );
 				}
 			}
 			m_enemy_party = new BattleParty( charas, true );
@@ -500,7 +509,7 @@ namespace Dalmeria.Arrow.Battle
 				setState( StateID.END );
 				break;
 			case WaveFinished.WIN:
-				m_finish_blow = true;
+				m_finish_blow = BattleTutorialManager.Is_Battle1_1_wave2_FinishBlow();
 				setState( StateID.FINISH_BLOW );
 				break;
 			case WaveFinished.FINISHED:
