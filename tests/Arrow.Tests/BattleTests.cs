@@ -31,7 +31,10 @@ namespace Arrow.Tests
 			+ "\"1\":{\"id\":\"1\",\"unitid\":101,\"name\":\"A\",\"power\":10,\"intellect\":5,\"speed\":20,\"powerRate\":100,\"unitType\":2,\"battlerType\":0,\"unitSubType\":[],\"base\":[500,50,40,20,20]},"
 			+ "\"2\":{\"id\":\"2\",\"unitid\":102,\"name\":\"B\",\"power\":5,\"intellect\":10,\"speed\":10,\"unitType\":1,\"battlerType\":2,\"unitSubType\":[],\"base\":[300,20,60,10,30]},"
 			+ "\"3\":{\"id\":\"3\",\"unitid\":900,\"name\":\"E\",\"power\":5,\"intellect\":5,\"speed\":5,\"unitType\":0,\"battlerType\":0,\"unitSubType\":[],\"base\":[200,30,30,10,10]},"
-			+ "\"4\":{\"id\":\"4\",\"unitid\":901,\"name\":\"F\",\"power\":5,\"intellect\":5,\"speed\":1000,\"unitType\":0,\"battlerType\":0,\"unitSubType\":[],\"base\":[200,30,30,10,10]}}}}";
+			+ "\"4\":{\"id\":\"4\",\"unitid\":901,\"name\":\"F\",\"power\":5,\"intellect\":5,\"speed\":1000,\"unitType\":0,\"battlerType\":0,\"unitSubType\":[],\"base\":[200,30,30,10,10]}},"
+			// 101's skills: a PK active (x2.5, 40 + 10 a level) and a physical passive (x1.5)
+			+ "\"skill_data\":{\"60101001\":{\"id\":\"60101001\",\"unitId\":101,\"skillType\":1,\"kind\":1,\"effectId\":[0],\"skillPowerBase\":40,\"skillPowerRate\":10,\"attackPowerRate\":250,\"attenuate\":0,\"counterRate\":100,\"lastPowerRate\":100,\"subParam\":0},"
+			+ "\"60101002\":{\"id\":\"60101002\",\"unitId\":101,\"skillType\":2,\"kind\":0,\"effectId\":[0],\"skillPowerBase\":0,\"skillPowerRate\":0,\"attackPowerRate\":150,\"attenuate\":0,\"counterRate\":100,\"lastPowerRate\":100,\"subParam\":0}}}}";
 
 		public BattleTests()
 		{
@@ -41,6 +44,7 @@ namespace Arrow.Tests
 			typeof(BattleSystemManager).GetField("s_replay", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 			EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "arrow-net-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(EngineHost.PersistentDataPath);
+			TestWorld.ForgetSaveData();
 			EngineHost.LogHandler = x => { lock (m_errors) { m_errors.Add(x); } };
 			FileIO.WriteFileString(GameConstParameter.CACHE_FILE_NAME, MASTER);
 			m_server.Log = x => { lock (m_log) { m_log.Add(x); } };
@@ -67,6 +71,11 @@ namespace Arrow.Tests
 				unit.id = id;
 				unit.level = 3;
 				unit.grownParams = new List<int>();
+				if (id == 101)
+				{
+					// active skill level 2, passive 1 learned
+					unit.skillParams = new ApiArrowBattleStartReceive.JSONDataBattleUnitsSkillParams { attack = new List<int>(), active = new List<int> { 2 }, passive0001 = new List<int> { 1 }, passive0002 = new List<int>(), passive0003 = new List<int>() };
+				}
 				data.battleUnits.Add(unit);
 			}
 			data.waves = new List<ApiArrowBattleStartReceive.JSONDataWaves>();
@@ -155,7 +164,8 @@ namespace Arrow.Tests
 			Assert.True(manager.IsWin());
 			Assert.Equal(1, manager.StageWaveNo);
 			Assert.True(players[0].GetHP() < 620f);
-			Assert.Contains(m_log, x => x.Contains("battle/end") && x.Contains("\"star\":3") && x.Contains("\"transactionId\":\"T-1\""));
+			// no finishing blow: the user has not passed tutorial 1-1
+			Assert.Contains(m_log, x => x.Contains("battle/end") && x.Contains("\"star\":3") && x.Contains("\"transactionId\":\"T-1\"") && x.Contains("\"finishBlow\":0"));
 			Assert.True(EngineHost.RunUntil(() => GameParameter.GetInstance().QuestInfo.IsReturnedBattle, 300));
 			// the result screen's data: the reply's common money and team exp less what was there, drops, units
 			GameParameter.ResultInfoType result = GameParameter.GetInstance().ResultInfo;
@@ -167,7 +177,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void J2_PauseMenuStopsTheBattleAndSavesTheSoundSwitch_AutoModeUsesTheActiveSkill()
+		public void J2_PauseMenuStopsTheBattleAndSavesTheSoundSwitch_AutoButtonUsesTheActiveSkillAndIsKeptForTheNextBattle()
 		{
 			BattleSystemManager manager = startBattle("Battle", 1);
 
@@ -188,9 +198,52 @@ namespace Arrow.Tests
 
 			BattleCharacter player = manager.GetParty(false).GetCharacter(0);
 			player.sp = BattleCharaParam.SP_MAX;
-			manager.SetAutoMode(true);
+			click("BattleHud/Auto");
 			Assert.True(player.AutoMode);
-			Assert.True(EngineHost.RunUntil(() => player.SequenceState == BattleCharacter.SeqState.ACTIVE || player.GetSP() < BattleCharaParam.SP_MAX, 120), "no active skill");
+			Assert.True(EngineHost.RunUntil(() => player.SequenceState == BattleCharacter.SeqState.ACTIVE, 120), "no active skill");
+			Assert.Equal(0f, player.GetSP());
+
+			// the quest kind's default is in the option file: the next battle starts in auto
+			TestWorld.ForgetSaveData();
+			BattleSystemManager first = manager;
+			UnityEngine.SceneManagement.SceneManager.LoadScene("Battle");
+			Assert.True(EngineHost.RunUntil(() => (manager = BattleSystemManager.GetInstance()) != first && manager != null && manager.IsGame(), 300), "battle did not start");
+			Assert.True(manager.IsAutoMode());
+			Assert.True(GameObject.Find("BattleHud/Auto/AutoImage").activeSelf);
+		}
+
+		[Fact]
+		public void J2_ManualActiveSkill_ATapWithAFullGaugeUsesItsSkillDataAndGaugeThenTheBattleGoesOn()
+		{
+			BattleSystemManager manager = startBattle("Battle", 1);
+			BattleCharacter player = manager.GetParty(false).GetCharacter(0);
+			BattleCharacter enemy = manager.GetParty(true).GetCharacter(0);
+			UnityEngine.UI.Button icon = BattleHud.GetInstance().chara_state.icons[0].chara_icon.GetComponent<UnityEngine.UI.Button>();
+
+			// a tap while the gauge is short is dropped, not kept for later
+			player.SetSP(BattleCharaParam.SP_MAX - 1f);
+			player.DemoNotAddSP = true;
+			icon.onClick.Invoke();
+			EngineHost.RunFrame();
+			player.DemoNotAddSP = false;
+			player.SetSP(BattleCharaParam.SP_MAX);
+			Assert.False(EngineHost.RunUntil(() => player.SequenceState == BattleCharacter.SeqState.ACTIVE, 60));
+
+			icon.onClick.Invoke();
+			Assert.True(EngineHost.RunUntil(() => player.SequenceState == BattleCharacter.SeqState.ACTIVE, 60), "no active skill");
+			Assert.Equal(0f, player.GetSP());
+			// PK x2.5 of 45 + 40 + 10 x level 2, against PK defence 12.5
+			BattleAtkParam skill = player.GetCurrentAttackParam();
+			Assert.Equal(BattleSkillParam.AttackAttr.PK, skill.atk_attr);
+			Assert.Equal(172.5f, skill.Power);
+			float before = enemy.GetTotalDamage();
+			Assert.True(EngineHost.RunUntil(() => enemy.GetTotalDamage() > before, 30), "the skill did not land");
+			Assert.Equal(153f, enemy.GetTotalDamage() - before);
+
+			// the active clip's end ends the act: everyone acts again, the battle goes on to its end
+			Assert.True(EngineHost.RunUntil(() => !manager.IsActiveAct() && player.SequenceState != BattleCharacter.SeqState.ACTIVE, 60), "the act did not end");
+			Assert.True(EngineHost.RunUntil(() => m_log.Any(x => x.Contains("battle/end")), 3000), "no battle/end");
+			Assert.DoesNotContain(m_errors, x => x.Contains("Exception"));
 		}
 
 		[Fact]
@@ -296,7 +349,9 @@ namespace Arrow.Tests
 
 			Assert.True(EngineHost.RunUntil(() => m_log.Any(x => x.Contains("battle/end")), 3000), "no battle/end");
 			Assert.True(manager.IsWin());
-			Assert.Contains(m_log, x => x.Contains("tutorial/pass"));
+			Assert.Equal(0f, enemy.GetHP());
+			Assert.Contains(m_log, x => x.Contains("tutorial/pass") && x.Contains("\"section\":103"));
+			Assert.Contains(m_log, x => x.Contains("battle/end") && x.Contains("\"finishBlow\":1"));
 		}
 
 		[Fact]
@@ -360,6 +415,47 @@ namespace Arrow.Tests
 
 			Assert.Equal(expected, damage);
 			Assert.Equal(critical, is_critical);
+		}
+
+		[Fact]
+		public void Rule_AHitFillsTheGaugeOfTheOneHitByTheShareOfItsMaxHPLost_TheTutorialsHeldEnemyFallsOnlyToTheActiveSkillEvenOnAMiss()
+		{
+			BattleSystemManager manager = startBattle("Battle", 1);
+			BattleCharacter enemy = manager.GetParty(true).GetCharacter(0);
+			BattleCharacterColliderReceptor receptor = enemy.GetComponentInChildren<BattleCharacterColliderReceptor>();
+			enemy.SetSP(0f);
+			var atk = new BattleAtkParam();
+			atk.atk_power = 50f;
+			atk.atk_scale = 1f;
+			atk.hit_per = 1000f;
+
+			float damage = receptor.ReceiveAttack(null, atk);
+
+			Assert.Equal(damage * BattleSystemManager.SPAddDamageScale / enemy.GetMaxHP(), enemy.GetSP(), 3);
+			// held as tutorial 1-1 holds its last enemy
+			enemy.DemoDamageLimit = true;
+			enemy.DemoDamageLimitMinHP = 1f;
+			enemy.DemoDamageLimitActiveSkillThrough = true;
+			enemy.DemoDamageLimitActiveSkillInstantDeathDamage = true;
+			atk.atk_power = 10000f;
+			receptor.ReceiveAttack(null, atk);
+			Assert.Equal(1f, enemy.GetHP());
+			atk.skill_no = BattleSkillParam.SkillNo.ACTIVE;
+			atk.hit_per = 0f;
+			receptor.ReceiveAttack(null, atk);
+			Assert.True(enemy.IsDeath());
+		}
+
+		[Fact]
+		public void J2_PassiveSkill_AUnitWithAPassiveUsesItAmongItsActions()
+		{
+			BattleSystemManager manager = startBattle("Battle", 1);
+			BattleCharacter[] players = manager.GetParty(false).GetCharacters();
+			bool other_passive = false;
+
+			// 101 has passive 1 (a third of its actions), 102 none
+			Assert.True(EngineHost.RunUntil(() => (other_passive |= players[1].SequenceState == BattleCharacter.SeqState.PASSIVE001) || players[0].SequenceState == BattleCharacter.SeqState.PASSIVE001, 600), "no passive");
+			Assert.False(other_passive);
 		}
 
 		[Theory]
@@ -449,6 +545,8 @@ namespace Arrow.Tests
 			var replay = new ApiArrowArenaReplayListReceive.JSONDataReplayList();
 			replay.seed = sent.GetProperty("seed").GetInt32();
 			replay.battleUnits = sent.GetProperty("battleUnit").EnumerateArray().Select(x => new ApiArrowArenaReplayListReceive.JSONDataReplayListBattleUnits { id = x.GetProperty("unitId").GetInt32(), level = 3, grownParams = new List<int>(), death = x.GetProperty("death").GetInt32() }).ToList();
+			// the units' skills, as the battle/start data had them
+			replay.battleUnits[0].skillParams = new ApiArrowArenaReplayListReceive.JSONDataReplayListBattleUnitsSkillParams { attack = new List<int>(), active = new List<int> { 2 }, passive0001 = new List<int> { 1 }, passive0002 = new List<int>(), passive0003 = new List<int>() };
 			replay.wavesPvp = sent.GetProperty("wavesPvp").EnumerateArray().Select(x => new ApiArrowArenaReplayListReceive.JSONDataReplayListWavesPvp { id = x.GetProperty("unitId").GetInt32(), level = 1, grownParams = new List<int>(), death = x.GetProperty("death").GetInt32() }).ToList();
 			GameParameter.GetInstance().ArenaReplay = new ApiArrowArenaReplayListReceive.JSONData { replayList = new List<ApiArrowArenaReplayListReceive.JSONDataReplayList> { replay } };
 			GameParameter.GetInstance().SelectReplayNum = 0;

@@ -12,7 +12,7 @@ namespace Dalmeria.Arrow.Battle
 		private int[] m_replay_enemy_death;
 
 		/// <summary>
-		/// The battle's seed. A replay takes it, its parties and their death times from the replay data the
+		/// The battle's seed. A replay takes it, its parties (with their skills) and their death times from the replay data the
 		/// menus keep in GameParameter (ArenaReplay for the arena and chat duels; GrandArenaReplay for the grand
 		/// arena, the one match SelectWaveNum); else a new seed, sent with a PvP battle's end for its replays.
 		/// </summary>
@@ -30,9 +30,11 @@ namespace Dalmeria.Arrow.Battle
 				List<ApiArrowGrandArenaReplayListReceive.JSONDataReplayListBattleUnitsTeamsUnits> team = grand.battleUnits[0].teams[param.SelectWaveNum].units;
 				List<ApiArrowGrandArenaReplayListReceive.JSONDataReplayListWavesPvpTeamsUnits> rivals = grand.wavesPvp[0].teams[param.SelectWaveNum].units;
 				ApiArrowBattleStartReceive.JSONDataGrandArenaBattleUnitsTeams mine = new ApiArrowBattleStartReceive.JSONDataGrandArenaBattleUnitsTeams();
-				mine.units = team.Select( x => new ApiArrowBattleStartReceive.JSONDataGrandArenaBattleUnitsTeamsUnits{ id = x.id, level = x.level, evolveLv = x.evolveLv, promoteLv = x.promoteLv, grownParams = x.grownParams } ).ToList();
+				mine.units = team.Select( x => new ApiArrowBattleStartReceive.JSONDataGrandArenaBattleUnitsTeamsUnits{ id = x.id, level = x.level, evolveLv = x.evolveLv, promoteLv = x.promoteLv, grownParams = x.grownParams,
+					skillParams = ( x.skillParams != null ) ? new ApiArrowBattleStartReceive.JSONDataGrandArenaBattleUnitsTeamsUnitsSkillParams{ attack = x.skillParams.attack, active = x.skillParams.active, passive0001 = x.skillParams.passive0001, passive0002 = x.skillParams.passive0002, passive0003 = x.skillParams.passive0003 } : null } ).ToList();
 				ApiArrowBattleStartReceive.JSONDataGrandArenaWavesPvpTeams theirs = new ApiArrowBattleStartReceive.JSONDataGrandArenaWavesPvpTeams();
-				theirs.units = rivals.Select( x => new ApiArrowBattleStartReceive.JSONDataGrandArenaWavesPvpTeamsUnits{ id = x.id, level = x.level, evolveLv = x.evolveLv, promoteLv = x.promoteLv, grownParams = x.grownParams } ).ToList();
+				theirs.units = rivals.Select( x => new ApiArrowBattleStartReceive.JSONDataGrandArenaWavesPvpTeamsUnits{ id = x.id, level = x.level, evolveLv = x.evolveLv, promoteLv = x.promoteLv, grownParams = x.grownParams,
+					skillParams = ( x.skillParams != null ) ? new ApiArrowBattleStartReceive.JSONDataGrandArenaWavesPvpTeamsUnitsSkillParams{ attack = x.skillParams.attack, active = x.skillParams.active, passive0001 = x.skillParams.passive0001, passive0002 = x.skillParams.passive0002, passive0003 = x.skillParams.passive0003 } : null } ).ToList();
 				m_start_data.grandArenaBattleUnits = new List<ApiArrowBattleStartReceive.JSONDataGrandArenaBattleUnits>{ new ApiArrowBattleStartReceive.JSONDataGrandArenaBattleUnits{ teams = new List<ApiArrowBattleStartReceive.JSONDataGrandArenaBattleUnitsTeams>{ mine } } };
 				m_start_data.grandArenaWavesPvp = new List<ApiArrowBattleStartReceive.JSONDataGrandArenaWavesPvp>{ new ApiArrowBattleStartReceive.JSONDataGrandArenaWavesPvp{ teams = new List<ApiArrowBattleStartReceive.JSONDataGrandArenaWavesPvpTeams>{ theirs } } };
 				m_replay_player_death = team.Select( x => x.death ).ToArray();
@@ -40,8 +42,10 @@ namespace Dalmeria.Arrow.Battle
 				return grand.seed;
 			}
 			ApiArrowArenaReplayListReceive.JSONDataReplayList replay = param.ArenaReplay.replayList[param.SelectReplayNum];
-			m_start_data.battleUnits = replay.battleUnits.Select( x => new ApiArrowBattleStartReceive.JSONDataBattleUnits{ id = x.id, level = x.level, evolveLv = x.evolveLv, promoteLv = x.promoteLv, grownParams = x.grownParams } ).ToList();
-			m_start_data.wavesPvp = replay.wavesPvp.Select( x => new ApiArrowBattleStartReceive.JSONDataWavesPvp{ id = x.id, level = x.level, evolveLv = x.evolveLv, promoteLv = x.promoteLv, grownParams = x.grownParams } ).ToList();
+			m_start_data.battleUnits = replay.battleUnits.Select( x => new ApiArrowBattleStartReceive.JSONDataBattleUnits{ id = x.id, level = x.level, evolveLv = x.evolveLv, promoteLv = x.promoteLv, grownParams = x.grownParams,
+				skillParams = ( x.skillParams != null ) ? new ApiArrowBattleStartReceive.JSONDataBattleUnitsSkillParams{ attack = x.skillParams.attack, active = x.skillParams.active, passive0001 = x.skillParams.passive0001, passive0002 = x.skillParams.passive0002, passive0003 = x.skillParams.passive0003 } : null } ).ToList();
+			m_start_data.wavesPvp = replay.wavesPvp.Select( x => new ApiArrowBattleStartReceive.JSONDataWavesPvp{ id = x.id, level = x.level, evolveLv = x.evolveLv, promoteLv = x.promoteLv, grownParams = x.grownParams,
+				skillParams = ( x.skillParams != null ) ? new ApiArrowBattleStartReceive.JSONDataWavesPvpSkillParams{ attack = x.skillParams.attack, active = x.skillParams.active, passive0001 = x.skillParams.passive0001, passive0002 = x.skillParams.passive0002, passive0003 = x.skillParams.passive0003 } : null } ).ToList();
 			m_replay_player_death = replay.battleUnits.Select( x => x.death ).ToArray();
 			m_replay_enemy_death = replay.wavesPvp.Select( x => x.death ).ToArray();
 			return replay.seed;
