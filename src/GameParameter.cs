@@ -402,6 +402,8 @@ public partial class GameParameter : MonoBehaviour
 		public ApiArrowCrusadeStatusReceive.JSONData CrusadeStatus;
 		/// <summary>グランドアリーナの状態 (grandArena/status の返信)</summary>
 		public ApiArrowGrandArenaStatusReceive.JSONData GrandArenaStatus;
+		/// <summary>アリーナの状態 (arena/status の返信; 結果画面の戦闘前の順位)</summary>
+		public ApiArrowArenaStatusReceive.JSONData ArenaStatus;
 		/// <summary>グランドアリーナで選んだ相手 (GrandArenaStatus.arenaEnemies の添字)</summary>
 		public int GrandArenaEnemyUserIndex;
 		/// <summary>チャット対戦の相手の名前、チーム戦闘力、ユニットのアイコン</summary>

@@ -144,12 +144,27 @@ namespace Dalmeria.Arrow.Battle
 		private bool	m_wait_next_button		= false;
 		private bool	m_battle_end_sent	= false;
 		private ApiArrowBattleStartReceive.JSONData	m_start_data	= null;
+		// 次に読む Battle シーンの種類（NORMAL: シーンの設定のまま）
+		private static SystemType	s_system_type	= SystemType.NORMAL;
+
+		/// <summary>
+		/// The kind of the next battle scene that the scene itself does not tell (raid, dig, challenge quest, crusade
+		/// in the Battle scene).
+		/// </summary>
+		public static void SetSystemType( SystemType type )
+		{
+			s_system_type = type;
+		}
 
 		private void Awake()
 		{
 			s_instance = this;
 			m_replay = s_replay;
 			s_replay = false;
+			if( s_system_type != SystemType.NORMAL ) {
+				system_type = s_system_type;
+			}
+			s_system_type = SystemType.NORMAL;
 			if( system_setting == null ) {
 				system_setting = GetComponent<BattleSystemSetting>() ?? gameObject.AddComponent<BattleSystemSetting>();
 			}
@@ -717,12 +732,39 @@ namespace Dalmeria.Arrow.Battle
 			} else if( system_type == SystemType.MOCK ) {
 				ApiArrowArenaEndSend.JSONData arena = makeArenaEnd( win );
 				ApiArrowChatBattleEndSend.JSONData chat = new ApiArrowChatBattleEndSend.JSONData();
+				chat.enemyUserId = GameParameter.GetInstance().QuestInfo.ChatStartSend.enemyUserId;
 				chat.transactionId = arena.transactionId;
 				chat.seed = arena.seed;
 				chat.win = arena.win;
 				chat.battleUnit = arena.battleUnit.Select( x => new ApiArrowChatBattleEndSend.JSONDataBattleUnit{ unitId = x.unitId, death = x.death, damage = x.damage } ).ToList();
 				chat.wavesPvp = arena.wavesPvp.Select( x => new ApiArrowChatBattleEndSend.JSONDataWavesPvp{ unitId = x.unitId, death = x.death, damage = x.damage } ).ToList();
 				m_connection = HTTPConnection.Run( "chat/battleEnd", chat, new ApiArrowChatBattleEndReceive.JSONData() );
+			} else if( system_type == SystemType.RAID ) {
+				ApiArrowRaidEndSend.JSONData raid = new ApiArrowRaidEndSend.JSONData();
+				raid.transactionId = m_start_data.transactionId;
+				raid.finishBlow = m_finish_blow ? 1 : 0;
+				raid.resultEnemyUnits = m_enemy_party.GetCharacters().Select( x => new ApiArrowRaidEndSend.JSONDataResultEnemyUnits{ id = x.CharacterUnitID, hitPoint = (int)x.GetHP(), skillPoint = (int)x.GetSP() } ).ToList();
+				raid.deadUnitNum = m_party.GetCharacters().Length - m_party.LiveCharaNum;
+				raid.resetNum = GameParameter.GetInstance().QuestInfo.RaidAreaSelect.resetNum;
+				m_connection = HTTPConnection.Run( "raid/end", raid, new ApiArrowRaidEndReceive.JSONData() );
+			} else if( system_type == SystemType.CAVE ) {
+				ApiArrowCaveOffenseEndSend.JSONData cave = new ApiArrowCaveOffenseEndSend.JSONData();
+				cave.transactionId = m_start_data.transactionId;
+				cave.resultUnits = m_party.GetCharacters().Select( x => new ApiArrowCaveOffenseEndSend.JSONDataResultUnits{ id = x.CharacterUnitID, hitPointRate = hitPointRate( x ), skillPoint = (int)x.GetSP() } ).ToList();
+				cave.resultEnemyUnits = m_enemy_party.GetCharacters().Select( x => new ApiArrowCaveOffenseEndSend.JSONDataResultEnemyUnits{ id = x.CharacterUnitID, hitPointRate = hitPointRate( x ), skillPoint = (int)x.GetSP() } ).ToList();
+				m_connection = HTTPConnection.Run( "cave/offenseEnd", cave, new ApiArrowCaveOffenseEndReceive.JSONData() );
+			} else if( system_type == SystemType.CRUSADE ) {
+				ApiArrowCrusadeEndSend.JSONData crusade = new ApiArrowCrusadeEndSend.JSONData();
+				crusade.transactionId = m_start_data.transactionId;
+				crusade.resultUnits = m_party.GetCharacters().Select( x => new ApiArrowCrusadeEndSend.JSONDataResultUnits{ id = x.CharacterUnitID, hitPointRate = hitPointRate( x ), skillPoint = (int)x.GetSP() } ).ToList();
+				crusade.resultEnemyUnits = m_enemy_party.GetCharacters().Select( x => new ApiArrowCrusadeEndSend.JSONDataResultEnemyUnits{ id = x.CharacterUnitID, hitPointRate = hitPointRate( x ), skillPoint = (int)x.GetSP() } ).ToList();
+				m_connection = HTTPConnection.Run( "crusade/end", crusade, new ApiArrowCrusadeEndReceive.JSONData() );
+			} else if( system_type == SystemType.PORTAL ) {
+				ApiArrowPortalEndSend.JSONData portal = new ApiArrowPortalEndSend.JSONData();
+				portal.transactionId = m_start_data.transactionId;
+				portal.finishBlow = m_finish_blow ? 1 : 0;
+				portal.star = m_stage_star;
+				m_connection = HTTPConnection.Run( "portal/end", portal, new ApiArrowPortalEndReceive.JSONData() );
 			} else {
 				ApiArrowBattleEndSend.JSONData send = new ApiArrowBattleEndSend.JSONData();
 				send.transactionId = m_start_data.transactionId;
@@ -737,7 +779,16 @@ namespace Dalmeria.Arrow.Battle
 				yield break;
 			}
 			GameParameter.GetInstance().QuestInfo.IsReturnedBattle = true;
+			if( system_type == SystemType.CAVE ) {
+				GameParameter.GetInstance().QuestInfo.CaveOffenseResult = (ApiArrowCaveOffenseEndReceive.JSONData)m_connection.Responce;
+			}
 			showResult( win );
+		}
+
+		// 残り体力の割合（%）
+		private static int hitPointRate( BattleCharacter chara )
+		{
+			return (int)Mathf.Ceil( chara.GetHP() * 100.0f / chara.GetMaxHP() );
 		}
 
 		/// <summary>

@@ -23,7 +23,8 @@ namespace Dalmeria.Arrow.Battle
 
 		/// <summary>
 		/// GameParameter.ResultInfo for the result screens: stars, the money and team exp the battle/end reply
-		/// added, the quest's hero exp and the start data's drops (won), each unit's and enemy's damage dealt.
+		/// added, the quest's hero exp and the start data's drops (won), each unit's and enemy's damage dealt;
+		/// the arena's ranks from the end reply, the raid boss's hit points.
 		/// </summary>
 		private void setResultInfo( bool win )
 		{
@@ -66,7 +67,37 @@ namespace Dalmeria.Arrow.Battle
 					addResultItem( info, item.id, item.num );
 				}
 			}
+			setKindResult( info, win );
 			GameParameter.GetInstance().ResultInfo = info;
+		}
+
+		// 種類ごとの結果：アリーナの順位（終了の返信と戦闘前の状態）、レイドボスの体力
+		private void setKindResult( GameParameter.ResultInfoType info, bool win )
+		{
+			GameParameter.QuestInfoType quest = GameParameter.GetInstance().QuestInfo;
+			ApiArrowArenaEndReceive.JSONData arena = m_connection.Responce as ApiArrowArenaEndReceive.JSONData;
+			if( arena != null ) {
+				info.ArenaBeforeRank = ( quest.ArenaStatus != null ) ? quest.ArenaStatus.rank : 0;
+				info.ArenaRank = arena.rank;
+				info.ArenaPastMaxRank = arena.rankPastMax;
+				info.ArenaRankupReward = arena.reward;
+			}
+			ApiArrowGrandArenaEndReceive.JSONData grand = m_connection.Responce as ApiArrowGrandArenaEndReceive.JSONData;
+			if( grand != null ) {
+				info.ArenaBeforeRank = ( quest.GrandArenaStatus != null ) ? quest.GrandArenaStatus.rank : 0;
+				info.ArenaRank = grand.rank;
+				info.ArenaPastMaxRank = grand.rankPastMax;
+				info.ArenaReward = grand.rate;
+				info.ArenaBeforeReward = grand.rateLast;
+			}
+			if( system_type == SystemType.RAID && m_enemy_party.GetCharacters().Length > 0 ) {
+				BattleCharacter boss = m_enemy_party.GetCharacters()[0];
+				int rate = ( m_start_data.waves.Count > 0 && m_start_data.waves[0].enemies.Count > 0 ) ? m_start_data.waves[0].enemies[0].hitPointRate : 0;
+				info.RaidEnemyHpMax = (int)boss.GetMaxHP();
+				info.RaidEnemyHp = (int)boss.GetHP();
+				info.RaidBeforeEnemyHp = ( rate > 0 ) ? info.RaidEnemyHpMax * rate / 100 : info.RaidEnemyHpMax;
+				info.IsRaidWin = win;
+			}
 		}
 
 		// 獲得アイテム（同じ道具はまとめる）

@@ -349,11 +349,12 @@ namespace Dalmeria.Arrow.Menu.Arena
 
 		#region ShareInfo
 		/// <summary>
-		/// arena/status の返信を共有情報に.
+		/// arena/status の返信を共有情報に (結果画面のため QuestInfo.ArenaStatus にも).
 		/// </summary>
 		public void SetArenaStatus(ApiArrowArenaStatusReceive.JSONData status)
 		{
 			InMenuShareInfo info = m_share_info;
+			GameParameter.GetInstance().QuestInfo.ArenaStatus = status;
 			setCommonStatus(status.coolDownSec, status.coolDownGem, status.rank, status.guildId);
 			info.Power = status.power;
 			if (status.chance != null)

@@ -124,7 +124,8 @@ namespace Dalmeria.Arrow.Menu.ChallengeQuest
                 return;
             }
 
-            // 編成へ進む
+            // 編成へ進む (portal/start の戦闘ID)
+            GameParameter.GetInstance().QuestInfo.QuestId = m_stage_id;
             Teaming.MenuTeamingManager t_menu =Teaming.MenuTeamingManager.InstantiateChallengeQuest();
             // This window closes only when team setup finishes with NEXT; any other result leaves
             // it open underneath.

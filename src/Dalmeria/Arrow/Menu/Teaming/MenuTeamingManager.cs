@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using Dalmeria.Arrow.Battle;
 using Dalmeria.Arrow.Menu.Common;
 using Dalmeria.Arrow.Utility.Json;
 using Dalmeria.Arrow.Utility.Miscellaneous;
@@ -46,8 +47,9 @@ namespace Dalmeria.Arrow.Menu.Teaming
 
 	/// <summary>
 	/// チーム編成画面: the owned units as sub icons, the team as regular icons (front to rear) with its
-	/// row bars and total power. The team is kept in QuestInfo.UnitsId; an attack with a battle id starts
-	/// the battle (battle/start).
+	/// row bars and total power. The team is kept in QuestInfo.UnitsId; an attack starts its kind's battle
+	/// with the kind's start request (a chat duel without a battle id); the grand arena's defense teams are
+	/// saved with grandArena/defense.
 	/// </summary>
 	public class MenuTeamingManager : MonoBehaviour
 	{
@@ -78,6 +80,7 @@ namespace Dalmeria.Arrow.Menu.Teaming
 			CHAT,
 			DIG,
 			RAID,
+			CRUSADE,
 		}
 
 		[Serializable]
@@ -133,9 +136,10 @@ namespace Dalmeria.Arrow.Menu.Teaming
 			get { return m_sub_icon_list.ToArray(); }
 		}
 
+		/// <summary>The challenge quest chosen (QuestInfo.QuestId), started with portal/start.</summary>
 		public static MenuTeamingManager InstantiateChallengeQuest()
 		{
-			return instantiate(ModeType.CHALLENGE_QUEST, true, 0);
+			return instantiate(ModeType.CHALLENGE_QUEST, true, GameParameter.GetInstance().QuestInfo.QuestId);
 		}
 
 		public static MenuTeamingManager InstantiateArena(bool is_offense, long battle_id)
@@ -158,9 +162,16 @@ namespace Dalmeria.Arrow.Menu.Teaming
 			return instantiate(ModeType.DIG, is_offense, battle_id);
 		}
 
+		/// <summary>The raid stage chosen (QuestInfo.QuestId), started with raid/start.</summary>
 		public static MenuTeamingManager InstantiateRaid()
 		{
-			return instantiate(ModeType.RAID, true, 0);
+			return instantiate(ModeType.RAID, true, GameParameter.GetInstance().QuestInfo.QuestId);
+		}
+
+		/// <summary>A crusade stage, started with crusade/start.</summary>
+		public static MenuTeamingManager InstantiateCrusade(long battle_id)
+		{
+			return instantiate(ModeType.CRUSADE, true, battle_id);
 		}
 
 		private static MenuTeamingManager instantiate(ModeType mode, bool is_offense, long battle_id)
@@ -391,10 +402,16 @@ namespace Dalmeria.Arrow.Menu.Teaming
 				return;
 			}
 			GameParameter.GetInstance().QuestInfo.UnitsId = new List<int>(TeamUnitIds);
-			if (m_is_offense && m_battle_id != 0)
+			if (m_is_offense && (m_battle_id != 0 || m_mode == ModeType.CHAT))
 			{
 				m_is_starting = true;
 				StartCoroutine(startBattle());
+				return;
+			}
+			if (m_mode == ModeType.GRAND_ARENA && !m_is_offense)
+			{
+				m_is_starting = true;
+				StartCoroutine(saveGrandArenaDefense());
 				return;
 			}
 			CommonSE.PlayOK();
@@ -407,15 +424,70 @@ namespace Dalmeria.Arrow.Menu.Teaming
 			finish(ResultType.CANCEL);
 		}
 
+		/// <summary>
+		/// The kind's start request with the team; its reply, read as battle/start's data, goes to the
+		/// kind's battle scene (raid, dig, challenge quest and crusade: the Battle scene as their kind).
+		/// </summary>
 		private IEnumerator startBattle()
 		{
 			GameParameter game_parameter = GameParameter.GetInstance();
 			GameParameter.QuestInfoType qi = game_parameter.QuestInfo;
 			ApiArrowBattleStartSend.JSONData json_send = new ApiArrowBattleStartSend.JSONData();
-			ApiArrowBattleStartReceive.JSONData json_recv = new ApiArrowBattleStartReceive.JSONData();
 			json_send.battleId = m_battle_id;
 			json_send.units = qi.UnitsId.Select(x => new ApiArrowBattleStartSend.JSONDataUnits { id = x }).ToList();
-			HTTPConnection http = HTTPConnection.Run("battle/start", json_send, json_recv);
+			ApiArrowInterface send = json_send;
+			ApiArrowInterface recv = new ApiArrowBattleStartReceive.JSONData();
+			string command = "battle/start";
+			string scene = "Battle";
+			BattleSystemManager.SystemType type = BattleSystemManager.SystemType.NORMAL;
+			switch (m_mode)
+			{
+			case ModeType.ARENA:
+				command = "arena/start";
+				send = new ApiArrowArenaStartSend.JSONData { battleId = m_battle_id, unitIds = new List<int>(qi.UnitsId) };
+				recv = new ApiArrowArenaStartReceive.JSONData();
+				scene = "BattleArena";
+				break;
+			case ModeType.GRAND_ARENA:
+				command = "grandArena/start";
+				List<int>[] teams = GetComponent<MenuTeamingGrandArenaData>().Teams;
+				send = new ApiArrowGrandArenaStartSend.JSONData { battleId = m_battle_id, unitIds = new List<ApiArrowGrandArenaStartSend.JSONDataUnitIds> { new ApiArrowGrandArenaStartSend.JSONDataUnitIds { units0 = teams[0], units1 = teams[1], units2 = teams[2] } } };
+				recv = new ApiArrowGrandArenaStartReceive.JSONData();
+				scene = "BattleGrandArena";
+				break;
+			case ModeType.CHAT:
+				command = "chat/battleStart";
+				qi.ChatStartSend.unitIds = new List<int>(qi.UnitsId);
+				send = qi.ChatStartSend;
+				recv = new ApiArrowChatBattleStartReceive.JSONData();
+				scene = "BattleMock";
+				break;
+			case ModeType.RAID:
+				command = "raid/start";
+				send = new ApiArrowRaidStartSend.JSONData { battleId = m_battle_id, units = qi.UnitsId.Select(x => new ApiArrowRaidStartSend.JSONDataUnits { id = x }).ToList(), resetNum = qi.RaidAreaSelect.resetNum };
+				recv = new ApiArrowRaidStartReceive.JSONData();
+				type = BattleSystemManager.SystemType.RAID;
+				break;
+			case ModeType.DIG:
+				command = "cave/offenseStart";
+				send = new ApiArrowCaveOffenseStartSend.JSONData { battleId = m_battle_id, units = qi.UnitsId.Select(x => new ApiArrowCaveOffenseStartSend.JSONDataUnits { id = x }).ToList() };
+				recv = new ApiArrowCaveOffenseStartReceive.JSONData();
+				type = BattleSystemManager.SystemType.CAVE;
+				break;
+			case ModeType.CHALLENGE_QUEST:
+				command = "portal/start";
+				send = new ApiArrowPortalStartSend.JSONData { battleId = m_battle_id, units = qi.UnitsId.Select(x => new ApiArrowPortalStartSend.JSONDataUnits { id = x }).ToList() };
+				recv = new ApiArrowPortalStartReceive.JSONData();
+				type = BattleSystemManager.SystemType.PORTAL;
+				break;
+			case ModeType.CRUSADE:
+				command = "crusade/start";
+				send = new ApiArrowCrusadeStartSend.JSONData { battleId = m_battle_id, units = qi.UnitsId.Select(x => new ApiArrowCrusadeStartSend.JSONDataUnits { id = x }).ToList() };
+				recv = new ApiArrowCrusadeStartReceive.JSONData();
+				type = BattleSystemManager.SystemType.CRUSADE;
+				break;
+			}
+			HTTPConnection http = HTTPConnection.Run(command, send, recv);
 			while (!http.IsComplete)
 			{
 				yield return null;
@@ -426,10 +498,69 @@ namespace Dalmeria.Arrow.Menu.Teaming
 				yield break;
 			}
 			qi.QuestId = m_battle_id;
-			qi.BattleStartData = json_recv;
+			qi.BattleStartData = toBattleStartData(recv);
 			game_parameter.BattleStartUnitData = new GameParameter.BattleStartUnitType(json_send);
+			BattleSystemManager.SetSystemType(type);
+			finish(m_mode == ModeType.CHALLENGE_QUEST ? ResultType.NEXT : ResultType.OK);
+			SceneManager.ChangeScene(scene);
+		}
+
+		/// <summary>
+		/// A kind's start reply as battle/start's data: each field from the reply's field of the same name, list
+		/// by list (a field the kind's reply has not: 0, an empty list).
+		/// </summary>
+		private static ApiArrowBattleStartReceive.JSONData toBattleStartData(ApiArrowInterface recv)
+		{
+			return (ApiArrowBattleStartReceive.JSONData)copyFields(recv, typeof(ApiArrowBattleStartReceive.JSONData));
+		}
+
+		private static object copyFields(object from, Type type)
+		{
+			if (type.IsPrimitive)
+			{
+				return Convert.ChangeType(from ?? 0, type);
+			}
+			if (from == null || type == typeof(string))
+			{
+				return from;
+			}
+			object to = Activator.CreateInstance(type);
+			if (to is IList)
+			{
+				foreach (object item in (IEnumerable)from)
+				{
+					((IList)to).Add(copyFields(item, type.GetGenericArguments()[0]));
+				}
+				return to;
+			}
+			foreach (System.Reflection.FieldInfo field in type.GetFields())
+			{
+				System.Reflection.FieldInfo source = from.GetType().GetField(field.Name);
+				object value = (source != null) ? source.GetValue(from) : null;
+				field.SetValue(to, (value == null && field.FieldType.IsGenericType) ? Activator.CreateInstance(field.FieldType) : copyFields(value, field.FieldType));
+			}
+			return to;
+		}
+
+		/// <summary>
+		/// The grand arena's three defense teams go to grandArena/defense; then the screen closes with OK.
+		/// </summary>
+		private IEnumerator saveGrandArenaDefense()
+		{
+			List<int>[] teams = GetComponent<MenuTeamingGrandArenaData>().Teams;
+			ApiArrowGrandArenaDefenseSend.JSONData send = new ApiArrowGrandArenaDefenseSend.JSONData { unitIds = new List<ApiArrowGrandArenaDefenseSend.JSONDataUnitIds> { new ApiArrowGrandArenaDefenseSend.JSONDataUnitIds { units0 = teams[0], units1 = teams[1], units2 = teams[2] } } };
+			HTTPConnection http = HTTPConnection.Run("grandArena/defense", send, new ApiArrowGrandArenaDefenseReceive.JSONData());
+			while (!http.IsComplete)
+			{
+				yield return null;
+			}
+			m_is_starting = false;
+			if (http.IsError)
+			{
+				yield break;
+			}
+			CommonSE.PlayOK();
 			finish(ResultType.OK);
-			SceneManager.ChangeScene(m_mode == ModeType.ARENA ? "BattleArena" : (m_mode == ModeType.GRAND_ARENA ? "BattleGrandArena" : "Battle"));
 		}
 
 		private void finish(ResultType result)
