@@ -120,6 +120,7 @@ namespace Arrow.Tests
 			MenuArenaVsPartyBoard board = shown<MenuArenaVsPartyBoard>().FirstOrDefault();
 			Assert.Equal("Rival", text(board, "m_party_name_text"));
 			Assert.Equal("118", text(board, "m_rank_text"));
+			Assert.Equal(120, GameParameter.GetInstance().QuestInfo.ArenaStatus.rank);	// for the result screen
 
 			board.OnBattleStartButtonClicked();
 			Assert.NotNull(shown<MenuTeamingManager>().FirstOrDefault());

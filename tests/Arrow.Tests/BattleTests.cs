@@ -37,8 +37,9 @@ namespace Arrow.Tests
 		{
 			EngineHost.Reset();
 			UnityEngine.Random.InitState(1);	// the battle's seed
-			// a replay asked for by another test's menu whose battle scene never came
+			// a replay (or a kind of battle) asked for by another test's menu whose battle scene never came
 			typeof(BattleSystemManager).GetField("s_replay", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+			BattleSystemManager.SetSystemType(BattleSystemManager.SystemType.NORMAL);
 			EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "arrow-net-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(EngineHost.PersistentDataPath);
 			EngineHost.LogHandler = x => { lock (m_errors) { m_errors.Add(x); } };
@@ -246,9 +247,10 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void J3_ArenaBattle_FightsTheRivalTeamAndSendsArenaEndWithSeedDeathsAndDamage()
+		public void J3_ArenaBattle_FightsTheRivalTeamAndSendsArenaEndWithSeedDeathsAndDamage_TheWinScreenShowsItsRank()
 		{
 			BattleSystemManager manager = startBattle("BattleArena", 0, 100102, true);
+			GameParameter.GetInstance().QuestInfo.ArenaStatus = new ApiArrowArenaStatusReceive.JSONData { rank = 120 };
 
 			Assert.Equal(BattleSystemManager.SystemType.ARENA, manager.BattleSystemType);
 			Assert.Equal(1, manager.StageWaveMax);
@@ -263,6 +265,37 @@ namespace Arrow.Tests
 			Assert.Matches("\"wavesPvp\":\\[\\{\"unitId\":900,\"death\":[0-9]+,\"damage\":[0-9]+", end);
 			Assert.Matches("\"battleUnit\":\\[\\{\"unitId\":101,\"death\":-1,\"damage\":[1-9]", end);
 			Assert.DoesNotContain(m_log, x => x.Contains("battle/end"));
+			// the win screen's rank: from the arena's status before the battle to the end's reply
+			Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<Dalmeria.Arrow.Menu.Result.MenuResultWinManager>() != null, 300), "no result");
+			Assert.Equal("57", GameObject.Find("m_text_arena_rank_after_rank").GetComponent<UnityEngine.UI.Text>().text);
+			Assert.Equal("120", GameObject.Find("m_text_arena_rank_before_rank").GetComponent<UnityEngine.UI.Text>().text);
+		}
+
+		/// <summary>
+		/// A battle the Battle scene is told the kind of ends with that kind's request, not battle/end; the dig
+		/// raid's reply is kept for the reward pick, the raid boss's hit points go to the result.
+		/// </summary>
+		[Theory]
+		[InlineData(BattleSystemManager.SystemType.RAID, "raid/end", "{\"transactionId\":\"T-1\",\"finishBlow\":1,\"resultEnemyUnits\":[{\"id\":900,\"hitPoint\":0,")]
+		[InlineData(BattleSystemManager.SystemType.CAVE, "cave/offenseEnd", "{\"transactionId\":\"T-1\",\"resultUnits\":[{\"id\":101,")]
+		[InlineData(BattleSystemManager.SystemType.PORTAL, "portal/end", "{\"transactionId\":\"T-1\",\"finishBlow\":1,\"star\":3}")]
+		[InlineData(BattleSystemManager.SystemType.CRUSADE, "crusade/end", "{\"transactionId\":\"T-1\",\"resultUnits\":[{\"id\":101,")]
+		public void J3_ABattleOfAKindEndsWithItsOwnRequest(BattleSystemManager.SystemType type, string command, string sent)
+		{
+			BattleSystemManager.SetSystemType(type);
+			BattleSystemManager manager = startBattle("Battle", 1);
+			GameParameter.QuestInfoType quest = GameParameter.GetInstance().QuestInfo;
+			quest.RaidAreaSelect = new ApiArrowRaidAreaReceive.JSONDataAreas();
+			quest.CrusadeStatus = new ApiArrowCrusadeStatusReceive.JSONData { userUnits = new List<ApiArrowCrusadeStatusReceive.JSONDataUserUnits>() };
+			Assert.Equal(type, manager.BattleSystemType);
+
+			Assert.True(EngineHost.RunUntil(() => m_log.Any(x => x.Contains(command)), 3000), "no " + command);
+			Assert.StartsWith(sent, m_log.First(x => x.Contains(command)).Substring(("[server] " + command + " ").Length));
+			Assert.DoesNotContain(m_log, x => x.Contains("battle/end"));
+			Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<Dalmeria.Arrow.Menu.Result.MenuResultWinManager>() != null, 300), "no result");
+			Assert.Equal(type == BattleSystemManager.SystemType.CAVE ? 1500 : 0, quest.CaveOffenseResult != null ? quest.CaveOffenseResult.rewardMoneyNum : 0);
+			Assert.Equal(type == BattleSystemManager.SystemType.RAID, GameParameter.GetInstance().ResultInfo.IsRaidWin && GameParameter.GetInstance().ResultInfo.RaidEnemyHpMax > 0);
+			Assert.DoesNotContain(m_errors, x => x.Contains("Exception"));
 		}
 
 		[Fact]

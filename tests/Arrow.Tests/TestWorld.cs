@@ -23,8 +23,9 @@ namespace Arrow.Tests
 			Directory.CreateDirectory(EngineHost.PersistentDataPath);
 			ForgetSaveData();
 			LocalizeInfo.SetLanguage(LocalizeInfo.Language.JP);
-			// a replay asked for by a menu whose battle scene never came
+			// a replay (or a kind of battle) asked for by a menu whose battle scene never came
 			typeof(Dalmeria.Arrow.Battle.BattleSystemManager).GetField("s_replay", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			Dalmeria.Arrow.Battle.BattleSystemManager.SetSystemType(Dalmeria.Arrow.Battle.BattleSystemManager.SystemType.NORMAL);
 		}
 
 		/// <summary>Drops the save data read so far: the next use reads the device folder again.</summary>

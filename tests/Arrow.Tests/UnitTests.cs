@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Dalmeria.Arrow.Battle;
 using Dalmeria.Arrow.Menu.Common;
 using Dalmeria.Arrow.Menu.Teaming;
 using Dalmeria.Arrow.Menu.Unit;
@@ -383,8 +384,9 @@ namespace Arrow.Tests
 			Assert.Equal(5, GameParameter.GetInstance().QuestInfo.UnitsId.Count);
 		}
 
+		/// <summary>The grand arena's teams share no unit; the defense teams are saved with grandArena/defense.</summary>
 		[Fact]
-		public void GrandArenaTeamsDoNotShareAUnit()
+		public void GrandArenaTeamsDoNotShareAUnit_AndTheDefenseIsSaved()
 		{
 			var status = new ApiArrowGrandArenaStatusReceive.JSONData();
 			status.defenseUnitIds = new ApiArrowGrandArenaStatusReceive.JSONDataDefenseUnitIds
@@ -412,20 +414,48 @@ namespace Arrow.Tests
 			Assert.True(teaming.AddUnit(MAGE));
 			Assert.Equal(new[] { MAGE }, teams.Teams[1]);
 			Assert.True(teaming.NowSubIcons.Single(x => x.GetComponent<MenuTeamingSubIcon>().UnitId == MAGE).GetComponent<MenuTeamingSubIcon>().IsSelected);
+
+			bool saved = false;
+			teaming.OnFinished.AddListener(x => saved = x == MenuTeamingManager.ResultType.OK);
+			teaming.OnDecide();
+			Assert.True(EngineHost.RunUntil(() => saved, 300), "not saved");
+			Assert.Equal(new[] { "[server]grandArena/defense{\"unitIds\":[{\"units0\":[10000001],\"units1\":[10000002],\"units2\":[]}]}" }, requests("grandArena/defense"));
 		}
 
-		[Fact]
-		public void AnArenaAttackStartsTheBattleWithTheTeam()
+		/// <summary>
+		/// A battle starts with its kind's request and the team, in its kind's scene (the Battle scene told the kind);
+		/// the battle's start data is read from that reply.
+		/// </summary>
+		[Theory]
+		[InlineData("Arena", "arena/start", "{\"battleId\":4001,\"unitIds\":[10000002]}", "BattleArena", BattleSystemManager.SystemType.NORMAL)]
+		[InlineData("Raid", "raid/start", "{\"battleId\":300102,\"units\":[{\"id\":10000002,\"eUserId\":0,\"eWorld\":0}],\"resetNum\":1}", "Battle", BattleSystemManager.SystemType.RAID)]
+		[InlineData("Chat", "chat/battleStart", "{\"enemyUserId\":3,\"transactionId\":\"tx-1\",\"unitIds\":[10000002]}", "BattleMock", BattleSystemManager.SystemType.NORMAL)]
+		[InlineData("Dig", "cave/offenseStart", "{\"battleId\":7001,\"units\":[{\"id\":10000002,", "Battle", BattleSystemManager.SystemType.CAVE)]
+		[InlineData("ChallengeQuest", "portal/start", "{\"battleId\":400101,\"units\":[{\"id\":10000002,", "Battle", BattleSystemManager.SystemType.PORTAL)]
+		[InlineData("Crusade", "crusade/start", "{\"battleId\":8001,\"units\":[{\"id\":10000002,", "Battle", BattleSystemManager.SystemType.CRUSADE)]
+		public void ABattleStartsWithItsKindsRequestAndTheTeam(string kind, string command, string sent, string scene, BattleSystemManager.SystemType type)
 		{
-			bool loaded = false;
-			EngineHost.RegisterScene("BattleArena", () => loaded = true);
-			GameParameter.GetInstance().QuestInfo.UnitsId = new List<int> { MAGE };
-			MenuTeamingManager teaming = MenuTeamingManager.InstantiateArena(true, 4001);
+			string loaded = null;
+			foreach (string name in new[] { "Battle", "BattleArena", "BattleMock" })
+			{
+				EngineHost.RegisterScene(name, () => loaded = name);
+			}
+			GameParameter.QuestInfoType quest = GameParameter.GetInstance().QuestInfo;
+			quest.UnitsId = new List<int> { MAGE };
+			quest.QuestId = (kind == "Raid") ? 300102 : 400101;
+			quest.RaidAreaSelect = new ApiArrowRaidAreaReceive.JSONDataAreas { resetNum = 1 };
+			quest.ChatStartSend = new ApiArrowChatBattleStartSend.JSONData { enemyUserId = 3, transactionId = "tx-1" };
+			MenuTeamingManager teaming = kind == "Arena" ? MenuTeamingManager.InstantiateArena(true, 4001) : kind == "Raid" ? MenuTeamingManager.InstantiateRaid()
+				: kind == "Chat" ? MenuTeamingManager.InstantiateChat(true) : kind == "Dig" ? MenuTeamingManager.InstantiateDig(true, 7001)
+				: kind == "ChallengeQuest" ? MenuTeamingManager.InstantiateChallengeQuest() : MenuTeamingManager.InstantiateCrusade(8001);
 			teaming.OnDecide();
 
-			Assert.True(EngineHost.RunUntil(() => loaded, 300), "no battle");
-			Assert.Contains("\"battleId\":4001", Assert.Single(requests("battle/start")));
-			Assert.Equal(4001, GameParameter.GetInstance().QuestInfo.QuestId);
+			Assert.True(EngineHost.RunUntil(() => loaded != null, 300), "no battle; " + string.Join("\n", m_errors));
+			Assert.Equal(scene, loaded);
+			Assert.StartsWith(sent, Assert.Single(requests(command)).Substring(("[server]" + command).Length));
+			Assert.Equal(type, typeof(BattleSystemManager).GetField("s_system_type", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
+			Assert.Equal("start-1", quest.BattleStartData.transactionId);
+			Assert.Equal(new[] { MAGE, ARCHER }, new[] { quest.BattleStartData.battleUnits[0].id, quest.BattleStartData.wavesPvp[0].id });
 		}
 	}
 }
