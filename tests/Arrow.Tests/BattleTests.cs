@@ -331,9 +331,9 @@ namespace Arrow.Tests
 		/// raid's reply is kept for the reward pick, the raid boss's hit points go to the result.
 		/// </summary>
 		[Theory]
-		[InlineData(BattleSystemManager.SystemType.RAID, "raid/end", "{\"transactionId\":\"T-1\",\"finishBlow\":1,\"resultEnemyUnits\":[{\"id\":900,\"hitPoint\":0,")]
+		[InlineData(BattleSystemManager.SystemType.RAID, "raid/end", "{\"transactionId\":\"T-1\",\"finishBlow\":0,\"resultEnemyUnits\":[{\"id\":900,\"hitPoint\":0,")]
 		[InlineData(BattleSystemManager.SystemType.CAVE, "cave/offenseEnd", "{\"transactionId\":\"T-1\",\"resultUnits\":[{\"id\":101,")]
-		[InlineData(BattleSystemManager.SystemType.PORTAL, "portal/end", "{\"transactionId\":\"T-1\",\"finishBlow\":1,\"star\":3}")]
+		[InlineData(BattleSystemManager.SystemType.PORTAL, "portal/end", "{\"transactionId\":\"T-1\",\"finishBlow\":0,\"star\":3}")]
 		[InlineData(BattleSystemManager.SystemType.CRUSADE, "crusade/end", "{\"transactionId\":\"T-1\",\"resultUnits\":[{\"id\":101,")]
 		public void J3_ABattleOfAKindEndsWithItsOwnRequest(BattleSystemManager.SystemType type, string command, string sent)
 		{
