@@ -5,9 +5,11 @@
 // quest info window show, the lose screen's tip pictures (one per tip type), and the replay summary's two
 // sides (name, win and lose marks, avatar, character row: the player's side first).
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
+using Dalmeria.Arrow.Menu.Common;
 using Dalmeria.Arrow.Menu.Quest;
 using Dalmeria.Arrow.Menu.QuestInfo;
 using Dalmeria.Arrow.Menu.Result;
@@ -17,6 +19,7 @@ namespace Arrow.Host
 	public static class QuestPrefabs
 	{
 		private const int STAGE_MARKERS = 4;
+		private const int STATISTICS_SLOTS = 5;
 
 		/// <summary>
 		/// Fills the loaded (cached) prefabs, as the game loads them (Resources.Load(path)) and as the
@@ -46,8 +49,17 @@ namespace Arrow.Host
 			stageMarkers((GameObject)get(row.GetComponent<MenuQuestListRow>(), "m_stage_object_prefab"));
 
 			GameObject info = (GameObject)Resources.Load("Menu/QuestInfo/Prefabs/MenuQuestInfoManager", load_type);
-			MenuQuestInfoObjects objects = (MenuQuestInfoObjects)get(info.GetComponent<MenuQuestInfoManager>(), "m_objects");
+			MenuQuestInfoManager info_manager = info.GetComponent<MenuQuestInfoManager>();
+			MenuQuestInfoObjects objects = (MenuQuestInfoObjects)get(info_manager, "m_objects");
 			stageMarkers((GameObject)get(objects, "m_stage_objects_prefab"));
+			// The window's skip ticket is its objects' skip panel (one object), not a blank one of its own.
+			MenuQuestInfoSkipTicket skip = ((GameObject)get(objects, "m_skip_mode_panel")).GetComponent<MenuQuestInfoSkipTicket>();
+			Component blank_skip = (Component)get(info_manager, "m_skip_ticket");
+			if (blank_skip != skip)
+			{
+				UnityEngine.Object.DestroyImmediate(blank_skip.gameObject);
+				set(info_manager, "m_skip_ticket", skip);
+			}
 
 			GameObject lose = (GameObject)Resources.Load("Menu/Result/MenuResultLoseWindow", load_type);
 			Sprite[] tips = new Sprite[(int)MenuResultLoseManager.Arg.TipsType.NUM];
@@ -57,6 +69,10 @@ namespace Arrow.Host
 			}
 			set(lose.GetComponent<MenuResultLoseManager>(), "m_tips_sprite_tbl", tips);
 
+			GameObject statistics = (GameObject)Resources.Load("Menu/Result/MenuResultStatistics", load_type);
+			statisticsSide(statistics, "Player", "m_player_chara_list", "m_pc");
+			statisticsSide(statistics, "Enemy", "m_enemy_chara_list", "m_ec");
+
 			GameObject replay = (GameObject)Resources.Load("Menu/Result/MenuResultArenaReplay", load_type);
 			MenuResultArenaReplay summary = replay.GetComponent<MenuResultArenaReplay>();
 			set(summary, "m_party_name_text", sides<Text>(replay, "PartyName"));
@@ -64,6 +80,30 @@ namespace Arrow.Host
 			set(summary, "m_lose_icon", Array.ConvertAll(sides<Transform>(replay, "Lose"), x => x.gameObject));
 			set(summary, "m_avataricon", sides<Dalmeria.Arrow.Menu.Common.AvatarIcon>(replay, "Avatar"));
 			set(summary, "m_chricon_parent", sides<RectTransform>(replay, "Characters"));
+		}
+
+		/// <summary>
+		/// A side's unit slots of the statistics screen (name0..name4), each with its icon, damage gauge and damage text.
+		/// </summary>
+		private static void statisticsSide(GameObject prefab, string name, string slot_field, string prefix)
+		{
+			var slots = new List<GameObject>();
+			var icons = new List<CharIcon>();
+			var gauges = new List<MenuResultFillAmountGauge>();
+			var texts = new List<Text>();
+			for (int i = 0; i < STATISTICS_SLOTS; i++)
+			{
+				Transform slot = prefab.transform.Find(name + i);
+				slots.Add(slot.gameObject);
+				icons.Add(slot.Find("Icon").GetComponent<CharIcon>());
+				gauges.Add(slot.Find("Damage").GetComponent<MenuResultFillAmountGauge>());
+				texts.Add(slot.Find("DamageText").GetComponent<Text>());
+			}
+			MenuResultStatistics statistics = prefab.GetComponent<MenuResultStatistics>();
+			set(statistics, slot_field, slots);
+			set(statistics, prefix + "_icon_list", icons);
+			set(statistics, prefix + "_damage_list", gauges);
+			set(statistics, prefix + "_damage_text_list", texts);
 		}
 
 		/// <summary>

@@ -1,6 +1,7 @@
 // Prefab contents the engine stand-in's blank prefabs lack, as the prefab assets hold them: Home's upgrade
 // content (Menu/Upgrade/Prefabs/MenuUpgrade, booted by Home's upgrade icon) holds the upgrade screen with its six
-// equipment slots (each pointing back at the screen) and their selection frames; the team formation screen holds
+// equipment slots (each pointing back at the screen) and their selection frames; the unit info holds the places of its six
+// equipment slots; the team formation screen holds
 // its own-unit list with the three rows (front, center, rear) in it, its three row bars and the grand arena's three
 // team buttons; a unit icon of the formation's list holds its three team marks.
 using System;
@@ -8,6 +9,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Dalmeria.Arrow.Menu.Teaming;
+using Dalmeria.Arrow.Menu.Unit;
 using Dalmeria.Arrow.Menu.Upgrade;
 
 namespace Arrow.Host
@@ -40,6 +42,14 @@ namespace Arrow.Host
 			}
 			set(manager, "m_equipment_icons", icons);
 			set(manager, "m_select_equip_frames", frames);
+
+			GameObject info = (GameObject)Resources.Load("Menu/Unit/Prefabs/MenuUnitInfoMain", load_type);
+			RectTransform[] equip_roots = new RectTransform[MenuUnitInfoMain.EQUIP_NUM];
+			for (int i = 0; i < equip_roots.Length; i++)
+			{
+				equip_roots[i] = info.transform.Find("EquipRoot" + i).GetComponent<RectTransform>();
+			}
+			set(info.GetComponent<MenuUnitInfoMain>(), "m_equip_root", equip_roots);
 
 			GameObject teaming = (GameObject)Resources.Load("Menu/Teaming/Prefabs/MenuTeaming", load_type);
 			MenuTeamingResultWindow result = (MenuTeamingResultWindow)get(teaming.GetComponent<MenuTeamingManager>(), "m_result_window");

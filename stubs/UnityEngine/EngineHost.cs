@@ -16,7 +16,6 @@ namespace UnityEngine
 	public static class EngineHost
 	{
 		private const int c_maxDepth = 7;
-		private const int c_maxPlaceholderDepth = 3;
 		private const BindingFlags c_declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
 		internal static readonly List<GameObject> s_objects = new List<GameObject>();
@@ -568,7 +567,6 @@ namespace UnityEngine
 		{
 			GameObject child = new GameObject(name, parent.m_asset, typeof(RectTransform));
 			child.m_placeholder = true;
-			child.m_placeholderDepth = parent.m_placeholderDepth + 1;
 			child.m_transform.SetParent(parent.m_transform, false);
 			return child;
 		}
@@ -576,7 +574,7 @@ namespace UnityEngine
 		/// <summary>Serialized GameObject/Component fields of a component added to a placeholder get named blank children.</summary>
 		private static void fillPlaceholderFields(GameObject go, Component component)
 		{
-			if (go.m_placeholderDepth >= c_maxPlaceholderDepth)
+			if (filledAbove(go.m_transform.m_parent, component.GetType()))
 			{
 				return;
 			}
@@ -604,6 +602,22 @@ namespace UnityEngine
 				GameObject childObject = child != null ? child.m_gameObject : CreatePlaceholderChild(go, field.Name);
 				field.SetValue(component, isGameObject ? (object)childObject : childObject.GetComponent(type));
 			}
+		}
+
+		/// <summary>Whether a placeholder parent carries a component of that type (its parts again would repeat without end).</summary>
+		private static bool filledAbove(Transform parent, Type type)
+		{
+			for (Transform t = parent; t != null && t.m_gameObject.m_placeholder; t = t.m_parent)
+			{
+				foreach (Component other in t.m_gameObject.m_components)
+				{
+					if (other.GetType() == type)
+					{
+						return true;
+					}
+				}
+			}
+			return false;
 		}
 
 		private static bool isSerialized(FieldInfo field)
@@ -842,7 +856,6 @@ namespace UnityEngine
 			clone.layer = source.layer;
 			clone.hideFlags = source.hideFlags;
 			clone.m_placeholder = source.m_placeholder;
-			clone.m_placeholderDepth = source.m_placeholderDepth;
 			Transform to = clone.m_transform;
 			to.m_localPosition = from.m_localPosition;
 			to.m_localRotation = from.m_localRotation;

@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal bool m_asset;
 		/// <summary>Made from a missing prefab: adds components when asked for them.</summary>
 		internal bool m_placeholder;
-		internal int m_placeholderDepth;
 		internal bool m_dontDestroyOnLoad;
 
 		public GameObject() : this("New Game Object")

@@ -46,7 +46,6 @@ namespace Arrow.Tests
 			TestWorld.StartServer(m_server, data, m_log);
 			Arrow.Host.UnitPrefabs.Wire();
 			new GameObject("Scene").AddComponent<CheckResident>();
-			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
 			EngineHost.RunFrame();
 			AssetCacheManager.RequestLoad(AssetCacheManager.GroupID.NONE, "Other/Card/Image");
 			EngineHost.RunFrames(2);
@@ -189,6 +188,7 @@ namespace Arrow.Tests
 			MenuUnitInfoMain info = MenuUnitInfoMain.Instantiate(new MenuUnitInfoMain.Arg(null, ARCHER, null, false));
 			EngineHost.RunFrame();
 			MenuUnitEquip slot = ((MenuUnitEquip[])field(info, "m_equip"))[1];
+			Assert.Same(info.transform, slot.transform.parent.parent);
 			Assert.Equal(MenuUnitListManager.EquipStateType.ABLE_EQUIP, MenuUnitListManager.GetInstance().GetUnitInfo(ARCHER).EquipList[1].state_type);
 
 			slot.OnClickButton();
@@ -224,6 +224,10 @@ namespace Arrow.Tests
 		[Fact]
 		public void G6_UpgradeWithMaterials_FillsTheGauge_AndSendsUnitEnchant()
 		{
+			// in the Home scene, whose EventSystem the materials list sets its drag threshold on
+			Arrow.Host.Scenes.Register();
+			UnityEngine.SceneManagement.SceneManager.LoadScene("Home");
+			EngineHost.RunFrames(3);
 			MenuUpgradeManager upgrade = open<MenuUpgradeManager>("Menu/Upgrade/Prefabs/MenuUpgrade");
 			EngineHost.RunFrame();
 			Assert.Equal(new[] { "10000101", "10000201" }, upgrade.UnitDataList.Select(x => x.Id).ToArray());
@@ -244,6 +248,7 @@ namespace Arrow.Tests
 			Assert.Contains("\"money\":100", sent);
 			Assert.Contains("{\"id\":20400001,\"num\":3}", sent);
 			Assert.Equal(3, GameParameter.GetInstance().UserInfo.Items[DUST].Num);
+			Assert.Empty(m_errors);
 		}
 
 		[Fact]
