@@ -1,11 +1,13 @@
 // Prefab contents the engine stand-in's blank prefabs lack, as the prefab assets hold them: Home's arena and grand
 // arena contents (Menu/Arena/Prefabs/MenuArena, Menu/GroundArena/Prefabs/MenuGroundArena) hold the arena manager
-// (the grand arena one set to its grand arena type); the purchase confirmations' texts (keys with the price);
+// (the grand arena one set to its grand arena type); the purchase confirmations' texts (keys with the price); the rival
+// boards (of the arena top and the grand arena matching panel) and their rival card with its guild, wins and power keys;
 // the ranking screen (also as Home's ranking content) holds no window until one opens; the ranking window's texts of its thirteen tabs, its pictures
 // of the top three ranks (also on its rows), of a row (the player's own row), its row prefab (the plate) and of a rank gone up or down; the grand
 // arena defense team's three team-number pictures and five member icons; a history round's five icons a side;
 // the dig screens' pictures of the two results (win, lose) and two rewards (coin, experience), the raid screen's
-// three opponent slots (each with its can-raid and raided marks) and their costs; the crusade
+// three opponent slots (each with its can-raid and raided marks) and their costs, the defense screen's three missions
+// (cave data 1-3, each pointing back at the screen), a log round's five unit slots a side; the crusade
 // opponent window's five unit icons with their HP and SP gauges.
 using System;
 using System.Reflection;
@@ -23,6 +25,7 @@ namespace Arrow.Host
 	{
 		private const int TEAM_MEMBERS = 5;
 		private const int DIG_ENEMIES = 3;
+		private const int DIG_MISSIONS = 3;
 
 		/// <summary>
 		/// Fills the loaded (cached) prefabs, as the game loads them (Resources.Load(path)) and as the
@@ -47,6 +50,17 @@ namespace Arrow.Host
 			GameObject cool_down = (GameObject)Resources.Load("Menu/Arena/Prefabs/MenuArenaCoolDownResetConfirm", load_type);
 			cool_down.GetComponent<MenuArenaCoolDownResetConfirm>();
 			cool_down.transform.Find("m_help_text").GetComponent<Text>().text = "ARENA_COOLDOWN_RESET_CONFIRM";
+
+			// The arena top's and the grand arena matching panel's rival boards are the board asset, whose rival card holds its label keys.
+			GameObject card = (GameObject)Resources.Load("Menu/Arena/Prefabs/MenuArenaVsPartyInfo", load_type);
+			MenuArenaVsPartyInfo card_info = card.GetComponent<MenuArenaVsPartyInfo>();
+			((Text)get(card_info, "m_guild_name_text")).text = "ARENA_VS_PARTY_GUILD";
+			((Text)get(card_info, "m_win_text")).text = "ARENA_VS_PARTY_WIN";
+			((Text)get(card_info, "m_power_text")).text = "ARENA_VS_PARTY_POWER";
+			GameObject board = (GameObject)Resources.Load("Menu/Arena/Prefabs/MenuArenaVsPartyBoard", load_type);
+			set(board.GetComponent<MenuArenaVsPartyBoard>(), "m_partyinfo_dlg_prefab", card);
+			set(((GameObject)Resources.Load("Menu/Arena/Prefabs/MenuArenaTop", load_type)).GetComponent<MenuArenaTop>(), "m_vs_party_board_prefab", board);
+			set(((GameObject)Resources.Load("Menu/Arena/Prefabs/MenuGrandArenaMatchingPanel", load_type)).GetComponent<MenuGrandArenaMatchingPanel>(), "m_vs_party_board_prefab", board);
 
 			GameObject top = (GameObject)Resources.Load("Menu/Arena/Prefabs/MenuGrandArenaTop", load_type);
 			GameObject team = (GameObject)get(top.GetComponent<MenuGrandArenaTop>(), "m_defense_team_prefab");
@@ -121,6 +135,18 @@ namespace Arrow.Host
 				costs[i] = search.transform.Find("Cost" + i).GetComponent<Text>();
 			}
 			set(search_component, "m_used_stamina", costs);
+			GameObject explorer = (GameObject)Resources.Load("Menu/Dig/Prefabs/DigExplorer", load_type);
+			MenuDigExp exp = explorer.GetComponent<MenuDigExp>();
+			Type mission_type = typeof(MenuDigExp).Assembly.GetType("Dalmeria.Arrow.Menu.Dig.MenuDigMissionPanel");
+			for (int i = 0; i < DIG_MISSIONS; i++)
+			{
+				Transform mission = explorer.transform.Find("Mission" + i);
+				Component panel = mission.GetComponent(mission_type);
+				field(panel, "m_mission_order").SetValue(panel, i + 1);
+				// The panel points back at the screen (not at a blank one of its own).
+				UnityEngine.Object.DestroyImmediate(mission.Find("m_exp_script").gameObject);
+				set(panel, "m_exp_script", exp);
+			}
 			GameObject crusade = (GameObject)Resources.Load("Menu/Crusade/Prefabs/EnemyInfoWindow", load_type);
 			MenuCrusadeEnemyInfoWindow enemy_info = crusade.GetComponent<MenuCrusadeEnemyInfoWindow>();
 			set(enemy_info, "m_enemy_unit_icons", icons(crusade, "Unit"));
@@ -128,6 +154,31 @@ namespace Arrow.Host
 			set(enemy_info, "m_gauge_sp", objects(crusade, "Sp", TEAM_MEMBERS));
 			GameObject detail = (GameObject)Resources.Load("Menu/Dig/Prefabs/DigLogDetail", load_type);
 			set(detail.GetComponent<MenuDigLogDetail>(), "m_result_image", objects(detail, "Result", 2));
+			GameObject round_info = (GameObject)Resources.Load("Menu/Dig/Prefabs/DigLogDetailInfo", load_type);
+			logRoundSide(round_info, "Challenger", "m_challenger_obj", "m_attack_unit");
+			logRoundSide(round_info, "Deffence", "m_deffence_obj", "m_deffence_unit");
+		}
+
+		/// <summary>
+		/// A side's five unit slots of a dig log round (name0..name4), each with its icon and HP and skill bars.
+		/// </summary>
+		private static void logRoundSide(GameObject prefab, string name, string slot_field, string unit_prefix)
+		{
+			GameObject[] slots = objects(prefab, name, TEAM_MEMBERS);
+			CharIcon[] icons = new CharIcon[slots.Length];
+			GameObject[] hp = new GameObject[slots.Length];
+			GameObject[] skill = new GameObject[slots.Length];
+			for (int i = 0; i < slots.Length; i++)
+			{
+				icons[i] = slots[i].transform.Find("Icon").GetComponent<CharIcon>();
+				hp[i] = slots[i].transform.Find("Hp").gameObject;
+				skill[i] = slots[i].transform.Find("Skill").gameObject;
+			}
+			MenuDigLogDetailItem round = prefab.GetComponent<MenuDigLogDetailItem>();
+			set(round, slot_field, slots);
+			set(round, unit_prefix + "_icon", icons);
+			set(round, unit_prefix + "_hp", hp);
+			set(round, unit_prefix + "_skill", skill);
 		}
 
 		/// <summary>

@@ -1,6 +1,7 @@
 // Prefab contents the engine stand-in's blank prefabs lack, as the prefab assets hold them: the tab buttons of
-// the chat top and of the no-guild top (one animator a tab, in tab order), the lending page's slots and the
-// raid area map's stage buttons, the guild top's guild id label (a text key with the id).
+// the chat top and of the no-guild top (one animator a tab, in tab order), the lending page's slots (each with its
+// icon, texts and buttons) and the raid area map's stage buttons, the guild top's guild id label (a text key with
+// the id), the member page, its boards and their cheer dialog (its three panels each a button that cheers with it).
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -39,6 +40,14 @@ namespace Arrow.Host
 
 			MenuGuildTop top = page<MenuGuildTop>(component<MenuGuild>("Menu/Guild/Prefabs/MenuGuild"), "m_toppage_prefab", "Menu/Guild/Prefabs/MenuGuildTop");
 			slots(page<MenuGuildTopMercenary>(top, "m_mercenary_prefab", "Menu/Guild/Prefabs/MenuGuildTopMercenary"));
+			MenuGuildTopMember member = page<MenuGuildTopMember>(top, "m_member_prefab", "Menu/Guild/Prefabs/MenuGuildTopMember");
+			MenuGuildTopMemberCheer cheer = page<MenuGuildTopMemberCheer>(member, "m_member_cheer_prefab", "Menu/Guild/Prefabs/MenuGuildTopMemberCheer");
+			set(page<MenuGuildTopMemberBoard>(member, "m_board_prefab", "Menu/Guild/Prefabs/MenuGuildTopMemberBoard"), "m_cheer_prefab", cheer.gameObject);
+			foreach (string panel in new string[] { "m_free_panel", "m_toll_panel", "m_gem_panel" })
+			{
+				GameObject go = (GameObject)get(cheer, panel);
+				PersistentCall.Add(go, cheer, "CheerButtonOnClick", go);
+			}
 			((Text)get(top, "m_guild_id_text")).text = "GUILD_APPLICATION_GUILD_ID";
 			GameObject stages = (GameObject)get(component<MenuGuildRaidQuest>("Menu/GuildRaid/Prefabs/MenuGuildRaidQuest"), "m_stage_objects");
 			Button[] buttons = new Button[RAID_STAGES];
@@ -69,7 +78,7 @@ namespace Arrow.Host
 			MenuGuildMercenaryButton[] slots = new MenuGuildMercenaryButton[MERCENARY_SLOTS];
 			for (int i = 0; i < slots.Length; i++)
 			{
-				slots[i] = child(page.gameObject, "Slot" + (i + 1)).AddComponent<MenuGuildMercenaryButton>();
+				slots[i] = page.transform.Find("Slot" + (i + 1)).GetComponent<MenuGuildMercenaryButton>();
 			}
 			set(page, "m_slot_buttons", slots);
 		}
