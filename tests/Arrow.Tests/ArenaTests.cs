@@ -120,6 +120,10 @@ namespace Arrow.Tests
 			MenuArenaVsPartyBoard board = shown<MenuArenaVsPartyBoard>().FirstOrDefault();
 			Assert.Equal("Rival", text(board, "m_party_name_text"));
 			Assert.Equal("118", text(board, "m_rank_text"));
+			// the rival card: guild and power in its labels' texts
+			board.OnPartyIconClicked();
+			MenuArenaVsPartyInfo card = shown<MenuArenaVsPartyInfo>().Single();
+			Assert.Equal(new[] { "ギルド：Knights", "戦闘力 5000" }, new[] { text(card, "m_guild_name_text"), text(card, "m_power_text") });
 
 			board.OnBattleStartButtonClicked();
 			Assert.NotNull(shown<MenuTeamingManager>().FirstOrDefault());
@@ -210,6 +214,18 @@ namespace Arrow.Tests
 			Assert.True(waitRequest("cave/getStamina"));
 			Assert.Equal(new[] { "{\"logId\":901}" }, sent("cave/getStamina"));
 			Assert.False(log.transform.Find("m_reward_button").gameObject.activeSelf);
+			// the log's detail: a row per round of cave/logDetail, each with its units
+			log.onDetail();
+			Assert.True(waitFor(() => shown<MenuDigLogDetailItem>().Length == 2), "rounds not shown; " + string.Join("\n", m_errors));
+			Assert.Equal(new[] { "Miner", "Me" }, new[] { text(shown<MenuDigLogDetailItem>()[1], "m_attack_name"), text(shown<MenuDigLogDetailItem>()[1], "m_deffence_name") });
+
+			// a defense mission (the screen's second) with the team sends cave/defenseStart
+			top.OnDeffence();
+			GameParameter.GetInstance().QuestInfo.UnitsId = new List<int> { 10000101 };
+			shown<MenuDigExp>().Single().transform.Find("Mission1").SendMessage("OnSelectMission");
+			shown<MenuTeamingManager>().Single().OnDecide();
+			Assert.True(waitRequest("cave/defenseStart"));
+			Assert.Equal(new[] { "{\"caveId\":2,\"unitIds\":[10000101]}" }, sent("cave/defenseStart"));
 
 			top.BaseManger.GuildID = 31;
 			MenuDigMemberSelect select = MenuDigMemberSelect.Instantiate(top.BaseManger);

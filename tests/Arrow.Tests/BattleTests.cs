@@ -162,7 +162,12 @@ namespace Arrow.Tests
 			Assert.Equal(new[] { 3, 200, 60 }, new[] { result.StarNum, result.Money, result.TeamExp });
 			Assert.Equal(new[] { 101, 102 }, result.PlyayerCharas.Select(x => x.id));
 			Assert.Equal(2, result.GetItems.Single(x => x.id == 20010001).num);
-			Assert.NotNull(UnityEngine.Object.FindObjectOfType<Dalmeria.Arrow.Menu.Result.MenuResultWinManager>());
+			var win = UnityEngine.Object.FindObjectOfType<Dalmeria.Arrow.Menu.Result.MenuResultWinManager>();
+			// its statistics (once the win screen waits): a row per unit of each side
+			win.OnOpenEnd();
+			Assert.True(EngineHost.RunUntil(() => { win.OnStatisticsButton(); return UnityEngine.Object.FindObjectOfType<Dalmeria.Arrow.Menu.Result.MenuResultStatistics>() != null; }, 300), "no statistics");
+			var rows = UnityEngine.Object.FindObjectOfType<Dalmeria.Arrow.Menu.Result.MenuResultStatistics>().GetComponentsInChildren<Dalmeria.Arrow.Menu.Result.MenuResultFillAmountGauge>();
+			Assert.Equal(2 + result.EnemyCharas.Count, rows.Length);
 			Assert.True(!m_errors.Any(x => x.Contains("Exception")), string.Join("\n", m_errors.Take(2)));
 		}
 

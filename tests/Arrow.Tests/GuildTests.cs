@@ -164,9 +164,15 @@ namespace Arrow.Tests
 			Assert.Equal(GuildMemberRole.GUILD_MASTER, guild.ShareInfo.MyInfo.Role);
 			Assert.Equal(3, guild.ShareInfo.GuildData.MemberNum);
 
-			Assert.True(call(x => guild.StartRespect(3, 1, x)));
+			// member 3's cheer button, then the cheer dialog's free panel (a button of the prefab)
+			top.OnMemberButtonClicked();
+			EngineHost.RunFrames(3);
+			all<MenuGuildTopMemberBoard>().Single(x => x.MemberInfo.UserID == 3).CheerButton.onClick.Invoke();
+			GameObject free = get<GameObject>(find<MenuGuildTopMemberCheer>(), "m_free_panel");
+			EngineHost.RunFrames(3);
+			free.GetComponent<Button>().onClick.Invoke();
+			Assert.True(EngineHost.RunUntil(() => guild.ShareInfo.TodayRespectCount == 3, 300), "no guild/respect reply");
 			Assert.Contains("\"userId\":3", sent("guild/respect").Single());
-			Assert.Equal(3, guild.ShareInfo.TodayRespectCount);
 			noScreenErrors();
 		}
 
@@ -177,13 +183,27 @@ namespace Arrow.Tests
 			MenuGuild guild = openGuild();
 			GuildDetail data = guild.ShareInfo.GuildData;
 
-			Assert.True(call(x => guild.StartGetApplicantList(x)));
-			Assert.True(call(x => guild.StartPermitApplicant(guild.ShareInfo.ApplicantList[0], true, x)));
-			Assert.Contains(data.Members, m => m.UserID == 9);
+			// the management screen's applicant board permits
+			MenuGuildTop top = find<MenuGuildTop>();
+			top.OnManagerButtonClicked();
+			find<MenuGuildManageTop>().OnRequestButtonClicked();
+			find<MenuGuildManageRequestBoard>().OnPermitButtonClicked();
+			Assert.True(EngineHost.RunUntil(() => data.Members.Any(m => m.UserID == 9), 300), "no guild/permit reply");
+			Assert.Contains("\"userId\":9", sent("guild/permit").Single());
+			find<MenuGuildManageTop>().OnCloseButtonClicked();
 
 			Assert.True(call(x => guild.StartChangeRole(data.Members.First(m => m.UserID == 3), GuildMemberRole.SUB_MASTER, x)));
 			Assert.Contains("\"role\":2", sent("guild/changeRole").Single());
 			Assert.Equal(GuildMemberRole.SUB_MASTER, data.Members.First(m => m.UserID == 3).Role);
+
+			// a member's manage button, expel and OK dismiss the member
+			top.OnMemberButtonClicked();
+			EngineHost.RunFrames(3);
+			all<MenuGuildTopMemberBoard>().Single(x => x.MemberInfo.UserID == 3).ManageButton.onClick.Invoke();
+			find<MenuGuildManageMemberSetting>().OnExpulsionButtonClicked();
+			find<MenuGuildManageMemberDismissal>().OnOkButtonClicked();
+			Assert.True(EngineHost.RunUntil(() => data.Members.All(m => m.UserID != 3), 300), "member not dismissed");
+			Assert.Contains("\"role\":0", sent("guild/changeRole").Last());
 
 			Assert.True(call(x => guild.StartUpdateGuildSettings(4, 1, GuildJoinType.CLOSE, 15, x)));
 			Assert.Equal(GuildJoinType.CLOSE, guild.ShareInfo.GuildData.JoinType);
@@ -206,6 +226,10 @@ namespace Arrow.Tests
 			MenuGuildTopMercenary page = find<MenuGuildTopMercenary>();
 			Assert.True(EngineHost.RunUntil(() => get<Text>(page, "m_count_text").text == "1/2", 300), "no lending list");
 			Assert.Single(guild.ShareInfo.MyMercenaryList);
+			// two slots for the limit, the lent unit's icon in the first
+			MenuGuildMercenaryButton[] slots = get<MenuGuildMercenaryButton[]>(page, "m_slot_buttons");
+			Assert.Equal(new[] { true, true, false, false, false }, slots.Select(x => x.gameObject.activeSelf));
+			Assert.Equal(new[] { true, false }, slots.Take(2).Select(x => x.Icon.gameObject.activeSelf));
 
 			Assert.True(call(x => guild.StartSendMercenary(10012302, x)));
 			Assert.Contains("\"unitId\":10012302", sent("guild/lendUnit").Single());

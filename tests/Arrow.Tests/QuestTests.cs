@@ -379,8 +379,8 @@ namespace Arrow.Tests
 			Assert.Equal(expected, string.Join(" ", shown));
 		}
 	
-		/// <summary>Opens quest info for stage 100102 with the given stars, as the inventory's stage list does.</summary>
-		private static MenuQuestInfoManager questInfoWithStars(int star)
+		/// <summary>Opens quest info for a stage (100102: the area's boss stage, with the given stars), as the inventory's stage list does.</summary>
+		private static MenuQuestInfoManager questInfoWithStars(int star, int quest_id = 100102)
 		{
 			string text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "ServerData", "Quests", "quest", "status.json"));
 			var status = ApiArrowQuestStatusReceive.JSONData.Parse(Boomlagoon.JSON.JSONObject.Parse(text)["param"].Obj);
@@ -389,8 +389,34 @@ namespace Arrow.Tests
 			qi.QuestNormalAreaData = status;
 			qi.UnitsId = status.unitIds;
 			qi.SkipTicketNum = status.skip;
-			qi.QuestId = 100102;
+			qi.QuestId = quest_id;
 			return MenuQuestInfoManager.InstantiateQuest();
+		}
+
+		/// <summary>A story stage's info shows its story icons, and its stamina, enemies and drops.</summary>
+		[Fact]
+		public void StoryStageInfoShowsItsStaminaEnemiesAndDrops()
+		{
+			MenuQuestInfoManager info = questInfoWithStars(3, 100101);
+
+			Assert.True(info.transform.Find("m_objects/m_ADV_objects").gameObject.activeSelf);
+			Assert.Equal("0", info.transform.Find("m_stamina_text").GetComponent<Text>().text);
+			Assert.Single(info.transform.Find("m_enemies").GetComponentsInChildren<MenuQuestInfoEnemyIcon>());
+			Assert.Single(info.transform.Find("m_item_icon_root").GetComponentsInChildren<MenuQuestInfoItemIcon>());
+			Assert.Empty(m_errors);
+		}
+
+		/// <summary>Skips are checked against the stage's stamina (6 a skip; the player has 10): two ask to recover and send nothing.</summary>
+		[Fact]
+		public void SkipsBeyondTheStaminaAskToRecoverAndSendNothing()
+		{
+			MenuQuestInfoManager info = questInfoWithStars(3);
+
+			info.transform.Find("m_objects/m_skip_mode_panel").GetComponent<MenuQuestInfoSkipTicket>().OnSkipButton(2);
+			EngineHost.RunFrames(5);
+
+			Assert.Equal(LocalizeTable.GetText("QUEST_INFO_NO_STAMINA_NOTICE"), UnityEngine.Object.FindObjectOfType<MessageBox>().Message);
+			Assert.DoesNotContain(requests(), x => x.Contains("battle/skip"));
 		}
 
 		/// <summary>Clear rank: only a three-star clear shows the clear mark and lets tickets skip the stage.</summary>
