@@ -1,14 +1,15 @@
 // Prefab contents the engine stand-in's blank prefabs lack, as the prefab assets hold them: Home's arena and grand
 // arena contents (Menu/Arena/Prefabs/MenuArena, Menu/GroundArena/Prefabs/MenuGroundArena) hold the arena manager
-// (the grand arena one set to its grand arena type); the purchase confirmations' texts (keys with the price); the rival
-// boards (of the arena top and the grand arena matching panel) and their rival card with its guild, wins and power keys;
+// (the grand arena one set to its grand arena type); the purchase confirmations' texts (keys with the price);
 // the ranking screen (also as Home's ranking content) holds no window until one opens; the ranking window's texts of its thirteen tabs, its pictures
 // of the top three ranks (also on its rows), of a row (the player's own row), its row prefab (the plate) and of a rank gone up or down; the grand
 // arena defense team's three team-number pictures and five member icons; a history round's five icons a side;
 // the dig screens' pictures of the two results (win, lose) and two rewards (coin, experience), the raid screen's
-// three opponent slots (each with its can-raid and raided marks) and their costs, the defense screen's three missions
-// (cave data 1-3, each pointing back at the screen), a log round's five unit slots a side; the crusade
+// three opponent slots (each with its can-raid and raided marks) and their costs; the crusade
 // opponent window's five unit icons with their HP and SP gauges.
+// The rival boards (of the arena top and the grand arena matching panel) and their rival card with its guild, wins
+// and power keys; the dig defense screen's three missions (cave data 1-3, each pointing back at the screen); a dig
+// log round's five unit slots a side.
 using System;
 using System.Reflection;
 using UnityEngine;

@@ -1,7 +1,8 @@
 // Prefab contents the engine stand-in's blank prefabs lack, as the prefab assets hold them: the tab buttons of
-// the chat top and of the no-guild top (one animator a tab, in tab order), the lending page's slots (each with its
-// icon, texts and buttons) and the raid area map's stage buttons, the guild top's guild id label (a text key with
-// the id), the member page, its boards and their cheer dialog (its three panels each a button that cheers with it).
+// the chat top and of the no-guild top (one animator a tab, in tab order), the lending page's slots and the
+// raid area map's stage buttons, the guild top's guild id label (a text key with the id).
+// The lending page's slots each hold their icon, texts and buttons; the member page, its boards and their cheer
+// dialog, whose three panels are each a button that cheers with it.
 using System;
 using System.Reflection;
 using UnityEngine;

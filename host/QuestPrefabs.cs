@@ -4,6 +4,8 @@
 // markers (four slots: the group's last stage, then the stages before it) that the quest map rows and the
 // quest info window show, the lose screen's tip pictures (one per tip type), and the replay summary's two
 // sides (name, win and lose marks, avatar, character row: the player's side first).
+// The quest info window's skip ticket is its skip panel; the statistics screen holds five unit slots a side (icon,
+// damage gauge and text).
 using System;
 using System.Collections.Generic;
 using System.Reflection;

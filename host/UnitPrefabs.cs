@@ -1,9 +1,9 @@
 // Prefab contents the engine stand-in's blank prefabs lack, as the prefab assets hold them: Home's upgrade
 // content (Menu/Upgrade/Prefabs/MenuUpgrade, booted by Home's upgrade icon) holds the upgrade screen with its six
-// equipment slots (each pointing back at the screen) and their selection frames; the unit info holds the places of its six
-// equipment slots; the team formation screen holds
+// equipment slots (each pointing back at the screen) and their selection frames; the team formation screen holds
 // its own-unit list with the three rows (front, center, rear) in it, its three row bars and the grand arena's three
 // team buttons; a unit icon of the formation's list holds its three team marks.
+// The unit info holds the places of its six equipment slots.
 using System;
 using System.Reflection;
 using UnityEngine;
