@@ -4,7 +4,8 @@
 // its own-unit list with the three rows (front, center, rear) in it, its three row bars and the grand arena's three
 // team buttons; a unit icon of the formation's list holds its three team marks. Home's unit content
 // (Menu/Unit/Prefabs/MenuUnit) holds the roster; the grade-up and rank-up popups hold their old and new value texts
-// in their main panel, the rank-up popup its growth texts too.
+// in their main panel, the rank-up popup its growth texts too. The unit info holds the places of its six equipment
+// slots.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -54,6 +55,14 @@ namespace Arrow.Host
 			}
 			set(manager, "m_equipment_icons", icons);
 			set(manager, "m_select_equip_frames", frames);
+
+			GameObject info = (GameObject)Resources.Load("Menu/Unit/Prefabs/MenuUnitInfoMain", load_type);
+			RectTransform[] equip_roots = new RectTransform[MenuUnitInfoMain.EQUIP_NUM];
+			for (int i = 0; i < equip_roots.Length; i++)
+			{
+				equip_roots[i] = info.transform.Find("EquipRoot" + i).GetComponent<RectTransform>();
+			}
+			set(info.GetComponent<MenuUnitInfoMain>(), "m_equip_root", equip_roots);
 
 			GameObject teaming = (GameObject)Resources.Load("Menu/Teaming/Prefabs/MenuTeaming", load_type);
 			MenuTeamingResultWindow result = (MenuTeamingResultWindow)get(teaming.GetComponent<MenuTeamingManager>(), "m_result_window");
