@@ -1,4 +1,4 @@
-// What the host's prefab fill-ins (host/UserInfoPrefabs.cs, host/HomePrefabs.cs, host/ShopPrefabs.cs) share: a
+// What the host's prefab fill-ins (host/UserInfoPrefabs.cs, host/HomePrefabs.cs, host/ShopPrefabs.cs, host/CrusadePrefabs.cs) share: a
 // prefab's named parts and its serialized fields set as the inspector would. Parts are found (or made) on the blank prefab by name, so
 // filling a prefab again finds the same parts.
 using System;

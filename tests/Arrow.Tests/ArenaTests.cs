@@ -41,6 +41,7 @@ namespace Arrow.Tests
 			EngineHost.RegisterScene("BattleGrandArena", () => m_scene = "BattleGrandArena");
 			Arrow.Host.UnitPrefabs.Wire();
 			Arrow.Host.ArenaPrefabs.Wire();
+			Arrow.Host.CrusadePrefabs.Wire();
 			TestWorld.Boot();
 			// the dig tutorial is done
 			GameParameter.GetInstance().UserInfo.Tutorial = new ApiArrowUserInfoReceive.JSONDataTutorial();
@@ -240,24 +241,35 @@ namespace Arrow.Tests
 			Assert.Empty(m_errors);
 		}
 
-		[Fact]
-		public void I4_CrusadeOpponentInfoAndRewardChestShowTheStatusReply()
+		/// <summary>Opens Home's crusade content as Home does and waits for its stages.</summary>
+		private MenuCrusade openCrusade()
 		{
-			var status = new ApiArrowCrusadeStatusReceive.JSONData();
-			HTTPConnection http = HTTPConnection.Run("crusade/status", null, status);
-			Assert.True(EngineHost.RunUntil(() => http.IsComplete, 300));
+			MenuCrusade crusade = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Menu/Crusade/Prefabs/MenuCrusade"))).GetComponent<MenuCrusade>();
+			Assert.True(waitRequest("crusade/status"));
+			return crusade;
+		}
 
-			GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Menu/Crusade/Prefabs/EnemyInfoWindow"));
-			MenuCrusadeEnemyInfoWindow window = go.GetComponent<MenuCrusadeEnemyInfoWindow>();
-			window.Open(new MenuCrusadeStageInfo(status.crusadeStages));
+		[Fact]
+		public void I4_CrusadeShowsItsStages_TheNextOpponent_StartsTheTeam_AndAChestShowsWhatItGave()
+		{
+			MenuCrusade crusade = openCrusade();
+			Assert.Equal(new[] { "{}" }, sent("crusade/status"));
+			Assert.Equal(LocalizeTable.GetText("CRUSADE_STAGE_CLEAR_LABEL", 1), text(crusade, "m_stage_list/Stage1/Label"));
+			Assert.False(crusade.transform.Find("m_stage_list/Stage1").GetComponent<Button>().interactable);
+
+			crusade.transform.Find("m_stage_list/Stage2").GetComponent<Button>().onClick.Invoke();
+			MenuCrusadeEnemyInfoWindow window = crusade.GetComponentInChildren<MenuCrusadeEnemyInfoWindow>();
 			Assert.Equal("Warden", text(window, "m_enemy_name_label"));
 			Assert.Equal(LocalizeTable.GetText("CRUSADE_INFO_BATTLE_POINT_LABEL", 6400), text(window, "m_enemy_battle_point_label"));
+			Assert.Equal("20", text(window, "Unit0/CharIcon(Clone)/m_lv_text"));
+			crusade.OnBattleStartButtonClicked();
+			Assert.Equal(MenuTeamingManager.ModeType.CRUSADE, shown<MenuTeamingManager>().First().Mode);
 
-			// the chest's item: an item campaign of the crusade (common upEvents kind 4, item x2) is shown
-			MenuCrusadeItemInfo chest = new MenuCrusadeItemInfo(status.crusadeRewards[0]);
-			MenuCrusadeItemInfoItemPanel panel = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Menu/Crusade/Prefabs/ItemInfoItemPanel"))).GetComponent<MenuCrusadeItemInfoItemPanel>();
-			panel.Item = chest.Items.First();
-			Assert.Equal("3 ×2", text(panel, "m_text"));
+			// the drawn item, with the crusade's item campaign (common upEvents kind 4, item x2)
+			crusade.transform.Find("m_stage_list/Chest1").GetComponent<Button>().onClick.Invoke();
+			Assert.True(waitRequest("crusade/drawLots"));
+			Assert.Equal("4 ×2", text(shown<MenuCrusadeItemInfoItemPanel>().Single(), "m_text"));
+			Assert.Empty(m_errors);
 		}
 
 		// ---- rules ----
@@ -290,6 +302,23 @@ namespace Arrow.Tests
 			Assert.True(waitRequest(command));
 			string status = grand ? "grandArena/status" : "arena/status";
 			Assert.True(waitFor(() => sent(status).Length == 2 && confirm == null), string.Join("\n", m_errors));
+		}
+
+		/// <summary>
+		/// A lower difficulty than the crusade's is a demotion; another one resets the crusade at it. Then the
+		/// status is asked for again.
+		/// </summary>
+		[Theory]
+		[InlineData(1, "crusade/demotion", "{}")]
+		[InlineData(3, "crusade/reset", "{\"difficulty\":3}")]
+		public void CrusadeDifficultyPickSendsADemotionOrAReset(int difficulty, string command, string param)
+		{
+			MenuCrusade crusade = openCrusade();
+			crusade.OnDifficultyButtonClicked();
+			UnityEngine.Object.FindObjectOfType<MenuCrusadeDifficulty>().OnClickButtonSelect(difficulty);
+			Assert.True(waitRequest(command));
+			Assert.Equal(new[] { param }, sent(command));
+			Assert.True(waitFor(() => sent("crusade/status").Length == 2 && UnityEngine.Object.FindObjectOfType<MenuCrusadeDifficulty>() == null));
 		}
 
 		/// <summary>Each ranking tab asks for its own ranking, with its mode or kind.</summary>
