@@ -314,7 +314,7 @@ namespace Arrow.Tests
 		public void CrusadeDifficultyPickSendsADemotionOrAReset(int difficulty, string command, string param)
 		{
 			MenuCrusade crusade = openCrusade();
-			crusade.OnDifficultyButtonClicked();
+			crusade.transform.Find("m_hud/m_difficality_button").GetComponent<Button>().onClick.Invoke();
 			UnityEngine.Object.FindObjectOfType<MenuCrusadeDifficulty>().OnClickButtonSelect(difficulty);
 			Assert.True(waitRequest(command));
 			Assert.Equal(new[] { param }, sent(command));

@@ -36,8 +36,8 @@ namespace Dalmeria.Arrow.Menu.Crusade
 
 		private void Start()
 		{
-			m_hud.ResetButton.onClick.AddListener(OnResetButtonClicked);
-			m_hud.DifficalityButton.onClick.AddListener(OnDifficultyButtonClicked);
+			m_hud.ResetButton.onClick.AddListener(onResetButtonClicked);
+			m_hud.DifficalityButton.onClick.AddListener(onDifficultyButtonClicked);
 			StartCoroutine(requestStatus());
 		}
 
@@ -78,20 +78,20 @@ namespace Dalmeria.Arrow.Menu.Crusade
 				stage.transform.SetParent(m_stage_list, false);
 				stage.GetComponentInChildren<Text>().text = LocalizeTable.GetText(i < m_status.clear ? "CRUSADE_STAGE_CLEAR_LABEL" : "CRUSADE_STAGE_LABEL", i + 1);
 				stage.interactable = i == m_status.clear;
-				stage.onClick.AddListener(OnStageClicked);
+				stage.onClick.AddListener(onStageClicked);
 
 				MenuCrusadeItemIcon chest = ((GameObject)Instantiate(Resources.Load(PREFAB_DIR + "ItemIcon"))).GetComponent<MenuCrusadeItemIcon>();
 				chest.name = "Chest" + (i + 1);
 				chest.transform.SetParent(m_stage_list, false);
 				chest.ItemInfo = new MenuCrusadeItemInfo(m_status.crusadeRewards[i]);
 				chest.CanOpen = i == m_status.rewardNo && i < m_status.clear;
-				chest.GetComponent<Button>().onClick.AddListener(() => OnChestClicked(chest));
+				chest.GetComponent<Button>().onClick.AddListener(() => onChestClicked(chest));
 				m_chests.Add(chest);
 			}
 		}
 
 		/// <summary>次のステージ: 相手の情報を出す.</summary>
-		public void OnStageClicked()
+		private void onStageClicked()
 		{
 			CommonSE.PlayOK();
 			m_enemy_info_window.Open(new MenuCrusadeStageInfo(m_status.crusadeStages));
@@ -105,7 +105,7 @@ namespace Dalmeria.Arrow.Menu.Crusade
 		}
 
 		/// <summary>開けられる宝箱は crusade/drawLots で開けて中身を出す; ほかは中身を出す.</summary>
-		public void OnChestClicked(MenuCrusadeItemIcon chest)
+		private void onChestClicked(MenuCrusadeItemIcon chest)
 		{
 			if (chest.CanOpen)
 			{
@@ -163,7 +163,7 @@ namespace Dalmeria.Arrow.Menu.Crusade
 		}
 
 		/// <summary>HUD の難易度: 難易度の選択を出す.</summary>
-		public void OnDifficultyButtonClicked()
+		private void onDifficultyButtonClicked()
 		{
 			CommonSE.PlayOK();
 			GameObject front = ResidentUI2D.GetFrontGameObject();
@@ -171,7 +171,7 @@ namespace Dalmeria.Arrow.Menu.Crusade
 		}
 
 		/// <summary>HUD のリセット: 今の難易度でやり直す.</summary>
-		public void OnResetButtonClicked()
+		private void onResetButtonClicked()
 		{
 			CommonSE.PlayOK();
 			StartCoroutine(change("crusade/reset", new ApiArrowCrusadeResetSend.JSONData { difficulty = m_status.difficulty }));
