@@ -1,5 +1,6 @@
 // The engine's part of a battle, which Unity does from the battle assets: the characters' animator
-// controllers (a trigger moves the animator to its state; a clip plays CLIP_TIME, then back to Fw), the
+// controllers (a trigger moves the animator to its state, a contact's hit reaction only from Fw or Damage; a clip
+// plays CLIP_TIME, then back to Fw; the entrance's end trigger back to Fw), the
 // clips' bullet events (the attack and active clips raise CallBullet/CallActiveBullet half-way), the
 // character prefabs' bullet data (one ATTACK and one ACTIVE bullet, as an inspector would set them) and
 // the physics trigger between a bullet's collider and a character's (within HIT_DIST: OnTriggerStay),
@@ -41,7 +42,11 @@ namespace Arrow.Host
 			new[] { "t_kurumada_blow", "KurumadaBlow" }, new[] { "t_kurumada_finish", "KurumadaFinish" },
 			new[] { "t_counter_boss_2_start", "CounterBoss2" }, new[] { "t_counter_boss_lose", "CounterBossLose" },
 			new[] { "t_counter_boss_lose_end", "Fw" }, new[] { "t_counter_active_start", "Active001_00" },
+			new[] { "t_start_in_end", "Fw" },
 		};
+
+		// the hit reaction of a bullet's contact leaves from these states only (a clip under way plays on; the trigger waits)
+		private static readonly HashSet<string> s_damage_from = new HashSet<string> { "Fw", "Damage" };
 
 		// states whose clip holds its last frame (the boss's counter chance states wait for the next trigger)
 		private static readonly HashSet<string> s_holding = new HashSet<string> { "Fw", "Death_1", "Win_1", "Lose", "EndOut", "CounterBoss", "CounterBoss2", "CounterBossLose" };
@@ -109,7 +114,7 @@ namespace Arrow.Host
 				}
 				foreach (string[] transition in s_transitions)
 				{
-					if (animator.GetBool(transition[0]))
+					if (animator.GetBool(transition[0]) && (transition[0] != "t_damage" || s_damage_from.Contains(track.state)))
 					{
 						animator.ResetTrigger(transition[0]);
 						animator.Play(transition[1]);
