@@ -242,8 +242,50 @@ namespace Arrow.Tests
 			}
 
 			Assert.True(EngineHost.RunUntil(() => manager.IsCounterChanceAttackSuccess(), 60), "no success");
-			Assert.True(EngineHost.RunUntil(() => manager.IsCounterChanceBossEnd(), 600), "counter chance did not end");
+			Assert.True(EngineHost.RunUntil(() => !manager.IsCounterChanceBossAct(), 600), "counter chance not let go");
 			Assert.True(boss.GetSP() < BattleCharaParam.SP_MAX);	// the boss lost its skill's gauge
+			// the full gauges got the counter skill; the boss uses its skill again once its gauge is full
+			Assert.True(manager.GetParty(false).GetCharacters().All(x => x.IsAvailableCounterChanceActiveSkill()));
+			boss.sp = BattleCharaParam.SP_MAX;
+			Assert.True(EngineHost.RunUntil(() => boss.SequenceState == BattleCharacter.SeqState.ACTIVE, 300), "the boss did not act again");
+			Assert.DoesNotContain(m_errors, x => x.Contains("Exception"));
+		}
+
+		[Fact]
+		public void J2_StoryScenesAtSecondWaveEndAndClear_TheBossWalksInUnderItsName()
+		{
+			BattleSystemManager manager = startBattle("Battle", 3, 100103);
+			AdventureManager adv = manager.adventure_manager;
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("BattleHud/Next") != null, 3000), "no next button");
+			click("BattleHud/Next");
+
+			// the second wave's end: its story scene first, then the next button
+			Assert.True(EngineHost.RunUntil(() => adv.IsPlaying, 3000), "no second-wave-end scene");
+			Assert.Equal(1, manager.StageWaveNo);
+			EngineHost.RunFrames(60);
+			Assert.Null(GameObject.Find("BattleHud/Next"));
+			adv.AdvanceMessageDisplay();
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("BattleHud/Next") != null, 300), "no next button");
+			Assert.True(SaveData.GetInstance().IsPlayedAdventureScenario("00103", "B2"));
+			click("BattleHud/Next");
+
+			// the boss wave: the boss walks in from behind its place under its name banner, then the boss camera
+			BattleCharacter boss = null;
+			Assert.True(EngineHost.RunUntil(() => manager.IsBossStartWait() && (boss = manager.GetParty(true).GetCharacter(0)).IsStartIn(), 120), "no entrance");
+			Assert.NotNull(GameObject.Find("BattleHud/BossStartInName"));
+			Assert.Equal(BattleCamera.CAMERA_MODE.BOSS_START, manager.battle_camera.CameraMode);
+			float z = boss.GetPosition().z;
+			Assert.True(EngineHost.RunUntil(() => manager.IsGame(), 300), "the boss wave did not start");
+			Assert.True(boss.GetPosition().z < z);
+			Assert.Null(GameObject.Find("BattleHud/BossStartInName"));
+			Assert.Equal(BattleCamera.CAMERA_MODE.BOSS_BATTLE, manager.battle_camera.CameraMode);
+
+			// the clear: its story scene holds the result
+			Assert.True(EngineHost.RunUntil(() => manager.IsWin() && adv.IsPlaying, 3000), "no clear scene");
+			EngineHost.RunFrames(120);
+			Assert.DoesNotContain(m_log, x => x.Contains("battle/end"));
+			adv.AdvanceMessageDisplay();
+			Assert.True(EngineHost.RunUntil(() => m_log.Any(x => x.Contains("battle/end")), 600), "no battle/end");
 			Assert.DoesNotContain(m_errors, x => x.Contains("Exception"));
 		}
 
@@ -302,22 +344,48 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void J4_OpeningTutorialBattle_StartsItsTutorialOnceLoaded()
+		public void J4_OpeningTutorialBattle_AfterTheOpeningFightsItsOwnParty_EndsPassingTheTutorialToBattle1_1()
 		{
-			BattleSystemManager manager = startBattle("BattleFirstTutorial", 1);
+			new GameObject("Scene").AddComponent<CheckResident>();
+			EngineHost.RunFrame();
+			GameParameter.GetInstance().QuestInfo.BattleStartData = null;	// a new user: no battle/start
+			UnityEngine.SceneManagement.SceneManager.LoadScene("BattleFirstTutorial");
+			Dalmeria.Arrow.Menu.Tutorial.TutorialOpening opening = null;
+			Assert.True(EngineHost.RunUntil(() => (opening = UnityEngine.Object.FindObjectOfType<Dalmeria.Arrow.Menu.Tutorial.TutorialOpening>()) != null && opening.IsLoaded, 300), "no opening");
+			BattleSystemManager manager = BattleSystemManager.GetInstance();
+			EngineHost.RunFrames(60);
+			Assert.False(manager.IsGame());	// held by the opening
+			Assert.True(GameObject.Find("BattleHud/TutorialOpening/Frame").activeInHierarchy);
+			opening.OnCloseEnd();	// the opening's last animation event
 
-			Assert.True(manager.IsOpeningTutorial());
-			Assert.True(manager.IsSetupLoadFinished());
-			Assert.True((bool)typeof(BattleSystemManager).GetField("m_opening_tutorial_battle_start", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(manager));
+			Assert.True(EngineHost.RunUntil(() => manager.IsGame(), 300), "the battle did not start");
+			Assert.Equal(new[] { 10000001, 10000002, 10000003 }, manager.GetParty(false).GetCharacters().Select(x => x.CharacterUnitID));
+			Assert.True(EngineHost.RunUntil(() => m_log.Any(x => x.Contains("battle/start")), 3000), "did not go on");
+			Assert.Contains(m_log, x => x.Contains("tutorial/pass {\"section\":100}"));
+			Assert.Contains(m_log, x => x.Contains("battle/start {\"battleId\":100101"));
+			Assert.DoesNotContain(m_log, x => x.Contains("battle/end"));
 		}
 
 		[Fact]
-		public void J5_StageBackground_ManagerIsMadeUnderTheBattleSystem()
+		public void J5_StageBackground_TheStagesSettingStartsItsBlocks()
+		{
+			BattleSystemManager manager = startBattle("Battle", 2);	// quest 1-2: S100102
+
+			Assert.True(manager.stage_manager.IsStageStarted());
+			Assert.Equal(4, manager.stage_manager.GetNearRoot().transform.childCount);	// the near blocks in view
+		}
+
+		[Fact]
+		public void HostEngine_AContactsHitReactionWaitsForTheAttackClipToEnd()
 		{
 			BattleSystemManager manager = startBattle("Battle", 1);
+			Animator animator = manager.GetParty(true).GetCharacter(0).CharacterAnimator;
+			Assert.True(EngineHost.RunUntil(() => animator.GetCurrentAnimatorStateInfo(0).IsName("Attack001_00"), 300), "no attack");
 
-			Assert.NotNull(manager.stage_manager);
-			Assert.Same(manager.transform, manager.stage_manager.transform.parent);
+			animator.SetTrigger("t_damage");
+			EngineHost.RunFrame();
+			Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Attack001_00"));
+			Assert.True(EngineHost.RunUntil(() => animator.GetCurrentAnimatorStateInfo(0).IsName("Damage"), 30), "the reaction was lost");
 		}
 
 		[Fact]

@@ -139,10 +139,15 @@ namespace Dalmeria.Arrow.Battle
 		// ステージ設定を待つ時間（秒）
 		private const float STAGE_SETTING_WAIT_TIME = 1.0f;
 
+		// オープニングチュートリアルの戦闘データ（battle/start の返答の形）
+		private const string OPENING_TUTORIAL_DATA = "Battle/OpeningTutorial";
+
 		private float	m_state_timer	= 0.0f;
 		private bool	m_stage_setup_started	= false;
 		private bool	m_wait_next_button		= false;
 		private bool	m_battle_end_sent	= false;
+		private bool	m_second_wave_end_adv	= false;
+		private float	m_boss_start_timer	= 0.0f;
 		private ApiArrowBattleStartReceive.JSONData	m_start_data	= null;
 
 		private void Awake()
@@ -241,7 +246,8 @@ namespace Dalmeria.Arrow.Battle
 		private void enterLoad()
 		{
 			GameParameter param = GameParameter.GetInstance();
-			m_start_data = param.QuestInfo.BattleStartData ?? new ApiArrowBattleStartReceive.JSONData();
+			m_start_data = IsOpeningTutorial() ? ApiArrowBattleStartReceive.ParseStringOne( ( (TextAsset)Resources.Load( OPENING_TUTORIAL_DATA ) ).text )
+				: ( param.QuestInfo.BattleStartData ?? new ApiArrowBattleStartReceive.JSONData() );
 			m_quest_id = param.QuestInfo.QuestId;
 			m_stage_id = m_quest_id.ToString();
 			m_random_seed = readRandomSeed();
@@ -449,11 +455,18 @@ namespace Dalmeria.Arrow.Battle
 			if( !m_stage_setup_started && m_state_timer < STAGE_SETTING_WAIT_TIME ) {
 				return;
 			}
-			if( m_stage_setup_started ) {
+			// オープニングチュートリアルは導入（TutorialOpening）が終わってから
+			if( IsOpeningTutorial() && !m_opening_tutorial_battle_start ) {
+				return;
+			}
+			if( m_stage_setup_started && !stage_manager.IsStageStarted() ) {
 				stage_manager.StageStart( IsBoss() ? BattleStageManager.StageType.BOSS : BattleStageManager.StageType.NORMAL );
 			}
+			if( IsBoss() && !IsOpeningTutorial() && updateBossStartIn() ) {
+				return;
+			}
 			m_setup_load_finished = true;
-			PlayBGM( IsBoss() ? BGM_TYPE.BOSS : BGM_TYPE.NORMAL );
+			PlayBGM( IsOpeningTutorial() ? BGM_TYPE.OP_TUTORIAL : ( IsBoss() ? BGM_TYPE.BOSS : BGM_TYPE.NORMAL ) );
 			setState( StateID.GAME );
 			BattleTutorialManager.StartSetup();
 			playWaveStartAdv( AdventureSituation.TimingType.STAGE_START );
@@ -480,6 +493,7 @@ namespace Dalmeria.Arrow.Battle
 			if( m_auto_mode_active_skill_int_timer_enemy > 0.0f ) {
 				m_auto_mode_active_skill_int_timer_enemy -= Time.deltaTime;
 			}
+			endCounterChance();
 			if( m_auto_mode && m_auto_mode_active_skill_int_timer <= 0.0f ) {
 				foreach( BattleCharacter chara in m_party.GetLiveCharacters() ) {
 					if( chara.IsChangeSequenceActiveSkill() ) {
@@ -512,6 +526,14 @@ namespace Dalmeria.Arrow.Battle
 				setState( StateID.FINISH_BLOW );
 				break;
 			case WaveFinished.FINISHED:
+				// 第二波の終わりのシナリオ（読み終えてから次へ）
+				if( wave_no == 1 && !m_second_wave_end_adv ) {
+					m_second_wave_end_adv = true;
+					playWaveStartAdv( AdventureSituation.TimingType.SECOND_WAVE_END, system_setting.adv_b_and_d_start_delay_sec );
+				}
+				if( IsAdvPlaying() ) {
+					break;
+				}
 				// 自動なら次のウェーブへ、手動なら次へボタンを待つ
 				if( m_auto_mode ) {
 					SetNextWave();
@@ -530,13 +552,66 @@ namespace Dalmeria.Arrow.Battle
 		/// The quest's story scene of this timing, when it has one still to be seen: played with the battle
 		/// paused (characters hold their active skills while it plays).
 		/// </summary>
-		private void playWaveStartAdv( AdventureSituation.TimingType timing )
+		private void playWaveStartAdv( AdventureSituation.TimingType timing, float start_delay = 0.0f )
 		{
 			if( adventure_manager == null || !adventure_manager.IsNeedPlay( m_stage_id, timing ) ) {
 				return;
 			}
 			m_wave_start_adv = true;
-			PlayADV( m_stage_id, AdventureSituation.ToString( new AdventureSituation( timing, false ) ), StateID.NONE, 0.0f, true );
+			PlayADV( m_stage_id, AdventureSituation.ToString( new AdventureSituation( timing, false ) ), StateID.NONE, start_delay, true );
+		}
+
+		/// <summary>
+		/// The boss's entrance at the start of a boss wave: the camera's boss start, the boss walks in from
+		/// behind its place and its name banner shows; true while it lasts (at least WaveMoveBalloonBossStartWaitTime).
+		/// </summary>
+		private bool updateBossStartIn()
+		{
+			BattleCharacter boss = m_enemy_party.GetCharacter( 0 );
+			if( boss == null ) {
+				return false;
+			}
+			if( !m_boss_start_wait ) {
+				m_boss_start_wait = true;
+				m_boss_start_timer = 0.0f;
+				if( m_start_in_name == null ) {
+					m_start_in_name = BattleBossStartInName.Create( BattleHud.GetInstance().HudRootCanvas, new BattleBossStartInName.SetupData() );
+				}
+				battle_camera.SetCameraMode( BattleCamera.CAMERA_MODE.BOSS_START );
+				boss.SetStartPosition( boss.GetPosition() + Vector3.forward * BossStageStartInBasePosZ, boss.GetPosition() );
+				boss.ChangeSequenceStartIn();
+				StartBossStartInName();
+			}
+			m_boss_start_timer += Time.deltaTime;
+			if( m_boss_start_timer < WaveMoveBalloonBossStartWaitTime || boss.IsStartIn() ) {
+				return true;
+			}
+			battle_camera.SetCameraMode( BattleCamera.CAMERA_MODE.BOSS_BATTLE );
+			m_boss_start_wait = false;
+			return false;
+		}
+
+		/// <summary>
+		/// A counter chance over (its acts ended): after a boss counter chance won, the player characters with a
+		/// full gauge get the counter active skill; the counter chance is let go so the next can come.
+		/// </summary>
+		private void endCounterChance()
+		{
+			if( IsCounterChanceBossAct() && IsCounterChanceBossEnd() && !IsActiveAct( true ) ) {
+				if( IsCounterChanceAttackSuccess() ) {
+					foreach( BattleCharacter chara in m_party.GetLiveCharacters() ) {
+						if( chara.GetSP() >= BattleCharaParam.SP_MAX ) {
+							chara.SetAvailableCounterChanceActiveSkill();
+						}
+					}
+				}
+				m_battle_counter_chance_boss.DeleteCounterChance();
+				m_battle_counter_chance_boss = null;
+			}
+			if( IsCounterChancePlayerAct() && IsCounterChanceCutinEnd() && !IsActiveAct( false ) ) {
+				m_battle_counter_chance_player.DeleteCounterChance();
+				m_battle_counter_chance_player = null;
+			}
 		}
 
 		/// <summary>
@@ -621,11 +696,14 @@ namespace Dalmeria.Arrow.Battle
 			if( !m_enemy_party.IsLoaded() ) {
 				return;
 			}
-			if( IsBoss() ) {
+			if( IsBoss() && !m_boss_start_wait ) {
 				PlayBGM( BGM_TYPE.BOSS );
 				if( m_stage_setup_started ) {
 					stage_manager.StageStart( BattleStageManager.StageType.BOSS );
 				}
+			}
+			if( IsBoss() && updateBossStartIn() ) {
+				return;
 			}
 			setState( StateID.GAME );
 			BattleTutorialManager.StartSetup();
@@ -654,6 +732,7 @@ namespace Dalmeria.Arrow.Battle
 			m_stage_star = win ? StarOf( m_party.GetCharacters().Length, m_party.LiveCharaNum ) : 0;
 			if( win ) {
 				BattleTutorialManager.SetFinishBattleTutorialComplete();
+				playWaveStartAdv( AdventureSituation.TimingType.STAGE_CLEARED, system_setting.adv_b_and_d_start_delay_sec );
 			}
 			foreach( BattleCharacter chara in m_party.GetLiveCharacters() ) {
 				if( win ) {
@@ -689,9 +768,20 @@ namespace Dalmeria.Arrow.Battle
 
 		private void updateEnd()
 		{
+			// クリアのシナリオを読み終えるまで
+			if( IsAdvPlaying() ) {
+				return;
+			}
 			m_state_timer += Time.deltaTime;
 			float wait = ( m_wave_finished == WaveFinished.WIN ) ? ResultWaitTime : LoseResultWaitTime;
 			if( m_state_timer < wait ) {
+				return;
+			}
+			// オープニングチュートリアルは結果を送らず、通過を記録して次へ（ダウンロード後の順と同じく 1-1 の戦闘チュートリアル）
+			if( IsOpeningTutorial() ) {
+				SetForceSystemStop();
+				Menu.Tutorial.TutorialManager.SendComplete( Menu.Tutorial.TutorialManager.Id.BEGINNERS_BATTLE1_A );
+				Menu.Tutorial.TutorialUtility.GotoBattle( 100101 );
 				return;
 			}
 			setState( StateID.RESULT );
