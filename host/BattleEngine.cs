@@ -1,7 +1,8 @@
 // The engine's part of a battle, which Unity does from the battle assets: the characters' animator
-// controllers (a trigger moves the animator to its state, t_passive to the passive_no's Passive clip; a clip
-// plays CLIP_TIME, then back to Fw), the clips' events on the model's receptor (the attack and passive clips
-// raise CallBullet, the active clip CallActiveBullet half-way and CallActiveActEnd at its end), the
+// controllers (a trigger moves the animator to its state, t_passive to the passive_no's Passive clip, a contact's
+// hit reaction only from Fw or Damage; a clip plays CLIP_TIME, then back to Fw; the entrance's end trigger back to
+// Fw), the clips' events on the model's receptor (the attack and passive clips raise CallBullet, the active clip
+// CallActiveBullet half-way and CallActiveActEnd at its end), the
 // character prefabs' bullet data (one ATTACK, ACTIVE and PASSIVE bullet, as an inspector would set them) and
 // the physics trigger between a bullet's collider and a character's (within HIT_DIST: OnTriggerStay),
 // the battle's common effect set ("B_COM", blank effect objects under the names the battle uses), the
@@ -42,7 +43,11 @@ namespace Arrow.Host
 			new[] { "t_kurumada_blow", "KurumadaBlow" }, new[] { "t_kurumada_finish", "KurumadaFinish" },
 			new[] { "t_counter_boss_2_start", "CounterBoss2" }, new[] { "t_counter_boss_lose", "CounterBossLose" },
 			new[] { "t_counter_boss_lose_end", "Fw" }, new[] { "t_counter_active_start", "Active001_00" }, new[] { "t_passive", "Passive" },
+			new[] { "t_start_in_end", "Fw" },
 		};
+
+		// the hit reaction of a bullet's contact leaves from these states only (a clip under way plays on; the trigger waits)
+		private static readonly HashSet<string> s_damage_from = new HashSet<string> { "Fw", "Damage" };
 
 		// states whose clip holds its last frame (the boss's counter chance states wait for the next trigger)
 		private static readonly HashSet<string> s_holding = new HashSet<string> { "Fw", "Death_1", "Win_1", "Lose", "EndOut", "CounterBoss", "CounterBoss2", "CounterBossLose" };
@@ -110,7 +115,7 @@ namespace Arrow.Host
 				}
 				foreach (string[] transition in s_transitions)
 				{
-					if (animator.GetBool(transition[0]))
+					if (animator.GetBool(transition[0]) && (transition[0] != "t_damage" || s_damage_from.Contains(track.state)))
 					{
 						animator.ResetTrigger(transition[0]);
 						track.state = transition[0] == "t_passive" ? "Passive00" + (animator.GetInteger("passive_no") + 1) + "_00" : transition[1];
