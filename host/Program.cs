@@ -18,7 +18,7 @@ namespace Arrow.Host
 		private const string USAGE =
 			"usage: dotnet run --project host -- [--server URL] [--server-data DIR] [--data DIR] [--script FILE] [--frames N] [--scene NAME]\n" +
 			"commands: frames N | ui | click PATH | call PATH Component.Method [args] | type PATH TEXT | touch X Y |\n" +
-			"          scene NAME | open PREFAB-PATH Component | quit";
+			"          key back | scene NAME | open PREFAB-PATH Component | quit";
 
 		private static int s_frame;
 		private static string s_scene = string.Empty;
@@ -222,6 +222,15 @@ namespace Arrow.Host
 				case "touch":
 					EngineHost.Tap(float.Parse(words[1]), float.Parse(words[2]));
 					Console.WriteLine("tap at " + words[1] + "," + words[2]);
+					break;
+				case "key":
+					if (words[1] != "back")
+					{
+						throw new ArgumentException("no key " + words[1] + " (keys: back)");
+					}
+					// the device back key is Escape
+					EngineHost.PressKey(KeyCode.Escape);
+					Console.WriteLine("pressed the back key");
 					break;
 				case "scene":
 					scene(words[1]);

@@ -88,7 +88,8 @@ namespace Arrow.Tests
 				EngineHost.RunFrames(3);
 				Assert.Single(UnityEngine.Object.FindObjectsOfType<ResidentManager>());
 				Assert.False(UnityEngine.Object.FindObjectOfType<DebugOptionSceneManager>().Cover.gameObject.activeSelf);
-				Assert.Empty(UnityEngine.Object.FindObjectsOfType<UnityEngine.EventSystems.EventSystem>());
+				// the scene's EventSystem went; the resident UI brings its own
+				Assert.Single(UnityEngine.Object.FindObjectsOfType<UnityEngine.EventSystems.EventSystem>());
 
 				// the options show the server in use (not a preset: the custom entry) and take a pick
 				Assert.True(find<Toggle>("ApiUrl2").isOn);

@@ -243,29 +243,5 @@ namespace Arrow.Tests
 			Assert.Equal(new[] { MessageBox.ResultType.NO }, results);
 			Assert.True(box != null);
 		}
-
-		[Theory]
-		[InlineData(true)]
-		[InlineData(false)]
-		public void BackKeyQuitDialogQuitsOnlyOnYes(bool yes)
-		{
-			// the back key hits the screen's front-most panel, which belongs to the back button owner
-			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-			var back = new GameObject("Back").AddComponent<QuitHardwareBackButton>();
-			var panel = new GameObject("Panel").AddComponent<Image>();
-			panel.transform.SetParent(back.transform);
-			panel.rectTransform.sizeDelta = new Vector2(Screen.width, Screen.height);
-			panel.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
-			EngineHost.PressKey(KeyCode.Escape);
-			EngineHost.RunFrames(2);
-			var box = UnityEngine.Object.FindObjectOfType<MessageBox>();
-			Assert.Equal("アプリを終了しますか？", box.Message);
-
-			box.OnOpenEnd();
-			if (yes) { box.OnYes(); } else { box.OnNo(); }
-			box.OnCloseEnd();
-			EngineHost.RunFrame();
-			Assert.Equal(yes, EngineHost.QuitRequested);
-		}
 	}
 }

@@ -317,6 +317,24 @@ namespace Arrow.Tests
 			Assert.Equal(2, m_tracking.Count);
 		}
 
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void A13_TheBackKeyOnTheTitleOpensTheQuitDialog_OnlyYesQuits(bool yes)
+		{
+			start();
+			EngineHost.PressKey(KeyCode.Escape);
+			EngineHost.RunFrames(2);
+			MessageBox box = UnityEngine.Object.FindObjectOfType<MessageBox>();
+			Assert.Equal(LocalizeTable.GetText("SELECT_MESSAGE_APPLICATION_QUIT"), box.Message);
+
+			box.OnOpenEnd();
+			if (yes) { box.OnYes(); } else { box.OnNo(); }
+			box.OnCloseEnd();
+			EngineHost.RunFrame();
+			Assert.Equal(yes, EngineHost.QuitRequested);
+		}
+
 		// ---- rules ----
 
 		/// <summary>An update merges into cp.dat table by table: what it lacks stays cached.</summary>
