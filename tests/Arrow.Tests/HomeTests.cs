@@ -247,6 +247,10 @@ namespace Arrow.Tests
 			EngineHost.RunFrame();
 			CharIconSlave slave = icon.GetComponentInChildren<CharIconSlave>();
 			Assert.Equal("10002301_0", slave.IconImage.GetComponent<LocalizeImage>().SpriteName);
+			// a unit shows its rank, an item has none
+			Assert.True(slave.RankImage.gameObject.activeSelf);
+			icon.SetIcon(20020001);
+			Assert.False(slave.RankImage.gameObject.activeSelf);
 			icon.SetIcon(0);
 			Assert.False(slave.gameObject.activeSelf);
 
