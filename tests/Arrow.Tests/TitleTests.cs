@@ -7,6 +7,7 @@ using Arrow.Host;
 using Boomlagoon.JSON;
 using Dalmeria.Arrow.Menu.ResourceDownload;
 using Dalmeria.Arrow.Menu.Title;
+using Dalmeria.Arrow.Utility.Account;
 using Dalmeria.Arrow.Utility.Json;
 using Dalmeria.Arrow.Utility.Lib.JSON;
 using Dalmeria.Arrow.Utility.Miscellaneous;
@@ -315,6 +316,33 @@ namespace Arrow.Tests
 			Assert.True(EngineHost.RunUntil(() => commands().Contains("user/info"), 300));
 			Assert.Equal(new[] { "login/check", "user/info" }, commands().Take(2));
 			Assert.Equal(2, m_tracking.Count);
+		}
+
+		[Fact]
+		public void A15_TheTouchScreensDebugLoginLogsInAsTheIdTyped()
+		{
+			// a debug server answers the account asked for
+			writeReply("login/check", File.ReadAllText(Path.Combine(GameServerStandIn.DefaultDataDir, "login", "check.json")).Replace("1001", "5678"));
+			start();
+			MenuTitleTouchScreen screen = UnityEngine.Object.FindObjectOfType<MenuTitleTouchScreen>();
+			screen.OnOpenEnd();
+			// a debug build's button (the call itself is compiled out here)
+			typeof(MenuTitleTouchScreen).GetMethod("OnDirectLogin").Invoke(screen, null);
+			DebugLoginWindow window = UnityEngine.Object.FindObjectOfType<DebugLoginWindow>();
+			EngineHost.RunFrame();
+			window.OnOpenEnd();
+			window.transform.Find("m_input_field").GetComponent<UnityEngine.UI.InputField>().text = "5678";
+			window.OnChange();
+			window.OnOk();
+			window.OnCloseEnd();
+			EngineHost.RunFrame();
+			// the requests' header asks for the id typed
+			Assert.Equal(5678L, GameParameter.GetInstance().AccountInfo.UserId);
+
+			Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<MenuResourceDownloadManager>() != null, 300));
+			Assert.Equal(new[] { "login/check", "user/info" }, commands().Take(2));
+			Assert.Equal(5678L, SaveData.GetInstance().UserId);
+			Assert.Empty(m_errors);
 		}
 
 		[Theory]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Boomlagoon.JSON;
+using Dalmeria.Arrow.Utility.Account;
 using Dalmeria.Arrow.Utility.Json;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Utility.Network;
@@ -10,7 +11,8 @@ namespace Dalmeria.Arrow.Menu.Title
 	/// The Title scene's script: opens the touch screen. A touch logs in: a new user first accepts the terms
 	/// of use and is made with user/create; login/check sets the server addresses, the account and its world;
 	/// user/info fills the user's state; then the resource download takes over. Restore opens the take-over
-	/// plan select (code input: passcode → login/transfer → login); server change opens the server list.
+	/// plan select (code input: passcode → login/transfer → login); server change opens the server list; the debug
+	/// login logs in as the id typed.
 	/// </summary>
 	public class MenuTitleManager : MonoBehaviour
 	{
@@ -46,7 +48,8 @@ namespace Dalmeria.Arrow.Menu.Title
 				.AddOnServerChangeButton(delegate
 				{
 					MenuUserInfoOptionServerWindow.Instantiate(MenuUserInfoOptionServerWindow.Type.OnTitle);
-				});
+				})
+				.AddOnDirectLoginButton(directLogin);
 			m_touch_screen = MenuTitleTouchScreen.Instantiate(arg);
 		}
 
@@ -113,6 +116,24 @@ namespace Dalmeria.Arrow.Menu.Title
 							});
 						}));
 				}));
+		}
+
+		/// <summary>
+		/// The debug login: the id typed in the debug login window (-1: cancelled) is the account the login asks for
+		/// (the requests' header user id).
+		/// </summary>
+		private void directLogin()
+		{
+			DebugLoginWindow.Instantiate().OnFinished.AddListener(delegate(long user_id)
+			{
+				if (user_id <= 0)
+				{
+					return;
+				}
+				m_touch_screen.Interactive = false;
+				GameParameter.GetInstance().AccountInfo.UserId = user_id;
+				login();
+			});
 		}
 
 		/// <summary>

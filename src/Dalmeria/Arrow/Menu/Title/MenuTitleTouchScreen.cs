@@ -29,6 +29,8 @@ namespace Dalmeria.Arrow.Menu.Title
             [SerializeField]
             private OnServerChangeEvent m_on_server_change = new OnServerChangeEvent();
             [SerializeField]
+            private OnDirectLoginEvent m_on_direct_login = new OnDirectLoginEvent();
+            [SerializeField]
             private OnFinishedEvent m_on_finished = new OnFinishedEvent();
             #endregion field
 
@@ -63,6 +65,11 @@ namespace Dalmeria.Arrow.Menu.Title
             {
                 get { return m_on_server_change; }
                 set { m_on_server_change = value; }
+            }
+            public OnDirectLoginEvent OnDirectLoginButton
+            {
+                get { return m_on_direct_login; }
+                set { m_on_direct_login = value; }
             }
             public OnFinishedEvent OnFinished
             {
@@ -103,6 +110,11 @@ namespace Dalmeria.Arrow.Menu.Title
                 OnServerChangeButton.AddListener(call);
                 return this;
             }
+            public Arg AddOnDirectLoginButton(UnityEngine.Events.UnityAction call)
+            {
+                OnDirectLoginButton.AddListener(call);
+                return this;
+            }
             public Arg AddOnFinished(UnityEngine.Events.UnityAction call)
             {
                 OnFinished.AddListener(call);
@@ -120,6 +132,8 @@ namespace Dalmeria.Arrow.Menu.Title
         public class OnRestoreEvent : UnityEngine.Events.UnityEvent { }
         [System.Serializable]
         public class OnServerChangeEvent : UnityEngine.Events.UnityEvent { }
+        [System.Serializable]
+        public class OnDirectLoginEvent : UnityEngine.Events.UnityEvent { }
         [System.Serializable]
         public class OnFinishedEvent : UnityEngine.Events.UnityEvent { }
         #endregion class(UnityEvent)
@@ -331,12 +345,18 @@ namespace Dalmeria.Arrow.Menu.Title
             }
         }
         /// <summary>
-        /// The Conditional attribute removes calls to this method from builds unless UNITY_DEBUG is
-        /// defined.
+        /// The debug login button. The Conditional attribute removes calls to this method from builds
+        /// unless UNITY_DEBUG is defined (the prefab's button still calls it).
         /// </summary>
         [System.Diagnostics.Conditional("UNITY_DEBUG")]
         public void OnDirectLogin()
         {
+            if (IsTextDisplay)
+            {
+                CommonSE.PlayOK();
+
+                m_arg.OnDirectLoginButton.Invoke();
+            }
         }
         /// <summary>
         /// Assigning through the properties pushes the arg values into the Text components.
