@@ -140,7 +140,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void A15_PrototypeTitleCyclesItsSettingsThenStartsTheBattle()
+		public void A15_PrototypeTitleCyclesItsSettingsThenStartsTheBattleWithItsScenarios()
 		{
 			Dalmeria.Arrow.Battle.BattleSystemManager.debug_start_wave_set = -1;
 			Dalmeria.Arrow.Battle.BattleSystemManager.debug_model_type = -1;
@@ -159,9 +159,12 @@ namespace Arrow.Tests
 			find<Button>("ModelSelect").onClick.Invoke();
 			Assert.Equal("Model:Reduction", find<Text>("ModelSelect").text);
 
+			// the battle's adventure manager reads the resident scenario the title set up
 			find<Button>("Battle").onClick.Invoke();
 			EngineHost.RunFrames(2);
 			Assert.Equal("Battle", EngineHost.ActiveScene);
+			Assert.True(UnityEngine.Object.FindObjectOfType<AdventureManager>().IsReady());
+			Assert.DoesNotContain(m_log, x => x.Contains("Exception"));
 		}
 
 		[Fact]

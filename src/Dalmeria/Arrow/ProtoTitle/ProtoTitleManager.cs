@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using Dalmeria.Arrow.Battle;
 using Dalmeria.Arrow.Menu;
 using Dalmeria.Arrow.Utility;
+using Dalmeria.Arrow.Utility.Asset;
 using Dalmeria.Arrow.Utility.Audio;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Utility.Residence;
@@ -31,7 +32,12 @@ namespace Dalmeria.Arrow.ProtoTitle
         // Use this for initialization
         void Start()
         {
-
+            // This title skips the resource download: the bundles it keeps in memory (the adventure's
+            // resident scenario among them) are set up here, before a battle wakes its adventure manager.
+            AssetCacheManager.LoadFileInfoJson(delegate
+            {
+                AssetCacheManager.SetupCacheAll(AssetCacheManager.SetupCacheFlag.ON_MEMORY);
+            });
         }
 
         // Update is called once per frame
