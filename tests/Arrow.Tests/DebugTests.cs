@@ -88,7 +88,8 @@ namespace Arrow.Tests
 				EngineHost.RunFrames(3);
 				Assert.Single(UnityEngine.Object.FindObjectsOfType<ResidentManager>());
 				Assert.False(UnityEngine.Object.FindObjectOfType<DebugOptionSceneManager>().Cover.gameObject.activeSelf);
-				Assert.Empty(UnityEngine.Object.FindObjectsOfType<UnityEngine.EventSystems.EventSystem>());
+				// the scene's EventSystem went; the resident UI brings its own
+				Assert.Single(UnityEngine.Object.FindObjectsOfType<UnityEngine.EventSystems.EventSystem>());
 
 				// the options show the server in use (not a preset: the custom entry) and take a pick
 				Assert.True(find<Toggle>("ApiUrl2").isOn);
@@ -139,7 +140,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void A15_PrototypeTitleCyclesItsSettingsThenStartsTheBattle()
+		public void A15_PrototypeTitleCyclesItsSettingsThenStartsTheBattleWithItsScenarios()
 		{
 			Dalmeria.Arrow.Battle.BattleSystemManager.debug_start_wave_set = -1;
 			Dalmeria.Arrow.Battle.BattleSystemManager.debug_model_type = -1;
@@ -158,9 +159,12 @@ namespace Arrow.Tests
 			find<Button>("ModelSelect").onClick.Invoke();
 			Assert.Equal("Model:Reduction", find<Text>("ModelSelect").text);
 
+			// the battle's adventure manager reads the resident scenario the title set up
 			find<Button>("Battle").onClick.Invoke();
 			EngineHost.RunFrames(2);
 			Assert.Equal("Battle", EngineHost.ActiveScene);
+			Assert.True(UnityEngine.Object.FindObjectOfType<AdventureManager>().IsReady());
+			Assert.DoesNotContain(m_log, x => x.Contains("Exception"));
 		}
 
 		[Fact]
