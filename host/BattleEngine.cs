@@ -4,9 +4,8 @@
 // character prefabs' bullet data (one ATTACK and one ACTIVE bullet, as an inspector would set them) and
 // the physics trigger between a bullet's collider and a character's (within HIT_DIST: OnTriggerStay),
 // the battle's common effect set ("B_COM", blank effect objects under the names the battle uses), the
-// boss counter chance prefab's star positions (STAR_POS_NUM under the tap's star root), and the
-// story scene player's animator entry states (fader Init, portraits OffStage/Darken) and clip-end events (the
-// one its page transition waits for, a frame after it is asked for).
+// boss counter chance prefab's star positions (STAR_POS_NUM under the tap's star root). The story scene
+// player's part is host/AdventureEngine.cs, on its prefab.
 // The scene builder adds it to the battle scenes; no game rule lives here.
 using System.Collections.Generic;
 using System.Reflection;
@@ -75,22 +74,6 @@ namespace Arrow.Host
 			}
 		}
 
-		private void Start()
-		{
-			AdventureManager adv = BattleSystemManager.GetInstance() != null ? BattleSystemManager.GetInstance().adventure_manager : null;
-			if (adv == null)
-			{
-				return;
-			}
-			adv.transform.Find("m_fade").GetComponent<Animator>().Play("Base Layer.Init", 0);
-			foreach (string side in new[] { "m_left_character", "m_right_character" })
-			{
-				Animator chara = adv.transform.Find(side).GetComponent<Animator>();
-				chara.Play("Base Layer.OffStage", 0);
-				chara.Play("Effect.Darken", 1);
-			}
-		}
-
 		private void Update()
 		{
 			foreach (BattleCharacter chara in Object.FindObjectsOfType<BattleCharacter>())
@@ -139,7 +122,6 @@ namespace Arrow.Host
 					track.state = "Fw";
 				}
 			}
-			raiseAdventureEvent();
 			foreach (BattleBulletColliderReceptor bullet in Object.FindObjectsOfType<BattleBulletColliderReceptor>())
 			{
 				Collider bullet_collider = bullet.GetComponent<Collider>();
@@ -155,24 +137,6 @@ namespace Arrow.Host
 						bullet.gameObject.SendMessage("OnTriggerStay", body_collider);
 					}
 				}
-			}
-		}
-
-		private static void raiseAdventureEvent()
-		{
-			AdventureManager adv = BattleSystemManager.GetInstance() != null ? BattleSystemManager.GetInstance().adventure_manager : null;
-			if (adv == null)
-			{
-				return;
-			}
-			BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
-			object player = typeof(AdventureManager).GetField("m_player", flags).GetValue(adv);
-			object transition = player.GetType().GetField("m_page_transition_manager", flags).GetValue(player);
-			Dictionary<string, bool> waits = (Dictionary<string, bool>)transition.GetType().GetProperty("EndWaitEvents", flags).GetValue(transition);
-			foreach (string event_name in waits.Keys)
-			{
-				adv.OnEventEnd(event_name);
-				break;
 			}
 		}
 

@@ -32,11 +32,15 @@ namespace Arrow.Host
 		{
 			((GameObject)Resources.Load("Menu/Quest/Prefabs/MenuQuest", load_type)).GetComponent<MenuQuestManager>();
 			((GameObject)Resources.Load("Menu/ChallengeQuest/Prefabs/MenuChallengeQuest", load_type)).GetComponent<Dalmeria.Arrow.Menu.ChallengeQuest.MenuChallengeQuest>();
+			// the challenge main panel's timer text holds its format's key
+			GameObject challenge = (GameObject)Resources.Load("Menu/ChallengeQuest/Prefabs/MenuChallengeQuestMain", load_type);
+			((Text)get(challenge.GetComponent<Dalmeria.Arrow.Menu.ChallengeQuest.MenuChallengeQuestMain>(), "m_boss_timer_text")).text = "CHALLENGE_BOSS_TIMER";
 
 			foreach (string path in new string[] { "Adventure/Prefabs/AdventureManager", "Adventure/Prefabs/AdventureOutline" })
 			{
 				GameObject adventure = (GameObject)Resources.Load(path, load_type);
 				inline(adventure, get(adventure.GetComponent<AdventureManager>(), "m_parts"));
+				adventure.GetComponent<AdventureEngine>();	// its animators' engine part
 			}
 
 			GameObject list = (GameObject)Resources.Load("Menu/Quest/Prefabs/MenuQuestList", load_type);

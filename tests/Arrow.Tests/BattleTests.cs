@@ -167,6 +167,41 @@ namespace Arrow.Tests
 			Assert.True(!m_errors.Any(x => x.Contains("Exception")), string.Join("\n", m_errors.Take(2)));
 		}
 
+		/// <summary>
+		/// The result screen's buttons: a won battle's Retry, a lost one's Next (its two tips of different kinds) go
+		/// Home, where the quest map reopens the stage's info on a retry; the screen goes.
+		/// </summary>
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void F5_ResultRetryOrNextGoesHome(bool win)
+		{
+			BattleSystemManager manager = startBattle("Battle", 1);
+			manager.StageTimer = win ? manager.StageTimer : 0.01f;
+			Dalmeria.Arrow.Menu.Result.MenuResultWinManager won = null;
+			Dalmeria.Arrow.Menu.Result.MenuResultLoseManager lost = null;
+			Assert.True(EngineHost.RunUntil(() => (won = UnityEngine.Object.FindObjectOfType<Dalmeria.Arrow.Menu.Result.MenuResultWinManager>()) != null
+				|| (lost = UnityEngine.Object.FindObjectOfType<Dalmeria.Arrow.Menu.Result.MenuResultLoseManager>()) != null, 3000), "no result");
+			Assert.Equal(win, won != null);
+			if (win)
+			{
+				won.OnOpenEnd();
+				Assert.True(EngineHost.RunUntil(() => { won.OnRetryButton(); return won.IsRetry(); }, 600), "no retry");
+			}
+			else
+			{
+				Func<string, string> tips = x => lost.transform.Find(x).GetComponent<UnityEngine.UI.Text>().text;
+				Assert.NotEqual(tips("m_tips_title_1"), tips("m_tips_title_2"));
+				lost.OnOpenEnd();
+				EngineHost.RunFrames(2);
+				lost.OnNextButton();
+			}
+
+			Assert.True(EngineHost.RunUntil(() => SceneManager.GetSceneName() == "Home", 600), "not at Home");
+			Assert.Equal(win, GameParameter.GetInstance().QuestInfo.IsRetry);
+			Assert.False(won ?? (Component)lost);
+		}
+
 		[Fact]
 		public void J2_PauseMenuStopsTheBattleAndSavesTheSoundSwitch_AutoModeUsesTheActiveSkill()
 		{

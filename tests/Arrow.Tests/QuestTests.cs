@@ -55,29 +55,6 @@ namespace Arrow.Tests
 			EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "arrow-quests-" + Guid.NewGuid().ToString("N"));
 		}
 
-		/// <summary>Ends the animations a page change waits for, as the animators' events would.</summary>
-		private static void finishAnimations(AdventureManager adv)
-		{
-			foreach (string name in new[] { "Fader:FadeIn", "LeftCharacter:Out", "RightCharacter:Out", "LeftCharacter:In", "RightCharacter:In",
-				"LeftCharacter:Brightening", "RightCharacter:Brightening", "LeftCharacter:Darkening", "RightCharacter:Darkening" })
-			{
-				adv.OnEventEnd(name);
-			}
-			EngineHost.RunFrames(2);
-		}
-
-		/// <summary>Puts the scene's animators in their idle states, as their controllers settle after a reset.</summary>
-		private static void settleAnimators(AdventureManager adv)
-		{
-			adv.transform.Find("m_fade").GetComponent<Animator>().Play("Base Layer.Init", 0);
-			foreach (string side in new[] { "m_left_character", "m_right_character" })
-			{
-				Animator chara = adv.transform.Find(side).GetComponent<Animator>();
-				chara.Play("Base Layer.OffStage", 0);
-				chara.Play("Effect.Darken", 1);
-			}
-		}
-
 		/// <summary>The typed part of the message plate (the rest is written in a clear colour).</summary>
 		private static string typed(AdventureManager adv)
 		{
@@ -92,15 +69,13 @@ namespace Arrow.Tests
 			AdventureManager adv = AdventureManager.Instantiate(AdventureManager.Type.OUTLINE);
 			bool ended = false;
 			adv.EndEvent.AddListener(() => ended = true);
-			settleAnimators(adv);
 
 			adv.StartPlay("100100", AdventureSituation.TimingType.CHAPTER_START);
-			EngineHost.RunFrames(10);
 			var pages = new List<string>();
 			var names = new List<string>();
 			for (int i = 0; i < 3; i++)
 			{
-				finishAnimations(adv);
+				EngineHost.RunFrames(10);
 				string start = typed(adv);
 				EngineHost.RunFrames(60);
 				Assert.True(start.Length < typed(adv).Length);
@@ -109,12 +84,8 @@ namespace Arrow.Tests
 					+ (adv.transform.Find("m_left_character").GetComponent<Animator>().GetBool("IsVisible") ? " L" : "")
 					+ (adv.transform.Find("m_right_character").GetComponent<Animator>().GetBool("IsVisible") ? " R" : ""));
 				adv.AdvanceMessageDisplay();
-				EngineHost.RunFrames(2);
 			}
-			adv.OnEventEnd("LeftCharacter:Out");
-			adv.OnEventEnd("RightCharacter:Out");
-			Assert.False(ended);
-			adv.OnEventEnd("DirectionBase:Disappearance");
+			EngineHost.RunFrames(5);
 
 			Assert.Equal(new[] { "ここから旅が始まる。", "準備はいいか？", "行こう。" }, pages);
 			Assert.Equal(new[] { "主人公/ L", "主人公/案内人 L R", "主人公/案内人 L R" }, names);
@@ -218,6 +189,9 @@ namespace Arrow.Tests
 			Assert.True(EngineHost.RunUntil(() => m_battle_loaded, 300), "no Battle scene");
 			Assert.Contains(requests(), x => x.Contains("battle/start") && x.Contains("\"battleId\":100102") && x.Contains("10000201"));
 			Assert.Equal("quest-1", GameParameter.GetInstance().QuestInfo.BattleStartData.transactionId);
+			// the window goes with the scene change; after the result Home reopens the quest map
+			Assert.Null(UnityEngine.Object.FindObjectOfType<MenuQuestInfoManager>());
+			Assert.Equal("Quest", GameParameter.GetInstance().OpenHomeWindow);
 		}
 	
 		[Fact]
@@ -267,11 +241,16 @@ namespace Arrow.Tests
 			Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<MenuChallengeQuestSchedule>() != null, 300), "no challenge quest");
 
 			Assert.Contains(requests(), x => x.Contains("portal/status"));
+			EngineHost.RunFrame();
 			MenuChallengeQuestMain main = root.GetComponentInChildren<MenuChallengeQuestMain>();
-			MenuChallengeQuestMain.Arg arg = (MenuChallengeQuestMain.Arg)field(main, "m_arg");
-			Assert.Equal(20000002, arg.UnitId);
-			Assert.Same(root.GetComponent<MenuChallengeQuest>(), arg.ManagerClass);
+			Assert.Equal(20000002, ((MenuChallengeQuestMain.Arg)field(main, "m_arg")).UnitId);
 			Assert.Equal(20000100, main.GetComponentInChildren<MenuChallengeQuestSchedule>().BossId);
+			Assert.Equal(new[] { "10", "0", "岩窟の番人" }, new[] { "m_stamina_val_text", "m_chance_val_text", "m_boss_name_text" }.Select(x => main.transform.Find(x).GetComponent<Text>().text));
+			Assert.StartsWith("次のボスまで残り", main.transform.Find("m_boss_timer_text").GetComponent<Text>().text);
+			Assert.Equal(20010001, main.transform.Find("m_reward_list_parent").GetComponentInChildren<CharIcon>().IconId);
+
+			main.QuestStartButtonClicked();
+			Assert.Equal("岩窟の番人", UnityEngine.Object.FindObjectOfType<MenuChallengeQuestInfo>().transform.Find("m_boss_name_text").GetComponent<Text>().text);
 			Assert.Empty(m_errors);
 		}
 

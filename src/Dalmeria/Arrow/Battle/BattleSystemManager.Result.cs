@@ -86,16 +86,35 @@ namespace Dalmeria.Arrow.Battle
 			setResultInfo( win );
 			if( win ) {
 				MenuResultWinManager.Arg arg = new MenuResultWinManager.Arg();
+				MenuResultWinManager screen = null;
 				arg.SetType( system_type );
 				arg.SetWaveVictoryOrDefeatList( m_wave_victory_or_defeat_list );
 				arg.old_team_level = m_old_team_level;
-				MenuResultWinManager.Instantiate( arg );
+				arg.AddOnFinished( () => leaveResult( screen.gameObject, screen.IsRetry() ) );
+				screen = MenuResultWinManager.Instantiate( arg );
 			} else {
 				MenuResultLoseManager.Arg arg = new MenuResultLoseManager.Arg();
+				MenuResultLoseManager screen = null;
+				// ヒントは違う種類を二つ
+				int num = (int)MenuResultLoseManager.Arg.TipsType.NUM;
+				int tips = GetEffectRandomRange( 0, num );
 				arg.SetType( system_type );
 				arg.SetWaveVictoryOrDefeatList( m_wave_victory_or_defeat_list );
-				MenuResultLoseManager.Instantiate( arg );
+				arg.SetTipsType( (MenuResultLoseManager.Arg.TipsType)tips, (MenuResultLoseManager.Arg.TipsType)( ( tips + GetEffectRandomRange( 1, num ) ) % num ) );
+				arg.AddOnFinished( () => leaveResult( screen.gameObject, screen.IsRetry() ) );
+				screen = MenuResultLoseManager.Instantiate( arg );
 			}
+		}
+
+		/// <summary>
+		/// The result screen's Next/Retry: back to Home, which opens the screen the battle was started from
+		/// (OpenHomeWindow); a retry reopens the stage's quest info there (QuestInfo.IsRetry).
+		/// </summary>
+		private void leaveResult( UnityEngine.GameObject screen, bool retry )
+		{
+			GameParameter.GetInstance().QuestInfo.IsRetry = retry;
+			Utility.Residence.SceneManager.ChangeScene( "Home" );
+			Destroy( screen );
 		}
 	}
 }

@@ -7,12 +7,13 @@ namespace Dalmeria.Arrow.Menu.ChallengeQuest
 {
 	/// <summary>
 	/// Governing component of the challenge quest screens; the main and schedule panels keep it in their Arg.
-	/// On Start it asks portal/status, opens the main panel on the boss of the first battle open now and one
-	/// schedule entry per battle to come, and goes when the main panel closes.
+	/// On Start it asks portal/status, opens the main panel on the boss of the first battle open now (the panel
+	/// shows that battle and the schedule of the battles to come from Status), and goes when the main panel closes.
 	/// </summary>
 	public class MenuChallengeQuest : MonoBehaviour
 	{
-		const string PREFAB_PATH_SCHEDULE = "Menu/ChallengeQuest/Prefabs/MenuLimitQuestSchedule";		// スケジュールのプレハブ
+		/// <summary>The portal/status reply.</summary>
+		public ApiArrowPortalStatusReceive.JSONData Status { get; private set; }
 
 		//! 最初の処理
 		private IEnumerator Start()
@@ -26,17 +27,9 @@ namespace Dalmeria.Arrow.Menu.ChallengeQuest
 				yield break;
 			}
 
-			MenuChallengeQuestMain main = MenuChallengeQuestMain.Instantiate(new MenuChallengeQuestMain.Arg(GetComponent<RectTransform>(), json_recv.current[0].waves[0].boss, this)
+			Status = json_recv;
+			MenuChallengeQuestMain.Instantiate(new MenuChallengeQuestMain.Arg(GetComponent<RectTransform>(), json_recv.current[0].waves[0].boss, this)
 				.AddOnFinished(x => Destroy(gameObject)));
-
-			// スケジュール (開催予定のボス)
-			GameObject prefab = (GameObject)Resources.Load(PREFAB_PATH_SCHEDULE);
-			for (int i = 0; i < json_recv.upcoming.Count; i++)
-			{
-				MenuChallengeQuestSchedule schedule = MenuChallengeQuestSchedule.Instantiate(new MenuChallengeQuestSchedule.Arg(main.GetComponent<RectTransform>(), prefab, this, i));
-				schedule.BossId = json_recv.upcoming[i].boss;
-				schedule.Refresh();
-			}
 		}
 	}
 }

@@ -1,7 +1,10 @@
 using System.Collections.Generic;
+using System.Linq;
 using Dalmeria.Arrow.Menu.Common;
 using Dalmeria.Arrow.Menu.Tutorial;
 using Dalmeria.Arrow.Menu.Unit;
+using Dalmeria.Arrow.Utility.Json;
+using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Utility.UI;
 using UnityEngine;
 using UnityEngine.Events;
@@ -62,6 +65,7 @@ namespace Dalmeria.Arrow.Menu.ChallengeQuest
 		public bool IsTextDisplay { get { return m_is_text_display; } set { m_is_text_display = value; } }			//!<  テキストが出ているか
 		public OnFinishedEvent OnFinished { get { return m_arg.OnFinished; } set { m_arg.OnFinished = value; } }	//!< 処理終了時のコールバック
 		public ResultType Result { get { return m_result; } private set { m_result = value; } }					//!< 結果
+		private ApiArrowPortalStatusReceive.JSONDataCurrent Battle { get { return m_arg.ManagerClass.Status.current[0]; } }	//!< 開催中のバトル
 
 	//==================================================================================================
 	/*! 
@@ -206,6 +210,9 @@ namespace Dalmeria.Arrow.Menu.ChallengeQuest
 		//! クエスト開始ボタンが押されたときの処理
 		public void QuestStartButtonClicked()
 		{
+			// 戻るで閉じる (編成へ進めば情報画面が自分で閉じる)
+			MenuChallengeQuestInfo info = MenuChallengeQuestInfo.Instantiate((int)Battle.battleId);
+			info.OnFinished.AddListener(x => info.GetComponent<BaseWindow>().OnClose());
 		}
 
 		//==================================================================================================
@@ -227,7 +234,31 @@ namespace Dalmeria.Arrow.Menu.ChallengeQuest
 		 */
 		private void setup()
 		{
+			m_boss_timer_text_format = LocalizeTable.GetText(m_boss_timer_text.text);
+			foreach (ApiArrowPortalStatusReceive.JSONDataCurrentReward reward in Battle.reward)
+			{
+				m_reward_list.Add(addIcon(m_reward_prefab, m_reward_list_parent, reward.id));
+			}
 
+			// スケジュール (開催予定のボス)
+			List<ApiArrowPortalStatusReceive.JSONDataUpcoming> upcoming = m_arg.ManagerClass.Status.upcoming;
+			for (int i = 0; i < upcoming.Count; i++)
+			{
+				MenuChallengeQuestSchedule schedule = MenuChallengeQuestSchedule.Instantiate(new MenuChallengeQuestSchedule.Arg(m_schedule_list_parent, m_schedule_prefab, m_arg.ManagerClass, i));
+				schedule.BossId = upcoming[i].boss;
+				schedule.Refresh();
+				m_schedule_list.Add(schedule);
+			}
+			setBossInfo();
+		}
+
+		//! アイコンを作ってリストの親に付ける処理
+		private static CharIcon addIcon(GameObject prefab, RectTransform parent, int icon_id)
+		{
+			CharIcon icon = ((GameObject)Instantiate(prefab)).GetComponent<CharIcon>();
+			icon.transform.SetParent(parent, false);
+			icon.IconId = icon_id;
+			return icon;
 		}
 
 		/*==================================================================================================
@@ -246,6 +277,7 @@ namespace Dalmeria.Arrow.Menu.ChallengeQuest
 		 */
 		private void updateChanceNum()
 		{
+			m_chance_val_text.text = Battle.playNum.ToString();
 		}
 
 		/*==================================================================================================
@@ -253,6 +285,7 @@ namespace Dalmeria.Arrow.Menu.ChallengeQuest
 		 */
 		private void updateStaminaNum()
 		{
+			m_stamina_val_text.text = GameParameter.GetInstance().UserInfo.Stamina.ToString();
 		}
 
 		/*==================================================================================================
@@ -260,6 +293,9 @@ namespace Dalmeria.Arrow.Menu.ChallengeQuest
 		 */
 		private void updateTimerNum()
 		{
+			// 開催終了 (次のボス) までの残り時間
+			long remain = System.Math.Max(0L, Battle.closeTime - TimeHelper.GetNowUnixTime());
+			m_boss_timer_text.text = string.Format(m_boss_timer_text_format, TimeHelper.CreateRemainTimeString(remain));
 		}
 
 		/*==================================================================================================
@@ -267,7 +303,20 @@ namespace Dalmeria.Arrow.Menu.ChallengeQuest
 		 */
 		private void setBossInfo()
 		{
+			int battle_id = (int)Battle.battleId;
+			m_boss_name_text.text = LocalizeTable.GetText(string.Format("CHALLENGE_BOSSNAME_{0}", battle_id));
 
+			// 有利属性: このバトルのサブイベントで強くなる属性を持つ手持ちのユニット
+			GameConstParameter.PortalDataType portal = GameConstParameter.GetInstance().PortalData[battle_id];
+			foreach (KeyValuePair<int, GameParameter.UserInfoType.UnitType> unit in GameParameter.GetInstance().UserInfo.Units)
+			{
+				int data_id = GameParameter.GetUnitDataID(unit.Key, unit.Value.EvolveLv);
+				int[] sub_types = GameConstParameter.GetInstance().UnitData[data_id].UnitSubType;
+				if (portal.FriendSub.Any(x => x.Type != -1 && sub_types.Contains(x.Type)))
+				{
+					m_adovantage_list.Add(addIcon(m_adovantage_prefab, m_adovantage_list_parent, data_id));
+				}
+			}
 		}
 
 

@@ -845,6 +845,7 @@ namespace Dalmeria.Arrow.Menu.Quest
             // EndEvent fires for some other reason.
             if (m_adv_manager.HasScenario(quest_id) == true)
             {
+                m_adv_manager.LoadCache(quest_id);
                 m_adv_manager.StartPlay(quest_id, timing);
             }
         }

@@ -120,7 +120,9 @@ namespace Dalmeria.Arrow.Menu.QuestInfo
 
 			qi.BattleStartData = json_recv;
 			game_parameter.BattleStartUnitData = new GameParameter.BattleStartUnitType( json_send );
-			SceneManager.ChangeScene( "Battle" );
+			// After the result, Home reopens the quest map; this window goes as the scene changes.
+			game_parameter.OpenHomeWindow = "Quest";
+			SceneManager.ChangeScene( "Battle", gameObject, "OnCloseEnd" );
 		}
 
 		private GameConstParameter.CampaignDataType getCampaignData()
