@@ -152,6 +152,8 @@ namespace Arrow.Tests
 			Assert.Contains(requests(), x => x.Contains("quest/status"));
 			AdventureManager adv = UnityEngine.Object.FindObjectOfType<AdventureManager>();
 			Assert.True(adv.IsPlaying);
+			// its first page's voice, from the bank loaded before it plays
+			Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectsOfType<AudioSource>().Any(x => x.isPlaying && x.clip.name == "jvo_a001_001"), 60), "no voice");
 
 			rows[0].OnPointerClick();
 			EngineHost.RunFrames(2);
