@@ -350,6 +350,9 @@ namespace Arrow.Tests
 		{
 			BattleSystemManager manager = startBattle("Battle", 3, 100103);
 			AdventureManager adv = manager.adventure_manager;
+			// the boss's full gauge meets the party's (no skill tapped): a counter chance, whose first-time tutorial
+			// waits for a star tap (J2_BossCounterChance's); this user has passed it, so the chance runs out untapped
+			GameParameter.GetInstance().UserInfo.Tutorial = new ApiArrowUserInfoReceive.JSONDataTutorial { v140 = 1 };
 			Assert.True(EngineHost.RunUntil(() => GameObject.Find("BattleHud/Next") != null, 3000), "no next button");
 			click("BattleHud/Next");
 
