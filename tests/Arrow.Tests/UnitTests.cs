@@ -469,16 +469,16 @@ namespace Arrow.Tests
 
 		/// <summary>
 		/// A battle starts with its kind's request and the team, in its kind's scene (the Battle scene told the kind);
-		/// the battle's start data is read from that reply.
+		/// the battle's start data is read from that reply; Home is told the screen to reopen after the result.
 		/// </summary>
 		[Theory]
-		[InlineData("Arena", "arena/start", "{\"battleId\":4001,\"unitIds\":[10000002]}", "BattleArena", BattleSystemManager.SystemType.NORMAL)]
-		[InlineData("Raid", "raid/start", "{\"battleId\":300102,\"units\":[{\"id\":10000002,\"eUserId\":0,\"eWorld\":0}],\"resetNum\":1}", "Battle", BattleSystemManager.SystemType.RAID)]
-		[InlineData("Chat", "chat/battleStart", "{\"enemyUserId\":3,\"transactionId\":\"tx-1\",\"unitIds\":[10000002]}", "BattleMock", BattleSystemManager.SystemType.NORMAL)]
-		[InlineData("Dig", "cave/offenseStart", "{\"battleId\":7001,\"units\":[{\"id\":10000002,", "Battle", BattleSystemManager.SystemType.CAVE)]
-		[InlineData("ChallengeQuest", "portal/start", "{\"battleId\":400101,\"units\":[{\"id\":10000002,", "Battle", BattleSystemManager.SystemType.PORTAL)]
-		[InlineData("Crusade", "crusade/start", "{\"battleId\":8001,\"units\":[{\"id\":10000002,", "Battle", BattleSystemManager.SystemType.CRUSADE)]
-		public void ABattleStartsWithItsKindsRequestAndTheTeam(string kind, string command, string sent, string scene, BattleSystemManager.SystemType type)
+		[InlineData("Arena", "arena/start", "{\"battleId\":4001,\"unitIds\":[10000002]}", "BattleArena", BattleSystemManager.SystemType.NORMAL, "Arena")]
+		[InlineData("Raid", "raid/start", "{\"battleId\":300102,\"units\":[{\"id\":10000002,\"eUserId\":0,\"eWorld\":0}],\"resetNum\":1}", "Battle", BattleSystemManager.SystemType.RAID, null)]
+		[InlineData("Chat", "chat/battleStart", "{\"enemyUserId\":3,\"transactionId\":\"tx-1\",\"unitIds\":[10000002]}", "BattleMock", BattleSystemManager.SystemType.NORMAL, "Chat")]
+		[InlineData("Dig", "cave/offenseStart", "{\"battleId\":7001,\"units\":[{\"id\":10000002,", "Battle", BattleSystemManager.SystemType.CAVE, null)]
+		[InlineData("ChallengeQuest", "portal/start", "{\"battleId\":400101,\"units\":[{\"id\":10000002,", "Battle", BattleSystemManager.SystemType.PORTAL, "ChallengeQuest")]
+		[InlineData("Crusade", "crusade/start", "{\"battleId\":8001,\"units\":[{\"id\":10000002,", "Battle", BattleSystemManager.SystemType.CRUSADE, "Crusade")]
+		public void ABattleStartsWithItsKindsRequestAndTheTeam(string kind, string command, string sent, string scene, BattleSystemManager.SystemType type, string window)
 		{
 			string loaded = null;
 			foreach (string name in new[] { "Battle", "BattleArena", "BattleMock" })
@@ -501,6 +501,8 @@ namespace Arrow.Tests
 			Assert.Equal(type, typeof(BattleSystemManager).GetField("s_system_type", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
 			Assert.Equal("start-1", quest.BattleStartData.transactionId);
 			Assert.Equal(new[] { MAGE, ARCHER }, new[] { quest.BattleStartData.battleUnits[0].id, quest.BattleStartData.wavesPvp[0].id });
+			// the result's Next goes Home, which reopens the screen it names
+			Assert.Equal(window, GameParameter.GetInstance().OpenHomeWindow);
 		}
 	}
 }

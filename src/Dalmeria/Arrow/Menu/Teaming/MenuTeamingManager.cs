@@ -440,6 +440,7 @@ namespace Dalmeria.Arrow.Menu.Teaming
 			string command = "battle/start";
 			string scene = "Battle";
 			BattleSystemManager.SystemType type = BattleSystemManager.SystemType.NORMAL;
+			string window = null;
 			switch (m_mode)
 			{
 			case ModeType.ARENA:
@@ -447,6 +448,7 @@ namespace Dalmeria.Arrow.Menu.Teaming
 				send = new ApiArrowArenaStartSend.JSONData { battleId = m_battle_id, unitIds = new List<int>(qi.UnitsId) };
 				recv = new ApiArrowArenaStartReceive.JSONData();
 				scene = "BattleArena";
+				window = "Arena";
 				break;
 			case ModeType.GRAND_ARENA:
 				command = "grandArena/start";
@@ -454,6 +456,7 @@ namespace Dalmeria.Arrow.Menu.Teaming
 				send = new ApiArrowGrandArenaStartSend.JSONData { battleId = m_battle_id, unitIds = new List<ApiArrowGrandArenaStartSend.JSONDataUnitIds> { new ApiArrowGrandArenaStartSend.JSONDataUnitIds { units0 = teams[0], units1 = teams[1], units2 = teams[2] } } };
 				recv = new ApiArrowGrandArenaStartReceive.JSONData();
 				scene = "BattleGrandArena";
+				window = "GroundArena";
 				break;
 			case ModeType.CHAT:
 				command = "chat/battleStart";
@@ -461,6 +464,7 @@ namespace Dalmeria.Arrow.Menu.Teaming
 				send = qi.ChatStartSend;
 				recv = new ApiArrowChatBattleStartReceive.JSONData();
 				scene = "BattleMock";
+				window = "Chat";
 				break;
 			case ModeType.RAID:
 				command = "raid/start";
@@ -479,12 +483,14 @@ namespace Dalmeria.Arrow.Menu.Teaming
 				send = new ApiArrowPortalStartSend.JSONData { battleId = m_battle_id, units = qi.UnitsId.Select(x => new ApiArrowPortalStartSend.JSONDataUnits { id = x }).ToList() };
 				recv = new ApiArrowPortalStartReceive.JSONData();
 				type = BattleSystemManager.SystemType.PORTAL;
+				window = "ChallengeQuest";
 				break;
 			case ModeType.CRUSADE:
 				command = "crusade/start";
 				send = new ApiArrowCrusadeStartSend.JSONData { battleId = m_battle_id, units = qi.UnitsId.Select(x => new ApiArrowCrusadeStartSend.JSONDataUnits { id = x }).ToList() };
 				recv = new ApiArrowCrusadeStartReceive.JSONData();
 				type = BattleSystemManager.SystemType.CRUSADE;
+				window = "Crusade";
 				break;
 			}
 			HTTPConnection http = HTTPConnection.Run(command, send, recv);
@@ -501,6 +507,8 @@ namespace Dalmeria.Arrow.Menu.Teaming
 			qi.BattleStartData = toBattleStartData(recv);
 			game_parameter.BattleStartUnitData = new GameParameter.BattleStartUnitType(json_send);
 			BattleSystemManager.SetSystemType(type);
+			// After the result, Home reopens the screen the battle was started from (a raid's guild page has no name; the dig stays in the resident UI)
+			game_parameter.OpenHomeWindow = window;
 			finish(m_mode == ModeType.CHALLENGE_QUEST ? ResultType.NEXT : ResultType.OK);
 			SceneManager.ChangeScene(scene);
 		}
