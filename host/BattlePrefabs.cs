@@ -1,6 +1,6 @@
 // Prefab contents the engine stand-in's blank prefabs lack, as the prefab assets hold them: the boss entrance
 // banner (Battle/Boss/BossStartInName) holds its three effect images (flash star, star, small star), and the
-// opening tutorial (Menu/Tutorial/Prefabs/TutorialOpening) its frame and text, shown when it starts.
+// opening tutorial (Menu/Tutorial/Prefabs/TutorialOpening) its frame and text, shown when it starts, and its animator, off until then.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -29,19 +29,20 @@ namespace Arrow.Host
 			for (int i = 0; i < effects.Length; i++)
 			{
 				GameObject effect = banner.transform.Find(((BattleBossStartInName.SetupData.EffectType)i).ToString()).gameObject;
-				effect.AddComponent<Image>();
-				effects[i] = effect.AddComponent<BattleBossStartInEffTexSupport>();
+				PrefabParts.AddOnce<Image>(effect);
+				effects[i] = PrefabParts.AddOnce<BattleBossStartInEffTexSupport>(effect);
 			}
 			set(banner.GetComponent<BattleBossStartInName>(), "m_effect_tex_support", effects);
 
 			GameObject opening = (GameObject)Resources.Load("Menu/Tutorial/Prefabs/TutorialOpening", load_type);
 			GameObject[] disp = new GameObject[] { opening.transform.Find("Frame").gameObject, opening.transform.Find("Text").gameObject };
-			disp[1].AddComponent<Text>();
+			PrefabParts.AddOnce<Text>(disp[1]);
 			foreach (GameObject obj in disp)
 			{
 				obj.SetActive(false);
 			}
 			set(opening.GetComponent<TutorialOpening>(), "m_disp_objects", disp);
+			((Animator)PrefabParts.Get(opening.GetComponent<TutorialOpening>(), "m_animator")).enabled = false;
 		}
 
 		private static void set(object target, string name, object value)

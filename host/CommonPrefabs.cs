@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Dalmeria.Arrow.Menu.Common;
 using Dalmeria.Arrow.Utility.Residence;
+using static Arrow.Host.PrefabParts;
 
 namespace Arrow.Host
 {
@@ -34,24 +35,14 @@ namespace Arrow.Host
 		{
 			GameObject resident = (GameObject)Resources.Load("Other/ResidentUI2D", load_type);
 			resident.GetComponent<ResidentUI2D>();
-			addOnce<EventSystem>(resident.transform.Find("EventSystem").gameObject);
+			AddOnce<EventSystem>(resident.transform.Find("EventSystem").gameObject);
 
 			CharIconSlave icon = ((GameObject)Resources.Load("Menu/Common/Prefabs/CharIcon", load_type)).GetComponent<CharIconSlave>();
-			CharIconKindDisplayConfig rank = addOnce<CharIconKindDisplayConfig>(icon.RankImage.gameObject);
+			CharIconKindDisplayConfig rank = AddOnce<CharIconKindDisplayConfig>(icon.RankImage.gameObject);
 			foreach (string kind in s_rankless_kinds)
 			{
 				typeof(CharIconKindDisplayConfig).GetField(kind, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(rank, false);
 			}
-		}
-
-		/// <summary>
-		/// The object's T, added the first time (the prefabs stay cached, and Wire runs again after each
-		/// EngineHost.Reset); not GetComponent, which on a blank prefab would add T with blank children.
-		/// </summary>
-		private static T addOnce<T>(GameObject go) where T : Component
-		{
-			T[] found = go.GetComponents<T>();
-			return found.Length != 0 ? found[0] : go.AddComponent<T>();
 		}
 	}
 }

@@ -54,7 +54,7 @@ namespace Arrow.Host
 			Button[] buttons = new Button[RAID_STAGES];
 			for (int i = 0; i < buttons.Length; i++)
 			{
-				buttons[i] = child(stages, "Stage" + (i + 1)).AddComponent<Button>();
+				buttons[i] = PrefabParts.AddOnce<Button>(child(stages, "Stage" + (i + 1)));
 			}
 			set(stages.GetComponent<MenuGuildRaidStages>(), "m_stage_buttons", buttons);
 		}
@@ -89,16 +89,15 @@ namespace Arrow.Host
 			Animator[] list = new Animator[TABS];
 			for (int i = 0; i < list.Length; i++)
 			{
-				list[i] = child(parent, name + (i + 1)).AddComponent<Animator>();
+				list[i] = PrefabParts.AddOnce<Animator>(child(parent, name + (i + 1)));
 			}
 			return list;
 		}
 
+		/// <summary>The named part (found again when the prefab is filled again).</summary>
 		private static GameObject child(GameObject parent, string name)
 		{
-			GameObject go = new GameObject(name);
-			go.transform.SetParent(parent.transform, false);
-			return go;
+			return PrefabParts.Part(parent, name);
 		}
 
 		private static FieldInfo field(object target, string name)

@@ -1,6 +1,6 @@
-// What the host's prefab fill-ins (host/UserInfoPrefabs.cs, host/HomePrefabs.cs, host/ShopPrefabs.cs, host/CrusadePrefabs.cs) share: a
-// prefab's named parts and its serialized fields set as the inspector would. Parts are found (or made) on the blank prefab by name, so
-// filling a prefab again finds the same parts.
+// What the host's prefab fill-ins (host/*Prefabs.cs) share: a prefab's named parts and its serialized fields set as the inspector
+// would. Parts are found (or made) on the blank prefab by name and components added once, so filling a prefab again (after each
+// EngineHost.Reset) finds the same parts.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -17,6 +17,16 @@ namespace Arrow.Host
 		public static GameObject Part(GameObject parent, string path)
 		{
 			return parent.transform.Find(path).gameObject;
+		}
+
+		/// <summary>
+		/// The object's T, added the first time (the prefabs stay cached, and Wire runs again after each
+		/// EngineHost.Reset); not GetComponent, which on a blank prefab would add T with blank children.
+		/// </summary>
+		public static T AddOnce<T>(GameObject go) where T : Component
+		{
+			T[] found = go.GetComponents<T>();
+			return found.Length != 0 ? found[0] : go.AddComponent<T>();
 		}
 
 		/// <summary>

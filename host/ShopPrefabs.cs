@@ -53,8 +53,8 @@ namespace Arrow.Host
 			GameObject dialog = (GameObject)get(gem_shop.ProductList, "m_cofirm_dialog_prefab");
 			dialog.SetActive(false);
 			MenuPurchaseConfirmDialog confirm = dialog.GetComponent<MenuPurchaseConfirmDialog>();
-			set(confirm, "m_bonus_labels", new Text[] { child(dialog, "BonusLabel1").AddComponent<Text>(), child(dialog, "BonusLabel2").AddComponent<Text>() });
-			set(confirm, "m_bonus_nums", new Text[] { child(dialog, "BonusNum1").AddComponent<Text>(), child(dialog, "BonusNum2").AddComponent<Text>() });
+			set(confirm, "m_bonus_labels", PrefabParts.Parts<Text>(dialog, "BonusLabel1", "BonusLabel2"));
+			set(confirm, "m_bonus_nums", PrefabParts.Parts<Text>(dialog, "BonusNum1", "BonusNum2"));
 
 			MenuExchangeWindow exchange = component<MenuExchangeWindow>("Menu/Exchange/Prefabs/MenuExchangeWindow");
 			MenuExchangeCoinIcons roulette = (MenuExchangeCoinIcons)get(exchange, "m_roulette");
@@ -110,11 +110,10 @@ namespace Arrow.Host
 			return ((GameObject)Resources.Load(path, s_load_type)).GetComponent<T>();
 		}
 
+		/// <summary>The named part (found again when the prefab is filled again).</summary>
 		private static GameObject child(GameObject parent, string name)
 		{
-			GameObject go = new GameObject(name);
-			go.transform.SetParent(parent.transform, false);
-			return go;
+			return PrefabParts.Part(parent, name);
 		}
 
 		private static FieldInfo field(object target, string name)

@@ -71,7 +71,7 @@ namespace Arrow.Host
 			foreach (GameObject row in new GameObject[] { sub_icons.front, sub_icons.center, sub_icons.rear })
 			{
 				row.transform.SetParent(sub_icons.own.transform, false);
-				row.AddComponent<ScrollRect>();
+				PrefabParts.AddOnce<ScrollRect>(row);
 			}
 			MenuTeamingGrandArenaData grand_arena = teaming.GetComponent<MenuTeamingGrandArenaData>();
 			GameObject team_icon = (GameObject)get(grand_arena, "m_team_icon_button");
@@ -94,7 +94,7 @@ namespace Arrow.Host
 
 		private static Text[] texts(GameObject panel, string name)
 		{
-			return Array.ConvertAll(children(panel, name, MenuUnitQualityUp.ITEM_NUM), x => x.AddComponent<Text>());
+			return Array.ConvertAll(children(panel, name, MenuUnitQualityUp.ITEM_NUM), x => PrefabParts.AddOnce<Text>(x));
 		}
 
 		private static FieldInfo field(object target, string name)

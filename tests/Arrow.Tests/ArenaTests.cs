@@ -39,9 +39,6 @@ namespace Arrow.Tests
 			TestWorld.StartServer(m_server, data, m_log);
 			EngineHost.RegisterScene("BattleArena", () => m_scene = "BattleArena");
 			EngineHost.RegisterScene("BattleGrandArena", () => m_scene = "BattleGrandArena");
-			Arrow.Host.UnitPrefabs.Wire();
-			Arrow.Host.ArenaPrefabs.Wire();
-			Arrow.Host.CrusadePrefabs.Wire();
 			TestWorld.Boot();
 			// the dig tutorial is done
 			GameParameter.GetInstance().UserInfo.Tutorial = new ApiArrowUserInfoReceive.JSONDataTutorial();

@@ -142,7 +142,6 @@ namespace Arrow.Tests
 			EngineHost.RunFrame();
 			Assert.True(second == null);
 
-			Arrow.Host.HomePrefabs.Wire();
 			GameObject indicator = LoadingIndicator.Instantiate(parent.transform);
 			Assert.Same(parent.transform, indicator.transform.parent);
 			Assert.Equal("m_loading_image_prefab(Clone)", indicator.transform.GetChild(0).name);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using Arrow.Host;
 using Dalmeria.Arrow.DebugOptionScene;
 using Dalmeria.Arrow.Sdk;
 using Dalmeria.Arrow.Utility.Account;
@@ -31,7 +30,6 @@ namespace Arrow.Tests
 			TestWorld.NewDevice("debug");
 			EngineHost.LogHandler = x => m_log.Add(x);
 			restart();
-			Scenes.Register();
 		}
 
 		/// <summary>Leaves the save data the process would have had: defaults, in Japanese.</summary>

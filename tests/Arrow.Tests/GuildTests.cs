@@ -13,7 +13,6 @@ using Dalmeria.Arrow.Utility.Json;
 using Dalmeria.Arrow.Utility.Miscellaneous;
 using Dalmeria.Arrow.Utility.Residence;
 using Dalmeria.Arrow.Utility.UI;
-using Arrow.Host;
 using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
@@ -55,8 +54,6 @@ namespace Arrow.Tests
 		{
 			TestWorld.StartServer(m_server, Path.Combine(AppContext.BaseDirectory, "ServerData", data), m_log);
 			TestWorld.Boot();
-			GuildPrefabs.Wire();
-			UnitPrefabs.Wire();
 			GameParameter.GetInstance().AccountInfo.UserId = 1001;
 			GameParameter.GetInstance().UserInfo.TeamExpTotal = 300;
 		}

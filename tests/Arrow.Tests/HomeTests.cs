@@ -49,7 +49,6 @@ namespace Arrow.Tests
 			TestWorld.NewDevice("home");
 			EngineHost.LogHandler = line => { if (line.Contains("Exception")) { m_errors.Add(line); } };
 			EngineHost.ServerUrl = m_server.Url;
-			Scenes.Register();
 			UnityEngine.SceneManagement.SceneManager.LoadScene("Home");
 			EngineHost.RunFrames(2);
 			GameConstParameter.GetInstance().UpdateMasterData(new JSONBufferedObject(
@@ -483,16 +482,11 @@ namespace Arrow.Tests
 			EngineHost.LogHandler = line => { if (line.Contains("Exception")) { m_errors.Add(line); } };
 			new GameObject("Scene").AddComponent<Dalmeria.Arrow.Utility.Residence.CheckResident>();
 			EngineHost.RunFrame();
-			GameObject frame = new GameObject("Frame");
-			frame.SetActive(false);
-			GameObject go = new GameObject("TutorialOpening");
-			go.SetActive(false);
-			TutorialOpening opening = go.AddComponent<TutorialOpening>();
-			Animator animator = go.AddComponent<Animator>();
-			animator.enabled = false;
-			typeof(TutorialOpening).GetField("m_animator", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(opening, animator);
-			typeof(TutorialOpening).GetField("m_disp_objects", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(opening, new[] { frame });
-			go.SetActive(true);
+			TutorialOpening opening = ((GameObject)Object.Instantiate(Resources.Load("Menu/Tutorial/Prefabs/TutorialOpening"))).GetComponent<TutorialOpening>();
+			GameObject frame = opening.transform.Find("Frame").gameObject;
+			Animator animator = opening.GetComponentInChildren<Animator>(true);
+			Assert.False(frame.activeSelf);
+			Assert.False(animator.enabled);
 			Assert.True(EngineHost.RunUntil(() => opening.IsLoaded, 30));
 			Assert.True(Dalmeria.Arrow.Utility.Asset.AssetCacheManager.IsAssetBundle("Sound/JVO_C_01_00"));
 

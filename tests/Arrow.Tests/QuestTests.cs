@@ -42,7 +42,6 @@ namespace Arrow.Tests
 			FileIO.WriteFileString(GameConstParameter.CACHE_FILE_NAME, File.ReadAllText(Path.Combine(data, "master.json")));
 			TestWorld.StartServer(m_server, data, m_log);
 			EngineHost.RegisterScene("Battle", () => m_battle_loaded = true);
-			Arrow.Host.QuestPrefabs.Wire();
 			TestWorld.Boot();
 			AssetCacheManager.RequestLoad(AssetCacheManager.GroupID.NONE, "Adventure/ScenarioResident");
 			EngineHost.RunFrames(2);

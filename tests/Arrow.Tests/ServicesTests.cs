@@ -22,6 +22,7 @@ namespace Arrow.Tests
 		public ServicesTests()
 		{
 			EngineHost.Reset();
+			Arrow.Host.Scenes.Register();
 			EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "arrow-services-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(EngineHost.PersistentDataPath);
 			LocalizeInfo.SetLanguage(LocalizeInfo.Language.JP);

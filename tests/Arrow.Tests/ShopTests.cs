@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using Arrow.Host;
 using Dalmeria.Arrow.Menu.Exchange;
 using Dalmeria.Arrow.Menu.Gacha;
 using Dalmeria.Arrow.Menu.Mail;
@@ -25,7 +24,7 @@ namespace Arrow.Tests
 	/// <summary>
 	/// Shops, gem shop, gacha, exchange, mail and missions (E1-E4, E6, E7), each opened as the game
 	/// opens it, against the game server stand-in (replies in ServerData/shop, sale, chest, shared,
-	/// mailbox, reward); the prefab arrays the stand-in's blank prefabs lack come from the host's ShopPrefabs.
+	/// mailbox, reward); the prefab contents the stand-in's blank prefabs lack come from the host's fill-ins.
 	/// </summary>
 	public class ShopTests : IDisposable
 	{
@@ -49,7 +48,6 @@ namespace Arrow.Tests
 			FileIO.WriteFileString(GameConstParameter.CACHE_FILE_NAME, c_master);
 			TestWorld.StartServer(m_server, Path.Combine(AppContext.BaseDirectory, "ServerData"), m_log);
 			TestWorld.Boot();
-			ShopPrefabs.Wire();
 			GameParameter.UserInfoType user = GameParameter.GetInstance().UserInfo;
 			user.Money = 1000;
 			user.BuyGem = 100;

@@ -15,10 +15,14 @@ namespace Arrow.Tests
 	/// </summary>
 	internal static class TestWorld
 	{
-		/// <summary>Resets the engine on a new, empty device folder; the save data is read again from it, in Japanese.</summary>
+		/// <summary>
+		/// Resets the engine on a new, empty device folder, with the program's scenes and prefab fill-ins; the save
+		/// data is read again from it, in Japanese.
+		/// </summary>
 		public static void NewDevice(string name)
 		{
 			EngineHost.Reset();
+			Arrow.Host.Scenes.Register();
 			EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "arrow-" + name + "-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(EngineHost.PersistentDataPath);
 			ForgetSaveData();

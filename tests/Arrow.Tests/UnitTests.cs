@@ -46,7 +46,6 @@ namespace Arrow.Tests
 			EngineHost.LogHandler = line => { if (line.Contains("Exception")) { m_errors.Add(line); } };
 			string data = Path.Combine(AppContext.BaseDirectory, "ServerData", "Units");
 			TestWorld.StartServer(m_server, data, m_log);
-			Arrow.Host.UnitPrefabs.Wire();
 			new GameObject("Scene").AddComponent<CheckResident>();
 			EngineHost.RunFrame();
 			GameConstParameter.GetInstance().UpdateMasterData(new JSONBufferedObject(File.ReadAllText(Path.Combine(data, "master.json"))));
@@ -158,7 +157,6 @@ namespace Arrow.Tests
 		[Fact]
 		public void G2_UnlockFromSoulStones_AsksThePrice_SendsUnitEvolve_ThenItsRowOpensTheUnitInfo()
 		{
-			Arrow.Host.Scenes.Register();
 			UnityEngine.SceneManagement.SceneManager.LoadScene("Home");
 			EngineHost.RunFrames(3);
 			MenuUnitListItem item = row(KNIGHT);
@@ -247,7 +245,6 @@ namespace Arrow.Tests
 		public void G6_UpgradeWithMaterials_FillsTheGauge_AndSendsUnitEnchant()
 		{
 			// in the Home scene, whose EventSystem the materials list sets its drag threshold on
-			Arrow.Host.Scenes.Register();
 			UnityEngine.SceneManagement.SceneManager.LoadScene("Home");
 			EngineHost.RunFrames(3);
 			MenuUpgradeManager upgrade = open<MenuUpgradeManager>("Menu/Upgrade/Prefabs/MenuUpgrade");
