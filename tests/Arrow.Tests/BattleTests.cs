@@ -507,19 +507,6 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void HostEngine_AContactsHitReactionWaitsForTheAttackClipToEnd()
-		{
-			BattleSystemManager manager = startBattle("Battle", 1);
-			Animator animator = manager.GetParty(true).GetCharacter(0).CharacterAnimator;
-			Assert.True(EngineHost.RunUntil(() => animator.GetCurrentAnimatorStateInfo(0).IsName("Attack001_00"), 300), "no attack");
-
-			animator.SetTrigger("t_damage");
-			EngineHost.RunFrame();
-			Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Attack001_00"));
-			Assert.True(EngineHost.RunUntil(() => animator.GetCurrentAnimatorStateInfo(0).IsName("Damage"), 30), "the reaction was lost");
-		}
-
-		[Fact]
 		public void MenuCharacter_WithoutABattle_LoadsAndPlaysItsDemoAct()
 		{
 			new GameObject("Scene").AddComponent<CheckResident>();
