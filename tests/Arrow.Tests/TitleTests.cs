@@ -264,6 +264,7 @@ namespace Arrow.Tests
 			touch();
 			Assert.True(EngineHost.RunUntil(() => m_log.Count >= 2, 300));
 			Assert.Equal(new[] { "login/check", "user/info" }, commands().Take(2));
+			Assert.Equal(2, GameParameter.GetInstance().AccountInfo.WorldId);
 			Assert.Empty(m_errors);
 		}
 
