@@ -435,6 +435,8 @@ namespace Arrow.Tests
 			Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<Dalmeria.Arrow.Menu.Result.MenuResultWinManager>() != null, 300), "no result");
 			Assert.Equal(type == BattleSystemManager.SystemType.CAVE ? 1500 : 0, quest.CaveOffenseResult != null ? quest.CaveOffenseResult.rewardMoneyNum : 0);
 			Assert.Equal(type == BattleSystemManager.SystemType.RAID, GameParameter.GetInstance().ResultInfo.IsRaidWin && GameParameter.GetInstance().ResultInfo.RaidEnemyHpMax > 0);
+			// only the raid's guild page reads what it kept before the battle (another kind's return would find nothing)
+			Assert.Equal(type == BattleSystemManager.SystemType.RAID, quest.IsReturnedBattle);
 			Assert.DoesNotContain(m_errors, x => x.Contains("Exception"));
 		}
 

@@ -885,7 +885,8 @@ namespace Dalmeria.Arrow.Battle
 			if( !m_connection.IsSuccess ) {
 				yield break;
 			}
-			GameParameter.GetInstance().QuestInfo.IsReturnedBattle = true;
+			// the quest map and the guild raid, which started it, reuse what they kept
+			GameParameter.GetInstance().QuestInfo.IsReturnedBattle = system_type == SystemType.NORMAL || system_type == SystemType.RAID;
 			if( system_type == SystemType.CAVE ) {
 				GameParameter.GetInstance().QuestInfo.CaveOffenseResult = (ApiArrowCaveOffenseEndReceive.JSONData)m_connection.Responce;
 			}
