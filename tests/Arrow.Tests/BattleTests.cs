@@ -411,6 +411,22 @@ namespace Arrow.Tests
 			Assert.Equal("120", GameObject.Find("m_text_arena_rank_before_rank").GetComponent<UnityEngine.UI.Text>().text);
 		}
 
+		[Fact]
+		public void J3_AutoTappedInAnArenaBattle_IsNotKeptAsTheQuestsDefault()
+		{
+			BattleSystemManager manager = startBattle("BattleArena", 0, 100102, true);
+			click("BattleHud/Auto");
+			Assert.True(manager.IsAutoMode());
+
+			// the next quest reads its kind's default from the option file: off
+			TestWorld.ForgetSaveData();
+			BattleSystemManager arena = manager;
+			GameParameter.GetInstance().QuestInfo.BattleStartData = startData(1);
+			UnityEngine.SceneManagement.SceneManager.LoadScene("Battle");
+			Assert.True(EngineHost.RunUntil(() => (manager = BattleSystemManager.GetInstance()) != arena && manager != null && manager.IsGame(), 300), "battle did not start");
+			Assert.False(manager.IsAutoMode());
+		}
+
 		/// <summary>
 		/// A battle the Battle scene is told the kind of ends with that kind's request, not battle/end; the dig
 		/// raid's reply is kept for the reward pick, the raid boss's hit points go to the result.

@@ -153,14 +153,16 @@ namespace Dalmeria.Arrow.Battle
 			}
 		}
 
-		// オートボタン：オートを切り替え、このクエスト種別の次回の既定としてオプションファイルに残す
+		// オートボタン：オートを切り替え、クエストではこのクエスト種別の次回の既定としてオプションファイルに残す
 		public void OnClickAuto()
 		{
 			BattleSystemManager manager = BattleSystemManager.GetInstance();
 			bool on = !manager.IsAutoMode();
 			manager.SetAutoMode( on );
-			SaveData.GetInstance().SetBattleAutoModeDefault( GameParameter.GetStageIdType( manager.QuestID ), on );
-			SaveData.Save();
+			if( manager.BattleSystemType == BattleSystemManager.SystemType.ARCADE ) {
+				SaveData.GetInstance().SetBattleAutoModeDefault( GameParameter.GetStageIdType( manager.QuestID ), on );
+				SaveData.Save();
+			}
 		}
 
 		// ポーズボタン：戦闘を止めてポーズメニューを開く
