@@ -224,8 +224,8 @@ namespace GameServer
 				{
 					header[field.Key] = field.Value != null ? field.Value.DeepClone() : null;
 				}
-				// a device keeps the world it sends; the data's world is for one that sends none yet (0)
-				if (send_header["world"] != null && (int)send_header["world"] != 0)
+				// the login keeps the world a device sends; the data's world is for one that sends none yet (0)
+				if (command == "login/check" && send_header["world"] != null && (int)send_header["world"] != 0)
 				{
 					header["world"] = send_header["world"].DeepClone();
 				}

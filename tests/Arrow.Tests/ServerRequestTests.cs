@@ -114,6 +114,8 @@ namespace Arrow.Tests
 		[InlineData("test/message", null, "NETWORK_ERROR_903", null, "Home", true)]
 		public void ReplyShowsTheDialogOrToastTheCodePicks_ThenGoesWhereItSays(string command, string ignore, string dialog, string toast, string scene, bool success)
 		{
+			// a logged-in device's world
+			GameParameter.GetInstance().AccountInfo.WorldId = 1;
 			HTTPConnection http = HTTPConnection.Run(command);
 			if (ignore == "old")
 			{
@@ -140,7 +142,7 @@ namespace Arrow.Tests
 			EngineHost.RunFrames(30);
 			Assert.Equal(scene ?? "", EngineHost.ActiveScene ?? "");
 			Assert.Equal(scene == "Home" ? "Shop" : null, GameParameter.GetInstance().OpenHomeWindow);
-			Assert.Equal(command == "test/world" ? 7 : 0, GameParameter.GetInstance().AccountInfo.WorldId);
+			Assert.Equal(command == "test/world" ? 7 : 1, GameParameter.GetInstance().AccountInfo.WorldId);
 		}
 
 		[Theory]
