@@ -57,12 +57,23 @@ public class MenuUserInfoOptionServerConfirmWindow : MonoBehaviour
 		// タイトルへ遷移
 		SceneManager.ChangeScene("Title", null);
 
-		// Only the title flow closes both windows here; the option flow relies on the scene change
-		// to remove them.
 		if (m_type == MenuUserInfoOptionServerWindow.Type.OnTitle)
 		{
 			this.OnWorldChanged.Invoke();
 			this.GetComponent<BaseWindow>().OnClose();
+		}
+		else
+		{
+			// The option, server-list and this window sit on the resident front layer, which the scene change keeps.
+			foreach (MenuUserInfoOptionWindow option in FindObjectsOfType<MenuUserInfoOptionWindow>())
+			{
+				Destroy(option.gameObject);
+			}
+			foreach (MenuUserInfoOptionServerWindow server in FindObjectsOfType<MenuUserInfoOptionServerWindow>())
+			{
+				Destroy(server.gameObject);
+			}
+			Destroy(gameObject);
 		}
 	}
 	
