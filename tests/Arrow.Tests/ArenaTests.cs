@@ -254,6 +254,24 @@ namespace Arrow.Tests
 			Assert.Empty(m_errors);
 		}
 
+		[Fact]
+		public void I3_TheDefenseScreenEndsAFinishedMission_ShowsItsReward_AndTheTopAsksForTheStatusAgain()
+		{
+			MenuDigTopMenu top = MenuDigTopMenu.Instantiate(new MenuDigTopMenu.Arg());
+			Assert.True(waitRequest("cave/status"));
+
+			top.OnDeffence();
+			Assert.True(waitRequest("cave/defenseEnd"));
+			Assert.Equal(new[] { "{\"defenseId\":501}" }, sent("cave/defenseEnd"));
+			MenuDigMissionResult reward = shown<MenuDigMissionResult>().Single();
+			Assert.Equal(new[] { "800", "5" }, new[] { text(reward, "m_prize_main"), text(reward, "m_prize_gem") });
+			reward.OnOpenEnd();
+			reward.OnReward();
+			reward.OnCloseEnd();
+			Assert.True(waitFor(() => sent("cave/status").Length == 2 && shown<MenuDigExp>().Length == 0), string.Join("\n", m_errors));
+			Assert.Empty(m_errors);
+		}
+
 		/// <summary>Opens Home's crusade content as Home does and waits for its stages.</summary>
 		private MenuCrusade openCrusade()
 		{

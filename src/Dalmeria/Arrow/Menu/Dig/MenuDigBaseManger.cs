@@ -154,6 +154,14 @@ namespace Dalmeria.Arrow.Menu.Dig
 			yield return request("cave/defenseStart", send, rec, (bool success) => on_finished(success, rec));
 		}
 
+		public IEnumerator RequestCaveDefenseEnd(long defense_id, System.Action<bool, ApiArrowCaveDefenseEndReceive.JSONData> on_finished)
+		{
+			ApiArrowCaveDefenseEndSend.JSONData send = new ApiArrowCaveDefenseEndSend.JSONData();
+			send.defenseId = defense_id;
+			ApiArrowCaveDefenseEndReceive.JSONData rec = new ApiArrowCaveDefenseEndReceive.JSONData();
+			yield return request("cave/defenseEnd", send, rec, (bool success) => on_finished(success, rec));
+		}
+
 		public IEnumerator RequestCaveDefenseStatus(System.Action<bool, ApiArrowCaveDefenseStatusReceive.JSONData> on_finished)
 		{
 			ApiArrowCaveDefenseStatusReceive.JSONData rec = new ApiArrowCaveDefenseStatusReceive.JSONData();

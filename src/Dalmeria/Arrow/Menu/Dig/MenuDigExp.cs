@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using Dalmeria.Arrow.Utility.Json;
@@ -50,6 +51,7 @@ namespace Dalmeria.Arrow.Menu.Dig
 				script.GetComponent<RectTransform>().SetParent(main.transform.FindChild("Middle"), false);
 			}
 			script.SetDigDeffenceState();
+			script.StartCoroutine(script.endDefense());
 			return script;
 		}
 
@@ -63,6 +65,37 @@ namespace Dalmeria.Arrow.Menu.Dig
 			BaseManger.MaxSpace = max;
 			m_deffence_state_text.text = num.ToString() + "/" + max.ToString();
 			m_invite_button.SetActive(0 < num && 0 != BaseManger.GuildID);
+		}
+
+		/// <summary>
+		/// 発掘の終わった防衛を cave/defenseEnd で終え、報酬を種類ごとに出す. 報酬を閉じると画面を閉じ、発掘トップが
+		/// cave/status を取り直す.
+		/// </summary>
+		private IEnumerator endDefense()
+		{
+			MenuDigBaseManger.DigInfo info = BaseManger.DigInfomations.Find(x => x.CountDownSec == 0);
+			if (info == null)
+			{
+				yield break;
+			}
+			yield return BaseManger.RequestCaveDefenseEnd(info.DigPos, (bool success, ApiArrowCaveDefenseEndReceive.JSONData received) =>
+			{
+				if (success)
+				{
+					int etype = (int)info.DigType;
+					int reward_num = etype == 0 ? received.complete.moneyNum : received.complete.expItemNum;
+					MenuDigMissionResult wnd = MenuDigMissionResult.Instantiate(transform.parent, reward_num, received.complete.gemNum, etype, true);
+					wnd.OnFinished.AddListener((MenuDigMissionResult.ResultType x) =>
+					{
+						if (etype == 1)
+						{
+							// 経験値の場合は書庫へ
+							GameParameter.GetInstance().AddItem(20220002, reward_num);
+						}
+						OnClose();
+					});
+				}
+			});
 		}
 
 		/// <summary>
