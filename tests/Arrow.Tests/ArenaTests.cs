@@ -184,6 +184,19 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
+		public void I1_GrandArenasMatchingPanelGoesWithItsScreen_WhenARivalsFightStarts()
+		{
+			MenuArena arena = openArena(true);
+			arena.ShareInfo.CoolDownSec = 0;
+			arena.OnMatchingButtonClicked();
+			shown<MenuArenaVsPartyBoard>().First().OnBattleStartButtonClicked();
+			shown<MenuTeamingManager>().Single().OnDecide();
+			Assert.True(waitRequest("grandArena/start"));
+			Assert.True(waitFor(() => m_scene == "BattleGrandArena"), string.Join("\n", m_errors));
+			Assert.Empty(shown<MenuGrandArenaMatchingPanel>());
+		}
+
+		[Fact]
 		public void I2_RankingOpensOnItsTab_AsksForThatRanking_AndShowsThePlayersRank()
 		{
 			MenuRankingManager.Instantiate(new MenuRankingManager.Arg().SetScene(MenuRankingManager.SceneType.ARENA));

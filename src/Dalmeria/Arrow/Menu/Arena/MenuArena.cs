@@ -706,7 +706,7 @@ namespace Dalmeria.Arrow.Menu.Arena
 		public void OnMatchingButtonClicked()
 		{
 			PlayButtonSE_OK();
-			MenuGrandArenaMatchingPanel.Instantiate(new MenuGrandArenaMatchingPanel.Arg(DialogParent, (GameObject)Resources.Load(m_prefab_dir + "MenuGrandArenaMatchingPanel"), this));
+			MenuGrandArenaMatchingPanel.Instantiate(new MenuGrandArenaMatchingPanel.Arg(GetComponent<RectTransform>(), (GameObject)Resources.Load(m_prefab_dir + "MenuGrandArenaMatchingPanel"), this));
 		}
 
 		public void OnCloseButtonClicked()
