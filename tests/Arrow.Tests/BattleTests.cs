@@ -500,6 +500,25 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
+		public void J4_OpeningTutorial_EnteredAgainAfterItClosed_LoadsItsVoiceBankAgainAndShowsItsFrame()
+		{
+			new GameObject("Scene").AddComponent<CheckResident>();
+			EngineHost.RunFrame();
+			GameParameter.GetInstance().QuestInfo.BattleStartData = null;	// a new user: no battle/start
+			UnityEngine.SceneManagement.SceneManager.LoadScene("BattleFirstTutorial");
+			Dalmeria.Arrow.Menu.Tutorial.TutorialOpening first = null;
+			Assert.True(EngineHost.RunUntil(() => (first = UnityEngine.Object.FindObjectOfType<Dalmeria.Arrow.Menu.Tutorial.TutorialOpening>()) != null && first.IsLoaded, 300), "no opening");
+			first.OnCloseEnd();	// the opening's last animation event
+			EngineHost.RunFrames(60);
+
+			UnityEngine.SceneManagement.SceneManager.LoadScene("BattleFirstTutorial");
+			Dalmeria.Arrow.Menu.Tutorial.TutorialOpening second = null;
+			Assert.True(EngineHost.RunUntil(() => (second = UnityEngine.Object.FindObjectOfType<Dalmeria.Arrow.Menu.Tutorial.TutorialOpening>()) != null && second != first && second.IsLoaded, 300), "no second opening");
+			EngineHost.RunFrames(60);
+			Assert.True(GameObject.Find("BattleHud/TutorialOpening/Frame").activeInHierarchy);
+		}
+
+		[Fact]
 		public void J5_StageBackground_TheStagesSettingStartsItsBlocks()
 		{
 			BattleSystemManager manager = startBattle("Battle", 2);	// quest 1-2: S100102
