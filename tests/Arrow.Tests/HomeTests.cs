@@ -279,7 +279,7 @@ namespace Arrow.Tests
 			BootHome(null, null,
 				Banner("Home/Exchange", null),
 				Banner("Home/Web", "%VIEW_URL%news?user=%USER_ID%"),
-				Banner("Home/WebView", "<WEB_TITLE_BANNER>http://pages.invalid/event"),
+				Banner("Home/WebView", "[WEB_TITLE_BANNER]http://pages.invalid/event"),
 				Banner("Home/Prefab", "EventNotice"),
 				Banner("Title", null));
 			MenuHomeBanner banner = Object.FindObjectsOfType<MenuHomeBanner>().Single();
@@ -308,6 +308,17 @@ namespace Arrow.Tests
 			EngineHost.RunFrames(20);
 			Assert.Equal("Title", EngineHost.ActiveScene);
 			Assert.Empty(m_errors);
+		}
+
+		[Theory]
+		[InlineData("<Spring Event>page_a", "Spring Event")]
+		[InlineData("[WEB_TITLE_BANNER]page_b", "お知らせ")]
+		public void ABannersWebPageShowsTheBannersTitle(string option, string title)
+		{
+			BootHome(null, null, Banner("Home/WebView", option));
+			Object.FindObjectsOfType<MenuHomeBanner>().Single().OnClick();
+			EngineHost.RunFrames(2);
+			Assert.Equal(title, Object.FindObjectsOfType<EventInfoManager>().Single().m_text_title.text);
 		}
 
 		[Fact]

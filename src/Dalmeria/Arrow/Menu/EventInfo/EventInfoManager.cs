@@ -283,7 +283,7 @@ namespace Dalmeria.Arrow.Menu.EventInfo
 				m_viewer.Show(url, webview_left, webview_top, webview_right, webview_bottom);
 			}
 			// タイトル設定
-			m_text_title.text = LocalizeTable.GetText(title);
+			m_text_title.text = m_arg.Type == WebType.URL ? title : LocalizeTable.GetText(title);
 
 
 		}
