@@ -82,6 +82,7 @@ public partial class AdventureManager
 			IsPlaying = true;
 			// Find yields null while it is still working. The last non-null scenario it yields is
 			// the one played.
+			Scenario = null;
 			foreach(AdventureScenario scenario in ScenarioShelf.Find(stage_id, situ))
 			{
 				if(scenario == null)
@@ -127,6 +128,7 @@ public partial class AdventureManager
 				ReplyCharacter = null;
 			}
 			IsPlaying = true;
+			Scenario = null;
 			foreach(AdventureScenario scenario in ScenarioShelf.Find(stage_id, timing, charas))
 			{
 				if(scenario == null)
@@ -677,6 +679,7 @@ public partial class AdventureManager
 					Destroy(pair.Value);
 				}
 				m_effect.Clear();
+				m_failed_effect.Clear();
 			}
 
 			public void Update()
@@ -1113,11 +1116,16 @@ public partial class AdventureManager
 						setEffectParent(effect);
 						m_resource_loader.Unload();
 					}
+					else
+					{
+						m_failed_effect.Add(m_resource_loader.Name);
+						m_resource_loader.Unload();
+					}
 				}
 
 				foreach(string effect_name in m_scenario_info.Effect)
 				{
-					if(!m_effect.ContainsKey(effect_name))
+					if(!m_effect.ContainsKey(effect_name) && !m_failed_effect.Contains(effect_name))
 					{
 						m_resource_loader.Name = effect_name;
 						if(!effect_name.Contains("@"))
@@ -1152,7 +1160,7 @@ public partial class AdventureManager
 			{
 				foreach(string effect_name in m_scenario_info.Effect)
 				{
-					if(!m_effect.ContainsKey(effect_name))
+					if(!m_effect.ContainsKey(effect_name) && !m_failed_effect.Contains(effect_name))
 					{
 						return false;
 					}
@@ -1549,6 +1557,7 @@ public partial class AdventureManager
 
 			private Dictionary<string, Sprite> m_image;
 			private Dictionary<string, GameObject> m_effect;
+			private HashSet<string> m_failed_effect = new HashSet<string>();
 			private AdventureManager m_manager;
 			private UIParts m_parts;
 			private AdventureScenario.Page m_current;
