@@ -89,7 +89,7 @@ public class AdventureScenarioShelf
         List<AdventureScenario> scenario_list = AdventureScenario.Parse( JSONObject.Parse(scenario_text.text) );
         // Yields null when no scenario has this timing and key flag. This happens, for example,
         // when is_key is true but the file holds only the non-key variant.
-        yield return scenario_list.FirstOrDefault( scenario => scenario.Situation.Timing == timing && (scenario.IsKey == is_key) );
+        yield return scenario_list.FirstOrDefault( scenario => scenario.Situation.Timing == timing && AdventureSituation.ToString( scenario.Situation ) == AdventureSituation.ToString( new AdventureSituation( timing, is_key ) ) );
     }
 
     // 詳細情報  シナリオ  指定したステージの指定した地点のシナリオを探す
