@@ -165,7 +165,7 @@ internal partial class DSM : MonoBehaviour
 		// m_filter, and the code that builds the sources and filters reads both.
 		if (DSM.s_instance != null)
 		{
-			DSM.s_instance = this;
+			Destroy(gameObject);
 		}
 		else
 		{
@@ -712,7 +712,10 @@ internal partial class DSM : MonoBehaviour
 					info.localfade_time = 0.0f;
 					if (!info.is_dirty)
 					{
-						m_source[i].volume = CalcVolume(info.bank);
+						if (info.bank != null)
+						{
+							m_source[i].volume = CalcVolume(info.bank);
+						}
 					}
 					else
 					{
@@ -727,7 +730,10 @@ internal partial class DSM : MonoBehaviour
 					float val = info.localfade_nowtime / info.localfade_time;
 					if (!info.is_dirty)
 					{
-						m_source[i].volume = CalcVolume(info.bank) * val;
+						if (info.bank != null)
+						{
+							m_source[i].volume = CalcVolume(info.bank) * val;
+						}
 					}
 					else
 					{
@@ -792,6 +798,13 @@ internal partial class DSM : MonoBehaviour
 				m_now_fadetime += Time.deltaTime;
 				if (m_end_fadetime <= m_now_fadetime)
 				{
+					foreach (PlayInfo v in m_playinfo)
+					{
+						if (!v.is_dirty)
+						{
+							v.source.volume = v.tmp_volume;
+						}
+					}
 					m_now_fadetime = 0.0f;
 					m_end_fadetime = 0.0f;
 					m_state = State.WAIT;
@@ -1100,26 +1113,26 @@ internal partial class DSM : MonoBehaviour
                 ResourceRequest rr = Resources.LoadAsync("Sound/" + bankname + "/" + s_banklist[bankname][i].wavname + "_head", typeof(AudioClip));
                 yield return rr;
                 AudioClip ac = rr.asset as AudioClip;
-                m_clips.Add(bankname + "__" + s_banklist[bankname][i].name + "_head", ac);
+                m_clips[bankname + "__" + s_banklist[bankname][i].name + "_head"] = ac;
 
                 rr = Resources.LoadAsync("Sound/" + bankname + "/" + s_banklist[bankname][i].wavname + "_loop", typeof(AudioClip));
                 yield return rr;
                 ac = rr.asset as AudioClip;
-                m_clips.Add(bankname + "__" + s_banklist[bankname][i].name, ac);
+                m_clips[bankname + "__" + s_banklist[bankname][i].name] = ac;
             }
             else if (s_banklist[bankname][i].is_loop)
             {
                 ResourceRequest rr = Resources.LoadAsync("Sound/" + bankname + "/" + s_banklist[bankname][i].wavname + "_loop", typeof(AudioClip));
                 yield return rr;
                 AudioClip ac = rr.asset as AudioClip;
-                m_clips.Add(bankname + "__" + s_banklist[bankname][i].name, ac);
+                m_clips[bankname + "__" + s_banklist[bankname][i].name] = ac;
             }
             else
             {
                 ResourceRequest rr = Resources.LoadAsync("Sound/" + bankname + "/" + s_banklist[bankname][i].wavname, typeof(AudioClip));
                 yield return rr;
                 AudioClip ac = rr.asset as AudioClip;
-                m_clips.Add(bankname + "__" + s_banklist[bankname][i].name, ac);
+                m_clips[bankname + "__" + s_banklist[bankname][i].name] = ac;
             }
 
             break;
@@ -1302,26 +1315,26 @@ internal partial class DSM : MonoBehaviour
                 AssetBundleRequest abr = bundle.LoadAsync(s_banklist[bankname][i].wavname + "_head", typeof(AudioClip));
                 yield return abr;
                 AudioClip ac = abr.asset as AudioClip;
-                s_instance.m_clips.Add(bankname + "__" + s_banklist[bankname][i].name + "_head", ac);
+                s_instance.m_clips[bankname + "__" + s_banklist[bankname][i].name + "_head"] = ac;
 
                 abr = bundle.LoadAsync(s_banklist[bankname][i].wavname + "_loop", typeof(AudioClip));
                 yield return abr;
                 ac = abr.asset as AudioClip;
-                s_instance.m_clips.Add(bankname + "__" + s_banklist[bankname][i].name, ac);
+                s_instance.m_clips[bankname + "__" + s_banklist[bankname][i].name] = ac;
             }
             else if (s_banklist[bankname][i].is_loop)
             {
                 AssetBundleRequest abr = bundle.LoadAsync(s_banklist[bankname][i].wavname + "_loop", typeof(AudioClip));
                 yield return abr;
                 AudioClip ac = abr.asset as AudioClip;
-                s_instance.m_clips.Add(bankname + "__" + s_banklist[bankname][i].name, ac);
+                s_instance.m_clips[bankname + "__" + s_banklist[bankname][i].name] = ac;
             }
             else
             {
                 AssetBundleRequest abr = bundle.LoadAsync(s_banklist[bankname][i].wavname, typeof(AudioClip));
                 yield return abr;
                 AudioClip ac = abr.asset as AudioClip;
-                s_instance.m_clips.Add(bankname + "__" + s_banklist[bankname][i].name, ac);
+                s_instance.m_clips[bankname + "__" + s_banklist[bankname][i].name] = ac;
             }
 
             // The counter has to be decremented before the early yield break, or IsLoadNow would
@@ -1425,6 +1438,7 @@ internal partial class DSM : MonoBehaviour
 
 			s_instance.m_setbanks.Add(bank_name);
 
+			s_instance.ClearBankLocal(bank_name);
 			ReadClipsFromResources(bank_name);
 		}
 		else
@@ -1651,9 +1665,9 @@ internal partial class DSM : MonoBehaviour
 
         // Bank, Name が一致するか?
         int slot_id1 = GetSlotID1(play_id);
-        // Both values come from the low byte. Each call stops the whole play through Stop(play_id)
+        // One value comes from each slot byte. Each call stops the whole play through Stop(play_id)
         // anyway, once the bank and name match.
-        int slot_id2 = GetSlotID1(play_id);
+        int slot_id2 = GetSlotID2(play_id);
 
         s_instance.stop(bankname, name, slot_id1, play_id);
         s_instance.stop(bankname, name, slot_id2, play_id);
