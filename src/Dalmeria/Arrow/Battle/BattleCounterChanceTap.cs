@@ -131,7 +131,7 @@ namespace Dalmeria.Arrow.Battle
         public void SetStarNum(int star_num)
         {
             // The count is clamped to the star count only once the stars exist; before Start, a
-            // larger value is kept as is.
+            // larger value is kept until Start clamps it.
             if ((this.m_tap_stars != null) && (star_num > this.m_tap_stars.Length))
             {
                 star_num = this.m_tap_stars.Length;
@@ -162,8 +162,8 @@ namespace Dalmeria.Arrow.Battle
                 this.m_tap_stars[i].SetPos(new Vector3((localPosition.x + BattleSystemManager.GetEffectRandomRange(0, (num * 2) + 1)) - num, (localPosition.y + BattleSystemManager.GetEffectRandomRange(0, (num * 2) + 1)) - num, localPosition.z));
                 obj2.SetActive(false);
             }
-            // A count not set before Start means all stars.
-            if (this.m_star_num <= 0)
+            // A count not set before Start, or above the star count, means all stars.
+            if ((this.m_star_num <= 0) || (this.m_star_num > this.m_tap_stars.Length))
             {
                 this.m_star_num = this.m_tap_stars.Length;
             }
