@@ -97,14 +97,14 @@ namespace Dalmeria.Arrow.Battle
 			case 0:
 				if(m_parent_character.IsDeath() || m_parent_character.IsApparentDeath())
 				{
-					foreach(GameObject effect in m_aura_effects) effect.SetActive(false);
+					foreach(GameObject effect in m_aura_effects) if(effect != null) effect.SetActive(false);
 					m_state++;
 				}
 				break;
 			case 1:
 				if(!m_parent_character.IsDeath() && !m_parent_character.IsApparentDeath())
 				{
-					foreach(GameObject effect in m_aura_effects) effect.SetActive(true);
+					foreach(GameObject effect in m_aura_effects) if(effect != null) effect.SetActive(true);
 					m_state = 0;
 				}
 				break;
