@@ -315,7 +315,7 @@ namespace Dalmeria.Arrow.Battle
                         float prevLevel     = Vector3.Dot(subStart, nor);
                         if(prevLevel < 0)
                         {
-                            prevPos     = -PrevPos.normalized * (PrevPos.magnitude + ground_level + 1f);
+                            prevPos     = PrevPos + nor * (-prevLevel + 1f);
                             nextPos     = PrevPos;
                             sub         = nextPos - prevPos;
                             subStart    = prevPos - start;
