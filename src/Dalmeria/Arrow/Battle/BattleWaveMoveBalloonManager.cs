@@ -42,10 +42,10 @@ namespace Dalmeria.Arrow.Battle
 			List<int> chara_id_list = battle_mgr.GetParty( false ).GetCharacters().Select (chara => chara.CharacterUnitID).ToList();
 
 			// If no scenario applies at the end of wave two, the third-wave start is checked too,
-			// but that result is not kept, so is_enable reflects only the first check.
+			// and is_enable takes that result.
 			bool is_enable = battle_mgr.adventure_manager.IsEnableKeyScenario( GameParameter.GetInstance ().QuestInfo.QuestId.ToString(), AdventureSituation.TimingType.SECOND_WAVE_END, chara_id_list );
 			if( is_enable == false ){
-				battle_mgr.adventure_manager.IsEnableKeyScenario( GameParameter.GetInstance ().QuestInfo.QuestId.ToString(), AdventureSituation.TimingType.THIRD_WAVE_START, chara_id_list );
+				is_enable = battle_mgr.adventure_manager.IsEnableKeyScenario( GameParameter.GetInstance ().QuestInfo.QuestId.ToString(), AdventureSituation.TimingType.THIRD_WAVE_START, chara_id_list );
 			}
 
 			int[]	unit_id_list;
