@@ -111,6 +111,7 @@ namespace Dalmeria.Arrow.Battle.Hud
                             chara_icon.IconAnimator.SetBool( "Charge", true );
                         }
 
+                        chara_icon.SkillCharge.gameObject.SetActive( true );
                         chara_icon.SkillCharge.Max = Character.ActiveSkillChargeMaxTime;
                         // Charge progress counts up: elapsed time equals max time minus remaining
                         // time, e.g. max 3 and rest 1 gives 2 of 3.
@@ -136,7 +137,7 @@ namespace Dalmeria.Arrow.Battle.Hud
                     // チャージなし
                     chara_icon.IconAnimator.SetBool( "Charge", false );
 
-                    // Without a charge skill the charge bar is hidden; nothing shown here turns it
+                    // Without a charge skill the charge bar is hidden; the charging branch turns it
                     // back on.
                     chara_icon.SkillCharge.gameObject.SetActive( false );
                     chara_icon.SkillTag = CharBattleIcon.SkillTagType.NORMAL;
