@@ -312,6 +312,21 @@ namespace Arrow.Tests
 			Assert.Empty(m_errors);
 		}
 
+		[Fact]
+		public void G7_ASelectedUnitsIconShowsGreyedOut()
+		{
+			MenuTeamingManager teaming = MenuTeamingManager.InstantiateChat(false);
+			EngineHost.RunFrame();
+			MenuTeamingSubIcon mage = teaming.NowSubIcons.Single(x => x.GetComponent<MenuTeamingSubIcon>().UnitId == MAGE).GetComponent<MenuTeamingSubIcon>();
+			GameObject inactive = mage.transform.Find("m_icon/CharIcon(Clone)/m_inactive_image").gameObject;
+			Assert.False(inactive.activeSelf);
+
+			mage.OnIcon();
+			EngineHost.RunFrame();
+			Assert.True(mage.IsSelected);
+			Assert.True(inactive.activeSelf);
+		}
+
 		// ---- rules ----
 
 		/// <summary>Unlock: the soul stones needed and the coin price follow the unit's unlock rank.</summary>

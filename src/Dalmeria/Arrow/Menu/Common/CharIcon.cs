@@ -603,10 +603,9 @@ namespace Dalmeria.Arrow.Menu.Common
 
 			if( m_slave )
 			{
-				// This is ORed, unlike the display flags. If either side is active, the inactive
-				// overlay stays hidden. Passing false only shows the overlay when the child is
-				// already inactive.
-				m_slave.IsActive = IsActive || m_slave.IsActive;
+				// This is assigned directly, unlike the display flags. Passing false shows the
+				// inactive overlay and passing true hides it.
+				m_slave.IsActive = IsActive;
 			}
 		}
 
