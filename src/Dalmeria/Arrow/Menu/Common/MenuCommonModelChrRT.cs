@@ -126,6 +126,7 @@ public class MenuCommonModelChrRT : MonoBehaviour {
             // The older preview is hidden rather than destroyed so it can be shown again when this
             // one goes away.
             aPrevScript.SetDrawActive(false);
+            go.name = "ModelCharDisplayRT_Hidden";
         }
         MenuCommonModelChrRT script = ((GameObject)Instantiate(
             Resources.Load(PREFAB_PATH)
@@ -161,6 +162,7 @@ public class MenuCommonModelChrRT : MonoBehaviour {
             MenuCommonModelChrRT aPrevScript =
                 scr.PrevGameObject.GetComponent<MenuCommonModelChrRT>();
             aPrevScript.SetDrawActive(true);
+            scr.PrevGameObject.name = "ModelCharDisplayRT";
         }
         
         // 参照を削除(手動)
@@ -252,12 +254,13 @@ public class MenuCommonModelChrRT : MonoBehaviour {
 
         Dalmeria.Arrow.Battle.BattleObjectManager.CreateManager(gameObject);
         m_battle_chr_ui_scr_loading = Dalmeria.Arrow.Battle.BattleCharacterUI.CreateMenuCharacter(unitId, m_model_root_go);
+        Dalmeria.Arrow.Battle.BattleCharacterUI loading = m_battle_chr_ui_scr_loading;
         m_battle_chr_ui_scr_loading.StartPreload();
 
         while( true ){
-            // If the loading reference is cleared elsewhere, for example by a later load call,
-            // this loop stops without a callback.
-            if ( null != m_battle_chr_ui_scr_loading ){
+            // If the loading reference is cleared or replaced elsewhere, for example by a later
+            // load call, this loop stops without a callback.
+            if ( null != m_battle_chr_ui_scr_loading && m_battle_chr_ui_scr_loading == loading ){
                 if ( m_battle_chr_ui_scr_loading.IsInitialized()  == true ){
                     m_battle_chr_ui_scr = m_battle_chr_ui_scr_loading;
                     m_battle_chr_ui_scr_loading = null;
