@@ -87,10 +87,10 @@ namespace Dalmeria.Arrow.Menu.Common
 					// one.
 					if (left_tracer == null && right_tracer != null) {
 						return 1;
-					} else if (right_tracer == null) {
+					} else if (left_tracer != null && right_tracer == null) {
 						return -1;
 					} else if (left_tracer == null && right_tracer == null) {
-						return -1;
+						return 0;
 					}
 
 					int ret = right_tracer.GetSiblingIndex() - left_tracer.GetSiblingIndex();
