@@ -381,10 +381,13 @@ namespace Dalmeria.Arrow.Menu.Exchange
 		/// <param name="step_num">Step number.</param>
 		private IEnumerator constant(float v_max, float step_num)
 		{
+			// ステップがなければ処理終了
+			if (step_num <= 0) yield break;
+
 			// ステップ速度
 			float step_time = 1.0f / v_max;
 
-			// Runs at least once even if step_num is zero, so callers must not pass zero steps.
+			// Steps until the count runs out; a zero count returns without stepping.
 			while (true)
 			{
 				// ステップ移動
