@@ -166,9 +166,9 @@ namespace Dalmeria.Arrow.Menu.Guild
 			foreach(MenuGuildManageMemberBoard board in tr_board_list)
 			{
 				board.DisplayType = m_sort_key;
-				// Re-parenting to the same parent moves the board to the last sibling. Doing this
-				// in sorted order leaves the layout's child order matching the sort.
-				board.transform.SetParent( board.transform.parent, false );
+				// Each board is moved to the last sibling. Doing this in sorted order leaves the
+				// layout's child order matching the sort.
+				board.transform.SetAsLastSibling();
 			}
 		}
 
