@@ -174,6 +174,21 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
+		public void H1_ReturnFromARaidBattle_ReopensTheRaidMenuOverThePendingCheerReward()
+		{
+			start();
+			MenuGuild guild = openGuild();
+			UnityEngine.Object.Destroy(guild.gameObject);
+			EngineHost.RunFrames(3);
+			GameParameter.GetInstance().QuestInfo.IsReturnedBattle = true;
+
+			openGuild();
+			find<MenuGuildTopCheer>();
+			Assert.True(EngineHost.RunUntil(() => all<MenuGuildTopRaid>().Count == 1, 300), "no raid menu");
+			noScreenErrors();
+		}
+
+		[Fact]
 		public void H1_Manage_ApplicantsRolesMessageSettingsMailAndDisband()
 		{
 			start();

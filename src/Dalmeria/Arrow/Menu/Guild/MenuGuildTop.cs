@@ -248,7 +248,7 @@ namespace Dalmeria.Arrow.Menu.Guild
 			//自動で遷移する
 			if ( this.ShareInfo.RespectReward > 0 )
 			{
-				this.OnRewardButtonClicked();
+				this.openRewardMenu();
 			}
 
 			//自動で遷移する
@@ -427,6 +427,14 @@ namespace Dalmeria.Arrow.Menu.Guild
 		public void OnRewardButtonClicked()
 		{
 			if( m_arg.ManagerClass.SetButtonDelay() == false ) { return; }
+			this.openRewardMenu();
+		}
+		/////////////////////////////////////////////////////////
+		/// <summary>
+		/// 報酬受取メニューを開く
+		/// </summary>
+		private void openRewardMenu()
+		{
 			MenuGuild.PlayButtonSE_OK();
 			MenuGuildTopCheer.Instantiate( new MenuGuildTopCheer.Arg( m_arg.ManagerClass.DialogParent, m_cheer_prefab, m_arg.ManagerClass ) );
 		}
