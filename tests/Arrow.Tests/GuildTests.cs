@@ -189,6 +189,23 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
+		public void H1_Members_ASortButtonOrdersTheBoards()
+		{
+			start();
+			MenuGuild guild = openGuild();
+			List<GuildMemberInfo> members = guild.ShareInfo.GuildData.Members;
+			members.First(m => m.UserID == 2).Point = 300;
+			members.First(m => m.UserID == 3).Point = 200;
+			find<MenuGuildTop>().OnMemberButtonClicked();
+			MenuGuildTopMember page = find<MenuGuildTopMember>();
+
+			page.OnPoint7daysButtonClicked();
+			Transform boards = get<RectTransform>(page, "m_board_parent");
+			Assert.Equal(new long[] { 2, 3, 1001 }, boards.GetComponentsInChildren<MenuGuildTopMemberBoard>().Select(x => x.MemberInfo.UserID));
+			noScreenErrors();
+		}
+
+		[Fact]
 		public void H1_Manage_ApplicantsRolesMessageSettingsMailAndDisband()
 		{
 			start();

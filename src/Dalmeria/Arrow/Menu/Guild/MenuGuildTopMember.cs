@@ -240,12 +240,12 @@ namespace Dalmeria.Arrow.Menu.Guild
 				break;
 			}
 
-			// ソート順に親を設定し直して並び順を反映する
+			// ソート順に末尾へ移動して並び順を反映する
 			foreach( MenuGuildTopMemberBoard sorted_guild_mem in list )
 			{
 				sorted_guild_mem.DisplayType = this.m_sort_key;
 				// An unknown key leaves list null, and this loop then throws.
-				sorted_guild_mem.transform.SetParent( sorted_guild_mem.transform.parent, false );
+				sorted_guild_mem.transform.SetAsLastSibling();
 			}
 		}
 		/////////////////////////////////////////////////////////
@@ -338,6 +338,7 @@ namespace Dalmeria.Arrow.Menu.Guild
 					if( is_modified )
 					{
 						// The list is rebuilt only when a member's setting actually changed.
+						this.m_is_modified = true;
 						this.updateView();
 					}
 
@@ -382,7 +383,7 @@ namespace Dalmeria.Arrow.Menu.Guild
 		/// </summary>
 		public void OnDestroy()
 		{
-			// m_is_modified is never set in this class, so listeners always receive false.
+			// m_is_modified is set when a member's setting was changed in the manage dialog.
 			OnFinished.Invoke( m_is_modified );
 		}
 		/////////////////////////////////////////////////////////
