@@ -170,6 +170,7 @@ namespace Dalmeria.Arrow.Menu.GuildRaid
 			m_chaser_mark.SetActive(false);
 			m_reset_button.SetActive(false);
 			m_reset_message.SetActive(false);
+			m_clear_mark.SetActive(false);
 		}
 
 		void setOpenedView()
