@@ -267,6 +267,9 @@ namespace Dalmeria.Arrow.Menu.GuildRaid
         private void setArg(Arg arg)
         {
             m_arg = arg;
+
+            GameParameter.QuestInfoType quest_info = GameParameter.GetInstance().QuestInfo;
+            m_back_ground.GetComponent<Image>().sprite = quest_info.GetRaidAssetBundleData[m_arg.RaidAreaNo].GetComponent<MenuGuildAssetBundleTexture>().MainBG;
         }
 
         private void initialize()
