@@ -515,5 +515,20 @@ namespace Arrow.Tests
 			Assert.True(waitSent("reward/mission", 2));
 			Assert.Empty(m_errors);
 		}
+
+		[Fact]
+		public void E7_AfterTheQuestTutorial_TheRewardWindowsOkClosesIt()
+		{
+			GameParameter.GetInstance().UserInfo.Tutorial = new ApiArrowUserInfoReceive.JSONDataTutorial { v108 = 1 };
+			MenuMissionManager missions = MenuMissionManager.Instantiate();
+			Assert.True(EngineHost.RunUntil(() => missions.Entries.Count == 2, 300));
+			missions.OnClaim(101);
+			MenuMissionResultRewardWindow result = find<MenuMissionResultRewardWindow>();
+
+			result.OnOk();
+			EngineHost.RunFrames(2);
+			Assert.False(result);
+			Assert.Empty(m_errors);
+		}
 	}
 }

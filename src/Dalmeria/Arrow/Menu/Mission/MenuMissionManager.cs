@@ -115,6 +115,7 @@ namespace Dalmeria.Arrow.Menu.Mission {
 					window.transform.SetParent(parent.transform, false);
 				}
 				window.SetElements(ref master);
+				window.OnFinished.AddListener(y => Destroy(window.gameObject));
 				RequestList();
 			});
 		}

@@ -5,8 +5,8 @@ using Dalmeria.Arrow.Utility.Residence;
 
 namespace Dalmeria.Arrow.Menu.Mission {
 	/// <summary>
-	/// Shows the rewards of a completed mission and reports OK through OnFinished once the tutorial
-	/// movie finishes.
+	/// Shows the rewards of a completed mission and reports OK through OnFinished, after the tutorial
+	/// movie when the tutorial runs.
 	/// </summary>
 	public class MenuMissionResultRewardWindow : MonoBehaviour {
 
@@ -137,13 +137,14 @@ namespace Dalmeria.Arrow.Menu.Mission {
 				//--チュートリアルの開始
 				var arg = new Tutorial.TutorialManager.Arg();
 				arg.SetDemoId("99045", "S");
-				// OnFinished fires only after the tutorial movie ends, so listeners see OK only on
-				// the tutorial path.
+				// On the tutorial path OnFinished fires only after the tutorial movie ends.
 				Tutorial.TutorialManager manager = Tutorial.TutorialManager.Instantiate(arg);
 
 				manager.OnFinished.AddListener(() => {
 					OnFinished.Invoke(ResultType.OK);
 				});
+			} else {
+				OnFinished.Invoke(ResultType.OK);
 			}
 		}
 	}
