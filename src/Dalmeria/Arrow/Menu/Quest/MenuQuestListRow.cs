@@ -194,9 +194,10 @@ namespace Dalmeria.Arrow.Menu.Quest
                 }
                 else
                 {
-                    // Walks forward to the next battle stage or the end of the data. The stage id
-                    // it finds is never used, and the picture below still comes from this stage's
-                    // waves.
+                    // Walks forward to the next battle stage or the end of the data. The picture
+                    // below comes from the battle stage it finds, or from this stage's waves when
+                    // none is found.
+                    var waveData = stageData;
                     for(int stage_id = m_stage + 1;;++stage_id)
                     {
                         if(!GameConstParameter.GetInstance().CampaignData.ContainsKey(stage_id))
@@ -208,9 +209,10 @@ namespace Dalmeria.Arrow.Menu.Quest
                         {
                             continue;
                         }
+                        waveData = GameConstParameter.GetInstance().CampaignData[stage_id];
                         break;
                     }
-                    var waveW = stageData.Waves
+                    var waveW = waveData.Waves
                         .LastOrDefault(x => 0 < x.Enemies[0]);
 
                     var enemy_dataW = GameConstParameter.GetInstance().EnemyData[waveW.Enemies[0]];
