@@ -36,6 +36,7 @@ namespace Dalmeria.Arrow.Menu.QuestInfo
         #endregion
 
         #region PrivateFields
+        List<GameObject> m_created_icons = new List<GameObject>();
 
         #endregion
         //////////////////////////////////////////////////
@@ -58,8 +59,7 @@ namespace Dalmeria.Arrow.Menu.QuestInfo
 
         public void OnEnable()
         {
-            // Runs on every enable and appends icons without clearing old ones, so repeated
-            // enables add duplicates.
+            // Runs on every enable and rebuilds the icons, replacing those created before.
             SetADVInfo();
         }
         #endregion
@@ -71,6 +71,14 @@ namespace Dalmeria.Arrow.Menu.QuestInfo
         }
         public void SetADVInfo()
         {
+            foreach (var icon in m_created_icons)
+            {
+                if (icon != null)
+                {
+                    Destroy(icon);
+                }
+            }
+            m_created_icons.Clear();
             var questInfo = GameParameter.GetInstance().QuestInfo;
             // The scenario path is the quest id's lower five digits, zero-padded. For example,
             // 101203 becomes 01203.
@@ -83,6 +91,7 @@ namespace Dalmeria.Arrow.Menu.QuestInfo
             {
                 //プレハブからインスタンス化
                 GameObject go = Instantiate(m_icon_prefab) as GameObject;
+                m_created_icons.Add(go);
 
                 //スケールの調節
                 var trans = go.GetComponent<RectTransform>();
