@@ -36,6 +36,7 @@ namespace Dalmeria.Arrow.Menu.QuestInfo
 
         private GameObject m_effect_obj = null;
         private GameObject m_stage_objects = null;
+        private UnityAction<MenuQuestInfoSkipTicket.ResultType> m_skip_finished_action = null;
 
         public void Awake ()
         {
@@ -74,6 +75,7 @@ namespace Dalmeria.Arrow.Menu.QuestInfo
             this.m_skip_mode_panel.SetActive(false);
 
             this.m_chance_button.SetActive(false);
+            this.m_next_button.SetActive(true);
         }
 
         /// <summary>
@@ -121,9 +123,13 @@ namespace Dalmeria.Arrow.Menu.QuestInfo
                 if (qi.NowStageData.star == 3)
                 {
                     this.m_skip_mode_panel.transform.gameObject.SetActive(true);
-                    // A listener is added on each call and none is removed, so repeated calls
-                    // leave several handlers all reacting to one skip.
-                    skip.OnFinished.AddListener((MenuQuestInfoSkipTicket.ResultType x) =>
+                    // The listener is kept in a field and replaced on each call, so only one
+                    // handler reacts to a skip.
+                    if (this.m_skip_finished_action != null)
+                    {
+                        skip.OnFinished.RemoveListener(this.m_skip_finished_action);
+                    }
+                    this.m_skip_finished_action = (MenuQuestInfoSkipTicket.ResultType x) =>
                         {
                             if (x == MenuQuestInfoSkipTicket.ResultType.SKIP)
                             {
@@ -145,7 +151,8 @@ namespace Dalmeria.Arrow.Menu.QuestInfo
                                     this.UpdateChanceParam();
                                 }
                             }
-                        });
+                        };
+                    skip.OnFinished.AddListener(this.m_skip_finished_action);
                     clearRank.SetClearRank();
                 }
                 else
