@@ -370,10 +370,8 @@ public class MenuRankingWindow : MonoBehaviour {
 	// ************************************************************
 	private void setRankingInfoPlate(){
 		int list_num = RankingData.RankingList.Count;						// リスト数
-		// Only the reference list is cleared here. The old plate objects must already have been
-		// destroyed by deleteRankingInfoPlate, which every tab handler calls before starting the
-		// request.
-		m_info_plate_list.Clear();											// 初期化
+		// The plate objects from any earlier reply are destroyed here before the list is rebuilt.
+		deleteRankingInfoPlate();											// 初期化
 		for( int i=0; i<list_num; i++ ){
 			// Each plate gets this window and its index, and it reads its entry back through
 			// GetListData. The indexes must therefore stay in line with RankingData.RankingList
@@ -1475,21 +1473,20 @@ public class MenuRankingWindow : MonoBehaviour {
 	private void applyCategory(MenuRankingWindow.TabType tab){
 
 		// Arena daily and hourly both open the arena main tab, which always selects its daily
-		// sub-tab, so the initial hourly choice is not kept. POWER_ALL_SAINT goes to the arena tab
-		// and POWER_G_ARENA to the grand arena tab. POWER_SAINT_TOP5 and POWER_SAINT_STAR open the
-		// power tab, which selects POWER_ALL_SAINT.
+		// sub-tab, so the initial hourly choice is not kept. All power tabs open the power tab,
+		// which selects POWER_ALL_SAINT.
 		switch( tab ){
 			case MenuRankingWindow.TabType.ARENA_DAILY:		// 闘技場デイリー
 			case MenuRankingWindow.TabType.ARENA_HOURLY:	// 闘技場毎時
-			case MenuRankingWindow.TabType.POWER_ALL_SAINT:	// 全聖闘士合計
 				//　闘技場タブを呼ぶ
 				OnArenaTabClicked();						
 				break;
 			case MenuRankingWindow.TabType.G_ARENA_DAILY:	// グラードデイリー
 			case MenuRankingWindow.TabType.G_ARENA_HOURLY:	// グラード毎時
-			case MenuRankingWindow.TabType.POWER_G_ARENA:	// グラードチーム
 				OnGrandArenaTabClicked();					// グラードタブを呼ぶ
 				break;
+			case MenuRankingWindow.TabType.POWER_ALL_SAINT:	// 全聖闘士合計
+			case MenuRankingWindow.TabType.POWER_G_ARENA:	// グラードチーム
 			case MenuRankingWindow.TabType.POWER_SAINT_TOP5:// 上位5位の聖闘士
 			case MenuRankingWindow.TabType.POWER_SAINT_STAR:// 聖闘士のレア度合計
 				OnPowerTabClicked();						//　聖闘士パワータブを呼ぶ
