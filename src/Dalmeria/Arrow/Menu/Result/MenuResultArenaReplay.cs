@@ -566,8 +566,6 @@ namespace Dalmeria.Arrow.Menu.Result
 			// ARENA has no replay. The popup stays open and only the sound plays.
 			if (m_arg.DispType != DisplayType.ARENA)
 			{
-				BattleSystemManager.SetReplayMode ();
-
 				// This is indexed by the DisplayType ordinal: 2 is the grand arena, 3 is the arena
 				// and 4 is the mock battle. Reordering the enum breaks this mapping, and types
 				// with "" have no replay scene.
@@ -575,6 +573,11 @@ namespace Dalmeria.Arrow.Menu.Result
 							"","","BattleGrandArena",
 							"BattleArena","BattleMock",
 							"","","",""};
+				if (string.IsNullOrEmpty(scene_name[(int)m_arg.DispType]))
+				{
+					return;
+				}
+				BattleSystemManager.SetReplayMode ();
 				// This is set before the scene change so that the chat window is requested when
 				// returning home.
 				GameParameter.GetInstance().OpenHomeWindow = "Chat";
