@@ -1248,10 +1248,6 @@ namespace Dalmeria.Arrow.Menu.Result
 			break;
 
 			}
-
-			// Runs on every frame regardless of the step above, so the phase leaves SUB after the
-			// first raid update, before the gauge step has a chance to report its end.
-			subPhaseEnd();
 		}
 
 		// 洞窟更新処理.
