@@ -164,6 +164,23 @@ namespace Arrow.Tests
 			Assert.Equal(new[] { 0, 0, 4 }, new[] { items[20010001].Num, items[20020001].Num, items[20030001].Num });
 		}
 
+		[Fact]
+		public void SellPressedAgainWhileSentOrClosing_SendsTheSaleOnce()
+		{
+			GameParameter.GetInstance().UserInfo.Items[20010001] = new GameParameter.UserInfoType.ItemType { Num = 2 };
+			ShopMain shop = openShop("");
+			shop.OnSell();
+			ShopSell sell = find<ShopSell>();
+			sell.OnOk();
+			sell.OnOk();
+			Assert.True(EngineHost.RunUntil(() => sell.Result == ShopSell.ResultType.OK, 300));
+			sell.OnOk();
+			EngineHost.RunUntil(() => sent("shop/sell").Count > 1, 60);
+
+			Assert.Single(sent("shop/sell"));
+			Assert.Equal(0, GameParameter.GetInstance().UserInfo.Items[20010001].Num);
+		}
+
 		[Theory]
 		[InlineData("OnOk", 100, 1)]
 		[InlineData("OnCancel", 100, 0)]

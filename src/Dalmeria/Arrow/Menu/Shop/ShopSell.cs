@@ -271,6 +271,8 @@ namespace Dalmeria.Arrow.Menu.Shop
 		[SerializeField]
 		private bool m_is_text_display;
 
+		private bool m_is_sent;
+
 		[SerializeField]
 		private Animator m_animator;
 
@@ -423,9 +425,9 @@ namespace Dalmeria.Arrow.Menu.Shop
 			   x =>
 			   {
 				   DebugLog.Use9528("ShopSell: OnError", DebugLog.Level.INFO);
-				   // An error also records OK, so listeners cannot tell a failed sale from a
-				   // successful one by Result alone.
-				   Result = ResultType.OK;
+				   // An error records CANCEL, so listeners can tell a failed sale from a
+				   // successful one by Result.
+				   Result = ResultType.CANCEL;
 				   startFadeout();
 
 			   }
@@ -498,11 +500,12 @@ namespace Dalmeria.Arrow.Menu.Shop
 
 		public void OnOk()
 		{
-			// The sale starts without checking IsTextDisplay, so pressing OK again while the
-			// dialog is open or closing can send the sale more than once.
-			StartCoroutine(procSyncShopSell());
-			if (IsTextDisplay)
+			// The sale starts on the first press only, so pressing OK again while it is sent or
+			// the dialog closes sends nothing more.
+			if (!m_is_sent)
 			{
+				m_is_sent = true;
+				StartCoroutine(procSyncShopSell());
 			}
 		}
 
