@@ -227,8 +227,7 @@ namespace Dalmeria.Arrow.Menu.Shop
 		}
 
 		/// <summary>
-		/// This overload takes a ShopSell, so OnCloseEnd's Destroy(this) resolves to Object.Destroy
-		/// and removes only this component.
+		/// This overload takes a ShopSell and destroys that object's GameObject.
 		/// </summary>
 		public static void Destroy(ShopSell arg)
 		{
@@ -247,7 +246,7 @@ namespace Dalmeria.Arrow.Menu.Shop
 		
 		public void OnCloseEnd()
 		{
-			Destroy(this);
+			Destroy(gameObject);
 		}
 
 
