@@ -93,9 +93,8 @@ namespace Dalmeria.Arrow.Menu.Splash
 			// A tap skips the current item at once, the same as a finished fade-out.
 			if (m_is_finish || CommonInput.IsPush(0))
 			{
-				// Assumes m_caution exists; with no caution prefab assigned this dereferences
-				// null.
-				if(m_caution.activeSelf)
+				// Skipped when no caution prefab was assigned and m_caution is null.
+				if(m_caution != null && m_caution.activeSelf)
 				{
 					// While the input is still held the caution stays, so a tap that started
 					// earlier cannot dismiss it by accident; it is hidden only once the input is
