@@ -28,10 +28,10 @@ namespace Dalmeria.Arrow.Menu.Teaming
 
         public GameObject NowSubIcons
         {
-            // Always returns own, whatever tab is set.
+            // Returns own for the own tab, otherwise sup.
             get
             {
-                m_now_sub_icons = own;
+                m_now_sub_icons = m_now_tab == Tabs.Own ? own : sup;
                 return m_now_sub_icons;
             }
         }
