@@ -784,8 +784,8 @@ namespace Dalmeria.Arrow.Menu.Unit
             {
                 unit_type.SkillLv[i] = 1;
             }
-            // Dictionary.Add throws if the unit id is already present.
-            user_info.Units.Add(unit_id, unit_type);
+            // The indexer adds the unit or replaces an entry already present.
+            user_info.Units[unit_id] = unit_type;
 
             // 所持数管理
             int use_stone = GetStoneMaxUnlock(unit_info.UnitId);
@@ -2529,10 +2529,10 @@ namespace Dalmeria.Arrow.Menu.Unit
 
             int work = -1;
 
-            // Scans the keys 0 to Count - 1 in order and uses the first row whose cap for this
+            // Scans the keys 0 to Count in order and uses the first row whose cap for this
             // slot is at least the level, then returns that row's price. Returns -1 if no row
             // matches. Slot 0 reads -1 for every row, so it always gives -1.
-            for (int i = 0; const_param.SkillPrice.Count > i; i++)
+            for (int i = 0; const_param.SkillPrice.Count >= i; i++)
             {
                 if (const_param.SkillPrice.ContainsKey(i) == false)
                 {
@@ -3214,7 +3214,11 @@ namespace Dalmeria.Arrow.Menu.Unit
 
             // Units with no unlock cost are ordered against the others before any ratio is
             // computed, which also avoids dividing by 0.
-            if (y_max <= 0f)
+            if (x_max <= 0f && y_max <= 0f)
+            {
+                return x.UnitId.CompareTo(y.UnitId);
+            }
+            else if (y_max <= 0f)
             {
                 return 1;
             }
