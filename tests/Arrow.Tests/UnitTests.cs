@@ -271,6 +271,32 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
+		public void G6_AHeldMaterialAddsNoExtraOneOnRelease_AndATapAfterItAddsOne()
+		{
+			UnityEngine.SceneManagement.SceneManager.LoadScene("Home");
+			EngineHost.RunFrames(3);
+			MenuUpgradeManager upgrade = open<MenuUpgradeManager>("Menu/Upgrade/Prefabs/MenuUpgrade");
+			EngineHost.RunFrame();
+			upgrade.OnEquipmentSelect(20100001);
+			MenuUpgradeInventoryList list = upgrade.OnUpgradeButton();
+			list.OnOpenEnd();
+			EngineHost.RunFrames(2);
+			MenuUpgradeIcon dust = UnityEngine.Object.FindObjectsOfType<MenuUpgradeIcon>().Single(x => x.IconId == DUST);
+
+			dust.OnIconPointerDown(DUST);
+			EngineHost.RunFrames(40);
+			dust.OnIconPointerUp(DUST, true);
+			EngineHost.RunFrames(10);
+			Assert.Equal(1, list.GetUsedCount(DUST));
+
+			dust.OnIconPointerDown(DUST);
+			EngineHost.RunFrame();
+			dust.OnIconPointerUp(DUST, true);
+			EngineHost.RunFrames(10);
+			Assert.Equal(2, list.GetUsedCount(DUST));
+		}
+
+		[Fact]
 		public void G6_ChoosingACharacterShowsIt_AndGemsUpgradeToTheCap()
 		{
 			MenuUpgradeManager upgrade = open<MenuUpgradeManager>("Menu/Upgrade/Prefabs/MenuUpgrade");

@@ -153,6 +153,7 @@ namespace Dalmeria.Arrow.Menu.Upgrade {
                     m_is_pressed = m_is_current_pressed;
                     result.PointerUp = false;
                     m_is_clicked = false;
+                    RepeatCount = 0;
 
                     return result;
                 }
@@ -181,14 +182,14 @@ namespace Dalmeria.Arrow.Menu.Upgrade {
                     result.PointerUp = true;
                     m_is_pointer_up = false;
                     // リピート回数が0のときだけ、かつタップだったとき
-                    if (m_is_clicked && result.RepeatCount == 0) {
+                    if (m_is_clicked && RepeatCount == 0) {
                         result.RepeatCount = 1;
                         result.Repeated = true;
                     }
                 }
 
                 // This overwrites the tap count set above with the stored repeat total, which is
-                // never reset, so later presses keep the short interval.
+                // reset when a new press is detected.
                 result.RepeatCount = RepeatCount;
                 // A click flag is only honoured on the Detect call that consumes the release.
                 m_is_clicked = false;
