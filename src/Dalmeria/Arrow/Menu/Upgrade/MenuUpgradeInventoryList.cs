@@ -585,7 +585,7 @@ namespace Dalmeria.Arrow.Menu.Upgrade
 		{
 			// The gauge must be exactly full and the user must hold enough coins before the
 			// request is sent.
-			if (m_upgrade_gauge.Value != m_upgrade_gauge.MaxValue) {
+			if (m_upgrade_gauge.Value != m_upgrade_gauge.MaxValue || UpgradeRank < 0) {
 				return;
 			}
 
@@ -833,10 +833,11 @@ namespace Dalmeria.Arrow.Menu.Upgrade
 			for (int i = 0; i < ItemDataList.Count; i++) {
 				InventoryData itemData = ItemDataList[i];
 				int num = userItems.ContainsKey(itemData.Id) ? userItems[itemData.Id].Num : 0;
+				itemData.Num = num;
 				if (0 < itemData.Use) {
 					// When stock has dropped below the used count, one unit is removed for each
 					// missing item. For example, Use 5 with num 3 calls onSubInventory twice.
-					for (int j = num; j < itemData.Use; j++) {
+					for (int j = itemData.Use; j > num; j--) {
 						this.onSubInventory(i);
 					}
 				}
