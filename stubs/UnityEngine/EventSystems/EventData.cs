@@ -43,6 +43,7 @@ namespace UnityEngine.EventSystems
 		}
 
 		public Vector2 position { get; set; }
+		public Vector2 pressPosition { get; set; }
 		public Vector2 delta { get; set; }
 	}
 

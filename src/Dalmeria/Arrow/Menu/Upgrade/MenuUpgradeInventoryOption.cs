@@ -29,7 +29,7 @@ namespace Dalmeria.Arrow.Menu.Upgrade {
 			float limit_length = 15.0f * Screen.dpi / 300.0f;
 			// Comparing squared lengths avoids a square root; a movement exactly at the limit is
 			// not a tap.
-			bool is_tap = ( event_data.delta.sqrMagnitude < limit_length * limit_length );
+			bool is_tap = ( ( event_data.position - event_data.pressPosition ).sqrMagnitude < limit_length * limit_length );
 
 			OnPointerUpEvent.Invoke( is_tap );
 		}
