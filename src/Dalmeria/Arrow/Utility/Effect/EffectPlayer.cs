@@ -452,9 +452,8 @@ namespace Dalmeria.Arrow.Utility.Effect
         // Trailの死亡チェック
         bool checkTrailStoped()
         {
-            // Only a TrailRenderer on this object itself is checked; one found only on a child in
-            // Start would give null here.
-            TrailRenderer trail = GetComponent<TrailRenderer>();
+            // The TrailRenderer is looked up on this object and its active children, as in Start.
+            TrailRenderer trail = GetComponentInChildren<TrailRenderer>();
             // A trail whose time is greater than zero counts as still running.
             if( trail.time > 0.0f )
             {
@@ -465,7 +464,7 @@ namespace Dalmeria.Arrow.Utility.Effect
         // Trailのレンダリングチェック
         bool checkTrailRendererVisible()
         {
-            TrailRenderer trail = GetComponent<TrailRenderer>();
+            TrailRenderer trail = GetComponentInChildren<TrailRenderer>();
             return trail.renderer.isVisible;
         }
     }
