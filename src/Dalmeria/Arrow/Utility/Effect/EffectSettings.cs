@@ -91,8 +91,7 @@ namespace Dalmeria.Arrow.Utility.Effect
 
             foreach( EffectSettingData src_data in src.effect_setting_data_list )
             {
-                // new_data is never stored back into the list; only the instantiated objects stay,
-                // parented under src.
+                // The instantiated object is stored back into the list entry and parented under src.
                 EffectSettingData new_data = new EffectSettingData( src_data );
 
                 if( new_data.effect_obj != null )
@@ -100,6 +99,7 @@ namespace Dalmeria.Arrow.Utility.Effect
                     // copy file.
                     new_data.effect_obj = (GameObject)Instantiate( new_data.effect_obj );
                     new_data.effect_obj.transform.parent = src.transform;
+                    src_data.effect_obj = new_data.effect_obj;
                 }
             }
         }
