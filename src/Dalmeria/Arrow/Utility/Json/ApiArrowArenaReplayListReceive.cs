@@ -304,7 +304,7 @@ public class ApiArrowArenaReplayListReceive
             {
                 grownParams.Add(CastInt(value));
             }
-            // Null when "skillParams" is an empty object. ToJSONObject then throws on this unit.
+            // Null when "skillParams" is an empty object.
             skillParams = JSONDataReplayListBattleUnitsSkillParams.Parse(json["skillParams"].Obj);
             death = CastInt(json["death"]);
             damage = CastInt(json["damage"]);
@@ -323,9 +323,7 @@ public class ApiArrowArenaReplayListReceive
             {
                 jsonObject["grownParams"].Array.Add(value);
             }
-            // skillParams must not be null here, which is the case after reading an empty
-            // "skillParams" object.
-            jsonObject["skillParams"] = this.skillParams.ToJSONObject();
+            jsonObject["skillParams"] = this.skillParams != null ? this.skillParams.ToJSONObject() : new JSONObject();
             jsonObject["death"] = this.death;
             jsonObject["damage"] = this.damage;
             return jsonObject;
@@ -455,7 +453,7 @@ public class ApiArrowArenaReplayListReceive
             {
                 grownParams.Add(CastInt(value));
             }
-            // Null when "skillParams" is an empty object. ToJSONObject then throws on this unit.
+            // Null when "skillParams" is an empty object.
             skillParams = JSONDataReplayListWavesPvpSkillParams.Parse(json["skillParams"].Obj);
             death = CastInt(json["death"]);
             damage = CastInt(json["damage"]);
@@ -474,8 +472,7 @@ public class ApiArrowArenaReplayListReceive
             {
                 jsonObject["grownParams"].Array.Add(value);
             }
-            // skillParams must not be null here.
-            jsonObject["skillParams"] = this.skillParams.ToJSONObject();
+            jsonObject["skillParams"] = this.skillParams != null ? this.skillParams.ToJSONObject() : new JSONObject();
             jsonObject["death"] = this.death;
             jsonObject["damage"] = this.damage;
             return jsonObject;

@@ -309,9 +309,7 @@ namespace Dalmeria.Arrow.Utility.Json
                 {
                     json["grownParams"].Array.Add(grownParamsElement);
                 }
-                // skillParams must be non-null here. An empty skillParams object in the source
-                // reply leaves it null, and this line then throws.
-                json["skillParams"] = skillParams.ToJSONObject();
+                json["skillParams"] = skillParams != null ? skillParams.ToJSONObject() : new JSONObject();
                 json["battlePower"] = battlePower;
                 return json;
             }
@@ -471,8 +469,7 @@ namespace Dalmeria.Arrow.Utility.Json
                 {
                     json["grownParams"].Array.Add(grownParamsElement);
                 }
-                // This has the same non-null precondition on skillParams as the player unit.
-                json["skillParams"] = skillParams.ToJSONObject();
+                json["skillParams"] = skillParams != null ? skillParams.ToJSONObject() : new JSONObject();
                 json["battlePower"] = battlePower;
                 return json;
             }

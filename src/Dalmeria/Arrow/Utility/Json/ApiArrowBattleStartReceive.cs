@@ -392,8 +392,8 @@ namespace Dalmeria.Arrow.Utility.Json
                     json["grownParams"].Array.Add(v);
                 }
 
-				// Assumes skillParams was filled, which is not the case for a {} reply.
-				json["skillParams"] = skillParams.ToJSONObject();
+				// Writes {} when skillParams is null, as it is for a {} reply.
+				json["skillParams"] = skillParams != null ? skillParams.ToJSONObject() : new JSONObject();
 				return json;
 			}
 		}
@@ -661,7 +661,7 @@ namespace Dalmeria.Arrow.Utility.Json
                     grownParams.Add(CastInt(v));
                 }
 
-                // Becomes null for {}. ToJSONObject below uses it directly.
+                // Becomes null for {}.
                 skillParams = JSONDataWavesEnemiesSkillParams.Parse(json["skillParams"].Obj);
                 
                 // Each drop entry that is {} becomes null but keeps its place in the list.
@@ -695,13 +695,13 @@ namespace Dalmeria.Arrow.Utility.Json
                     json["grownParams"].Array.Add(v);
                 }
 
-				// Assumes skillParams is not null.
-				json["skillParams"] = skillParams.ToJSONObject();
+				// Writes {} when skillParams is null.
+				json["skillParams"] = skillParams != null ? skillParams.ToJSONObject() : new JSONObject();
 
                 json["items"] = new JSONArray();
                 foreach (var v in items)
                 {
-                    json["items"].Array.Add(v.ToJSONObject());
+                    json["items"].Array.Add(v != null ? v.ToJSONObject() : new JSONObject());
                 }
 
 				json["attackType"] = attackType;
@@ -953,7 +953,7 @@ namespace Dalmeria.Arrow.Utility.Json
                     json["grownParams"].Array.Add(v);
                 }
 
-				json["skillParams"] = skillParams.ToJSONObject();
+				json["skillParams"] = skillParams != null ? skillParams.ToJSONObject() : new JSONObject();
 				return json;
 			}
 		}
@@ -1253,7 +1253,7 @@ namespace Dalmeria.Arrow.Utility.Json
                     json["grownParams"].Array.Add(v);
                 }
 
-				json["skillParams"] = skillParams.ToJSONObject();
+				json["skillParams"] = skillParams != null ? skillParams.ToJSONObject() : new JSONObject();
 				json["battlePower"] = battlePower;
 				return json;
 			}
@@ -1549,7 +1549,7 @@ namespace Dalmeria.Arrow.Utility.Json
                     json["grownParams"].Array.Add(v);
                 }
 
-				json["skillParams"] = skillParams.ToJSONObject();
+				json["skillParams"] = skillParams != null ? skillParams.ToJSONObject() : new JSONObject();
 				json["battlePower"] = battlePower;
 				return json;
 			}

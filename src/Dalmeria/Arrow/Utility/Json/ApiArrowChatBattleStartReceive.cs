@@ -257,8 +257,7 @@ namespace Dalmeria.Arrow.Utility.Json
             }
             
             /// <summary>
-            /// The skillParams call below throws if skillParams came from an empty object and is
-            /// null.
+            /// A null skillParams, left by an empty object, is written as an empty object.
             /// </summary>
             public JSONObject ToJSONObject()
             {
@@ -276,8 +275,7 @@ namespace Dalmeria.Arrow.Utility.Json
                 {
                     json["grownParams"].Array.Add(new JSONValue((int)val));
                 }
-                // Requires skillParams to be non-null.
-                json["skillParams"] = (JSONValue)this.skillParams.ToJSONObject();
+                json["skillParams"] = (JSONValue)(this.skillParams != null ? this.skillParams.ToJSONObject() : new JSONObject());
                 return json;
             }
         }
@@ -433,12 +431,12 @@ namespace Dalmeria.Arrow.Utility.Json
                 {
                     this.grownParams.Add(CastInt(val));
                 }
-                // An empty skillParams object leaves this null, which breaks ToJSONObject later.
+                // An empty skillParams object leaves this null.
                 this.skillParams = JSONDataWavesPvpSkillParams.Parse(json["skillParams"].Obj);
             }
             
             /// <summary>
-            /// grownParams and skillParams must be non-null before serialising.
+            /// grownParams must be non-null before serialising.
             /// </summary>
             public JSONObject ToJSONObject()
             {
@@ -456,7 +454,7 @@ namespace Dalmeria.Arrow.Utility.Json
                 {
                     json["grownParams"].Array.Add(new JSONValue((int)val));
                 }
-                json["skillParams"] = (JSONValue)this.skillParams.ToJSONObject();
+                json["skillParams"] = (JSONValue)(this.skillParams != null ? this.skillParams.ToJSONObject() : new JSONObject());
                 return json;
             }
         }

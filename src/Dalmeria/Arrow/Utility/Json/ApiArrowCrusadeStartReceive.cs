@@ -509,7 +509,7 @@ namespace Dalmeria.Arrow.Utility.Json {
                 json["skillParams"] = (Boomlagoon.JSON.JSONValue)this.skillParams.ToJSONObject();
                 json["items"] = (Boomlagoon.JSON.JSONValue)new Boomlagoon.JSON.JSONArray();
                 foreach(ApiArrowCrusadeStartReceive.JSONDataWavesEnemiesItems temp1 in this.items){
-                    ((Boomlagoon.JSON.JSONValue)json["items"]).Array.Add((Boomlagoon.JSON.JSONValue)temp1.ToJSONObject());
+                    ((Boomlagoon.JSON.JSONValue)json["items"]).Array.Add((Boomlagoon.JSON.JSONValue)(temp1 != null ? temp1.ToJSONObject() : new Boomlagoon.JSON.JSONObject()));
                 }
                 json["attackType"] = (Boomlagoon.JSON.JSONValue)this.attackType;
                 return json;

@@ -419,7 +419,7 @@ public class ApiArrowGrandArenaReplayListReceive {
             
 
             // skillParams is written as a nested object through its own ToJSONObject.
-            ret["skillParams"] = this.skillParams.ToJSONObject();
+            ret["skillParams"] = this.skillParams != null ? this.skillParams.ToJSONObject() : new Boomlagoon.JSON.JSONObject();
         
             ret["death"] = this.death;
         
@@ -703,7 +703,7 @@ public class ApiArrowGrandArenaReplayListReceive {
             }
             
 
-            ret["skillParams"] = this.skillParams.ToJSONObject();
+            ret["skillParams"] = this.skillParams != null ? this.skillParams.ToJSONObject() : new Boomlagoon.JSON.JSONObject();
         
             ret["death"] = this.death;
         

@@ -328,8 +328,7 @@ namespace Dalmeria.Arrow.Utility.Json
                     grownParams.Add(CastInt(a));
                 }
 
-                // An empty skillParams object {} leaves skillParams null. ToJSONObject then
-                // dereferences it, so a unit read that way cannot be written back.
+                // An empty skillParams object {} leaves skillParams null.
                 skillParams = JSONDataBattleUnitsSkillParams.Parse(json["skillParams"].Obj);
 
                 battlePower = CastInt(json["battlePower"]);
@@ -366,9 +365,7 @@ namespace Dalmeria.Arrow.Utility.Json
                     json["grownParams"].Array.Add((double)v);
                 }
 
-                // skillParams must be non-null here, since its own ToJSONObject is called
-                // directly.
-                json["skillParams"] = skillParams.ToJSONObject();
+                json["skillParams"] = skillParams != null ? skillParams.ToJSONObject() : new JSONObject();
 
                 json["battlePower"] = (double)battlePower;
 
@@ -594,8 +591,7 @@ namespace Dalmeria.Arrow.Utility.Json
                     grownParams.Add(CastInt(a));
                 }
 
-                // An empty skillParams object {} leaves this null, and writing the enemy back out
-                // then dereferences it.
+                // An empty skillParams object {} leaves this null.
                 skillParams = JSONDataWavesEnemiesSkillParams.Parse(json["skillParams"].Obj);
 
                 // The items list is rebuilt on every Read, and elements that are empty objects
@@ -642,15 +638,13 @@ namespace Dalmeria.Arrow.Utility.Json
                     json["grownParams"].Array.Add((double)v);
                 }
 
-                // skillParams must be non-null, as with player units.
-                json["skillParams"] = skillParams.ToJSONObject();
+                json["skillParams"] = skillParams != null ? skillParams.ToJSONObject() : new JSONObject();
 
-                // items must be non-null and must contain no null entries, because each entry's
-                // ToJSONObject is called.
+                // items must be non-null; a null entry is written as an empty object.
                 json["items"] = new JSONArray();
                 foreach (var v in items)
                 {
-                    json["items"].Array.Add(v.ToJSONObject());
+                    json["items"].Array.Add(v != null ? v.ToJSONObject() : new JSONObject());
                 }
 
                 json["attackType"] = (double)attackType;

@@ -287,9 +287,7 @@ namespace Dalmeria.Arrow.Utility.Json
 				{
 					grownParams.Add( CastInt( val ) );
 				}
-				// An empty skillParams object makes this field null. ToJSONObject calls
-				// skillParams directly, so a record read from such data needs skillParams set
-				// before it is written back.
+				// An empty skillParams object makes this field null.
 				skillParams = ApiArrowRaidStartReceive.JSONDataBattleUnitsSkillParams.Parse( json[ "skillParams" ].Obj );
 			}
 			public JSONObject ToJSONObject()
@@ -308,7 +306,7 @@ namespace Dalmeria.Arrow.Utility.Json
 				{
 					json[ "grownParams" ].Array.Add( val );
 				}
-				json[ "skillParams" ] = skillParams.ToJSONObject();
+				json[ "skillParams" ] = skillParams != null ? skillParams.ToJSONObject() : new JSONObject();
 				return json;
 			}
 		}
@@ -531,11 +529,11 @@ namespace Dalmeria.Arrow.Utility.Json
 				{
 					json[ "grownParams" ].Array.Add( val );
 				}
-				json[ "skillParams" ] = skillParams.ToJSONObject();
+				json[ "skillParams" ] = skillParams != null ? skillParams.ToJSONObject() : new JSONObject();
 				json[ "items" ] = new JSONArray();
 				foreach( var val in items )
 				{
-					json[ "items" ].Array.Add( val.ToJSONObject() );
+					json[ "items" ].Array.Add( val != null ? val.ToJSONObject() : new JSONObject() );
 				}
 				json[ "attackType" ] = attackType;
 				json[ "addKill" ] = addKill;
@@ -719,7 +717,7 @@ namespace Dalmeria.Arrow.Utility.Json
 				{
 					json[ "grownParams" ].Array.Add( val );
 				}
-				json[ "skillParams" ] = skillParams.ToJSONObject();
+				json[ "skillParams" ] = skillParams != null ? skillParams.ToJSONObject() : new JSONObject();
 				return json;
 			}
 		}
@@ -944,7 +942,7 @@ namespace Dalmeria.Arrow.Utility.Json
 				{
 					json[ "grownParams" ].Array.Add( val );
 				}
-				json[ "skillParams" ] = skillParams.ToJSONObject();
+				json[ "skillParams" ] = skillParams != null ? skillParams.ToJSONObject() : new JSONObject();
 				json[ "battlePower" ] = battlePower;
 				return json;
 			}
@@ -1166,7 +1164,7 @@ namespace Dalmeria.Arrow.Utility.Json
 				{
 					json[ "grownParams" ].Array.Add( val );
 				}
-				json[ "skillParams" ] = skillParams.ToJSONObject();
+				json[ "skillParams" ] = skillParams != null ? skillParams.ToJSONObject() : new JSONObject();
 				json[ "battlePower" ] = battlePower;
 				return json;
 			}
