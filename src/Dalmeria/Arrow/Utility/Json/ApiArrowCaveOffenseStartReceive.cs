@@ -295,7 +295,7 @@ namespace Dalmeria.Arrow.Utility.Json
 
 			/// <summary>
 			/// Numbers are always written back as JSON numbers, even if they were read as strings.
-			/// skillParams must not be null at this point.
+			/// A null skillParams is written as an empty object.
 			/// </summary>
 			public JSONObject ToJSONObject () {
 				JSONObject json = new JSONObject ();
@@ -311,7 +311,7 @@ namespace Dalmeria.Arrow.Utility.Json
 				foreach (var item in grownParams) {
 					json ["grownParams"].Array.Add(item);
 				}
-				json ["skillParams"] = this.skillParams.ToJSONObject();
+				json ["skillParams"] = this.skillParams != null ? this.skillParams.ToJSONObject() : new JSONObject ();
 				return json;
 			}
 		}
@@ -542,10 +542,10 @@ namespace Dalmeria.Arrow.Utility.Json
 				foreach (var item in grownParams) {
 					json ["grownParams"].Array.Add(item);
 				}
-				json ["skillParams"] = this.skillParams.ToJSONObject();
+				json ["skillParams"] = this.skillParams != null ? this.skillParams.ToJSONObject() : new JSONObject ();
 				json ["items"] = new JSONArray ();
 				foreach (var item in items) {
-					json ["items"].Array.Add(item.ToJSONObject());
+					json ["items"].Array.Add(item != null ? item.ToJSONObject() : new JSONObject ());
 				}
 				json ["attackType"] = this.attackType;
 				return json;
@@ -724,7 +724,7 @@ namespace Dalmeria.Arrow.Utility.Json
 			}
 
 			/// <summary>
-			/// skillParams must not be null here.
+			/// A null skillParams is written as an empty object.
 			/// </summary>
 			public JSONObject ToJSONObject () {
 				JSONObject json = new JSONObject ();
@@ -740,7 +740,7 @@ namespace Dalmeria.Arrow.Utility.Json
 				foreach (var item in grownParams) {
 					json ["grownParams"].Array.Add(item);
 				}
-				json ["skillParams"] = this.skillParams.ToJSONObject();
+				json ["skillParams"] = this.skillParams != null ? this.skillParams.ToJSONObject() : new JSONObject ();
 				return json;
 			}
 		}
@@ -979,7 +979,7 @@ namespace Dalmeria.Arrow.Utility.Json
 				foreach (var item in grownParams) {
 					json ["grownParams"].Array.Add(item);
 				}
-				json ["skillParams"] = this.skillParams.ToJSONObject();
+				json ["skillParams"] = this.skillParams != null ? this.skillParams.ToJSONObject() : new JSONObject ();
 				json ["battlePower"] = this.battlePower;
 				return json;
 			}
@@ -1216,7 +1216,7 @@ namespace Dalmeria.Arrow.Utility.Json
 				foreach (var item in grownParams) {
 					json ["grownParams"].Array.Add(item);
 				}
-				json ["skillParams"] = this.skillParams.ToJSONObject();
+				json ["skillParams"] = this.skillParams != null ? this.skillParams.ToJSONObject() : new JSONObject ();
 				json ["battlePower"] = this.battlePower;
 				return json;
 			}
