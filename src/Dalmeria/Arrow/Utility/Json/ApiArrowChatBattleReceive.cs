@@ -196,8 +196,8 @@ namespace Dalmeria.Arrow.Utility.Json
 				this.guild = ApiArrowChatBattleReceive.CastInt (json ["guild"]);
 				this.message = json ["message"].Str;
 				this.link = json ["link"].Str;
-				// An empty "sub" object leaves sub null, and ToJSONObject then throws when it
-				// calls sub.ToJSONObject.
+				// An empty "sub" object leaves sub null, and ToJSONObject then writes an empty
+				// object back.
 				this.sub = ApiArrowChatBattleReceive.JSONDataChatListSub.Parse (json ["sub"].Obj);
 				// Stored as a 32-bit int, so the value must fit in that range.
 				this.write_time = ApiArrowChatBattleReceive.CastInt (json ["write_time"]);
@@ -222,8 +222,8 @@ namespace Dalmeria.Arrow.Utility.Json
 				jsonObject["guild"] = (JSONValue)(double)this.guild;
 				jsonObject["message"] = (JSONValue)this.message;
 				jsonObject["link"] = (JSONValue)this.link;
-				// Needs a non-null sub; entries parsed from an empty sub cannot be written back.
-				jsonObject["sub"] = (JSONValue)sub.ToJSONObject();
+				// A null sub, parsed from an empty object, is written back as an empty object.
+				jsonObject["sub"] = (JSONValue)(sub != null ? sub.ToJSONObject() : new JSONObject());
 				jsonObject["write_time"] = (JSONValue)(double)this.write_time;
 				jsonObject["name"] = (JSONValue)this.name;
 				jsonObject["icon"] = (JSONValue)(double)this.icon;

@@ -144,8 +144,7 @@ namespace Dalmeria.Arrow.Utility.Json
         guild = CastInt(json["guild"]);
         message = json["message"].Str;
         link = json["link"].Str;
-        // An empty sub object gives null here; ToJSONObject then throws on this.sub, so a message
-        // read without sub details cannot be written back.
+        // An empty sub object gives null here; ToJSONObject writes it back as an empty object.
         sub = JSONDataChatListSub.Parse(json["sub"].Obj);
         write_time = CastInt(json["write_time"]);
         name = json["name"].Str;
@@ -171,8 +170,7 @@ namespace Dalmeria.Arrow.Utility.Json
         json["guild"] = (double)this.guild;
         json["message"] = this.message;
         json["link"] = this.link;
-        // sub must be non-null before serialising; see Read.
-        json["sub"] = this.sub.ToJSONObject();
+        json["sub"] = this.sub != null ? this.sub.ToJSONObject() : new JSONObject();
         json["write_time"] = (double)this.write_time;
         json["name"] = this.name;
         json["icon"] = (double)this.icon;

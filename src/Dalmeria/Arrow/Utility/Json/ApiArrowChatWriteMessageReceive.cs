@@ -138,7 +138,7 @@ public class ApiArrowChatWriteMessageReceive {
 			json["guild"] = guild;
 			json["message"] = message;
 			json["link"] = link;
-			json["sub"] = sub.ToJSONObject();
+			json["sub"] = sub != null ? sub.ToJSONObject() : new JSONObject();
 			json["write_time"] = write_time;
 			json["name"] = name;
 			json["icon"] = icon;
