@@ -312,9 +312,9 @@ namespace Dalmeria.Arrow.Utility.Json {
                     json["grownParams"].Array.Add(data); 
                 }
                 
-                // Assumes skillParams is non-null, which does not hold after Read has seen an
-                // empty skillParams object.
-                json["skillParams"] = this.skillParams.ToJSONObject();
+                // A null skillParams, left by Read for an empty skillParams object, is written
+                // back as an empty object.
+                json["skillParams"] = this.skillParams != null ? this.skillParams.ToJSONObject() : new JSONObject();
                 json["death"] = this.death;
                 json["damage"] = this.damage;
                 return json;
@@ -458,9 +458,9 @@ namespace Dalmeria.Arrow.Utility.Json {
                     json["grownParams"].Array.Add(data); 
                 }
                 
-                // Assumes skillParams is non-null, as in
+                // A null skillParams is written as an empty object, as in
                 // JSONDataReplayListBattleUnits.ToJSONObject.
-                json["skillParams"] = this.skillParams.ToJSONObject();
+                json["skillParams"] = this.skillParams != null ? this.skillParams.ToJSONObject() : new JSONObject();
                 json["death"] = this.death;
                 json["damage"] = this.damage;
                 return json;
