@@ -277,12 +277,11 @@ namespace Dalmeria.Arrow.Utility.Json
             /// <returns>The JSONO object.</returns>
             public JSONObject ToJSONObject()
             {
-                // The nested objects are read without null checks, so stamina, staminaCave,
-                // specialShop, badge and menu must all be set. Parse leaves them null when the
-                // received object was empty.
+                // A null stamina, staminaCave, specialShop, badge or menu is written as an empty
+                // object, the same form that Parse turns into null.
                 JSONObject json = new JSONObject();
-                json["stamina"] = this.stamina.ToJSONObject();
-                json["staminaCave"] = this.staminaCave.ToJSONObject();
+                json["stamina"] = (null == this.stamina) ? new JSONObject() : this.stamina.ToJSONObject();
+                json["staminaCave"] = (null == this.staminaCave) ? new JSONObject() : this.staminaCave.ToJSONObject();
                 json["skip"] = this.skip;
                 json["money"] = this.money;
                 json["moneyArena"] = this.moneyArena;
@@ -299,10 +298,10 @@ namespace Dalmeria.Arrow.Utility.Json
                 {
                     json["tickets"].Array.Add(a);
                 }
-                json["specialShop"] = this.specialShop.ToJSONObject();
+                json["specialShop"] = (null == this.specialShop) ? new JSONObject() : this.specialShop.ToJSONObject();
                 json["monthlySec"] = this.monthlySec;
-                json["badge"] = this.badge.ToJSONObject();
-                json["menu"] = this.menu.ToJSONObject();
+                json["badge"] = (null == this.badge) ? new JSONObject() : this.badge.ToJSONObject();
+                json["menu"] = (null == this.menu) ? new JSONObject() : this.menu.ToJSONObject();
                 json["banners"] = new JSONArray();
                 // Every list element must be non-null here, because ToJSONObject is called on each
                 // one.
@@ -374,9 +373,8 @@ namespace Dalmeria.Arrow.Utility.Json
             {
                 JSONObject json = new JSONObject();
                 json["num"] = this.num;
-                // The time is written as the text from DateTime.ToString, which follows the
-                // current culture's format, not as epoch seconds.
-                json["modifiedTime"] = this.modifiedTime.ToString();
+                // The time is written as whole seconds since the Unix epoch, the form Read expects.
+                json["modifiedTime"] = (long)(this.modifiedTime - new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalSeconds;
 
                 return json;
             }
@@ -428,7 +426,7 @@ namespace Dalmeria.Arrow.Utility.Json
             {
                 JSONObject json = new JSONObject();
                 json["num"] = this.num;
-                json["modifiedTime"] = this.modifiedTime.ToString();
+                json["modifiedTime"] = (long)(this.modifiedTime - new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalSeconds;
 
                 return json;
             }
