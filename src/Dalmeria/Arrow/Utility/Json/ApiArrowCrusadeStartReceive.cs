@@ -289,7 +289,7 @@ namespace Dalmeria.Arrow.Utility.Json {
                 }
                 // This writes the nested object that skillParams produces, keeping the same
                 // nesting that Read expects.
-                json["skillParams"] = (Boomlagoon.JSON.JSONValue)this.skillParams.ToJSONObject();
+                json["skillParams"] = (Boomlagoon.JSON.JSONValue)(this.skillParams != null ? this.skillParams.ToJSONObject() : new Boomlagoon.JSON.JSONObject());
                 return json;
             }
         }
@@ -506,7 +506,7 @@ namespace Dalmeria.Arrow.Utility.Json {
                 foreach(int temp1 in this.grownParams){
                     ((Boomlagoon.JSON.JSONValue)json["grownParams"]).Array.Add((Boomlagoon.JSON.JSONValue)temp1);
                 }
-                json["skillParams"] = (Boomlagoon.JSON.JSONValue)this.skillParams.ToJSONObject();
+                json["skillParams"] = (Boomlagoon.JSON.JSONValue)(this.skillParams != null ? this.skillParams.ToJSONObject() : new Boomlagoon.JSON.JSONObject());
                 json["items"] = (Boomlagoon.JSON.JSONValue)new Boomlagoon.JSON.JSONArray();
                 foreach(ApiArrowCrusadeStartReceive.JSONDataWavesEnemiesItems temp1 in this.items){
                     ((Boomlagoon.JSON.JSONValue)json["items"]).Array.Add((Boomlagoon.JSON.JSONValue)(temp1 != null ? temp1.ToJSONObject() : new Boomlagoon.JSON.JSONObject()));
@@ -686,7 +686,7 @@ namespace Dalmeria.Arrow.Utility.Json {
                 foreach(int temp1 in this.grownParams){
                     ((Boomlagoon.JSON.JSONValue)json["grownParams"]).Array.Add((Boomlagoon.JSON.JSONValue)temp1);
                 }
-                json["skillParams"] = (Boomlagoon.JSON.JSONValue)this.skillParams.ToJSONObject();
+                json["skillParams"] = (Boomlagoon.JSON.JSONValue)(this.skillParams != null ? this.skillParams.ToJSONObject() : new Boomlagoon.JSON.JSONObject());
                 return json;
             }
         }
