@@ -219,9 +219,9 @@ namespace Dalmeria.Arrow.Utility.Json {
                 foreach(var key in this.grownParams) {
                     ret["grownParams"].Array.Add(key); 
                 }
-                // This line calls skillParams.ToJSONObject(), so writing out a unit requires
-                // skillParams to be set.
-                ret["skillParams"] = this.skillParams.ToJSONObject(); 
+                // When skillParams is null, an empty object is written, which Read turns back
+                // into null.
+                ret["skillParams"] = (this.skillParams != null) ? this.skillParams.ToJSONObject() : new JSONObject(); 
                 return ret;
             }
         }
@@ -420,12 +420,11 @@ namespace Dalmeria.Arrow.Utility.Json {
                 foreach(var key in this.grownParams) {
                     ret["grownParams"].Array.Add(key); 
                 }
-                // Writing an enemy requires skillParams to be set, because its ToJSONObject is
-                // called directly.
-                ret["skillParams"] = this.skillParams.ToJSONObject(); 
+                // A null skillParams is written as an empty object.
+                ret["skillParams"] = (this.skillParams != null) ? this.skillParams.ToJSONObject() : new JSONObject(); 
                 ret["items"] = new JSONArray();
                 foreach(var key in this.items) {
-                    ret["items"].Array.Add(key.ToJSONObject()); 
+                    ret["items"].Array.Add((key != null) ? key.ToJSONObject() : new JSONObject()); 
                 }
                 ret["attackType"] = this.attackType;
                 ret["raidHitPoint"] = this.raidHitPoint;
@@ -589,7 +588,7 @@ namespace Dalmeria.Arrow.Utility.Json {
                 foreach(var key in this.grownParams) {
                     ret["grownParams"].Array.Add(key); 
                 }
-                ret["skillParams"] = this.skillParams.ToJSONObject(); 
+                ret["skillParams"] = (this.skillParams != null) ? this.skillParams.ToJSONObject() : new JSONObject(); 
                 return ret;
             }
         }
@@ -772,8 +771,7 @@ namespace Dalmeria.Arrow.Utility.Json {
                 foreach(JSONValue key in json["grownParams"].Array) {
                     this.grownParams.Add(CastInt(key)); 
                 } 
-                // This becomes null when skillParams is an empty object, and ToJSONObject then has
-                // nothing to call.
+                // This becomes null when skillParams is an empty object.
                 this.skillParams = JSONDataGrandArenaBattleUnitsTeamsUnitsSkillParams.Parse(json["skillParams"].Obj); 
                 this.battlePower = CastInt(json["battlePower"]);
             }
@@ -792,7 +790,7 @@ namespace Dalmeria.Arrow.Utility.Json {
                 foreach(var key in this.grownParams) {
                     ret["grownParams"].Array.Add(key); 
                 }
-                ret["skillParams"] = this.skillParams.ToJSONObject(); 
+                ret["skillParams"] = (this.skillParams != null) ? this.skillParams.ToJSONObject() : new JSONObject(); 
                 ret["battlePower"] = this.battlePower;
                 return ret;
             }
@@ -994,7 +992,7 @@ namespace Dalmeria.Arrow.Utility.Json {
                 foreach(var key in this.grownParams) {
                     ret["grownParams"].Array.Add(key); 
                 }
-                ret["skillParams"] = this.skillParams.ToJSONObject(); 
+                ret["skillParams"] = (this.skillParams != null) ? this.skillParams.ToJSONObject() : new JSONObject(); 
                 ret["battlePower"] = this.battlePower;
                 return ret;
             }
