@@ -232,9 +232,8 @@ namespace Dalmeria.Arrow.Utility.Json
                 value["messageType"] = (double)this.messageType; //int
                 value["message"] = this.message; //string
                 value["jump"] = this.jump; //string
-                // This writes text from DateTime.ToString, whose format follows the current
-                // culture, not a count of seconds.
-                value["date"] = this.date.ToString(); //DateTime
+                // This writes date as a count of seconds since 1970-01-01 UTC, as Read expects.
+                value["date"] = (double)(long)(this.date - new DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalSeconds; //DateTime
                 return value;
             }
         }
