@@ -254,10 +254,10 @@ namespace Dalmeria.Arrow.Utility.Json
 				obj["receiveTime"]					= receiveTime;
 				obj["deleteTime"]					= deleteTime;
 				obj["fixedKind"]					= fixedKind;
-				// ToJSONObject throws if fixedDetail or receipt is null, so a mail parsed with
-				// empty parts cannot be written back.
-				obj["fixedDetail"]					= fixedDetail.ToJSONObject();
-				obj["receipt"]						= receipt.ToJSONObject();
+				// An empty object is written when fixedDetail or receipt is null, matching what
+				// Parse reads back as null.
+				obj["fixedDetail"]					= fixedDetail != null ? fixedDetail.ToJSONObject() : new JSONObject();
+				obj["receipt"]						= receipt != null ? receipt.ToJSONObject() : new JSONObject();
 
 				return obj;
 			}
@@ -369,9 +369,9 @@ namespace Dalmeria.Arrow.Utility.Json
 				obj["money"]						= money;
 				obj["moneyArena"]					= moneyArena;
 				obj["moneyGuild"]					= moneyGuild;
-				// Throws when soulStone is null, which Parse leaves when the reply sends an empty
+				// An empty object is written when soulStone is null, as Parse leaves it for an empty
 				// object.
-				obj["soulStone"]					= soulStone.ToJSONObject();
+				obj["soulStone"]					= soulStone != null ? soulStone.ToJSONObject() : new JSONObject();
 
 				obj["items"] = new JSONArray();
 				foreach( var item in items )
