@@ -178,7 +178,7 @@ namespace Dalmeria.Arrow.Utility.Json
             public static JSONData Parse(Boomlagoon.JSON.JSONObject json)
             {
                 // An empty object gives null instead of a JSONData with no ids.
-                if (false == ApiArrowMailboxReadSend.IsEmptyObject(json))
+                if (json != null && false == ApiArrowMailboxReadSend.IsEmptyObject(json))
                 {
                     var me = new JSONData();
                     me.Read(json);

@@ -172,7 +172,7 @@ namespace Dalmeria.Arrow.Utility.Json
             public static JSONData Parse(Boomlagoon.JSON.JSONObject json)
             {
                 // An empty object gives null instead of a JSONData with no ids.
-                if (false == ApiArrowMailboxReceiptSend.IsEmptyObject(json))
+                if (json != null && false == ApiArrowMailboxReceiptSend.IsEmptyObject(json))
                 {
                     var me = new JSONData();
                     me.Read(json);

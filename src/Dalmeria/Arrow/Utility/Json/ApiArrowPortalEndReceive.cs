@@ -165,7 +165,7 @@ namespace Dalmeria.Arrow.Utility.Json
             {
                 // Any non-empty object gives a JSONData that carries no fields, and an empty
                 // object gives null.
-                if (false == ApiArrowPortalEndReceive.IsEmptyObject(json))
+                if (json != null && false == ApiArrowPortalEndReceive.IsEmptyObject(json))
                 {
                     var me = new JSONData();
                     me.Read(json);

@@ -177,7 +177,7 @@ namespace Dalmeria.Arrow.Utility.Json
             {
                 // An empty object gives null, so callers must check for null before reading the
                 // fields.
-                if (false == ApiArrowPortalEndSend.IsEmptyObject(json))
+                if (json != null && false == ApiArrowPortalEndSend.IsEmptyObject(json))
                 {
                     var me = new JSONData();
                     me.Read(json);
