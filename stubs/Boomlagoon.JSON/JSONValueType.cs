@@ -3,7 +3,7 @@
 namespace Boomlagoon.JSON
 {
 	/// <summary>
-	/// Kind of a JSON value. OBJECT and ARRAY are the upper-case spellings some callers use.
+	/// Kind of a JSON value.
 	/// </summary>
 	public enum JSONValueType
 	{
@@ -13,7 +13,5 @@ namespace Boomlagoon.JSON
 		Array,
 		Boolean,
 		Null,
-		OBJECT = Object,
-		ARRAY = Array,
 	}
 }

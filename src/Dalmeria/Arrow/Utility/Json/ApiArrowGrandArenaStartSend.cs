@@ -121,14 +121,14 @@ namespace Dalmeria.Arrow.Utility.Json{
         }
         static bool IsEmptyObject(JSONValue value)
         {
-            if(value.Type == JSONValueType.OBJECT)
+            if(value.Type == JSONValueType.Object)
             {
                 var obj = value.Obj;
                 // Take(1) checks whether the object has at least one key without counting every
                 // key.
                 return 0 == obj.Take(1).Count();
             }
-            else if(value.Type == JSONValueType.ARRAY)
+            else if(value.Type == JSONValueType.Array)
             {
                 var arr = value.Array;
                 return 0 == arr.Length;

@@ -65,11 +65,11 @@ namespace Dalmeria.Arrow.Utility.Json {
 		/// </summary>
 		/// <param name="value">判定するデータ</param>
 		private static bool IsEmptyObject(JSONValue value) {
-			if (value.Type == JSONValueType.OBJECT) {
+			if (value.Type == JSONValueType.Object) {
 				JSONObject obj = value.Obj;
 				// Take(1) stops at the first key, so the check does not walk the whole object.
 				return (0 == (from _obj in obj select _obj).Take(1).Count());
-			} else if (value.Type == JSONValueType.ARRAY) {
+			} else if (value.Type == JSONValueType.Array) {
 				JSONArray arr = value.Array;
 				return (0 == arr.Length);
 			} else {

@@ -60,13 +60,13 @@ namespace Dalmeria.Arrow.Utility.Json
 
 		private static bool IsEmptyObject( JSONValue value )
 		{
-			if( value.Type == JSONValueType.OBJECT )
+			if( value.Type == JSONValueType.Object )
 			{
 				JSONObject jsonObj = value.Obj;
 				// The object is counted through LINQ, so an object with no keys counts as empty.
 				return ( 0 == ( from x in jsonObj select x ).Count() );
 			}
-			if( value.Type == JSONValueType.ARRAY )
+			if( value.Type == JSONValueType.Array )
 			{
 				JSONArray jsonArray = value.Array;
 				return ( 0 == jsonArray.Length );

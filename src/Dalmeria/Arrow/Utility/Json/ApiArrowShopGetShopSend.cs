@@ -57,12 +57,12 @@ namespace Dalmeria.Arrow.Utility.Json
 
 		private static bool IsEmptyObject( JSONValue value )
 		{
-			if( value.Type == JSONValueType.OBJECT )
+			if( value.Type == JSONValueType.Object )
 			{
 				JSONObject jsonObj = value.Obj;
 				return ( 0 == ( from x in jsonObj select x ).Count() );
 			}
-			if( value.Type == JSONValueType.ARRAY )
+			if( value.Type == JSONValueType.Array )
 			{
 				JSONArray jsonArray = value.Array;
 				return ( 0 == jsonArray.Length );
