@@ -123,5 +123,17 @@ namespace Arrow.Tests
 			Assert.Equal("{\"list\":[1,{\"x\":2}]}", buffered.GetBufferedObject("param").ToJsonString());
 			Assert.Equal(0, buffered.GetBufferedObject("common").ContentsNum);
 		}
+
+		[Fact]
+		public void BufferedReplyReadsPastNullsAndBracketsInsideStrings()
+		{
+			var buffered = new JSONBufferedObject(
+				"{\"a\":null,\"param\":{\"text\":\"}\"},\"list\":[\"]\",1],\"b\":2}");
+
+			Assert.Equal(4, buffered.ContentsNum);
+			Assert.Equal("{\"text\":\"}\"}", buffered.GetBufferedObject("param").ToJsonString());
+			Assert.Equal(2, buffered.GetValue("list").Array.Length);
+			Assert.Equal(2, buffered.GetValue("b").Number);
+		}
 	}
 }

@@ -383,6 +383,12 @@ namespace Dalmeria.Arrow.Utility.Lib.JSON
 					break;
 				// arr_num tracks bracket depth so only the outermost array closing ends the value.
 				case JSONParsingState.Array:
+					if( jsonString[i] == '"' ) {
+						if( ParseString(jsonString, ref i) == null ) {
+							return;
+						}
+						break;
+					}
 					if( jsonString[i] == '[' ) {
 						if( arr_num == 0 ) {
 							inner_obj = new InnerObject(JSONValueType.Array);
@@ -421,11 +427,18 @@ namespace Dalmeria.Arrow.Utility.Lib.JSON
 							inner_obj.m_start = i;
 							inner_obj.m_length = 4;
 							m_inner.Add (keys.Pop(), inner_obj);
+							i = i+3;
 						}
 					}
 					parsingState = JSONParsingState.ValueSeparator;
 					break;
 				case JSONParsingState.Object:
+					if( jsonString[i] == '"' ) {
+						if( ParseString(jsonString, ref i) == null ) {
+							return;
+						}
+						break;
+					}
 					if( jsonString[i] == '{' ) {
 						if( arr_num == 0 ) {
 							// The extra count balances the pass through EndObject that the nested
