@@ -187,6 +187,7 @@ namespace Dalmeria.Arrow.Utility.Miscellaneous
 		private void setFade(float fade_time, Fademode fademode)
 		{
 			m_fade_time = fade_time;
+			this.StopAllCoroutines();
 
 			enabled = true;
 			this.gameObject.SetActive(true);
@@ -198,7 +199,7 @@ namespace Dalmeria.Arrow.Utility.Miscellaneous
 				this.StartCoroutine(captchaFadeOut(fade_time));
 				m_fade_dir = 0.0f;
 			}else if (fademode == Fademode.FadeOut) {
-				m_raw_image.texture = null;
+				releaseCaptcha();
 				m_timer		= 0.0f;
 				m_fade_dir	= 1.0f;
 				applyDisplay();
@@ -234,7 +235,20 @@ namespace Dalmeria.Arrow.Utility.Miscellaneous
 			screen_captcha.name = "ScreenCaptcha";
 			screen_captcha.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, false);
 			screen_captcha.Apply();
+			releaseCaptcha();
+			m_captcha_texture = screen_captcha;
 			m_raw_image.texture = screen_captcha;
+		}
+
+		private Texture2D m_captcha_texture;
+
+		private void releaseCaptcha()
+		{
+			m_raw_image.texture = null;
+			if (null != m_captcha_texture) {
+				Destroy(m_captcha_texture);
+				m_captcha_texture = null;
+			}
 		}
 
 		private IEnumerator<object> captchaFadeOut(float fade_time)
@@ -264,7 +278,7 @@ namespace Dalmeria.Arrow.Utility.Miscellaneous
 
 			float timer = 0.0f;
 
-			// The loop also stops if the texture is cleared elsewhere, e.g. by a plain FadeOut.
+			// A new fade, e.g. a plain FadeOut, stops this coroutine first.
 			while (timer < fade_time && null != m_raw_image.texture) {
 				timer += Time.deltaTime;
 				var per_inverse = Mathf.Clamp01(1.0f - (timer / fade_time));
@@ -274,7 +288,7 @@ namespace Dalmeria.Arrow.Utility.Miscellaneous
 				yield return null;
 			}
 
-			m_raw_image.texture = null;
+			releaseCaptcha();
 			RaiseFadeCallback();
 			gameObject.SetActive(false);
 		}
