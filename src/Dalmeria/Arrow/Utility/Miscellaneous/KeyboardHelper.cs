@@ -46,7 +46,15 @@ namespace Dalmeria.Arrow.Utility.Miscellaneous
 
 			// The overlay is destroyed only after its fade-out finishes; the keyboard reference is
 			// dropped at once, so a new StartInput can begin meanwhile.
-			s_fader.FadeOut(new UnityAction(callbackFadeOut), 0.25f);
+			var fader = s_fader;
+			s_fader.FadeOut(new UnityAction(() => {
+				if (s_fader == fader) {
+					callbackFadeOut();
+				}
+				else if (fader != null) {
+					UnityEngine.Object.Destroy(fader.gameObject);
+				}
+			}), 0.25f);
 			s_keyboard = null;
 		}
 
