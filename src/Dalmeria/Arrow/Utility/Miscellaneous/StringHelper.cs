@@ -50,9 +50,8 @@ namespace Dalmeria.Arrow.Utility.Miscellaneous
 				}
 				escaped += string.Format("{0:x2}", utf8Array[i]);
 				++count;
-				// Groups assume three bytes per character; 2- and 4-byte UTF-8 sequences get
-				// grouped off their character edges.
-				if(count >= 3) { count = 0; }
+				// A group ends when the next byte is not a UTF-8 continuation byte.
+				if(i + 1 >= utf8Array.Length || (utf8Array[i + 1] & 0xC0) != 0x80) { count = 0; }
 			}
 
 			return escaped;
@@ -86,7 +85,7 @@ namespace Dalmeria.Arrow.Utility.Miscellaneous
 				}
 				escaped += string.Format("{0:x2}", utf8Array[i]);
 				++count;
-				if(count >= 3) { count = 0; }
+				if(i + 1 >= utf8Array.Length || (utf8Array[i + 1] & 0xC0) != 0x80) { count = 0; }
 			}
 
 			return escaped;
