@@ -190,7 +190,7 @@ namespace Dalmeria.Arrow.Utility.Miscellaneous
 				// example, a 128 block at u 2 starts at x 256 on level 0 and 128 on level 1.
 				if ( m_storage_texture.mipmapCount > 1 && texture.mipmapCount > 1 ) {
 					for ( int i = 1; i < texture.mipmapCount; i++ ) {
-						m_storage_texture.SetPixels( block_u * block_size >> i, block_v * block_size >> i, texture.width >> i, texture.height >> i, texture.GetPixels( i ), i );
+						m_storage_texture.SetPixels( block_u * block_size >> i, block_v * block_size >> i, Mathf.Max( 1, texture.width >> i ), Mathf.Max( 1, texture.height >> i ), texture.GetPixels( i ), i );
 					}
 				}
 
@@ -586,6 +586,7 @@ namespace Dalmeria.Arrow.Utility.Miscellaneous
 			for ( int i = keys.Count - 1; i >= 0; i-- ) {
 				if ( values[i].UsedNum == 0 ) {
 					int storage_no = keys[i];
+					Destroy( values[i].GetTexture() );
 					list.Remove( storage_no );
 					s_instance.setStorageNoFlagOff( block_size, storage_no );
 					s_instance.m_apply_clean = true;
@@ -609,9 +610,11 @@ namespace Dalmeria.Arrow.Utility.Miscellaneous
 				// The count is zeroed so queued copies and applies for this storage are skipped in
 				// Update.
 				list[storage_no].ReleaseForce();
+				Destroy( list[storage_no].GetTexture() );
 				list.Remove( storage_no );
 			} else {
 				((SortedList<int, TextureStorage>)s_instance.m_storage_texture_full_list[block_size_i])[storage_no].ReleaseForce();
+				Destroy( ((SortedList<int, TextureStorage>)s_instance.m_storage_texture_full_list[block_size_i])[storage_no].GetTexture() );
 				((SortedList<int, TextureStorage>)s_instance.m_storage_texture_full_list[block_size_i]).Remove( storage_no );
 			}
 			s_instance.setStorageNoFlagOff( block_size, storage_no );
@@ -623,9 +626,18 @@ namespace Dalmeria.Arrow.Utility.Miscellaneous
 		/// </summary>
 		public static void DestroyTextureStorageAll()
 		{
-			// Flags in m_storage_no_flag are left as they are, so storage numbers stay reserved
+			// Flags in m_storage_no_flag are cleared too, so storage numbers can be used again
 			// after this.
 			for ( int block_size_i = 0; block_size_i < (int)TexSize.TEX_SIZE_NUM; block_size_i++ ) {
+				foreach ( TextureStorage storage in ((SortedList<int, TextureStorage>)s_instance.m_storage_texture_list[block_size_i]).Values ) {
+					Destroy( storage.GetTexture() );
+				}
+				foreach ( TextureStorage storage in ((SortedList<int, TextureStorage>)s_instance.m_storage_texture_full_list[block_size_i]).Values ) {
+					Destroy( storage.GetTexture() );
+				}
+				for ( int k = 0; k <= s_instance.m_storage_no_flag.GetUpperBound( 1 ); k++ ) {
+					s_instance.m_storage_no_flag[block_size_i, k] = 0;
+				}
 				((SortedList<int, TextureStorage>)s_instance.m_storage_texture_list[block_size_i]).Clear();
 				((SortedList<int, TextureStorage>)s_instance.m_storage_texture_full_list[block_size_i]).Clear();
 			}
