@@ -142,7 +142,9 @@ namespace Dalmeria.Arrow.Utility.Miscellaneous
         public static string CreateYMDHMSString(long unix_time, bool is_only_ymd)
         {
             DateTime date_time = GetTimeFromUnixTime(unix_time);
-            string str = string.Format("{0:D4}{1:D2}{2:D2}{3:D2}{4:D2}{5:D2}",
+            string str = is_only_ymd
+                ? string.Format("{0:D4}{1:D2}{2:D2}", date_time.Year, date_time.Month, date_time.Day)
+                : string.Format("{0:D4}{1:D2}{2:D2}{3:D2}{4:D2}{5:D2}",
                                 date_time.Year, date_time.Month, date_time.Day,
                                 date_time.Hour, date_time.Minute, date_time.Second);
             
@@ -186,9 +188,9 @@ namespace Dalmeria.Arrow.Utility.Miscellaneous
 		public static void SetBaseTime(DateTime date_time)
 		{
 			DateTime unix_time = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-			// An Unspecified or Local date_time is subtracted as if it were UTC, unlike
-			// GetUnixTime, which converts to UTC first.
-			long time = (long)date_time.Subtract(unix_time).TotalSeconds;
+			// Converted to UTC first, the same as GetUnixTime, so Local and Unspecified inputs
+			// count from the UTC epoch.
+			long time = (long)date_time.ToUniversalTime().Subtract(unix_time).TotalSeconds;
 			SetBaseTime(time);
 		}
 	}
