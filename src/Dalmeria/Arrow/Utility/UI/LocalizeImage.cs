@@ -172,7 +172,8 @@ namespace Dalmeria.Arrow.Utility.UI
         // Use this for initialization
         public void Start()
         {
-            applySprite();
+            if(0 < LocalizeSpriteReferences.Length || !string.IsNullOrEmpty(AssetBundlePath) || !string.IsNullOrEmpty(SpriteName))
+                applySprite();
         }
 	
         public void OnDestroy()
@@ -260,12 +261,14 @@ namespace Dalmeria.Arrow.Utility.UI
         {
             // Reuses an existing LocalizeImage so repeated calls never stack several components on
             // one Image.
-            var localize_image = image.GetComponent<LocalizeImage>() ?? image.gameObject.AddComponent<LocalizeImage>();
+            var localize_image = image.GetComponent<LocalizeImage>();
+            if(localize_image == null) localize_image = image.gameObject.AddComponent<LocalizeImage>();
             localize_image.SetSprite(asset_bundle_path, sprite_name, localize);
         }
         public static void spriteAssetBundle(this Image image, string asset_bundle_path, string sprite_name)
         {
-            var localize_image = image.GetComponent<LocalizeImage>() ?? image.gameObject.AddComponent<LocalizeImage>();
+            var localize_image = image.GetComponent<LocalizeImage>();
+            if(localize_image == null) localize_image = image.gameObject.AddComponent<LocalizeImage>();
             localize_image.SetSprite(asset_bundle_path, sprite_name);
         }
     }
