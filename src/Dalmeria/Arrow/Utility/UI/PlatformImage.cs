@@ -39,7 +39,7 @@ namespace Dalmeria.Arrow.Utility.UI
                     var target = const_target; // m_target is interrupted for lambda
 
                     // PlatformImageへの置き換え
-                    target.gameObject.AddComponent<PlatformImage>();
+                    target.gameObject.AddComponent<PlatformImage>().m_sprite = target.sprite;
                 }
             }
         }
