@@ -38,7 +38,7 @@ namespace Dalmeria.Arrow.Utility.UI
                     var target = const_target; // m_target is interrupted for lambda
 
                     // PlatformTextへの置き換え
-                    target.gameObject.AddComponent<PlatformText>();
+                    target.gameObject.AddComponent<PlatformText>().m_text = target.text;
                 }
             }
         }
