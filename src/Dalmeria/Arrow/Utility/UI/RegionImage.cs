@@ -39,7 +39,7 @@ namespace Dalmeria.Arrow.Utility.UI
                     var target = const_target; // m_target is interrupted for lambda
 
                     // RegionImageへの置き換え
-                    target.gameObject.AddComponent<RegionImage>();
+                    target.gameObject.AddComponent<RegionImage>().m_sprite = target.sprite;
                 }
             }
         }
