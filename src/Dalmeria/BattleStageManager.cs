@@ -464,6 +464,16 @@ namespace Dalmeria
 
                     public override void Update()
                     {
+                        //エフェクトロードチェック
+                        if( m_manager.m_stage_effect_load_wait )
+                        {
+                            if( !EffectManager.IsLoaded( "B_STG" ) )
+                            {
+                                EffectManager.SetEffectData( m_manager.m_bs_effect_setting, "B_STG", false );
+                                m_manager.m_stage_effect_enable = true;
+                                m_manager.m_stage_effect_load_wait = false;
+                            }
+                        }
                     }
 
                     public override void End()
