@@ -127,10 +127,10 @@ public partial class GameConstParameter : MonoBehaviour
 			var root = new JSONObject();
 			foreach( var item in this.Unlocks ){
 				var obj = new JSONObject();
-				obj.Add( "no", item.Key.ToString() );
+				obj.Add( "no", ((int)item.Key).ToString() );
 				obj.Add( "name", "" );
 				obj.Add( "level", item.Value );
-				root.Add( item.Key.ToString(), obj );
+				root.Add( ((int)item.Key).ToString(), obj );
 			}
 			return root;
         }
