@@ -408,7 +408,7 @@ public partial class GameConstParameter {
 
         public SkillDataType FromJSONObject(JSONObject jobj) {
             jobj.TryGetString("id", out this.Id);
-            jobj.TryGetInt("UnitKind", out this.UnitKind);
+            jobj.TryGetInt("unitKind", out this.UnitKind);
             jobj.TryGetInt("unitId", out this.UnitId);
             jobj.TryGetInt("skillType", out this.SkillType);
             jobj.TryGetInt("kind", out this.Kind);
