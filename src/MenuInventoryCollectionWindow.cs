@@ -378,19 +378,19 @@ public class MenuInventoryCollectionWindow : MonoBehaviour
 		switch (category)
 		{
 			case Category.ALL:				return true;
-			// An item matches when the stat is zero or more, so only negative values are excluded.
-			case Category.POWER:			return (0 <= item_data.Power);
-			case Category.PSYCHOKINESIS:	return (0 <= item_data.Intellect);
-			case Category.SPEED:			return (0 <= item_data.Speed);
-			case Category.HP:				return (0 <= item_data.Bases[(int)MenuParameter.BaseStatus.HP]);
-			case Category.PHYSICAL_ATTACK:	return (0 <= item_data.Bases[(int)MenuParameter.BaseStatus.PA]);
-			case Category.DEFENSE:			return (0 <= item_data.Bases[(int)MenuParameter.BaseStatus.DF]);
-			case Category.PK_ATTACK:		return (0 <= item_data.Bases[(int)MenuParameter.BaseStatus.PK]);
-			case Category.PK_RESIST:		return (0 <= item_data.Bases[(int)MenuParameter.BaseStatus.PD]);
-			case Category.PHYSICAL_CRITICAL:return (0 <= item_data.Bases[(int)MenuParameter.BaseStatus.CT]);
-			case Category.PK_CRITICAL:		return (0 <= item_data.Options[(int)MenuParameter.Factor.CRIHIT]);
-			case Category.RECEVORY:			return (0 <= item_data.Options[(int)MenuParameter.Factor.TP_VICTORY]);
-			case Category.COSMO:			return (0 <= item_data.Options[(int)MenuParameter.Factor.TP_DAMAGED]);
+			// An item matches when the stat is above zero, so zero and negative values are excluded.
+			case Category.POWER:			return (0 < item_data.Power);
+			case Category.PSYCHOKINESIS:	return (0 < item_data.Intellect);
+			case Category.SPEED:			return (0 < item_data.Speed);
+			case Category.HP:				return (0 < item_data.Bases[(int)MenuParameter.BaseStatus.HP]);
+			case Category.PHYSICAL_ATTACK:	return (0 < item_data.Bases[(int)MenuParameter.BaseStatus.PA]);
+			case Category.DEFENSE:			return (0 < item_data.Bases[(int)MenuParameter.BaseStatus.DF]);
+			case Category.PK_ATTACK:		return (0 < item_data.Bases[(int)MenuParameter.BaseStatus.PK]);
+			case Category.PK_RESIST:		return (0 < item_data.Bases[(int)MenuParameter.BaseStatus.PD]);
+			case Category.PHYSICAL_CRITICAL:return (0 < item_data.Bases[(int)MenuParameter.BaseStatus.CT]);
+			case Category.PK_CRITICAL:		return (0 < item_data.Options[(int)MenuParameter.Factor.CRIHIT]);
+			case Category.RECEVORY:			return (0 < item_data.Options[(int)MenuParameter.Factor.TP_VICTORY]);
+			case Category.COSMO:			return (0 < item_data.Options[(int)MenuParameter.Factor.TP_DAMAGED]);
 			default:						return false;
 		}
 	}
