@@ -215,9 +215,11 @@ public class MenuInventoryDataUtility : ScriptableObject {
 		var item_data = game_const_parameter.ItemData[id];
 		// The fragment's description is formatted with the first material count of the item that
 		// this fragment or reel completes. If no such item exists, the id is 0 and GetRecipe(0)
-		// has no materials, so indexing [0] fails.
+		// has no materials, so the fallback text is returned.
 		var complete_id = GetCompletedId(id);
-		return string.Format(Dalmeria.Arrow.Utility.Miscellaneous.LocalizeTable.GetText(item_data.Describe), GetRecipe(complete_id)[0].count);
+		var recipe = GetRecipe(complete_id);
+		if(recipe.Count == 0) return "StatusText: " + id;
+		return string.Format(Dalmeria.Arrow.Utility.Miscellaneous.LocalizeTable.GetText(item_data.Describe), recipe[0].count);
 	}
 
 
