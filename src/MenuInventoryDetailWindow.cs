@@ -284,9 +284,9 @@ public class MenuInventoryDetailWindow : MonoBehaviour
 
 		// 任意施設シナリオ進行前のため、x0 売却不可の場合はボタンを非アクティブ
 		int a_price = MenuInventoryDataUtility.GetSellingPrice( id );
-		// A negative price marks an item that cannot be sold; zero still leaves the button
-		// enabled.
-		m_sell_button.interactable = a_price >= 0;
+		// A price of zero or below marks an item that cannot be sold, so the button is
+		// disabled.
+		m_sell_button.interactable = a_price > 0;
 
 		// 表示/使用できないアイテムの場合は、使用（Info）ボタンを非アクティブ
 		bool a_info_button_flag = MenuInventoryDataUtility.GetInventoryType( m_inventory_id ) != MenuInventoryDataUtility.ItemType.Supplies || MenuInventoryDataUtility.IsUseItem( m_inventory_id );
@@ -350,13 +350,12 @@ public class MenuInventoryDetailWindow : MonoBehaviour
 	//子ウィンドウが閉じきった後のコールバック
 	private void onChildClosed()
 	{
-		// Every child is deactivated here, which assumes all five were loaded; a window still null
-		// at this point would throw.
-		m_sell_window.gameObject.SetActive( false );
-		m_info_window.gameObject.SetActive( false );
-		m_drop_window.gameObject.SetActive( false );
-		m_use_window.gameObject.SetActive( false );
-		m_create_window.gameObject.SetActive( false );
+		// Every loaded child is deactivated here; a window still null at this point is skipped.
+		if( m_sell_window != null ) m_sell_window.gameObject.SetActive( false );
+		if( m_info_window != null ) m_info_window.gameObject.SetActive( false );
+		if( m_drop_window != null ) m_drop_window.gameObject.SetActive( false );
+		if( m_use_window != null ) m_use_window.gameObject.SetActive( false );
+		if( m_create_window != null ) m_create_window.gameObject.SetActive( false );
 
 		ChildClosendEvent.Invoke();
 	}
