@@ -92,7 +92,7 @@ public class MenuInventoryListWindow : MonoBehaviour {
 	{
 		if (s_instance != null)
 		{
-			UnityEngine.Object.Destroy (s_instance);
+			UnityEngine.Object.Destroy (s_instance.gameObject);
 			s_instance = null;
 		}
 	}
