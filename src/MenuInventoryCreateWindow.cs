@@ -610,6 +610,7 @@ public class MenuInventoryCreateWindow : MonoBehaviour
 		
 		if (this.m_transaction.is_done)
 		{
+			this.m_transaction.is_done = false;
 			this.Created.Invoke(this.m_transaction.recipe);
 		}
 	}

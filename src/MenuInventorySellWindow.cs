@@ -119,6 +119,7 @@ public class MenuInventorySellWindow : MonoBehaviour {
 		// accepted it.
 		if (m_transaction.is_done)
 		{
+			m_transaction.is_done = false;
 			SelledEvent.Invoke (m_transaction.icon_id, m_transaction.sell_count);
 		}
 	}
