@@ -90,6 +90,7 @@ public class MenuUserInfoAvatarEdit : MonoBehaviour
 	public void OnClose()
 	{
 		CommonSE.PlayCancel();
+		m_result_type = ResultType.CANCEL;
 		m_base_window.OnClose();
 	}
 
