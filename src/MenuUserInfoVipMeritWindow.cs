@@ -116,10 +116,12 @@ public class MenuUserInfoVipMeritWindow : MonoBehaviour
 	public void OnDestroy()
 	{
 		// The web viewer is a separate root object and is not parented under this window, so it is
-		// hidden here when the window goes away.
+		// hidden and destroyed here when the window goes away.
 		if (m_viewer != null)
 		{
 			m_viewer.Hide();
+			Destroy(m_viewer.gameObject);
+			m_viewer = null;
 		}
 	}
 
