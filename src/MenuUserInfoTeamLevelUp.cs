@@ -201,7 +201,7 @@ public class MenuUserInfoTeamLevelUp : MonoBehaviour
             // pair. For example, Ids "1023" and "2023" both become lv 3. int.Parse throws on an Id
             // that is not a number.
             var list = param.QuestNormalData.Where(x => prev_lv < x.Value.UnlockLv && x.Value.UnlockLv <= current_lv )
-                .Select(x => new xv<int, int>(x.Value.Kind, int.Parse(x.Value.Id) % 10)).Distinct();
+                .Select(x => new { kind = x.Value.Kind, lv = int.Parse(x.Value.Id) % 10 }).Distinct();
             foreach(var id in list)
             {
                 GameObject unlock_obj = Instantiate(m_chapter.root) as GameObject;
@@ -255,7 +255,7 @@ public class MenuUserInfoTeamLevelUp : MonoBehaviour
         }
 
         {
-            var list = param.QuestWeeklyData.Where(x => prev_lv < x.Value.UnlockLv && x.Value.UnlockLv <= current_lv).Select(x => new xv<int, int>((int)x.Value.WeeklyKind, int.Parse(x.Value.Id) % 10)).Distinct();
+            var list = param.QuestWeeklyData.Where(x => prev_lv < x.Value.UnlockLv && x.Value.UnlockLv <= current_lv).Select(x => new { kind = (int)x.Value.WeeklyKind, lv = int.Parse(x.Value.Id) % 10 }).Distinct();
             foreach (var id in list)
             {
                 // Difficulty values 0 and 1 are never announced. Only 2 and above get a row.
