@@ -17,7 +17,7 @@ namespace Dalmeria.Arrow.Battle
 			
 			// On a 1136x852 (4:3) screen fitHeight is 852, adjust 0.751, so the angle widens by
 			// about 1.33; at 16:9 it stays unchanged.
-			float adjust = (float)HEIGHT / (float)fitHeight;
+			float adjust = (float)HEIGHT / fitHeight;
 			
 			Camera camera = this.GetComponent<Camera>();
 			

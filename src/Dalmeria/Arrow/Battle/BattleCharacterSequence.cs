@@ -983,7 +983,7 @@ namespace Dalmeria.Arrow.Battle
 				{
 					m_timer += BattleObjectManager.DeltaTime;
 					// FrontStepTime must be above zero; at zero the ratio is infinite or NaN.
-					timer_ratio = (float)m_timer / (float)m_character.FrontStepTime;
+					timer_ratio = m_timer / m_character.FrontStepTime;
 					// The ratio is clamped to 1 so the last MOVE frame lands exactly on the target
 					// before LANDING waits for ground contact.
 					if (timer_ratio >= 1.0f) {

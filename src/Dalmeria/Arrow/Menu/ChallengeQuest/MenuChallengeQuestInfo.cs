@@ -66,7 +66,7 @@ namespace Dalmeria.Arrow.Menu.ChallengeQuest
                 
                 // Assumes the main UI has a child named "Middle"; without it the lookup returns
                 // null and this line throws.
-                RectTransform common_rectTransform_center = (RectTransform)common_rectTransform.FindChild("Middle").GetComponent<RectTransform>();
+                RectTransform common_rectTransform_center = common_rectTransform.FindChild("Middle").GetComponent<RectTransform>();
                 ret.GetComponent<RectTransform>().SetParent(common_rectTransform_center, false);
                 
             }

@@ -260,7 +260,7 @@ namespace Dalmeria.Arrow.Menu.Chat
 		{
 			// Arg must be set before setup runs, since setup reads the manager, tab and index from
 			// it. The prefab must carry a MenuChatBoard component.
-			MenuChatBoard man = ( GameObject.Instantiate( arg.PrefabGo ) as GameObject ).GetComponent<MenuChatBoard>() as MenuChatBoard;
+			MenuChatBoard man = ( GameObject.Instantiate( arg.PrefabGo ) as GameObject ).GetComponent<MenuChatBoard>();
 			man.setArg( arg );
 			man.setup();
 			return man;

@@ -131,7 +131,7 @@ namespace Dalmeria.Arrow.Menu.Chat
 		// 生成関数
 		static public MenuChatTarget Instantiate ( MenuChatTarget.Arg arg )
 		{
-			MenuChatTarget man = ( GameObject.Instantiate( arg.PrefabGo ) as GameObject ).GetComponent<MenuChatTarget>() as MenuChatTarget;
+			MenuChatTarget man = ( GameObject.Instantiate( arg.PrefabGo ) as GameObject ).GetComponent<MenuChatTarget>();
 			man.setArg( arg );
 			man.setup();
 			return man;

@@ -140,8 +140,8 @@ namespace Dalmeria.Arrow.Menu.Result
 			// 最初のデータを見る
 			m_chara_state_gauge.AddActSmooth = true;
 			m_chara_state_gauge.DecActSmooth = false;
-			m_chara_state_gauge.MaxValue     = (int)m_exp_act_info_list[0].next_need_exp;
-			m_chara_state_gauge.Value        = (int)m_exp_act_info_list[0].start_exp;
+			m_chara_state_gauge.MaxValue     = m_exp_act_info_list[0].next_need_exp;
+			m_chara_state_gauge.Value        = m_exp_act_info_list[0].start_exp;
 			m_chara_state_gauge.DisplayValue = m_chara_state_gauge.Value;
 
 			return level_up;
@@ -214,9 +214,9 @@ namespace Dalmeria.Arrow.Menu.Result
 			{
 				// Value is set to the end and DisplayValue to the start, so the gauge fills
 				// smoothly between them.
-				m_chara_state_gauge.MaxValue     = (int)m_exp_act_info_list[m_act_cnt].next_need_exp;
-				m_chara_state_gauge.Value        = (int)m_exp_act_info_list[m_act_cnt].end_exp;
-				m_chara_state_gauge.DisplayValue = (int)m_exp_act_info_list[m_act_cnt].start_exp;
+				m_chara_state_gauge.MaxValue     = m_exp_act_info_list[m_act_cnt].next_need_exp;
+				m_chara_state_gauge.Value        = m_exp_act_info_list[m_act_cnt].end_exp;
+				m_chara_state_gauge.DisplayValue = m_exp_act_info_list[m_act_cnt].start_exp;
 				
 				// キャンバスのアニメーションを動かす
 				m_gauge_up_effect_canvas_animator.enabled = true;

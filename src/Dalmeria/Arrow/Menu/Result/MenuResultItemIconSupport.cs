@@ -124,7 +124,7 @@ namespace Dalmeria.Arrow.Menu.Result
 			{
 				m_info_window.GetComponent<RectTransform>().SetParent(m_parent_object.transform, true);
 			}
-			switch( (InfoPosType)m_info_pos_type )
+			switch( m_info_pos_type )
 			{
 			case InfoPosType.USE_POS:
 			default:

@@ -414,7 +414,7 @@ namespace Dalmeria.Arrow.Menu.Unit{
 
 					// Stored equip values are one above the animator level, matching the offset
 					// used in setupDecoIcon.
-					int equip_level = ( int)unitinfo.UnitType.Equip[ m_arg.EquipIndex] - 1;
+					int equip_level = unitinfo.UnitType.Equip[ m_arg.EquipIndex] - 1;
 					// The level effect replays only when the level went up while the window was
 					// open. The animator is activated before Level is set, so the transition runs
 					// on an active object.

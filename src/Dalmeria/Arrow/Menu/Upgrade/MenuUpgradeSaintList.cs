@@ -101,7 +101,7 @@ namespace Dalmeria.Arrow.Menu.Upgrade
 				// lookup throws.
 				int tmp			=10000000 + ((id / 100) % 1000);
 				icon.Lv			=GameParameter.GetInstance().UserInfo.Units[tmp].Level;
-				icon.Effect		=(CharIcon.EffectType)(ManagerClass.getIsEquipUpgradeChara(i) ? CharIcon.EffectType.FRAME : CharIcon.EffectType.NONE);
+				icon.Effect		=ManagerClass.getIsEquipUpgradeChara(i) ? CharIcon.EffectType.FRAME : CharIcon.EffectType.NONE;
 
 				// Passing false keeps the prefab's local layout instead of preserving its world
 				// position under the list parent.
