@@ -930,7 +930,7 @@ namespace Dalmeria.Arrow.Battle
         public void PlayLoopSECommon(string cue_name)
         {
             // ループ再生するSEが再生中なら停止
-            if (m_audio_handle_loop_se != -1)
+            if (m_audio_handle_loop_se != AudioManager.INVALID_HANDLE)
             {
                 DebugLog.System("CallSECommon Stop HandleID : " + this.m_audio_handle_se, DebugLog.Level.INFO);
 
@@ -951,7 +951,7 @@ namespace Dalmeria.Arrow.Battle
         public void PlayLoopSE(string cue_name)
         {
             // ループ再生するSEが再生中なら停止
-            if (m_audio_handle_loop_se != -1)
+            if (m_audio_handle_loop_se != AudioManager.INVALID_HANDLE)
             {
                 DebugLog.System("CallSECommon Stop HandleID : " + this.m_audio_handle_se, DebugLog.Level.INFO);
 
@@ -970,13 +970,13 @@ namespace Dalmeria.Arrow.Battle
         /// </summary>
         public void StopLoopSE()
         {
-            if (m_audio_handle_loop_se != -1)
+            if (m_audio_handle_loop_se != AudioManager.INVALID_HANDLE)
             {
                 DebugLog.System("CallSECommon Stop HandleID : " + this.m_audio_handle_se, DebugLog.Level.INFO);
 
                 AudioManager.Stop(m_audio_handle_loop_se, 0.1f);
                 // The handle is reset to -1 so later play calls skip the stop step.
-                m_audio_handle_loop_se = -1;
+                m_audio_handle_loop_se = AudioManager.INVALID_HANDLE;
             }
         }
 

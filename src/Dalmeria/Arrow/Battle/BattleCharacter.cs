@@ -824,16 +824,16 @@ namespace Dalmeria.Arrow.Battle
 		/// <summary>
 		/// Handle of the one-shot SE currently playing. The value -1 means no sound is playing.
 		/// </summary>
-		private int m_audio_handle_se = -1;
+		private int m_audio_handle_se = Utility.Audio.AudioManager.INVALID_HANDLE;
 		/// <summary>
 		/// Handle of the looping SE. The value -1 means no loop is playing, so a loop that is
 		/// started should be stopped through this handle.
 		/// </summary>
-		private int m_audio_handle_loop_se = -1;
+		private int m_audio_handle_loop_se = Utility.Audio.AudioManager.INVALID_HANDLE;
 		/// <summary>
 		/// Handle of the voice line currently playing. The value -1 means no voice is playing.
 		/// </summary>
-		private int m_audio_handle_voice = -1;
+		private int m_audio_handle_voice = Utility.Audio.AudioManager.INVALID_HANDLE;
 
 	}
 }

@@ -887,7 +887,7 @@ namespace Dalmeria.Arrow.Battle
         /// </summary>
         public static void SetPan(int handle, Vector3 position)
         {
-            if (BattleSystemManager.s_instance == null || handle == -1)
+            if (BattleSystemManager.s_instance == null || handle == Utility.Audio.AudioManager.INVALID_HANDLE)
             {
                 return;
             }
@@ -973,7 +973,7 @@ namespace Dalmeria.Arrow.Battle
         /// </summary>
         public void PlayBGM(BattleSystemManager.BGM_TYPE bgm_type)
         {
-            if (this.m_bgm_handle_id != -1)
+            if (this.m_bgm_handle_id != Utility.Audio.AudioManager.INVALID_HANDLE)
             {
                 Utility.Audio.AudioManager.StopBGM(0f);
             }
@@ -995,7 +995,7 @@ namespace Dalmeria.Arrow.Battle
         public void StopBGM(float fade_time)
         {
             Utility.Audio.AudioManager.StopBGM(fade_time);
-            this.m_bgm_handle_id = -1;
+            this.m_bgm_handle_id = Utility.Audio.AudioManager.INVALID_HANDLE;
         }
 
         /// <summary>
@@ -1004,10 +1004,10 @@ namespace Dalmeria.Arrow.Battle
         /// </summary>
         public void SetForceSystemStop()
         {
-            if (this.m_bgm_handle_id != -1)
+            if (this.m_bgm_handle_id != Utility.Audio.AudioManager.INVALID_HANDLE)
             {
                 Utility.Audio.AudioManager.StopBGM(0f);
-                this.m_bgm_handle_id = -1;
+                this.m_bgm_handle_id = Utility.Audio.AudioManager.INVALID_HANDLE;
             }
 
             BattleObjectManager.PauseRequest(true, 10000);

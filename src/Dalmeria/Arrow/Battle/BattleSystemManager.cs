@@ -95,7 +95,7 @@ public partial class BattleSystemManager : MonoBehaviour{
 	private bool	m_player_active_demo_enable	= true;
 	private bool	m_player_active_demo_camera_enable	= true;
 	private bool	m_timer_enable				= true;
-	private int		m_bgm_handle_id				= -1;
+	private int		m_bgm_handle_id				= Utility.Audio.AudioManager.INVALID_HANDLE;
 
 	/// <summary>
 	/// The common sound effect bank name and the asset path it loads from are kept side by side.
