@@ -30,7 +30,7 @@ namespace Dalmeria.Arrow.Battle
                 int key;
                 // The loop walks exactly 80 states, so the hash table must hold at least 80
                 // entries and the first 80 AnimatorStateID values must line up with its order.
-                for (id = 0; (int)id < 80; id++)
+                for (id = 0; id < AnimatorStateID.NUM; id++)
                 {
                     key = s_animator_layer_state_hash_tbl[(int)id];
                     s_animator_layer_state_hash_to_state_dic.Add(key, id);

@@ -1299,7 +1299,7 @@ namespace Dalmeria.Arrow.Battle
 			m_change_act_speed_power = 0.0f;
 			
 			//ステータス上昇するやつ
-			for( int i=0; i<26; i++ ){
+			for( int i=0; i<(int)CharaParamChangeStatus.NUM; i++ ){
 				m_chara_param_change_status_timer[i] = 0.0f;
 				m_chara_param_change_status[i] = 0.0f;
 				
@@ -1307,7 +1307,7 @@ namespace Dalmeria.Arrow.Battle
 				m_chara_param_add_change_status[i] = 0.0f;
 			}
 			
-			for( int i=0; i<19; i++ ){
+			for( int i=0; i<(int)CharaParamBaseUpStatus.NUM; i++ ){
 				m_chara_param_base_up_status_chara[i] = 0.0f;
 				m_chara_param_base_up_status[i] = 0.0f;
 			}

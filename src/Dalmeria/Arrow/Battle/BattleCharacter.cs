@@ -726,11 +726,11 @@ namespace Dalmeria.Arrow.Battle
 		/// <summary>
 		/// ステータス状態別タイマー.
 		/// </summary>
-		private float[] m_chara_param_change_status_timer = new float[26];
+		private float[] m_chara_param_change_status_timer = new float[(int)CharaParamChangeStatus.NUM];
 		/// <summary>
 		/// ステータス状態.
 		/// </summary>
-		private float[] m_chara_param_change_status = new float[26];
+		private float[] m_chara_param_change_status = new float[(int)CharaParamChangeStatus.NUM];
 
 		/// <summary>
 		/// Per-slot timers for the additional stat changes, kept apart from
@@ -738,22 +738,22 @@ namespace Dalmeria.Arrow.Battle
 		/// once. The array has 26 slots, the same length as the two status arrays above it, so any
 		/// index that is valid for one of these four arrays is valid for all of them.
 		/// </summary>
-		private float[] m_chara_param_add_change_status_timer = new float[26];
+		private float[] m_chara_param_add_change_status_timer = new float[(int)CharaParamChangeStatus.NUM];
 		/// <summary>
 		/// Per-slot amounts for the additional stat changes. Each entry pairs with the timer at the
 		/// same index in m_chara_param_add_change_status_timer, so the two arrays must keep the
 		/// same length of 26.
 		/// </summary>
-		private float[] m_chara_param_add_change_status = new float[26];
+		private float[] m_chara_param_add_change_status = new float[(int)CharaParamChangeStatus.NUM];
 
 		/// <summary>
 		/// パッシブスキルが表示に関係無くキャラクターのパラメータを上昇させる時に使うフィールド.
 		/// </summary>
-		private float[] m_chara_param_base_up_status_chara = new float[19];
+		private float[] m_chara_param_base_up_status_chara = new float[(int)CharaParamBaseUpStatus.NUM];
 		/// <summary>
 		/// 基礎ステータス上昇値.
 		/// </summary>
-		private float[] m_chara_param_base_up_status = new float[19];
+		private float[] m_chara_param_base_up_status = new float[(int)CharaParamBaseUpStatus.NUM];
 		/// <summary>
 		/// 状態異常.
 		/// </summary>

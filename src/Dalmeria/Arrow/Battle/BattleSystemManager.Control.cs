@@ -652,14 +652,14 @@ namespace Dalmeria.Arrow.Battle
             if (!BattleObjectManager.IsPause())
             {
                 BattleObjectManager.PauseRequest(true, BattleSystemManager.PAUSE_LEVEL_ACTIVE_SKILL_SYSTEM);
-                for (int i = 0; i < 15; i++)
+                for (int i = 0; i < (int)EffectPlayer.ManagementType.NUM; i++)
                 {
                     EffectManager.ManagePauseRequest((EffectPlayer.ManagementType)i, true);
                 }
             }
             else if (this.IsCounterChanceBossAct() || this.IsCounterChancePlayerAct())
             {
-                for (int j = 0; j < 15; j++)
+                for (int j = 0; j < (int)EffectPlayer.ManagementType.NUM; j++)
                 {
                     EffectManager.ManagePauseRequest((EffectPlayer.ManagementType)j, true);
                 }
@@ -783,7 +783,7 @@ namespace Dalmeria.Arrow.Battle
                 }
 
                 BattleObjectManager.PauseRequest(true, BattleSystemManager.PAUSE_LEVEL_PAUSE_MENU);
-                for (int i = 0; i < 15; i++)
+                for (int i = 0; i < (int)EffectPlayer.ManagementType.NUM; i++)
                 {
                     EffectManager.ManagePauseRequest((EffectPlayer.ManagementType)i, true);
                 }
@@ -839,7 +839,7 @@ namespace Dalmeria.Arrow.Battle
                 }
 
                 BattleObjectManager.PauseRequest(true, BattleSystemManager.PAUSE_LEVEL_ADV);
-                for (int i = 0; i < 15; i++)
+                for (int i = 0; i < (int)EffectPlayer.ManagementType.NUM; i++)
                 {
                     EffectManager.ManagePauseRequest((EffectPlayer.ManagementType)i, true);
                 }

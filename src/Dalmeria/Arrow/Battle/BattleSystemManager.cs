@@ -490,8 +490,8 @@ public partial class BattleSystemManager : MonoBehaviour{
 	/// <summary>
 	/// Both effect-pause save arrays are fixed at 15 entries, and their sizes must stay equal.
 	/// </summary>
-	private bool[] m_save_effect_pause = new bool[ 15 ];
-	private bool[] m_save_effect_adv_pause = new bool[ 15 ];
+	private bool[] m_save_effect_pause = new bool[ (int)Utility.Effect.EffectPlayer.ManagementType.NUM ];
+	private bool[] m_save_effect_adv_pause = new bool[ (int)Utility.Effect.EffectPlayer.ManagementType.NUM ];
 
 	/// <summary>
 	/// These flags start false.
