@@ -19,7 +19,7 @@ using Xunit;
 namespace Arrow.Tests
 {
 	/// <summary>
-	/// Arena and grand arena (I1), rankings (I2), dig (I3) and crusade (I4) as the program joins them: CheckResident makes the resident
+	/// Arena and grand arena, rankings, dig and crusade as the program joins them: CheckResident makes the resident
 	/// managers; the screens are opened as the game opens them, with the game server stand-in answering from
 	/// tests/Arrow.Tests/ServerData/Arena. Then the rules those jobs rest on.
 	/// </summary>
@@ -110,7 +110,7 @@ namespace Arrow.Tests
 		// ---- jobs ----
 
 		[Fact]
-		public void I1_ArenaShowsItsRivals_AndARivalsBattleStartOpensTheTeamWithTheAttackers()
+		public void ArenaShowsItsRivals_AndARivalsBattleStartOpensTheTeamWithTheAttackers()
 		{
 			MenuArena arena = openArena(false);
 			Assert.Equal(new[] { "{}" }, sent("arena/status"));
@@ -134,7 +134,7 @@ namespace Arrow.Tests
 		[Theory]
 		[InlineData(false, "arena/replay", "tx-arena-1", "BattleArena")]
 		[InlineData(true, "grandArena/replay", "tx-grand-1", "BattleGrandArena")]
-		public void I1_HistoryReplayIsAskedFor_ThenItsBattleSceneLoads(bool grand, string command, string transaction, string scene)
+		public void HistoryReplayIsAskedFor_ThenItsBattleSceneLoads(bool grand, string command, string transaction, string scene)
 		{
 			MenuArena arena = openArena(grand);
 			arena.OnHistoryButtonClicked();
@@ -152,7 +152,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void I1_AReplayIsSharedToTheWorldChat()
+		public void AReplayIsSharedToTheWorldChat()
 		{
 			MenuArena arena = openArena(false);
 			arena.OnHistoryButtonClicked();
@@ -168,7 +168,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void I1_GrandArenaShowsADefenseTeam_AndMatchingRenewsTheRivals()
+		public void GrandArenaShowsADefenseTeam_AndMatchingRenewsTheRivals()
 		{
 			MenuArena arena = openArena(true);
 			shown<MenuGrandArenaTop>().FirstOrDefault().OnDefenseTeamClicked(1);
@@ -184,7 +184,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void I1_GrandArenasMatchingPanelGoesWithItsScreen_WhenARivalsFightStarts()
+		public void GrandArenasMatchingPanelGoesWithItsScreen_WhenARivalsFightStarts()
 		{
 			MenuArena arena = openArena(true);
 			arena.ShareInfo.CoolDownSec = 0;
@@ -197,7 +197,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void I2_RankingOpensOnItsTab_AsksForThatRanking_AndShowsThePlayersRank()
+		public void RankingOpensOnItsTab_AsksForThatRanking_AndShowsThePlayersRank()
 		{
 			MenuRankingManager.Instantiate(new MenuRankingManager.Arg().SetScene(MenuRankingManager.SceneType.ARENA));
 
@@ -210,7 +210,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void I3_DigTopShowsTheCaveStatus_LogsClaimStamina_AndDefendersAreInvited()
+		public void DigTopShowsTheCaveStatus_LogsClaimStamina_AndDefendersAreInvited()
 		{
 			MenuDigTopMenu top = MenuDigTopMenu.Instantiate(new MenuDigTopMenu.Arg());
 			Assert.True(waitRequest("cave/status"));
@@ -252,7 +252,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void I3_RaidSearchesOtherDigs_AndShowsTheirDefenders()
+		public void RaidSearchesOtherDigs_AndShowsTheirDefenders()
 		{
 			MenuDigTopMenu top = MenuDigTopMenu.Instantiate(new MenuDigTopMenu.Arg());
 			Assert.True(waitRequest("cave/status"));
@@ -268,7 +268,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void I3_TheDefenseScreenEndsAFinishedMission_ShowsItsReward_AndTheTopAsksForTheStatusAgain()
+		public void TheDefenseScreenEndsAFinishedMission_ShowsItsReward_AndTheTopAsksForTheStatusAgain()
 		{
 			MenuDigTopMenu top = MenuDigTopMenu.Instantiate(new MenuDigTopMenu.Arg());
 			Assert.True(waitRequest("cave/status"));
@@ -294,7 +294,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void I4_CrusadeShowsItsStages_TheNextOpponent_StartsTheTeam_AndAChestShowsWhatItGave()
+		public void CrusadeShowsItsStages_TheNextOpponent_StartsTheTeam_AndAChestShowsWhatItGave()
 		{
 			MenuCrusade crusade = openCrusade();
 			Assert.Equal(new[] { "{}" }, sent("crusade/status"));

@@ -16,7 +16,7 @@ using Xunit;
 namespace Arrow.Tests
 {
 	/// <summary>
-	/// Battle (J1-J5) through the host's battle scenes, started from the battle/start data in
+	/// Battle through the host's battle scenes, started from the battle/start data in
 	/// GameParameter.QuestInfo with master unit data from cp.dat; battle/end goes to the server stand-in.
 	/// Then the rules: damage and critical, targeting by area, wave end and win/lose, seeded replays.
 	/// </summary>
@@ -145,7 +145,7 @@ namespace Arrow.Tests
 		// ---- jobs ----
 
 		[Fact]
-		public void J1_QuestBattleFromStartData_FightsBothWavesToAWinAndSendsBattleEnd_TheReplyFillsTheResult()
+		public void QuestBattleFromStartData_FightsBothWavesToAWinAndSendsBattleEnd_TheReplyFillsTheResult()
 		{
 			BattleSystemManager manager = startBattle("Battle", 2);
 			Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), x => x.isPlaying && x.clip.name == "bgm_battle_normal_loop");
@@ -190,7 +190,7 @@ namespace Arrow.Tests
 		[Theory]
 		[InlineData(true)]
 		[InlineData(false)]
-		public void F5_ResultRetryOrNextGoesHome(bool win)
+		public void ResultRetryOrNextGoesHome(bool win)
 		{
 			BattleSystemManager manager = startBattle("Battle", 1);
 			manager.StageTimer = win ? manager.StageTimer : 0.01f;
@@ -219,7 +219,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void J2_PauseMenuStopsTheBattleAndSavesTheSoundSwitch_AutoButtonUsesTheActiveSkillAndIsKeptForTheNextBattle()
+		public void PauseMenuStopsTheBattleAndSavesTheSoundSwitch_AutoButtonUsesTheActiveSkillAndIsKeptForTheNextBattle()
 		{
 			BattleSystemManager manager = startBattle("Battle", 1);
 
@@ -256,7 +256,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void J2_ManualActiveSkill_ATapWithAFullGaugeUsesItsSkillDataAndGaugeThenTheBattleGoesOn()
+		public void ManualActiveSkill_ATapWithAFullGaugeUsesItsSkillDataAndGaugeThenTheBattleGoesOn()
 		{
 			BattleSystemManager manager = startBattle("Battle", 1);
 			BattleCharacter player = manager.GetParty(false).GetCharacter(0);
@@ -290,7 +290,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void J2_StorySceneAtStageStart_HoldsTheBattleUntilItIsReadThenMarksItPlayed()
+		public void StorySceneAtStageStart_HoldsTheBattleUntilItIsReadThenMarksItPlayed()
 		{
 			BattleSystemManager manager = startBattle("Battle", 1, 100100);
 			AdventureManager adv = manager.adventure_manager;
@@ -310,7 +310,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void J2_BossCounterChance_TheBossActiveSkillAgainstAFullGaugeOpensTheStarsToTap()
+		public void BossCounterChance_TheBossActiveSkillAgainstAFullGaugeOpensTheStarsToTap()
 		{
 			BattleSystemManager manager = startBattle("Battle", 1);
 			BattleCharacter boss = manager.GetParty(true).GetCharacter(0);
@@ -346,12 +346,12 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void J2_StoryScenesAtSecondWaveEndAndClear_TheBossWalksInUnderItsName()
+		public void StoryScenesAtSecondWaveEndAndClear_TheBossWalksInUnderItsName()
 		{
 			BattleSystemManager manager = startBattle("Battle", 3, 100103);
 			AdventureManager adv = manager.adventure_manager;
 			// the boss's full gauge meets the party's (no skill tapped): a counter chance, whose first-time tutorial
-			// waits for a star tap (J2_BossCounterChance's); this user has passed it, so the chance runs out untapped
+			// waits for a star tap (BossCounterChance's); this user has passed it, so the chance runs out untapped
 			GameParameter.GetInstance().UserInfo.Tutorial = new ApiArrowUserInfoReceive.JSONDataTutorial { v140 = 1 };
 			Assert.True(EngineHost.RunUntil(() => GameObject.Find("BattleHud/Next") != null, 3000), "no next button");
 			click("BattleHud/Next");
@@ -387,7 +387,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void J3_ArenaBattle_FightsTheRivalTeamAndSendsArenaEndWithSeedDeathsAndDamage_TheWinScreenShowsItsRank()
+		public void ArenaBattle_FightsTheRivalTeamAndSendsArenaEndWithSeedDeathsAndDamage_TheWinScreenShowsItsRank()
 		{
 			BattleSystemManager manager = startBattle("BattleArena", 0, 100102, true);
 			GameParameter.GetInstance().QuestInfo.ArenaStatus = new ApiArrowArenaStatusReceive.JSONData { rank = 120 };
@@ -412,7 +412,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void J3_AutoTappedInAnArenaBattle_IsNotKeptAsTheQuestsDefault()
+		public void AutoTappedInAnArenaBattle_IsNotKeptAsTheQuestsDefault()
 		{
 			BattleSystemManager manager = startBattle("BattleArena", 0, 100102, true);
 			click("BattleHud/Auto");
@@ -436,7 +436,7 @@ namespace Arrow.Tests
 		[InlineData(BattleSystemManager.SystemType.CAVE, "cave/offenseEnd", "{\"transactionId\":\"T-1\",\"resultUnits\":[{\"id\":101,")]
 		[InlineData(BattleSystemManager.SystemType.PORTAL, "portal/end", "{\"transactionId\":\"T-1\",\"finishBlow\":0,\"star\":3}")]
 		[InlineData(BattleSystemManager.SystemType.CRUSADE, "crusade/end", "{\"transactionId\":\"T-1\",\"resultUnits\":[{\"id\":101,")]
-		public void J3_ABattleOfAKindEndsWithItsOwnRequest(BattleSystemManager.SystemType type, string command, string sent)
+		public void ABattleOfAKindEndsWithItsOwnRequest(BattleSystemManager.SystemType type, string command, string sent)
 		{
 			BattleSystemManager.SetSystemType(type);
 			BattleSystemManager manager = startBattle("Battle", 1);
@@ -457,7 +457,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void J3_GrandArena_TeamAfterTeamUntilTwoWins_SendsEachMatchResult()
+		public void GrandArena_TeamAfterTeamUntilTwoWins_SendsEachMatchResult()
 		{
 			BattleSystemManager manager = startBattle("BattleGrandArena", 0, 100102, true);
 			Assert.Equal(101, manager.GetParty(false).GetCharacter(0).CharacterUnitID);
@@ -470,7 +470,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void J4_BattleTutorial1_1_HoldsTheLastEnemyForTheActiveSkillThenPassesTheTutorial()
+		public void BattleTutorial1_1_HoldsTheLastEnemyForTheActiveSkillThenPassesTheTutorial()
 		{
 			BattleSystemManager manager = startBattle("Battle", 2, 100101);
 			Assert.NotNull(BattleTutorialManager.GetInstance());
@@ -493,7 +493,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void J4_OpeningTutorialBattle_AfterTheOpeningFightsItsOwnParty_EndsPassingTheTutorialToBattle1_1()
+		public void OpeningTutorialBattle_AfterTheOpeningFightsItsOwnParty_EndsPassingTheTutorialToBattle1_1()
 		{
 			new GameObject("Scene").AddComponent<CheckResident>();
 			EngineHost.RunFrame();
@@ -516,7 +516,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void J4_OpeningTutorial_EnteredAgainAfterItClosed_LoadsItsVoiceBankAgainAndShowsItsFrame()
+		public void OpeningTutorial_EnteredAgainAfterItClosed_LoadsItsVoiceBankAgainAndShowsItsFrame()
 		{
 			new GameObject("Scene").AddComponent<CheckResident>();
 			EngineHost.RunFrame();
@@ -535,7 +535,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void J5_StageBackground_TheStagesSettingStartsItsBlocks()
+		public void StageBackground_TheStagesSettingStartsItsBlocks()
 		{
 			BattleSystemManager manager = startBattle("Battle", 2);	// quest 1-2: S100102
 
@@ -617,7 +617,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void J2_PassiveSkill_AUnitWithAPassiveUsesItAmongItsActions()
+		public void PassiveSkill_AUnitWithAPassiveUsesItAmongItsActions()
 		{
 			BattleSystemManager manager = startBattle("Battle", 1);
 			BattleCharacter[] players = manager.GetParty(false).GetCharacters();
@@ -704,7 +704,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void J3_ArenaReplay_TheSeedAndDeathTimesOfTheReplayDataGiveTheOriginalBattle()
+		public void ArenaReplay_TheSeedAndDeathTimesOfTheReplayDataGiveTheOriginalBattle()
 		{
 			BattleSystemManager manager = startBattle("BattleArena", 0, 100102, true, 901);
 			Assert.True(EngineHost.RunUntil(() => m_log.Any(x => x.Contains("arena/end")), 3000), "no arena/end");

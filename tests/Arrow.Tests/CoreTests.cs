@@ -15,7 +15,7 @@ using Xunit;
 namespace Arrow.Tests
 {
 	/// <summary>
-	/// Save data (A5), touch input (A10), fades and loading (A11) and the small helpers (A13) as the
+	/// Save data, touch input, fades and loading and the small helpers as the
 	/// program joins them: a scene's CheckResident makes ResidentManager, which reads SaveData, runs
 	/// CommonInput each frame and holds the scene fader. Then the rules those jobs rest on.
 	/// </summary>
@@ -63,7 +63,7 @@ namespace Arrow.Tests
 		// ---- jobs ----
 
 		[Fact]
-		public void A5_OptionsAndLanguageComeBackOnTheNextStart()
+		public void OptionsAndLanguageComeBackOnTheNextStart()
 		{
 			SaveData save = SaveData.GetInstance();
 			save.AudioVolumeBgm = 0.5f;
@@ -93,7 +93,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void A10_ATapIsPushedHeldThenPulled()
+		public void ATapIsPushedHeldThenPulled()
 		{
 			EngineHost.Tap(200, 300);
 			EngineHost.RunFrame();
@@ -110,7 +110,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void A11_SceneChangeFadesToBlackLoadsThenFadesBackIn()
+		public void SceneChangeFadesToBlackLoadsThenFadesBackIn()
 		{
 			EngineHost.RegisterScene("Next", () => { });
 			Assert.True(SceneManager.ChangeScene("Next"));
@@ -128,7 +128,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void A11_LoadingScreenAndIndicatorHoldTheirLoadingImage()
+		public void LoadingScreenAndIndicatorHoldTheirLoadingImage()
 		{
 			GameObject parent = ResidentUI2D.GetFrontGameObject();
 			GameObject first = LoadingScreen.CreateInstance(parent);
@@ -148,7 +148,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void A13_ServerClockAndTimeTextsFollowTheServerTime()
+		public void ServerClockAndTimeTextsFollowTheServerTime()
 		{
 			TimeHelper.SetBaseTime(1000000L);
 			EngineHost.RunFrames(90);
@@ -158,7 +158,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void A13_KeyboardIsOneAtATimeWithADimUnderTheMainUi()
+		public void KeyboardIsOneAtATimeWithADimUnderTheMainUi()
 		{
 			Assert.True(KeyboardHelper.StartInput("Arrow"));
 			Assert.False(KeyboardHelper.StartInput("again"));
@@ -176,7 +176,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void A13_RadioButtonSelectsTheClickedButtonWithSoundAndEvent()
+		public void RadioButtonSelectsTheClickedButtonWithSoundAndEvent()
 		{
 			var buttons = new Button[3];
 			var radio_object = new GameObject("Radio");
@@ -205,7 +205,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void A13_EffectIsMadeAtItsNodeAndGoesWhenNothingPlays()
+		public void EffectIsMadeAtItsNodeAndGoesWhenNothingPlays()
 		{
 			var settings = new GameObject("Settings").AddComponent<EffectSettings>();
 			var data = new EffectSettings.EffectSettingData();
@@ -228,7 +228,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void A13_TextureStorageSharesOneTextureBetweenBlocks()
+		public void TextureStorageSharesOneTextureBetweenBlocks()
 		{
 			new GameObject("TextureStorage").AddComponent<TextureStorageManager>();
 			int storage_no = TextureStorageManager.CreateTextureStorage(TextureStorageManager.TexSize.TEX_SIZE_64, TextureStorageManager.TexSize.TEX_SIZE_128, TextureFormat.RGBA32);
@@ -250,7 +250,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void A13_FovConverterTurnsTheHorizontalFovIntoTheCamerasVertical()
+		public void FovConverterTurnsTheHorizontalFovIntoTheCamerasVertical()
 		{
 			var rig = new GameObject("Rig");
 			var camera = new GameObject("Camera").AddComponent<Camera>();
@@ -264,7 +264,7 @@ namespace Arrow.Tests
 			Assert.Equal(90f, fovConverter.ConvV2HFieldOfView(camera.fieldOfView), 2);
 		}
 
-		// ---- A5 rules ----
+		// ---- save data rules ----
 
 		[Fact]
 		public void AFileWithoutSomeKeysKeepsTheDefaultsForThem()
@@ -297,7 +297,7 @@ namespace Arrow.Tests
 			Assert.Contains("\"2-1:start:end\"", FileIO.ReadFileString(SaveData.OPTION_FILENAME));
 		}
 
-		// ---- A10 rules ----
+		// ---- touch input rules ----
 
 		[Theory]
 		[InlineData(1f, 0f, CommonInput.DigitalCrossFlick.NULL)]
@@ -353,7 +353,7 @@ namespace Arrow.Tests
 			Assert.False(CommonInput.GetPinchOut(out length));
 		}
 
-		// ---- A11 rules ----
+		// ---- fade and loading rules ----
 
 		[Fact]
 		public void ANewFadeFirstFinishesThePendingCallbackAndFadeInHidesTheCover()
@@ -374,7 +374,7 @@ namespace Arrow.Tests
 			Assert.False(fader.gameObject.activeSelf);
 		}
 
-		// ---- A13 rules ----
+		// ---- helper rules ----
 
 		[Theory]
 		[InlineData(125L, "2:05")]

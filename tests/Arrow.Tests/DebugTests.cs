@@ -18,7 +18,7 @@ using Xunit;
 namespace Arrow.Tests
 {
 	/// <summary>
-	/// The debug boot scene and debug login (A15), the purchase receipt log and install tracking (A14),
+	/// The debug boot scene and debug login, the purchase receipt log and install tracking,
 	/// the test components; the debug scene is started from the host's scene table as --scene starts it.
 	/// </summary>
 	public class DebugTests : IDisposable
@@ -61,7 +61,7 @@ namespace Arrow.Tests
 		// ---- jobs ----
 
 		[Fact]
-		public void A15_DebugSceneCountsDownThenStartsSplash()
+		public void DebugSceneCountsDownThenStartsSplash()
 		{
 			bootDebugScene();
 			RectTransform bar = find<RectTransform>("ProgressBar");
@@ -75,7 +75,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void A15_TapOpensTheOptionsAndThePickedServerTakesTheNextRequests()
+		public void TapOpensTheOptionsAndThePickedServerTakesTheNextRequests()
 		{
 			var server = new GameServerStandIn();
 			TestWorld.StartServer(server, Path.Combine(AppContext.BaseDirectory, "ServerData"), m_log);
@@ -116,7 +116,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void A15_DebugLoginOffersTheSavedUserAndReturnsTheIdTyped()
+		public void DebugLoginOffersTheSavedUserAndReturnsTheIdTyped()
 		{
 			TestWorld.Boot();
 			SaveData.GetInstance().UserId = 1234;
@@ -138,7 +138,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void A15_PrototypeTitleCyclesItsSettingsThenStartsTheBattleWithItsScenarios()
+		public void PrototypeTitleCyclesItsSettingsThenStartsTheBattleWithItsScenarios()
 		{
 			Dalmeria.Arrow.Battle.BattleSystemManager.debug_start_wave_set = -1;
 			Dalmeria.Arrow.Battle.BattleSystemManager.debug_model_type = -1;
@@ -166,7 +166,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void A14_ReceiptLogSurvivesARestartUntilCleared()
+		public void ReceiptLogSurvivesARestartUntilCleared()
 		{
 			TestWorld.Boot();
 			PurchaseLogManager log = PurchaseLogManager.GetInstance();

@@ -21,7 +21,7 @@ using Xunit;
 namespace Arrow.Tests
 {
 	/// <summary>
-	/// Guild, guild raid and chat (H1-H3), opened as the game opens them, against the game server
+	/// Guild, guild raid and chat, opened as the game opens them, against the game server
 	/// stand-in (replies in ServerData/guild, raid, chat; ServerData/Guildless for a player with no guild).
 	/// </summary>
 	public class GuildTests : IDisposable
@@ -127,10 +127,10 @@ namespace Arrow.Tests
 			return guild;
 		}
 
-		// ---- H1 guild ----
+		// ---- guild ----
 
 		[Fact]
-		public void H1_NoGuild_SearchFindsAGuildAndJoiningItClosesTheGuildMenu()
+		public void NoGuild_SearchFindsAGuildAndJoiningItClosesTheGuildMenu()
 		{
 			start("Guildless");
 			MenuGuild guild = openGuild();
@@ -151,7 +151,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void H1_OwnGuild_TopShowsTheStatusAndTheCheerRewardAndACheerUpdatesTheCount()
+		public void OwnGuild_TopShowsTheStatusAndTheCheerRewardAndACheerUpdatesTheCount()
 		{
 			start();
 			MenuGuild guild = openGuild();
@@ -174,7 +174,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void H1_ReturnFromARaidBattle_ReopensTheRaidMenuOverThePendingCheerReward()
+		public void ReturnFromARaidBattle_ReopensTheRaidMenuOverThePendingCheerReward()
 		{
 			start();
 			MenuGuild guild = openGuild();
@@ -189,7 +189,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void H1_Members_ASortButtonOrdersTheBoards()
+		public void Members_ASortButtonOrdersTheBoards()
 		{
 			start();
 			MenuGuild guild = openGuild();
@@ -206,7 +206,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void H1_Manage_ApplicantsRolesMessageSettingsMailAndDisband()
+		public void Manage_ApplicantsRolesMessageSettingsMailAndDisband()
 		{
 			start();
 			MenuGuild guild = openGuild();
@@ -247,7 +247,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void H1_Mercenary_LendAUnitAndRecallItWithItsReward()
+		public void Mercenary_LendAUnitAndRecallItWithItsReward()
 		{
 			start();
 			MenuGuild guild = openGuild();
@@ -270,10 +270,10 @@ namespace Arrow.Tests
 			noScreenErrors();
 		}
 
-		// ---- H2 guild raid ----
+		// ---- guild raid ----
 
 		[Fact]
-		public void H2_RaidBoard_ListsAreasOpensOneEntersAnAreaMapAndAttacksItsChaser()
+		public void RaidBoard_ListsAreasOpensOneEntersAnAreaMapAndAttacksItsChaser()
 		{
 			start();
 			openGuild();
@@ -299,7 +299,7 @@ namespace Arrow.Tests
 			noScreenErrors();
 		}
 
-		// ---- H3 chat ----
+		// ---- chat ----
 
 		private MenuChat openChat()
 		{
@@ -314,7 +314,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void H3_Chat_WorldLogPostAndUserCardToPrivateChatAndBlock()
+		public void Chat_WorldLogPostAndUserCardToPrivateChatAndBlock()
 		{
 			start();
 			MenuChat chat = openChat();
@@ -339,7 +339,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void H3_Chat_SharedReplayDuelsAndDefenseHelp()
+		public void Chat_SharedReplayDuelsAndDefenseHelp()
 		{
 			start();
 			GameParameter.GetInstance().UserInfo.Units[10012301] = new GameParameter.UserInfoType.UnitType { Level = 20, EvolveLv = 1 };

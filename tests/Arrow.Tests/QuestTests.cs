@@ -22,7 +22,7 @@ using Xunit;
 namespace Arrow.Tests
 {
 	/// <summary>
-	/// Story scenes (A12) and quests (F1-F5) as the program joins them: CheckResident makes the resident
+	/// Story scenes and quests as the program joins them: CheckResident makes the resident
 	/// managers; the scene player, quest map, quest info and result screens are opened as the game opens
 	/// them, with the game server stand-in answering from tests/Arrow.Tests/ServerData/Quests (master data
 	/// from its master.json, as cached on the device). Then the rules those jobs rest on.
@@ -63,7 +63,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void A12_StorySceneTypesItsPagesAndIsMarkedPlayed()
+		public void StorySceneTypesItsPagesAndIsMarkedPlayed()
 		{
 			AdventureManager adv = AdventureManager.Instantiate(AdventureManager.Type.OUTLINE);
 			bool ended = false;
@@ -142,7 +142,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void F1_QuestMapListsTheAreaAndPlaysTheChapterStartScene()
+		public void QuestMapListsTheAreaAndPlaysTheChapterStartScene()
 		{
 			MenuQuestList list = openQuestMap();
 
@@ -175,7 +175,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void F2_QuestInfoShowsTheStageAndStartSendsBattleStart()
+		public void QuestInfoShowsTheStageAndStartSendsBattleStart()
 		{
 			MenuQuestInfoManager info = openQuestInfo();
 
@@ -196,7 +196,7 @@ namespace Arrow.Tests
 		}
 	
 		[Fact]
-		public void F3_SkipWithATicketShowsTheRaidResult()
+		public void SkipWithATicketShowsTheRaidResult()
 		{
 			MenuQuestInfoManager info = openQuestInfo();
 			MenuQuestInfoSkipTicket skip = info.GetComponentInChildren<MenuQuestInfoSkipTicket>();
@@ -218,7 +218,7 @@ namespace Arrow.Tests
 		}
 	
 		[Fact]
-		public void F4_ChallengeQuestInfoShowsTheBossAndChecksStamina()
+		public void ChallengeQuestInfoShowsTheBossAndChecksStamina()
 		{
 			GameParameter.GetInstance().UserInfo.Stamina = 7;
 
@@ -235,7 +235,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void F4_ChallengeQuestOpensTheMainPanelOnTheOpenBossAndTheSchedule()
+		public void ChallengeQuestOpensTheMainPanelOnTheOpenBossAndTheSchedule()
 		{
 			// as Home's challenge quest icon boots its content
 			GameObject root = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Menu/ChallengeQuest/Prefabs/MenuChallengeQuest"));
@@ -273,7 +273,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void F5_WinScreenShowsStarsDropsExpAndUnits()
+		public void WinScreenShowsStarsDropsExpAndUnits()
 		{
 			battleResult(BattleSystemManager.SystemType.NORMAL);
 
@@ -292,7 +292,7 @@ namespace Arrow.Tests
 		}
 	
 		[Fact]
-		public void F5_LoseScreenShowsTipsAndTakesNext()
+		public void LoseScreenShowsTipsAndTakesNext()
 		{
 			battleResult(BattleSystemManager.SystemType.NORMAL);
 
@@ -308,7 +308,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void F5_ArenaReplaySummaryShowsBothSides()
+		public void ArenaReplaySummaryShowsBothSides()
 		{
 			var replay = new ApiArrowArenaReplayListReceive.JSONDataReplayList();
 			replay.attackName = "Arrows";

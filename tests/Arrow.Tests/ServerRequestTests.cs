@@ -15,7 +15,7 @@ using Xunit;
 namespace Arrow.Tests
 {
 	/// <summary>
-	/// Server requests (A3) and their error handling (A4) as the program joins them: CheckResident makes
+	/// Server requests and their error handling as the program joins them: CheckResident makes
 	/// ResidentManager, which adds HTTPManager and GameParameter; requests go through the engine's WWW to
 	/// the game server stand-in, which answers from tests/Arrow.Tests/ServerData.
 	/// </summary>
@@ -60,7 +60,7 @@ namespace Arrow.Tests
 		// ---- jobs ----
 
 		[Fact]
-		public void A3_ReplyLandsInTheCallersObject_CommonDataAndServerClockAreApplied()
+		public void ReplyLandsInTheCallersObject_CommonDataAndServerClockAreApplied()
 		{
 			var receive = new ApiArrowUserIssueReceive.JSONData();
 			var calls = new List<string>();
@@ -84,7 +84,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void A4_FailedRequestIsRetriedThreeTimes_ThenTheGameGoesBackToTitle()
+		public void FailedRequestIsRetriedThreeTimes_ThenTheGameGoesBackToTitle()
 		{
 			HTTPConnection http = HTTPConnection.Run("test/broken");
 			for (int i = 0; i < 4; i++)

@@ -13,7 +13,7 @@ using Xunit;
 namespace Arrow.Tests
 {
 	/// <summary>
-	/// Localisation (A6), sound (A7), dialogs and toasts (A9) as the program joins them: a scene's
+	/// Localisation, sound, dialogs and toasts as the program joins them: a scene's
 	/// CheckResident makes ResidentManager, which creates LocalizeTable, AudioManager/DSM and the
 	/// resident UI. Then the rules those jobs rest on.
 	/// </summary>
@@ -50,7 +50,7 @@ namespace Arrow.Tests
 		// ---- jobs ----
 
 		[Fact]
-		public void A6_TextsComeFromTheTableInTheChosenLanguage()
+		public void TextsComeFromTheTableInTheChosenLanguage()
 		{
 			Assert.Equal("アプリを終了しますか？", LocalizeTable.GetText("SELECT_MESSAGE_APPLICATION_QUIT"));
 
@@ -66,7 +66,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void A7_SoundCallsStartAndStopSources()
+		public void SoundCallsStartAndStopSources()
 		{
 			CommonSE.PlayOK();
 			AudioManager.LoadClipBGM("BGM_HOME");
@@ -81,7 +81,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void A9_DialogReturnsTheButtonPressedAndToastGoesAway()
+		public void DialogReturnsTheButtonPressedAndToastGoesAway()
 		{
 			var results = new List<MessageBox.ResultType>();
 			var box = MessageBox.Instantiate(new MessageBox.Arg("削除しますか？").SetFrameType("BasicYesNo").AddOnFinished(results.Add));
@@ -101,7 +101,7 @@ namespace Arrow.Tests
 			Assert.True(toast == null);
 		}
 
-		// ---- A6 rules ----
+		// ---- localisation rules ----
 
 		[Theory]
 		[InlineData("TIME_REMAIN", "残り3時間5分")]
@@ -149,7 +149,7 @@ namespace Arrow.Tests
 			Assert.Equal("logo@tw", image.sprite.name);
 		}
 
-		// ---- A7 rules ----
+		// ---- sound rules ----
 
 		[Fact]
 		public void VoiceLimitTakesOverTheOldestSoundOfItsGroup()
@@ -215,7 +215,7 @@ namespace Arrow.Tests
 			Assert.Empty(playing());
 		}
 
-		// ---- A9 rules ----
+		// ---- dialog and toast rules ----
 
 		[Fact]
 		public void ButtonsBeforeTheOpenEndAreIgnoredAndDestroyReportsCancel()

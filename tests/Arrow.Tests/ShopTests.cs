@@ -22,7 +22,7 @@ using Xunit;
 namespace Arrow.Tests
 {
 	/// <summary>
-	/// Shops, gem shop, gacha, exchange, mail and missions (E1-E4, E6, E7), each opened as the game
+	/// Shops, gem shop, gacha, exchange, mail and missions, each opened as the game
 	/// opens it, against the game server stand-in (replies in ServerData/shop, sale, chest, shared,
 	/// mailbox, reward); the prefab contents the stand-in's blank prefabs lack come from the host's fill-ins.
 	/// </summary>
@@ -119,10 +119,10 @@ namespace Arrow.Tests
 			return shop;
 		}
 
-		// ---- E1 shop ----
+		// ---- shop ----
 
 		[Fact]
-		public void E1_ShopListsTheGoods_BuyingOneSendsShopBuy_AndTheBalanceComesFromTheReply()
+		public void ShopListsTheGoods_BuyingOneSendsShopBuy_AndTheBalanceComesFromTheReply()
 		{
 			ShopMain shop = openShop("");
 			Assert.Equal("{\"kind\":1}", sent("shop/getShop")[0]);
@@ -143,7 +143,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void E1_SellSendsTheAutoSaleItems_AndTakesThemFromTheInventory()
+		public void SellSendsTheAutoSaleItems_AndTakesThemFromTheInventory()
 		{
 			var items = GameParameter.GetInstance().UserInfo.Items;
 			items[20010001] = new GameParameter.UserInfoType.ItemType { Num = 2 };
@@ -185,7 +185,7 @@ namespace Arrow.Tests
 		[InlineData("OnOk", 100, 1)]
 		[InlineData("OnCancel", 100, 0)]
 		[InlineData("OnOk", 20, 0)]
-		public void E1_RefreshCostsTheGemsOfShopList_IsSentOnlyWhenConfirmedAndPaid_AndTheNewGoodsAreShown(string button, int gems, int requests)
+		public void RefreshCostsTheGemsOfShopList_IsSentOnlyWhenConfirmedAndPaid_AndTheNewGoodsAreShown(string button, int gems, int requests)
 		{
 			GameParameter.GetInstance().UserInfo.BuyGem = gems;
 			ShopMain shop = openShop("Arena");
@@ -228,7 +228,7 @@ namespace Arrow.Tests
 			Assert.Equal(shortage ? 0 : 1, buys);
 		}
 
-		// ---- E2 gem shop ----
+		// ---- gem shop ----
 
 		private MenuPurchaseShopWindow openGemShop()
 		{
@@ -271,7 +271,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void E2_GemShopPurchaseGoesToTheStore_WhichAnswersNotPaid_SoTheSaleIsCancelled()
+		public void GemShopPurchaseGoesToTheStore_WhichAnswersNotPaid_SoTheSaleIsCancelled()
 		{
 			MenuPurchaseShopWindow window = openGemShop();
 			Assert.Equal("{\"os\":1}", sent("sale/info")[0]);
@@ -353,10 +353,10 @@ namespace Arrow.Tests
 			Assert.Equal(begins == 0 ? LocalizeTable.GetText("PURCHASE_SHOP_CARD_RESALE_ERROR", 2) : null, toast != null ? toast.Message : null);
 		}
 
-		// ---- E3 gacha ----
+		// ---- gacha ----
 
 		[Fact]
-		public void E3_GachaDrawSendsDrawLots_RevealsEachItem_ThenReloadsTheChest()
+		public void GachaDrawSendsDrawLots_RevealsEachItem_ThenReloadsTheChest()
 		{
 			MenuGacha gacha = MenuGacha.Instantiate(new MenuGacha.Arg().SetKind(MenuGacha.chestKind.Coin));
 			Assert.True(EngineHost.RunUntil(() => gacha.Chest != null, 300));
@@ -408,10 +408,10 @@ namespace Arrow.Tests
 			Assert.Equal(draws == 0, UnityEngine.Object.FindObjectOfType<MessageBox>() != null);
 		}
 
-		// ---- E4 exchange ----
+		// ---- exchange ----
 
 		[Fact]
-		public void E4_ExchangeAsksThenSendsBuyCoin_SpinsToTheRate_AndShowsTheGold()
+		public void ExchangeAsksThenSendsBuyCoin_SpinsToTheRate_AndShowsTheGold()
 		{
 			MenuExchangeWindow window = MenuExchangeWindow.Instantiate(null);
 			Assert.True(EngineHost.RunUntil(() => window.Exchange != null, 300));
@@ -449,7 +449,7 @@ namespace Arrow.Tests
 			Assert.Equal(toast == null && !starts, UnityEngine.Object.FindObjectOfType<MessageBox>() != null);
 		}
 
-		// ---- E6 mail ----
+		// ---- mail ----
 
 		private MailBox openMail()
 		{
@@ -459,7 +459,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void E6_MailOpensAndIsRead_Protected_ThenAnOpenedBonusMailsAttachmentsAreReceivedAndDeleted()
+		public void MailOpensAndIsRead_Protected_ThenAnOpenedBonusMailsAttachmentsAreReceivedAndDeleted()
 		{
 			MailBox box = openMail();
 			Assert.Equal(new long[] { 2, 1 }, box.Buttons.Select(x => x.MailData.id).ToArray());
@@ -509,10 +509,10 @@ namespace Arrow.Tests
 			Assert.Equal(deletes == 0 ? LocalizeTable.GetText("MAIL_PROTECTED_NOT_DELETE") : null, toast != null ? toast.Message : null);
 		}
 
-		// ---- E7 missions ----
+		// ---- missions ----
 
 		[Fact]
-		public void E7_MissionsShowProgress_AClearedOneIsClaimedWithReward_TheOtherIsNot()
+		public void MissionsShowProgress_AClearedOneIsClaimedWithReward_TheOtherIsNot()
 		{
 			MenuMissionManager missions = MenuMissionManager.Instantiate();
 			Assert.True(EngineHost.RunUntil(() => missions.Entries.Count == 2, 300));
@@ -534,7 +534,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void E7_AfterTheQuestTutorial_TheRewardWindowsOkClosesIt()
+		public void AfterTheQuestTutorial_TheRewardWindowsOkClosesIt()
 		{
 			GameParameter.GetInstance().UserInfo.Tutorial = new ApiArrowUserInfoReceive.JSONDataTutorial { v108 = 1 };
 			MenuMissionManager missions = MenuMissionManager.Instantiate();

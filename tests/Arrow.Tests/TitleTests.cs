@@ -139,7 +139,7 @@ namespace Arrow.Tests
 		// ---- jobs ----
 
 		[Fact]
-		public void B2_ATouchMakesANewUserAfterTheTermsLogsInReadsTheUserThenDownloads()
+		public void ATouchMakesANewUserAfterTheTermsLogsInReadsTheUserThenDownloads()
 		{
 			start();
 			Assert.Equal(string.Empty, UnityEngine.Object.FindObjectOfType<MenuTitleTouchScreen>().UserId);
@@ -169,7 +169,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void A8_MasterDataFromParameterGetIsCachedInCpDatAndReadOnTheNextStart()
+		public void MasterDataFromParameterGetIsCachedInCpDatAndReadOnTheNextStart()
 		{
 			start();
 			UnityEngine.UI.Text version = UnityEngine.Object.FindObjectOfType<MenuTitleRomVersion>().GetComponent<UnityEngine.UI.Text>();
@@ -205,7 +205,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void B3_RejectedTermsKeepTheTitle_ServerChangeOpensTheList_RestoreTakesTheAccountOverByPasscode()
+		public void RejectedTermsKeepTheTitle_ServerChangeOpensTheList_RestoreTakesTheAccountOverByPasscode()
 		{
 			start();
 			touch();
@@ -242,7 +242,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void B3_TheLoginGivesTheWorld_AServerPickedInTheOptionsIsTheTitles_WhereATouchLogsInAgain()
+		public void TheLoginGivesTheWorld_AServerPickedInTheOptionsIsTheTitles_WhereATouchLogsInAgain()
 		{
 			start();
 			touch();
@@ -272,7 +272,7 @@ namespace Arrow.Tests
 		[InlineData(1, 1, "Home", null)]
 		[InlineData(0, 0, "BattleFirstTutorial", null)]
 		[InlineData(1, 0, "Battle", "battle/start")]
-		public void B4_TheDownloadEndsInTheSceneTheTutorialProgressCallsFor(int v100, int v103, string scene, string request)
+		public void TheDownloadEndsInTheSceneTheTutorialProgressCallsFor(int v100, int v103, string scene, string request)
 		{
 			writeReply("user/info", tutorial(v100, v103));
 			Directory.CreateDirectory(Path.Combine(m_server_data, "battle"));
@@ -298,7 +298,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void A14_AFirstBootStartsInstallTrackingAtItsLogin_APurchaseLeftInTheReceiptLogIsResentThere()
+		public void AFirstBootStartsInstallTrackingAtItsLogin_APurchaseLeftInTheReceiptLogIsResentThere()
 		{
 			start();
 			Assert.Empty(m_tracking);
@@ -320,7 +320,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void A15_TheTouchScreensDebugLoginLogsInAsTheIdTyped()
+		public void TheTouchScreensDebugLoginLogsInAsTheIdTyped()
 		{
 			// a debug server answers the account asked for
 			writeReply("login/check", File.ReadAllText(Path.Combine(GameServerStandIn.DefaultDataDir, "login", "check.json")).Replace("1001", "5678"));
@@ -349,7 +349,7 @@ namespace Arrow.Tests
 		[Theory]
 		[InlineData(true)]
 		[InlineData(false)]
-		public void A13_TheBackKeyOnTheTitleOpensTheQuitDialog_OnlyYesQuits(bool yes)
+		public void TheBackKeyOnTheTitleOpensTheQuitDialog_OnlyYesQuits(bool yes)
 		{
 			start();
 			EngineHost.PressKey(KeyCode.Escape);

@@ -22,7 +22,7 @@ using Xunit;
 namespace Arrow.Tests
 {
 	/// <summary>
-	/// Units, equipment upgrade and team formation (G1-G7): the screens are made from their prefabs as the game
+	/// Units, equipment upgrade and team formation: the screens are made from their prefabs as the game
 	/// makes them (the unit rows by Home's unit content, the roster), with the master data and replies of
 	/// tests/Arrow.Tests/ServerData/Units. Units: 10000001 (Archer, front, level 1, its ring equipped), 10000002 (Mage,
 	/// rear), 10000003 (Knight, middle, not owned, 10 soul stones).
@@ -133,7 +133,7 @@ namespace Arrow.Tests
 		// ---- jobs ----
 
 		[Fact]
-		public void G1_TheRosterListsOwnedThenUnlockableUnits_AndAnOwnedOneOpensItsInfoCard()
+		public void TheRosterListsOwnedThenUnlockableUnits_AndAnOwnedOneOpensItsInfoCard()
 		{
 			MenuUnitListItem item = row(ARCHER);
 			Transform roster = item.transform.parent;
@@ -155,7 +155,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void G2_UnlockFromSoulStones_AsksThePrice_SendsUnitEvolve_ThenItsRowOpensTheUnitInfo()
+		public void UnlockFromSoulStones_AsksThePrice_SendsUnitEvolve_ThenItsRowOpensTheUnitInfo()
 		{
 			UnityEngine.SceneManagement.SceneManager.LoadScene("Home");
 			EngineHost.RunFrames(3);
@@ -177,7 +177,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void G3_HoldingAnExpItemUsesItUntilReleased_ThenSendsItemUseAndUnitStatus_AndTheRowShowsTheLevel()
+		public void HoldingAnExpItemUsesItUntilReleased_ThenSendsItemUseAndUnitStatus_AndTheRowShowsTheLevel()
 		{
 			openInfo(ARCHER).OnExpButton();
 			Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<MenuUnitExpItem>() != null, 10), "no item");
@@ -194,7 +194,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void G4_AnEmptySlotOpensTheItem_AndEquippingSendsUnitEquip()
+		public void AnEmptySlotOpensTheItem_AndEquippingSendsUnitEquip()
 		{
 			MenuUnitInfoMain info = openInfo(ARCHER);
 			MenuUnitEquip slot = ((MenuUnitEquip[])field(info, "m_equip"))[1];
@@ -212,7 +212,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void G5_GradeUpAndRankUpSendTheirRequests_ThenShowTheirPopupsAfterTheWait()
+		public void GradeUpAndRankUpSendTheirRequests_ThenShowTheirPopupsAfterTheWait()
 		{
 			GameParameter.UserInfoType user = GameParameter.GetInstance().UserInfo;
 			user.Units[ARCHER].Equip = new[] { 1, 1, 1, 1, 1, 1 };
@@ -242,7 +242,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void G6_UpgradeWithMaterials_FillsTheGauge_AndSendsUnitEnchant()
+		public void UpgradeWithMaterials_FillsTheGauge_AndSendsUnitEnchant()
 		{
 			// in the Home scene, whose EventSystem the materials list sets its drag threshold on
 			UnityEngine.SceneManagement.SceneManager.LoadScene("Home");
@@ -271,7 +271,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void G6_AHeldMaterialAddsNoExtraOneOnRelease_AndATapAfterItAddsOne()
+		public void AHeldMaterialAddsNoExtraOneOnRelease_AndATapAfterItAddsOne()
 		{
 			UnityEngine.SceneManagement.SceneManager.LoadScene("Home");
 			EngineHost.RunFrames(3);
@@ -297,7 +297,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void G6_ChoosingACharacterShowsIt_AndGemsUpgradeToTheCap()
+		public void ChoosingACharacterShowsIt_AndGemsUpgradeToTheCap()
 		{
 			MenuUpgradeManager upgrade = open<MenuUpgradeManager>("Menu/Upgrade/Prefabs/MenuUpgrade");
 			EngineHost.RunFrame();
@@ -315,7 +315,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void G7_TeamFormation_AddsUnitsFrontToRear_AndOkKeepsTheTeam()
+		public void TeamFormation_AddsUnitsFrontToRear_AndOkKeepsTheTeam()
 		{
 			MenuTeamingManager teaming = MenuTeamingManager.InstantiateChat(false);
 			var results = new List<MenuTeamingManager.ResultType>();
@@ -339,7 +339,7 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
-		public void G7_ASelectedUnitsIconShowsGreyedOut()
+		public void ASelectedUnitsIconShowsGreyedOut()
 		{
 			MenuTeamingManager teaming = MenuTeamingManager.InstantiateChat(false);
 			EngineHost.RunFrame();
