@@ -726,7 +726,7 @@ public class MenuInventoryCreateWindow : MonoBehaviour
 			// The local inventory changes only after the server succeeds. The created amount is
 			// added, and each recipe entry is removed as count times create_count. Entries that
 			// share an id are each subtracted.
-			GameParameter.GetInstance ().AddItem (this.ProductId, this.m_transaction.create_count);
+			GameParameter.GetInstance ().AddItem (this.m_transaction.recipe.Product, this.m_transaction.create_count);
 			for (int i = 0; i < this.m_transaction.recipe.Count; i++) {
 					GameParameter.GetInstance ().AddItem (this.m_transaction.recipe [i].id, -this.m_transaction.recipe [i].count * this.m_transaction.create_count);
 			}
