@@ -189,7 +189,7 @@ namespace Dalmeria.Arrow.Menu.Home
 		/// 破棄する.
 		/// </summary>
 		/// <param name="arg"> 対象. </param>
-		public static void Destroy( MenuHomePulldownMenu arg )
+		public static void Destroy( MenuHomeAvatar arg )
 		{
 			Object.Destroy( arg.gameObject );
 		}

@@ -112,7 +112,7 @@ namespace Dalmeria.Arrow.Menu.Home
 			return( pulldown_menu );
 		}
 		// ------ 破棄 ------
-		public static void Destroy( MenuHomePulldownMenu arg )
+		public static void Destroy( MenuHomeStatus arg )
 		{
 			Destroy( arg.gameObject );
 		}
