@@ -54,9 +54,9 @@ namespace Dalmeria.Arrow.Menu.Common
 								m_icon_id = value;
 
 								// The sprite is chosen by name suffix, and the first match wins.
-								// If nothing matches, the image sprite becomes null. Null entries
-								// in m_sprites throw.
-								m_icon_image.sprite = m_sprites.FirstOrDefault(e => e.name.EndsWith(m_icon_id));
+								// An empty id (no flag) or no match makes the image sprite null.
+								// Null entries in m_sprites throw.
+								m_icon_image.sprite = string.IsNullOrEmpty(m_icon_id) ? null : m_sprites.FirstOrDefault(e => e.name.EndsWith(m_icon_id));
 						}
 				}
 

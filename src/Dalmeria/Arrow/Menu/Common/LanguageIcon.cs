@@ -10,7 +10,7 @@ namespace Dalmeria.Arrow.Menu.Common
     public class LanguageIcon : FlagIconBase
     {
         /// <summary>
-        /// Keys are the language codes; "zh-tw" maps to an empty flag key.
+        /// Keys are the language codes; "zh-tw" maps to an empty flag key, which shows no flag.
         /// </summary>
         public static readonly Dictionary<string, string> IconDic = new Dictionary<string, string>()
         {
