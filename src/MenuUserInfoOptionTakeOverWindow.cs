@@ -151,7 +151,7 @@ public class MenuUserInfoOptionTakeOverWindow : MonoBehaviour
         var http = HTTPConnection.Run("login/sns", send, new ApiArrowLoginSnsReceive.JSONData());
 
         http.OnSuccess.AddListener(y => {
-            return;
+            MenuUserInfoOptionTakeOverResultWindow.Instantiate();
         });
 
         http.OnError.AddListener(y => {
