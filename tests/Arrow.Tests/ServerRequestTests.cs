@@ -100,6 +100,19 @@ namespace Arrow.Tests
 			Assert.Equal(4, m_log.Count(x => x.StartsWith("[server] test/broken ")));
 		}
 
+		[Fact]
+		public void NetworkErrorClearedByTheInterruptHook_IsASuccessWithNoHeaderToRead()
+		{
+			var errors = new List<string>();
+			EngineHost.LogHandler = x => { if (x.Contains("Exception")) { errors.Add(x); } };
+			HTTPConnection http = HTTPConnection.Run("test/broken");
+			http.OnInterruptError.AddListener((x, error) => error.Success());
+
+			Assert.True(EngineHost.RunUntil(() => http.IsComplete, 300));
+			Assert.True(http.IsSuccess);
+			Assert.Empty(errors);
+		}
+
 		// ---- rules: setError / verifyWorldId / verifyVersion ----
 
 		[Theory]

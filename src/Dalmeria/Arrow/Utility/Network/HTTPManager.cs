@@ -938,8 +938,13 @@ namespace Dalmeria.Arrow.Utility.Network
 				nop( queue );
 				break;
 			// A successful reply can still hold a message: INFORMATION shows a toast and ERROR a
-			// blocking dialog. A jump string then changes scene.
+			// blocking dialog. A jump string then changes scene. With no header (a reply without one,
+			// or a network error an interrupt hook cleared) there is neither.
 			case ErrorResult.SUCCESS:
+				if( null == queue.Header )
+				{
+					break;
+				}
 				switch( (HTTPConnection.ResponseMessageType)( queue.Header.messageType ) )
 				{
 				case HTTPConnection.ResponseMessageType.INFORMATION:
@@ -959,7 +964,7 @@ namespace Dalmeria.Arrow.Utility.Network
 				break;
 			default:
 				yield return StartCoroutine( dispErrorMessage( getErrorMessage( queue.Result ) ) );
-				if( false == string.IsNullOrEmpty( queue.Header.jump ) )
+				if( ( null != queue.Header )&&( false == string.IsNullOrEmpty( queue.Header.jump ) ) )
 				{
 					changeScene( queue.Header.jump );
 				}
