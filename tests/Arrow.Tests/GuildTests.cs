@@ -189,6 +189,18 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
+		public void ReturnFromABattle_WithNoGuildStatusKept_AsksTheServerForIt()
+		{
+			start();
+			GameParameter.GetInstance().QuestInfo.IsReturnedBattle = true;
+
+			openGuild();
+			Assert.Equal("Dawn", get<Text>(find<MenuGuildTop>(), "m_guild_name_text").text);
+			Assert.Single(sent("guild/status"));
+			noScreenErrors();
+		}
+
+		[Fact]
 		public void Members_ASortButtonOrdersTheBoards()
 		{
 			start();

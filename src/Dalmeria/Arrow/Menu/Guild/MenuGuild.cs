@@ -371,9 +371,8 @@ namespace Dalmeria.Arrow.Menu.Guild
             m_inputmask_go.SetActive(true);
             GameParameter.QuestInfoType qi = GameParameter.GetInstance().QuestInfo;
             // When returning from a battle, the status cached in QuestInfo is reused and the
-            // server is not called; if nothing was cached, data is null and reading its fields
-            // throws before on_complete runs.
-            if (qi.IsReturnedBattle)
+            // server is not called; if nothing was cached, it is asked for as on a first open.
+            if (qi.IsReturnedBattle && qi.GuildStatus != null)
             {
                 GuildStatus data = qi.GuildStatus;
                 ShareInfo.GuildData = data.GuildDetail;
