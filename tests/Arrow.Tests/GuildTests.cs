@@ -201,6 +201,20 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
+		public void GuildStatusRefused_TheInputMaskComesOff()
+		{
+			string data = Path.Combine(Path.GetTempPath(), "arrow-guild-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(data, "guild"));
+			File.WriteAllText(Path.Combine(data, "guild", "status.json"), "{\"header\":{\"result\":1001}}");
+			start(data);
+
+			MenuGuild guild = MenuGuild.Instantiate(new MenuGuild.Arg());
+			UnityEngine.Object.Destroy(find<MessageBox>().gameObject);
+			Assert.True(EngineHost.RunUntil(() => !get<GameObject>(guild, "m_inputmask_go").activeSelf, 300), "input mask left on");
+			noScreenErrors();
+		}
+
+		[Fact]
 		public void Members_ASortButtonOrdersTheBoards()
 		{
 			start();

@@ -399,15 +399,18 @@ namespace Dalmeria.Arrow.Menu.Guild
                     {
                         qi.GuildStatus = status;
                     }
-                    // status is read before the null check passed to on_complete, so a null status
-                    // throws here and the input mask stays on.
-                    ShareInfo.GuildData = status.GuildDetail;
-                    ShareInfo.ApplyGuildDataList = status.ApplyGuilds;
-                    ShareInfo.GuildBuyGem = status.GuildBuyGem;
-                    ShareInfo.TodayRespectCount = status.RespectNum;
-                    ShareInfo.MaxRespectCount = status.RespectMax;
-                    ShareInfo.RespectReward = status.RecieveMoney;
-                    this.createOrUpdateTopPage();
+                    // A failed request gives a null status: the page is left as it is and
+                    // on_complete hears false.
+                    if (status != null)
+                    {
+                        ShareInfo.GuildData = status.GuildDetail;
+                        ShareInfo.ApplyGuildDataList = status.ApplyGuilds;
+                        ShareInfo.GuildBuyGem = status.GuildBuyGem;
+                        ShareInfo.TodayRespectCount = status.RespectNum;
+                        ShareInfo.MaxRespectCount = status.RespectMax;
+                        ShareInfo.RespectReward = status.RecieveMoney;
+                        this.createOrUpdateTopPage();
+                    }
                     m_inputmask_go.SetActive(false);
                     if (on_complete != null)
                     {

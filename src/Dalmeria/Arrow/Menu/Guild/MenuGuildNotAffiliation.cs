@@ -319,6 +319,15 @@ namespace Dalmeria.Arrow.Menu.Guild
 
                 this.m_guild_manager.RequestGuildStatus((GuildStatus status) =>
                 {
+                    // A failed request gives a null status: ShareInfo is left as it is and
+                    // on_complete hears false.
+                    if (status == null)
+                    {
+                        m_inputmask_go.SetActive(false);
+                        if (on_complete != null) on_complete(false);
+                        return;
+                    }
+
                     // Overwrites the gem cost copied from MenuGuild in setup() with the server's
                     // value.
                     this.ShareInfo.GuildBuyGem = status.GuildBuyGem;
