@@ -282,6 +282,18 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
+		public void ACutOffFileStartsWithTheDefaultsAsNoFileDoes()
+		{
+			FileIO.WriteFileString(SaveData.OPTION_FILENAME, "{\"FirstBoot\":false,\"UserId\":5,\"Use");
+			restart();
+			SaveData save = SaveData.GetInstance();
+
+			Assert.True(save.FirstBoot);
+			Assert.False(save.IsValidUser);
+			Assert.Equal(1.0f, save.AudioVolumeBgm);
+		}
+
+		[Fact]
 		public void PlayedScenariosAreKeptPerStageRow()
 		{
 			SaveData save = SaveData.GetInstance();

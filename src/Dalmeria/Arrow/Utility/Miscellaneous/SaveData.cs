@@ -253,6 +253,11 @@ namespace Dalmeria.Arrow.Utility.Miscellaneous
 			// must run first.
 			string jsonstr  = FileIO.ReadFileString(OPTION_FILENAME);
 			JSONObject root = JSONObject.Parse(jsonstr);
+			// An empty or cut-off file reads as no file: every value keeps what init set.
+			if (root == null)
+			{
+				return;
+			}
 
 			root.TryGetBoolean("FirstBoot", out m_first_boot, m_first_boot);
 
