@@ -2310,7 +2310,7 @@ internal partial class DSM : MonoBehaviour
 
 		foreach (AudioSource v in s_instance.m_source)
 		{
-			v.Play();
+			v.UnPause();
 		}
 	}
 

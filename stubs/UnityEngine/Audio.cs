@@ -54,6 +54,12 @@ namespace UnityEngine
 		{
 			m_paused = true;
 		}
+
+		/// <summary>Resumes a paused play; a stopped source stays stopped.</summary>
+		public void UnPause()
+		{
+			m_paused = false;
+		}
 	}
 
 	public static class AudioListener

@@ -168,6 +168,21 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
+		public void RestartAllResumesThePausedSoundsAndLeavesStoppedOnesStopped()
+		{
+			AudioManager.LoadClipBGM("BGM_HOME");
+			AudioManager.PlayBGM("BGM_HOME");
+			AudioManager.Stop(AudioManager.PlaySECommon("MENU_SELECT"));
+			AudioSource bgm = playing().Single();
+
+			AudioManager.PauseAll();
+			Assert.Empty(playing());
+			AudioManager.RestartAll();
+
+			Assert.Equal(new[] { bgm }, playing());
+		}
+
+		[Fact]
 		public void UnknownCueGetsNoHandleAndAnOldPlayIdMissesTheSoundNowInItsSlot()
 		{
 			Assert.Equal(AudioManager.INVALID_HANDLE, AudioManager.PlaySECommon("NO_SUCH_CUE"));
