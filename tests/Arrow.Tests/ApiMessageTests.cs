@@ -58,6 +58,22 @@ namespace Arrow.Tests
 		}
 
 		[Fact]
+		public void ReplyWithEmptyListEntriesIsWrittenBackWithThemEmpty()
+		{
+			var data = ApiArrowBattleStartReceive.ParseStringOne(
+				"{\"battleUnits\":[{}],\"waves\":[{\"enemies\":[{}],\"boss\":1}],\"wavesPvp\":[],"
+				+ "\"grandArenaBattleUnits\":[],\"grandArenaWavesPvp\":[],\"bonusItems\":[{}],\"transactionId\":\"t1\"}");
+
+			var back = ApiArrowBattleStartReceive.ParseOne(data.ToJSONObject());
+
+			Assert.Null(back.battleUnits[0]);
+			Assert.Null(back.waves[0].enemies[0]);
+			Assert.Equal(1, back.waves[0].boss);
+			Assert.Null(back.bonusItems[0]);
+			Assert.Equal("t1", back.transactionId);
+		}
+
+		[Fact]
 		public void SendWithSubObjectListIsWrittenAndReadBack()
 		{
 			var send = new ApiArrowUnitEnchantSend.JSONData();

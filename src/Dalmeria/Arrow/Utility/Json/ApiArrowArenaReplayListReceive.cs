@@ -145,11 +145,10 @@ public class ApiArrowArenaReplayListReceive
         {
             JSONObject jsonObject = new JSONObject();
             jsonObject["replayList"] = new JSONArray();
-            // Every entry must be non-null here, because item.ToJSONObject() is called on each
-            // one.
+            // A null entry, left by Read for an empty object, is written back as an empty object.
             foreach (JSONDataReplayList item in this.replayList)
             {
-                jsonObject["replayList"].Array.Add(item.ToJSONObject());
+                jsonObject["replayList"].Array.Add(item != null ? item.ToJSONObject() : new JSONObject());
             }
             return jsonObject;
         }
@@ -241,12 +240,12 @@ public class ApiArrowArenaReplayListReceive
             jsonObject["battleUnits"] = new JSONArray();
             foreach (JSONDataReplayListBattleUnits item in this.battleUnits)
             {
-                jsonObject["battleUnits"].Array.Add(item.ToJSONObject());
+                jsonObject["battleUnits"].Array.Add(item != null ? item.ToJSONObject() : new JSONObject());
             }
             jsonObject["wavesPvp"] = new JSONArray();
             foreach (JSONDataReplayListWavesPvp item in this.wavesPvp)
             {
-                jsonObject["wavesPvp"].Array.Add(item.ToJSONObject());
+                jsonObject["wavesPvp"].Array.Add(item != null ? item.ToJSONObject() : new JSONObject());
             }
             jsonObject["name"] = this.name;
             jsonObject["icon"] = this.icon;

@@ -201,8 +201,8 @@ namespace Dalmeria.Arrow.Utility.Json
 
             /// <summary>
             /// This writes the same keys that Read consumes, so its output can be parsed again by
-            /// Parse. Each list must be non-null, and so must every element, because a null entry
-            /// left by an empty object makes the element's ToJSONObject call throw.
+            /// Parse. Each list must be non-null; a null entry left by an empty object is written
+            /// back as an empty object.
             /// </summary>
             public JSONObject ToJSONObject()
             {
@@ -210,27 +210,27 @@ namespace Dalmeria.Arrow.Utility.Json
                 json["battleUnits"] = new JSONArray();
                 foreach (JSONDataBattleUnits battleUnitsElement in battleUnits)
                 {
-                    json["battleUnits"].Array.Add(battleUnitsElement.ToJSONObject());
+                    json["battleUnits"].Array.Add(battleUnitsElement != null ? battleUnitsElement.ToJSONObject() : new JSONObject());
                 }
                 json["wavesPvp"] = new JSONArray();
                 foreach (JSONDataWavesPvp wavesPvpElement in wavesPvp)
                 {
-                    json["wavesPvp"].Array.Add(wavesPvpElement.ToJSONObject());
+                    json["wavesPvp"].Array.Add(wavesPvpElement != null ? wavesPvpElement.ToJSONObject() : new JSONObject());
                 }
                 json["grandArenaBattleUnits"] = new JSONArray();
                 foreach (JSONDataGrandArenaBattleUnits grandArenaBattleUnitsElement in grandArenaBattleUnits)
                 {
-                    json["grandArenaBattleUnits"].Array.Add(grandArenaBattleUnitsElement.ToJSONObject());
+                    json["grandArenaBattleUnits"].Array.Add(grandArenaBattleUnitsElement != null ? grandArenaBattleUnitsElement.ToJSONObject() : new JSONObject());
                 }
                 json["grandArenaWavesPvp"] = new JSONArray();
                 foreach (JSONDataGrandArenaWavesPvp grandArenaWavesPvpElement in grandArenaWavesPvp)
                 {
-                    json["grandArenaWavesPvp"].Array.Add(grandArenaWavesPvpElement.ToJSONObject());
+                    json["grandArenaWavesPvp"].Array.Add(grandArenaWavesPvpElement != null ? grandArenaWavesPvpElement.ToJSONObject() : new JSONObject());
                 }
                 json["bonusItems"] = new JSONArray();
                 foreach (JSONDataBonusItems bonusItemsElement in bonusItems)
                 {
-                    json["bonusItems"].Array.Add(bonusItemsElement.ToJSONObject());
+                    json["bonusItems"].Array.Add(bonusItemsElement != null ? bonusItemsElement.ToJSONObject() : new JSONObject());
                 }
                 json["transactionId"] = transactionId;
                 return json;
@@ -600,7 +600,7 @@ namespace Dalmeria.Arrow.Utility.Json
                 json["units0"] = new JSONArray();
                 foreach (JSONDataGrandArenaBattleUnitsUnits0 units0Element in units0)
                 {
-                    json["units0"].Array.Add(units0Element.ToJSONObject());
+                    json["units0"].Array.Add(units0Element != null ? units0Element.ToJSONObject() : new JSONObject());
                 }
                 return json;
             }
@@ -674,7 +674,7 @@ namespace Dalmeria.Arrow.Utility.Json
                 json["units0"] = new JSONArray();
                 foreach (JSONDataGrandArenaWavesPvpUnits0 units0Element in units0)
                 {
-                    json["units0"].Array.Add(units0Element.ToJSONObject());
+                    json["units0"].Array.Add(units0Element != null ? units0Element.ToJSONObject() : new JSONObject());
                 }
                 return json;
             }

@@ -248,37 +248,37 @@ namespace Dalmeria.Arrow.Utility.Json
                 json["battleUnits"] = new JSONArray();
                 foreach (var v in battleUnits)
                 {
-                    json["battleUnits"].Array.Add(v.ToJSONObject());
+                    json["battleUnits"].Array.Add(v != null ? v.ToJSONObject() : new JSONObject());
                 }
 
                 json["waves"] = new JSONArray();
                 foreach (var v in waves)
                 {
-                    json["waves"].Array.Add(v.ToJSONObject());
+                    json["waves"].Array.Add(v != null ? v.ToJSONObject() : new JSONObject());
                 }
 
                 json["wavesPvp"] = new JSONArray();
                 foreach (var v in wavesPvp)
                 {
-                    json["wavesPvp"].Array.Add(v.ToJSONObject());
+                    json["wavesPvp"].Array.Add(v != null ? v.ToJSONObject() : new JSONObject());
                 }
 
                 json["grandArenaBattleUnits"] = new JSONArray();
                 foreach (var v in grandArenaBattleUnits)
                 {
-                    json["grandArenaBattleUnits"].Array.Add(v.ToJSONObject());
+                    json["grandArenaBattleUnits"].Array.Add(v != null ? v.ToJSONObject() : new JSONObject());
                 }
 
                 json["grandArenaWavesPvp"] = new JSONArray();
                 foreach (var v in grandArenaWavesPvp)
                 {
-                    json["grandArenaWavesPvp"].Array.Add(v.ToJSONObject());
+                    json["grandArenaWavesPvp"].Array.Add(v != null ? v.ToJSONObject() : new JSONObject());
                 }
 
                 json["bonusItems"] = new JSONArray();
                 foreach (var v in bonusItems)
                 {
-                    json["bonusItems"].Array.Add(v.ToJSONObject());
+                    json["bonusItems"].Array.Add(v != null ? v.ToJSONObject() : new JSONObject());
                 }
 
 				// Assigns the string as a JSON value. The key is written even when transactionId
@@ -551,7 +551,7 @@ namespace Dalmeria.Arrow.Utility.Json
                 json["enemies"] = new JSONArray();
                 foreach (var v in enemies)
                 {
-                    json["enemies"].Array.Add(v.ToJSONObject());
+                    json["enemies"].Array.Add(v != null ? v.ToJSONObject() : new JSONObject());
                 }
 
 				json["boss"] = boss;
@@ -1100,7 +1100,7 @@ namespace Dalmeria.Arrow.Utility.Json
                 json["teams"] = new JSONArray();
                 foreach (var v in teams)
                 {
-                    json["teams"].Array.Add(v.ToJSONObject());
+                    json["teams"].Array.Add(v != null ? v.ToJSONObject() : new JSONObject());
                 }
 
 				return json;
@@ -1144,7 +1144,7 @@ namespace Dalmeria.Arrow.Utility.Json
                 json["units"] = new JSONArray();
                 foreach (var v in units)
                 {
-                    json["units"].Array.Add(v.ToJSONObject());
+                    json["units"].Array.Add(v != null ? v.ToJSONObject() : new JSONObject());
                 }
 
 				return json;
@@ -1400,7 +1400,7 @@ namespace Dalmeria.Arrow.Utility.Json
                 json["teams"] = new JSONArray();
                 foreach (var v in teams)
                 {
-                    json["teams"].Array.Add(v.ToJSONObject());
+                    json["teams"].Array.Add(v != null ? v.ToJSONObject() : new JSONObject());
                 }
 
 				return json;
@@ -1441,7 +1441,7 @@ namespace Dalmeria.Arrow.Utility.Json
                 json["units"] = new JSONArray();
                 foreach (var v in units)
                 {
-                    json["units"].Array.Add(v.ToJSONObject());
+                    json["units"].Array.Add(v != null ? v.ToJSONObject() : new JSONObject());
                 }
 
 				return json;

@@ -212,27 +212,27 @@ namespace Dalmeria.Arrow.Utility.Json
 				JSONObject json = new JSONObject ();
 				json ["battleUnits"] = new JSONArray ();
 				foreach (var item in battleUnits) {
-					json ["battleUnits"].Array.Add(item.ToJSONObject());
+					json ["battleUnits"].Array.Add(item != null ? item.ToJSONObject() : new JSONObject ());
 				}
 				json ["waves"] = new JSONArray ();
 				foreach (var item in waves) {
-					json ["waves"].Array.Add(item.ToJSONObject());
+					json ["waves"].Array.Add(item != null ? item.ToJSONObject() : new JSONObject ());
 				}
 				json ["wavesPvp"] = new JSONArray ();
 				foreach (var item in wavesPvp) {
-					json ["wavesPvp"].Array.Add(item.ToJSONObject());
+					json ["wavesPvp"].Array.Add(item != null ? item.ToJSONObject() : new JSONObject ());
 				}
 				json ["grandArenaBattleUnits"] = new JSONArray ();
 				foreach (var item in grandArenaBattleUnits) {
-					json ["grandArenaBattleUnits"].Array.Add(item.ToJSONObject());
+					json ["grandArenaBattleUnits"].Array.Add(item != null ? item.ToJSONObject() : new JSONObject ());
 				}
 				json ["grandArenaWavesPvp"] = new JSONArray ();
 				foreach (var item in grandArenaWavesPvp) {
-					json ["grandArenaWavesPvp"].Array.Add(item.ToJSONObject());
+					json ["grandArenaWavesPvp"].Array.Add(item != null ? item.ToJSONObject() : new JSONObject ());
 				}
 				json ["bonusItems"] = new JSONArray ();
 				foreach (var item in bonusItems) {
-					json ["bonusItems"].Array.Add(item.ToJSONObject());
+					json ["bonusItems"].Array.Add(item != null ? item.ToJSONObject() : new JSONObject ());
 				}
 				json ["transactionId"] = this.transactionId;
 				return json;
@@ -450,7 +450,7 @@ namespace Dalmeria.Arrow.Utility.Json
 				JSONObject json = new JSONObject ();
 				json ["enemies"] = new JSONArray ();
 				foreach (var item in enemies) {
-					json ["enemies"].Array.Add(item.ToJSONObject());
+					json ["enemies"].Array.Add(item != null ? item.ToJSONObject() : new JSONObject ());
 				}
 				json ["boss"] = this.boss;
 				return json;
@@ -861,7 +861,7 @@ namespace Dalmeria.Arrow.Utility.Json
 				JSONObject json = new JSONObject ();
 				json ["teams"] = new JSONArray ();
 				foreach (var item in teams) {
-					json ["teams"].Array.Add(item.ToJSONObject());
+					json ["teams"].Array.Add(item != null ? item.ToJSONObject() : new JSONObject ());
 				}
 				return json;
 			}
@@ -905,7 +905,7 @@ namespace Dalmeria.Arrow.Utility.Json
 				JSONObject json = new JSONObject ();
 				json ["units"] = new JSONArray ();
 				foreach (var item in units) {
-					json ["units"].Array.Add(item.ToJSONObject());
+					json ["units"].Array.Add(item != null ? item.ToJSONObject() : new JSONObject ());
 				}
 				return json;
 			}
@@ -1101,7 +1101,7 @@ namespace Dalmeria.Arrow.Utility.Json
 				JSONObject json = new JSONObject ();
 				json ["teams"] = new JSONArray ();
 				foreach (var item in teams) {
-					json ["teams"].Array.Add(item.ToJSONObject());
+					json ["teams"].Array.Add(item != null ? item.ToJSONObject() : new JSONObject ());
 				}
 				return json;
 			}
@@ -1142,7 +1142,7 @@ namespace Dalmeria.Arrow.Utility.Json
 				JSONObject json = new JSONObject ();
 				json ["units"] = new JSONArray ();
 				foreach (var item in units) {
-					json ["units"].Array.Add(item.ToJSONObject());
+					json ["units"].Array.Add(item != null ? item.ToJSONObject() : new JSONObject ());
 				}
 				return json;
 			}

@@ -144,7 +144,7 @@ namespace Dalmeria.Arrow.Utility.Json {
                 var json = new JSONObject();
                 json["replayList"] = new JSONArray( );
                 foreach (var data in this.replayList) {
-                    json["replayList"].Array.Add( data.ToJSONObject() );
+                    json["replayList"].Array.Add( data != null ? data.ToJSONObject() : new JSONObject() );
                 }
                 return json;
             }
@@ -233,12 +233,12 @@ namespace Dalmeria.Arrow.Utility.Json {
                 json["battleStartTime"] = this.battleStartTime;
                 json["battleUnits"] = new JSONArray( );
                 foreach (var data in this.battleUnits) {
-                    json["battleUnits"].Array.Add( data.ToJSONObject() );
+                    json["battleUnits"].Array.Add( data != null ? data.ToJSONObject() : new JSONObject() );
                 }
                 
                 json["wavesPvp"] = new JSONArray( );
                 foreach (var data in this.wavesPvp) {
-                    json["wavesPvp"].Array.Add( data.ToJSONObject() );
+                    json["wavesPvp"].Array.Add( data != null ? data.ToJSONObject() : new JSONObject() );
                 }
                 
                 json["name"] = this.name;

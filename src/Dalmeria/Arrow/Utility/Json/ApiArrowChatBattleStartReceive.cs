@@ -176,8 +176,8 @@ namespace Dalmeria.Arrow.Utility.Json
             }
             
             /// <summary>
-            /// Every list and every element must be non-null. A null unit entry, e.g. one parsed
-            /// from {}, throws here.
+            /// Every list must be non-null. A null unit entry, e.g. one parsed from {}, is written
+            /// back as {}.
             /// </summary>
             public JSONObject ToJSONObject()
             {
@@ -185,12 +185,12 @@ namespace Dalmeria.Arrow.Utility.Json
                 json["battleUnits"] = (JSONValue)new JSONArray();
                 foreach(JSONDataBattleUnits val in this.battleUnits)
                 {
-                    json["battleUnits"].Array.Add(val.ToJSONObject());
+                    json["battleUnits"].Array.Add(val != null ? val.ToJSONObject() : new JSONObject());
                 }
                 json["wavesPvp"] = (JSONValue)new JSONArray();
                 foreach(JSONDataWavesPvp val in this.wavesPvp)
                 {
-                    json["wavesPvp"].Array.Add(val.ToJSONObject());
+                    json["wavesPvp"].Array.Add(val != null ? val.ToJSONObject() : new JSONObject());
                 }
                 json["transactionId"] = (JSONValue)this.transactionId;
                 json["battleStartTime"] = (JSONValue)this.battleStartTime;

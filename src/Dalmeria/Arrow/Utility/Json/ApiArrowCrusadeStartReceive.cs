@@ -188,27 +188,27 @@ namespace Dalmeria.Arrow.Utility.Json {
                 // empty list still produces "battleUnits": [] and the key is never left out.
                 json["battleUnits"] = (Boomlagoon.JSON.JSONValue)new Boomlagoon.JSON.JSONArray();
                 foreach(ApiArrowCrusadeStartReceive.JSONDataBattleUnits temp1 in this.battleUnits){
-                    ((Boomlagoon.JSON.JSONValue)json["battleUnits"]).Array.Add((Boomlagoon.JSON.JSONValue)temp1.ToJSONObject());
+                    ((Boomlagoon.JSON.JSONValue)json["battleUnits"]).Array.Add((Boomlagoon.JSON.JSONValue)(temp1 != null ? temp1.ToJSONObject() : new Boomlagoon.JSON.JSONObject()));
                 }
                 json["waves"] = (Boomlagoon.JSON.JSONValue)new Boomlagoon.JSON.JSONArray();
                 foreach(ApiArrowCrusadeStartReceive.JSONDataWaves temp2 in this.waves){
-                    ((Boomlagoon.JSON.JSONValue)json["waves"]).Array.Add((Boomlagoon.JSON.JSONValue)temp2.ToJSONObject());
+                    ((Boomlagoon.JSON.JSONValue)json["waves"]).Array.Add((Boomlagoon.JSON.JSONValue)(temp2 != null ? temp2.ToJSONObject() : new Boomlagoon.JSON.JSONObject()));
                 }
                 json["wavesPvp"] = (Boomlagoon.JSON.JSONValue)new Boomlagoon.JSON.JSONArray();
                 foreach(ApiArrowCrusadeStartReceive.JSONDataWavesPvp temp3 in this.wavesPvp){
-                    ((Boomlagoon.JSON.JSONValue)json["wavesPvp"]).Array.Add((Boomlagoon.JSON.JSONValue)temp3.ToJSONObject());
+                    ((Boomlagoon.JSON.JSONValue)json["wavesPvp"]).Array.Add((Boomlagoon.JSON.JSONValue)(temp3 != null ? temp3.ToJSONObject() : new Boomlagoon.JSON.JSONObject()));
                 }
                 json["grandArenaBattleUnits"] = (Boomlagoon.JSON.JSONValue)new Boomlagoon.JSON.JSONArray();
                 foreach(ApiArrowCrusadeStartReceive.JSONDataGrandArenaBattleUnits temp4 in this.grandArenaBattleUnits){
-                    ((Boomlagoon.JSON.JSONValue)json["grandArenaBattleUnits"]).Array.Add((Boomlagoon.JSON.JSONValue)temp4.ToJSONObject());
+                    ((Boomlagoon.JSON.JSONValue)json["grandArenaBattleUnits"]).Array.Add((Boomlagoon.JSON.JSONValue)(temp4 != null ? temp4.ToJSONObject() : new Boomlagoon.JSON.JSONObject()));
                 }
                 json["grandArenaWavesPvp"] = (Boomlagoon.JSON.JSONValue)new Boomlagoon.JSON.JSONArray();
                 foreach(ApiArrowCrusadeStartReceive.JSONDataGrandArenaWavesPvp temp5 in this.grandArenaWavesPvp){
-                    ((Boomlagoon.JSON.JSONValue)json["grandArenaWavesPvp"]).Array.Add((Boomlagoon.JSON.JSONValue)temp5.ToJSONObject());
+                    ((Boomlagoon.JSON.JSONValue)json["grandArenaWavesPvp"]).Array.Add((Boomlagoon.JSON.JSONValue)(temp5 != null ? temp5.ToJSONObject() : new Boomlagoon.JSON.JSONObject()));
                 }
                 json["bonusItems"] = (Boomlagoon.JSON.JSONValue)new Boomlagoon.JSON.JSONArray();
                 foreach(ApiArrowCrusadeStartReceive.JSONDataBonusItems temp6 in this.bonusItems){
-                    ((Boomlagoon.JSON.JSONValue)json["bonusItems"]).Array.Add((Boomlagoon.JSON.JSONValue)temp6.ToJSONObject());
+                    ((Boomlagoon.JSON.JSONValue)json["bonusItems"]).Array.Add((Boomlagoon.JSON.JSONValue)(temp6 != null ? temp6.ToJSONObject() : new Boomlagoon.JSON.JSONObject()));
                 }
                 // Written back as a string value. This keeps the round trip in line with Read,
                 // which uses Str.
@@ -415,7 +415,7 @@ namespace Dalmeria.Arrow.Utility.Json {
                 Boomlagoon.JSON.JSONObject json = new Boomlagoon.JSON.JSONObject();
                 json["enemies"] = (Boomlagoon.JSON.JSONValue)new Boomlagoon.JSON.JSONArray();
                 foreach(ApiArrowCrusadeStartReceive.JSONDataWavesEnemies temp1 in this.enemies){
-                    ((Boomlagoon.JSON.JSONValue)json["enemies"]).Array.Add((Boomlagoon.JSON.JSONValue)temp1.ToJSONObject());
+                    ((Boomlagoon.JSON.JSONValue)json["enemies"]).Array.Add((Boomlagoon.JSON.JSONValue)(temp1 != null ? temp1.ToJSONObject() : new Boomlagoon.JSON.JSONObject()));
                 }
                 json["boss"] = (Boomlagoon.JSON.JSONValue)this.boss;
                 return json;
@@ -798,7 +798,7 @@ namespace Dalmeria.Arrow.Utility.Json {
                 Boomlagoon.JSON.JSONObject json = new Boomlagoon.JSON.JSONObject();
                 json["units0"] = (Boomlagoon.JSON.JSONValue)new Boomlagoon.JSON.JSONArray();
                 foreach(ApiArrowCrusadeStartReceive.JSONDataGrandArenaBattleUnitsUnits0 temp1 in this.units0){
-                    ((Boomlagoon.JSON.JSONValue)json["units0"]).Array.Add((Boomlagoon.JSON.JSONValue)temp1.ToJSONObject());
+                    ((Boomlagoon.JSON.JSONValue)json["units0"]).Array.Add((Boomlagoon.JSON.JSONValue)(temp1 != null ? temp1.ToJSONObject() : new Boomlagoon.JSON.JSONObject()));
                 }
                 return json;
             }
@@ -863,7 +863,7 @@ namespace Dalmeria.Arrow.Utility.Json {
                 Boomlagoon.JSON.JSONObject json = new Boomlagoon.JSON.JSONObject();
                 json["units0"] = (Boomlagoon.JSON.JSONValue)new Boomlagoon.JSON.JSONArray();
                 foreach(ApiArrowCrusadeStartReceive.JSONDataGrandArenaWavesPvpUnits0 temp1 in this.units0){
-                    ((Boomlagoon.JSON.JSONValue)json["units0"]).Array.Add((Boomlagoon.JSON.JSONValue)temp1.ToJSONObject());
+                    ((Boomlagoon.JSON.JSONValue)json["units0"]).Array.Add((Boomlagoon.JSON.JSONValue)(temp1 != null ? temp1.ToJSONObject() : new Boomlagoon.JSON.JSONObject()));
                 }
                 return json;
             }

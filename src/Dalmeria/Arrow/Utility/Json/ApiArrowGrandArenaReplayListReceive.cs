@@ -47,7 +47,7 @@ public class ApiArrowGrandArenaReplayListReceive {
             // list order, so the array order from Read is kept on the way back out.
             ret["replayList"] = new Boomlagoon.JSON.JSONArray();
             foreach(var data in this.replayList) {
-                ret["replayList"].Array.Add(data.ToJSONObject());
+                ret["replayList"].Array.Add(data != null ? data.ToJSONObject() : new Boomlagoon.JSON.JSONObject());
             }
 
             return ret;
@@ -202,13 +202,13 @@ public class ApiArrowGrandArenaReplayListReceive {
 
             ret["battleUnits"] = new Boomlagoon.JSON.JSONArray();
             foreach(var data in this.battleUnits) {
-                ret["battleUnits"].Array.Add(data.ToJSONObject());
+                ret["battleUnits"].Array.Add(data != null ? data.ToJSONObject() : new Boomlagoon.JSON.JSONObject());
             }
             
 
             ret["wavesPvp"] = new Boomlagoon.JSON.JSONArray();
             foreach(var data in this.wavesPvp) {
-                ret["wavesPvp"].Array.Add(data.ToJSONObject());
+                ret["wavesPvp"].Array.Add(data != null ? data.ToJSONObject() : new Boomlagoon.JSON.JSONObject());
             }
             
         
@@ -285,7 +285,7 @@ public class ApiArrowGrandArenaReplayListReceive {
 
             ret["teams"] = new Boomlagoon.JSON.JSONArray();
             foreach(var data in this.teams) {
-                ret["teams"].Array.Add(data.ToJSONObject());
+                ret["teams"].Array.Add(data != null ? data.ToJSONObject() : new Boomlagoon.JSON.JSONObject());
             }
 
             return ret;
@@ -326,7 +326,7 @@ public class ApiArrowGrandArenaReplayListReceive {
 
             ret["units"] = new Boomlagoon.JSON.JSONArray();
             foreach(var data in this.units) {
-                ret["units"].Array.Add(data.ToJSONObject());
+                ret["units"].Array.Add(data != null ? data.ToJSONObject() : new Boomlagoon.JSON.JSONObject());
             }
 
             return ret;
@@ -572,7 +572,7 @@ public class ApiArrowGrandArenaReplayListReceive {
 
             ret["teams"] = new Boomlagoon.JSON.JSONArray();
             foreach(var data in this.teams) {
-                ret["teams"].Array.Add(data.ToJSONObject());
+                ret["teams"].Array.Add(data != null ? data.ToJSONObject() : new Boomlagoon.JSON.JSONObject());
             }
 
             return ret;
@@ -613,7 +613,7 @@ public class ApiArrowGrandArenaReplayListReceive {
 
             ret["units"] = new Boomlagoon.JSON.JSONArray();
             foreach(var data in this.units) {
-                ret["units"].Array.Add(data.ToJSONObject());
+                ret["units"].Array.Add(data != null ? data.ToJSONObject() : new Boomlagoon.JSON.JSONObject());
             }
 
             return ret;

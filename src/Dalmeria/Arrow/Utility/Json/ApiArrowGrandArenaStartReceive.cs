@@ -127,27 +127,27 @@ namespace Dalmeria.Arrow.Utility.Json {
                 JSONObject ret = new JSONObject(); 
                 ret["battleUnits"] = new JSONArray();
                 foreach(var key in this.battleUnits) {
-                    ret["battleUnits"].Array.Add(key.ToJSONObject()); 
+                    ret["battleUnits"].Array.Add((key != null) ? key.ToJSONObject() : new JSONObject()); 
                 }
                 ret["waves"] = new JSONArray();
                 foreach(var key in this.waves) {
-                    ret["waves"].Array.Add(key.ToJSONObject()); 
+                    ret["waves"].Array.Add((key != null) ? key.ToJSONObject() : new JSONObject()); 
                 }
                 ret["wavesPvp"] = new JSONArray();
                 foreach(var key in this.wavesPvp) {
-                    ret["wavesPvp"].Array.Add(key.ToJSONObject()); 
+                    ret["wavesPvp"].Array.Add((key != null) ? key.ToJSONObject() : new JSONObject()); 
                 }
                 ret["grandArenaBattleUnits"] = new JSONArray();
                 foreach(var key in this.grandArenaBattleUnits) {
-                    ret["grandArenaBattleUnits"].Array.Add(key.ToJSONObject()); 
+                    ret["grandArenaBattleUnits"].Array.Add((key != null) ? key.ToJSONObject() : new JSONObject()); 
                 }
                 ret["grandArenaWavesPvp"] = new JSONArray();
                 foreach(var key in this.grandArenaWavesPvp) {
-                    ret["grandArenaWavesPvp"].Array.Add(key.ToJSONObject()); 
+                    ret["grandArenaWavesPvp"].Array.Add((key != null) ? key.ToJSONObject() : new JSONObject()); 
                 }
                 ret["bonusItems"] = new JSONArray();
                 foreach(var key in this.bonusItems) {
-                    ret["bonusItems"].Array.Add(key.ToJSONObject()); 
+                    ret["bonusItems"].Array.Add((key != null) ? key.ToJSONObject() : new JSONObject()); 
                 }
                 // Assigns the string as it stands, so whatever transactionId holds is written out.
                 ret["transactionId"] = this.transactionId;
@@ -336,7 +336,7 @@ namespace Dalmeria.Arrow.Utility.Json {
                 JSONObject ret = new JSONObject(); 
                 ret["enemies"] = new JSONArray();
                 foreach(var key in this.enemies) {
-                    ret["enemies"].Array.Add(key.ToJSONObject()); 
+                    ret["enemies"].Array.Add((key != null) ? key.ToJSONObject() : new JSONObject()); 
                 }
                 ret["boss"] = this.boss;
                 return ret;
@@ -692,7 +692,7 @@ namespace Dalmeria.Arrow.Utility.Json {
                 JSONObject ret = new JSONObject(); 
                 ret["teams"] = new JSONArray();
                 foreach(var key in this.teams) {
-                    ret["teams"].Array.Add(key.ToJSONObject()); 
+                    ret["teams"].Array.Add((key != null) ? key.ToJSONObject() : new JSONObject()); 
                 }
                 return ret;
             }
@@ -725,7 +725,7 @@ namespace Dalmeria.Arrow.Utility.Json {
                 JSONObject ret = new JSONObject(); 
                 ret["units"] = new JSONArray();
                 foreach(var key in this.units) {
-                    ret["units"].Array.Add(key.ToJSONObject()); 
+                    ret["units"].Array.Add((key != null) ? key.ToJSONObject() : new JSONObject()); 
                 }
                 return ret;
             }
@@ -894,7 +894,7 @@ namespace Dalmeria.Arrow.Utility.Json {
                 JSONObject ret = new JSONObject(); 
                 ret["teams"] = new JSONArray();
                 foreach(var key in this.teams) {
-                    ret["teams"].Array.Add(key.ToJSONObject()); 
+                    ret["teams"].Array.Add((key != null) ? key.ToJSONObject() : new JSONObject()); 
                 }
                 return ret;
             }
@@ -927,7 +927,7 @@ namespace Dalmeria.Arrow.Utility.Json {
                 JSONObject ret = new JSONObject(); 
                 ret["units"] = new JSONArray();
                 foreach(var key in this.units) {
-                    ret["units"].Array.Add(key.ToJSONObject()); 
+                    ret["units"].Array.Add((key != null) ? key.ToJSONObject() : new JSONObject()); 
                 }
                 return ret;
             }

@@ -230,37 +230,37 @@ namespace Dalmeria.Arrow.Utility.Json
                 json["battleUnits"] = new JSONArray();
                 foreach (var v in battleUnits)
                 {
-                    json["battleUnits"].Array.Add(v.ToJSONObject());
+                    json["battleUnits"].Array.Add(v != null ? v.ToJSONObject() : new JSONObject());
                 }
 
                 json["waves"] = new JSONArray();
                 foreach (var v in waves)
                 {
-                    json["waves"].Array.Add(v.ToJSONObject());
+                    json["waves"].Array.Add(v != null ? v.ToJSONObject() : new JSONObject());
                 }
 
                 json["wavesPvp"] = new JSONArray();
                 foreach (var v in wavesPvp)
                 {
-                    json["wavesPvp"].Array.Add(v.ToJSONObject());
+                    json["wavesPvp"].Array.Add(v != null ? v.ToJSONObject() : new JSONObject());
                 }
 
                 json["grandArenaBattleUnits"] = new JSONArray();
                 foreach (var v in grandArenaBattleUnits)
                 {
-                    json["grandArenaBattleUnits"].Array.Add(v.ToJSONObject());
+                    json["grandArenaBattleUnits"].Array.Add(v != null ? v.ToJSONObject() : new JSONObject());
                 }
 
                 json["grandArenaWavesPvp"] = new JSONArray();
                 foreach (var v in grandArenaWavesPvp)
                 {
-                    json["grandArenaWavesPvp"].Array.Add(v.ToJSONObject());
+                    json["grandArenaWavesPvp"].Array.Add(v != null ? v.ToJSONObject() : new JSONObject());
                 }
 
                 json["bonusItems"] = new JSONArray();
                 foreach (var v in bonusItems)
                 {
-                    json["bonusItems"].Array.Add(v.ToJSONObject());
+                    json["bonusItems"].Array.Add(v != null ? v.ToJSONObject() : new JSONObject());
                 }
 
                 json["transactionId"] = transactionId;
@@ -519,7 +519,7 @@ namespace Dalmeria.Arrow.Utility.Json
                 json["enemies"] = new JSONArray();
                 foreach (var v in enemies)
                 {
-                    json["enemies"].Array.Add(v.ToJSONObject());
+                    json["enemies"].Array.Add(v != null ? v.ToJSONObject() : new JSONObject());
                 }
 
                 json["boss"] = (double)boss;
@@ -873,7 +873,7 @@ namespace Dalmeria.Arrow.Utility.Json
             }
 
             /// <summary>
-            /// units0 must be non-null and free of null entries when writing.
+            /// units0 must be non-null when writing; a null entry is written as an empty object.
             /// </summary>
             public JSONObject ToJSONObject()
             {
@@ -882,7 +882,7 @@ namespace Dalmeria.Arrow.Utility.Json
                 json["units0"] = new JSONArray();
                 foreach (var v in units0)
                 {
-                    json["units0"].Array.Add(v.ToJSONObject());
+                    json["units0"].Array.Add(v != null ? v.ToJSONObject() : new JSONObject());
                 }
 
                 return json;
@@ -968,7 +968,7 @@ namespace Dalmeria.Arrow.Utility.Json
                 json["units0"] = new JSONArray();
                 foreach (var v in units0)
                 {
-                    json["units0"].Array.Add(v.ToJSONObject());
+                    json["units0"].Array.Add(v != null ? v.ToJSONObject() : new JSONObject());
                 }
 
                 return json;

@@ -206,32 +206,32 @@ namespace Dalmeria.Arrow.Utility.Json
 				json[ "battleUnits" ] = new JSONArray();
 				foreach( var val in battleUnits )
 				{
-					json[ "battleUnits" ].Array.Add( val.ToJSONObject() );
+					json[ "battleUnits" ].Array.Add( val != null ? val.ToJSONObject() : new JSONObject() );
 				}
 				json[ "waves" ] = new JSONArray();
 				foreach( var val in waves )
 				{
-					json[ "waves" ].Array.Add( val.ToJSONObject() );
+					json[ "waves" ].Array.Add( val != null ? val.ToJSONObject() : new JSONObject() );
 				}
 				json[ "wavesPvp" ] = new JSONArray();
 				foreach( var val in wavesPvp )
 				{
-					json[ "wavesPvp" ].Array.Add( val.ToJSONObject() );
+					json[ "wavesPvp" ].Array.Add( val != null ? val.ToJSONObject() : new JSONObject() );
 				}
 				json[ "grandArenaBattleUnits" ] = new JSONArray();
 				foreach( var val in grandArenaBattleUnits )
 				{
-					json[ "grandArenaBattleUnits" ].Array.Add( val.ToJSONObject() );
+					json[ "grandArenaBattleUnits" ].Array.Add( val != null ? val.ToJSONObject() : new JSONObject() );
 				}
 				json[ "grandArenaWavesPvp" ] = new JSONArray();
 				foreach( var val in grandArenaWavesPvp )
 				{
-					json[ "grandArenaWavesPvp" ].Array.Add( val.ToJSONObject() );
+					json[ "grandArenaWavesPvp" ].Array.Add( val != null ? val.ToJSONObject() : new JSONObject() );
 				}
 				json[ "bonusItems" ] = new JSONArray();
 				foreach( var val in bonusItems )
 				{
-					json[ "bonusItems" ].Array.Add( val.ToJSONObject() );
+					json[ "bonusItems" ].Array.Add( val != null ? val.ToJSONObject() : new JSONObject() );
 				}
 				// A null transactionId is written as whatever the JSONValue conversion makes of a
 				// null string.
@@ -437,7 +437,7 @@ namespace Dalmeria.Arrow.Utility.Json
 				json[ "enemies" ] = new JSONArray();
 				foreach( var val in enemies )
 				{
-					json[ "enemies" ].Array.Add( val.ToJSONObject() );
+					json[ "enemies" ].Array.Add( val != null ? val.ToJSONObject() : new JSONObject() );
 				}
 				json[ "boss" ] = boss;
 				return json;
@@ -834,7 +834,7 @@ namespace Dalmeria.Arrow.Utility.Json
 				json[ "teams" ] = new JSONArray();
 				foreach( var val in teams )
 				{
-					json[ "teams" ].Array.Add( val.ToJSONObject() );
+					json[ "teams" ].Array.Add( val != null ? val.ToJSONObject() : new JSONObject() );
 				}
 				return json;
 			}
@@ -873,7 +873,7 @@ namespace Dalmeria.Arrow.Utility.Json
 				json[ "units" ] = new JSONArray();
 				foreach( var val in units )
 				{
-					json[ "units" ].Array.Add( val.ToJSONObject() );
+					json[ "units" ].Array.Add( val != null ? val.ToJSONObject() : new JSONObject() );
 				}
 				return json;
 			}
@@ -1060,7 +1060,7 @@ namespace Dalmeria.Arrow.Utility.Json
 				json[ "teams" ] = new JSONArray();
 				foreach( var val in teams )
 				{
-					json[ "teams" ].Array.Add( val.ToJSONObject() );
+					json[ "teams" ].Array.Add( val != null ? val.ToJSONObject() : new JSONObject() );
 				}
 				return json;
 			}
@@ -1095,7 +1095,7 @@ namespace Dalmeria.Arrow.Utility.Json
 				json[ "units" ] = new JSONArray();
 				foreach( var val in units )
 				{
-					json[ "units" ].Array.Add( val.ToJSONObject() );
+					json[ "units" ].Array.Add( val != null ? val.ToJSONObject() : new JSONObject() );
 				}
 				return json;
 			}
